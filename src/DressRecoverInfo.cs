@@ -1,0 +1,6 @@
+public class DressRecoverInfo
+{
+	public int EquipId;
+	public int Num;
+	public string DressCode;
+}

@@ -1,0 +1,7 @@
+using System;
+
+public class DressWearInfo
+{
+	public int EquipId;
+	public int Type;
+}

@@ -1,0 +1,6 @@
+public class EggRewardInfo
+{
+	public string ItemCode;
+	public int ItemCount;
+	public int ItemType;
+}

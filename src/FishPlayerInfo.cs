@@ -1,0 +1,5 @@
+public class FishPlayerInfo
+{
+	public int PlayerId;
+	public int SiteNum;
+}

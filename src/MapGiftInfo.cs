@@ -1,0 +1,7 @@
+public class MapGiftInfo
+{
+	public int Level;
+	public int Statu;
+	public RewardInfo RewardInfo;
+	public int NeedPrestige;
+}

@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+public class MapOrderInfo
+{
+	public int Id;
+	public int Statu;
+	public int RefreshRemain;
+	public List<MapOrderItemInfo> MapOrderItemInfos;
+}

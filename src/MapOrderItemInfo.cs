@@ -1,0 +1,6 @@
+public class MapOrderItemInfo
+{
+	public string ItemCode;
+	public int ItemCount;
+	public int HaveItemCount;
+}

@@ -1,0 +1,6 @@
+public class MessageInfo
+{
+	public int MessageType;
+	public string CreateTime;
+	public string Name;
+}

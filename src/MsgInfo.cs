@@ -1,0 +1,6 @@
+public class MsgInfo
+{
+	public int PlayerId;
+	public int MsgId;
+	public string Msg;
+}

@@ -1,0 +1,33 @@
+public class Player
+{
+	public int PlayerId;
+	public string PlayerCode;
+	public string PlayerName;
+	public byte PlayerRole;
+	public string NickName;
+	public string Birthday;
+	public byte PlayerSex;
+	public int PlayerGold;
+	public int PlayerMoney;
+	public int RoomGrade;
+	public int PlayerPopular;
+	public string BigFace;
+	public string SmallFace;
+	public string Come;
+	public int TotalHelp;
+	public int Help;
+	public string Motto;
+	public int FriendCount;
+	public int AttentionCount;
+	public int BothAttentionCount;
+	public int DiaryCount;
+	public int IsAttention;
+	public int BothAttention;
+	public string PlayerFs;
+	public int SuccessPoint;
+	public int IsNew;
+	public int MagicValue;
+	public int Beike;
+	public string RoomArea;
+	public int PlayerLevel;
+}

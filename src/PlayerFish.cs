@@ -1,0 +1,5 @@
+public class PlayerFish
+{
+	public string FishCode;
+	public int fishNum;
+}

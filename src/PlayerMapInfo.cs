@@ -1,0 +1,5 @@
+public class PlayerMapInfo
+{
+	public string MapCode;
+	public int Level;
+}

@@ -1,0 +1,6 @@
+public class RewardInfo
+{
+	public string ItemCode;
+	public int ItemCount;
+	public int ItemType;
+}

@@ -1,0 +1,46 @@
+/// <summary>
+/// Obstacle clearing reward row. Rows sharing Code and RewardGroup form one group, and RewardPro
+/// weights each row.
+/// </summary>
+public class RuleObstacleReward
+{
+    public RuleObstacleReward()
+    {
+    }
+    /// <summary>
+    /// 奖励主键
+    /// </summary>
+    public int RewardId { get; set; }
+    /// <summary>
+    /// 获取渠道编码
+    /// </summary>
+    public string Code { get; set; }
+    /// <summary>
+    /// 奖励组编码
+    /// </summary>
+    public sbyte RewardGroup { get; set; }
+    /// <summary>
+    /// 奖励道具编码
+    /// </summary>
+    public string RewardCode { get; set; }
+    /// <summary>
+    /// 道具类型 0物品 1 实物 2装备 4 羽毛
+    /// </summary>
+    public sbyte ItemType { get; set; }
+    /// <summary>
+    /// 奖励数量
+    /// </summary>
+    public int RewardNum { get; set; }
+    /// <summary>
+    /// 是否绑定 0不绑 1绑 
+    /// </summary>
+    public sbyte Good { get; set; }
+    /// <summary>
+    /// 奖励概率
+    /// </summary>
+    public int RewardPro { get; set; }
+    /// <summary>
+    /// 删除标志 0正常 1 删除
+    /// </summary>
+    public sbyte RewardFlag { get; set; }
+}

@@ -1,0 +1,6 @@
+public class SdSignDay
+{
+	public int Day;
+	public int Statu;
+	public RewardInfo RewardInfo;
+}

@@ -1,0 +1,5 @@
+public class SuccessItem
+{
+	public string ItemCode;
+	public int IsGet;
+}

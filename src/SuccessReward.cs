@@ -1,0 +1,9 @@
+using System.Collections.Generic;
+
+public class SuccessReward
+{
+	public int SLevel;
+	public int SuccessPoint;
+	public List<RewardInfo> RewardInfos;
+	public int Flag;
+}

@@ -1,0 +1,6 @@
+public class ZanInfo
+{
+	public int PlayerId;
+	public string PlayerFace;
+	public string NickName;
+}

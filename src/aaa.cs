@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public class aaa : ber
+{
+	// Use this for initialization
+	void Start () {
+	}
+}
