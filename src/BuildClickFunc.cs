@@ -280,7 +280,7 @@ public class BuildClickFunc : MonoBehaviour {
 	public void LoginOut(){
 		// On this channel the saved player code and tutorial flags stay in PlayerPrefs; only
 		// in-memory user data is cleared before the account switch.
-		if(Globals.Channel.Contains("mitemex")){
+		if(GlobalVariable.COME.Contains("mitemex")){
 			UserData.Instance().OwnerInfo = null;
 			UserData.Instance().FriendInfo = null;
 			UserData.Instance().DressCloneData = null;

@@ -264,7 +264,7 @@ public class DressShopView : MonoBehaviour
         Transform suitLine = transform.FindChild("AttireShopPlayer").FindChild("Container").FindChild("Scroll View").FindChild("SuitGrid");
         normalLine.gameObject.SetActive(subType != "1_1_1");
         suitLine.gameObject.SetActive(subType == "1_1_1");
-        List<ShopInfo> goods = UserData.Instance().GetShopInfos(subType);
+        List<ShopInfo> goods = UserData.Instance().GetShopInfos(subType, false);
         if (subType == "1_1_1")
         {
             // Suits are laid out three per row with at least two rows, so the panel is never half
@@ -775,7 +775,7 @@ public class DressShopView : MonoBehaviour
         Param param = obj.GetComponent<Param>();
         string subType = param.data as string;
         Transform normalLine = transform.FindChild("FaceShopPlayer/Container/Scroll View/NormalGrid");
-        List<ShopInfo> goods = UserData.Instance().GetShopInfos(subType);
+        List<ShopInfo> goods = UserData.Instance().GetShopInfos(subType, false);
         float num = Mathf.Ceil(goods.Count / 4f);
         if (num < 3)
         {
@@ -1543,17 +1543,17 @@ public class DressShopView : MonoBehaviour
             }
             if (data.DressType == "2003" || data.DressType == "2004") {
                 //裙子跟上衣不共存
-                Dress dress = UserData.Instance().DressCloneData.FirstOrDefault(c => c.DressType == "2002" && c.DressFlag == 1);
-                if (dress != null)
+                Dress dress3 = UserData.Instance().DressCloneData.FirstOrDefault(c => c.DressType == "2002" && c.DressFlag == 1);
+                if (dress3 != null)
                 {
-                    dress.DressFlag = 0;
-                    if (cells.ContainsKey(dress.EquipId + "") && cells[dress.EquipId + ""].FindChild("Selected") != null)
+                    dress3.DressFlag = 0;
+                    if (cells.ContainsKey(dress3.EquipId + "") && cells[dress3.EquipId + ""].FindChild("Selected") != null)
                     {
-                        cells[dress.EquipId + ""].FindChild("Selected").gameObject.SetActive(false);
+                        cells[dress3.EquipId + ""].FindChild("Selected").gameObject.SetActive(false);
                     }
-                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("DR").gameObject, dress.DressCode, false, true);
-                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("UL").gameObject, dress.DressCode, false, false);
-                    AddWearInfo(dress.EquipId, 0);
+                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("DR").gameObject, dress3.DressCode, false, true);
+                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("UL").gameObject, dress3.DressCode, false, false);
+                    AddWearInfo(dress3.EquipId, 0);
                 }
             }
 

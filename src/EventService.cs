@@ -1,5 +1,4 @@
 using UnityEngine;
-using LuaFramework;
 using System.Collections.Generic;
 /// <summary>
 /// 自定义消息的services

@@ -4,9 +4,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Xml.Linq;
-using Com.Game.Manager;
-using Com.Game.Module.Home;
-using Com.Game.Protocol;
 public class FarmRoom : GenerateRoom 
 {
 	

@@ -1,5 +1,3 @@
-using JMFramework;
-using SimpleJSON;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

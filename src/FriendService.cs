@@ -1,7 +1,4 @@
-using Assets.Script.Common;
-using Assets.Script.Controller;
 using Assets.Script.Model;
-using Assets.Script.UI;
 using System.Collections.Generic;
 using UnityEngine;
 

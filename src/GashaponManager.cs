@@ -90,7 +90,7 @@ public class GashaponManager : MonoBehaviour {
             transform.GetChild(1).gameObject.SetActive(false);
 			transform.GetChild(3).gameObject.SetActive(true);
 
-            List<RuleEggReward> list = RuleData.GetInstance().GetEggReward(ruleEgg.ECode);
+            List<RuleEggReward> list = RuleData.GetInstance().GetEggReward(ruleEgg.ECode, UserData.Instance().OwnerInfo.Player.PlayerSex);
 			
 			_gashaponRight = NGUITools.AddChild(transform.GetChild(3).gameObject,this.gashaponRight).transform;
 

@@ -1,5 +1,3 @@
-using Assets.Script.Common;
-using Assets.Script.UI;
 using System.Collections.Generic;
 using UnityEngine;
 

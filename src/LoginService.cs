@@ -1,7 +1,4 @@
-using Assets.Script.Common;
 using Assets.Script.Model;
-using Assets.Script.Service;
-using Assets.Script.UI;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,5 +1,4 @@
 using System;
-using LitJson;
 
 [Serializable]
 public class ResultModel

@@ -1,8 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Assets.Script.Common;
-using Assets.Script.UI;
-using Assets.Script.Controller;
 
 /// <summary>
 /// Static entry point for the item and outfit shop.

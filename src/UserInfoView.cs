@@ -175,8 +175,8 @@ public class EditInfoView : MonoBehaviour
         if (showR)
         {
             showR = false;
-            Transform dateRi = this.transform.FindChild("BackGround/DownSide/Date_ri");
-            dateRi.gameObject.SetActive(false);
+            Transform shownDateRi = this.transform.FindChild("BackGround/DownSide/Date_ri");
+            shownDateRi.gameObject.SetActive(false);
             return;
         }
 
