@@ -1,0 +1,57 @@
+// Stand-in for the game's server: shopHandler (src/ShopService.cs). Parameters: method,
+// itemCodes (JSON string array), fs. m1/m2/m5 list the furniture, clothes and face shops
+// (InfoCode = method: the client files the list by it); m3 buys furniture, m4 clothes, m6 face
+// items (and a new skin when fs is set); LinkBody carries the gold (Code) and diamond (InfoCode) totals.
+using System.Collections.Generic;
+using System.Linq;
+
+namespace GameServer
+{
+    public static class ShopHandler
+    {
+        public static Reply Handle(GameState s, Request r)
+        {
+            PlayerData me = r.Caller;
+            switch (r.Method)
+            {
+                case 1:
+                case 2:
+                case 5:
+                    Reply list = Request.Ok(s.Shop(r.Method, me));
+                    list.InfoCode = r.Method;
+                    return list;
+                case 3:
+                {
+                    string failed = s.Buy(me, r.Json<string>(1), s.Shop(1, me), out _, out _);
+                    if (failed != null)
+                    {
+                        return Request.Fail(failed);
+                    }
+                    List<Build> builds = r.Json<string>(1).Select(code => s.AddBuild(me, code)).ToList();
+                    return Request.Ok(builds, Totals(me));
+                }
+                case 4:
+                case 6:
+                {
+                    string failed = s.Buy(me, r.Json<string>(1), s.Shop(r.Method == 4 ? 2 : 5, me), out _, out _);
+                    if (failed != null)
+                    {
+                        return Request.Fail(failed);
+                    }
+                    List<Dress> dresses = r.Json<string>(1).Select(code => s.Wear(me, s.AddDress(me, code))).ToList();
+                    if (r.Method == 6 && r.P(2) != "")
+                    {
+                        me.Player.PlayerFs = r.P(2);
+                    }
+                    return Request.Ok(dresses, Totals(me));
+                }
+            }
+            return r.Unknown();
+        }
+
+        private static Reply Totals(PlayerData me)
+        {
+            return new Reply { Success = true, Code = me.Player.PlayerGold, InfoCode = me.Player.PlayerMoney };
+        }
+    }
+}
