@@ -318,6 +318,10 @@ namespace GameServer
         public List<Build> Builds = new List<Build>();
         public bool LeadDone;
         public DateTime LastSeen;
+        /// <summary>The caller's previous request, "action_method" (lower-case action).</summary>
+        public string LastRequest = "";
+        /// <summary>The diary the last diaryHandler m10 gave.</summary>
+        public int DiaryCursor;
         /// <summary>Successful requests by "action_method" (lower-case action), e.g. "fishhandler_4".</summary>
         public Dictionary<string, int> Counts = new Dictionary<string, int>();
         /// <summary>Friend PlayerId → the day help was last sent to them.</summary>

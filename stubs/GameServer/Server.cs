@@ -201,10 +201,14 @@ namespace GameServer
                 request.Caller.LastSeen = State.Now;
             }
             Reply reply = handler(State, request);
-            if (reply.Success && request.Caller != null)
+            if (request.Caller != null)
             {
                 string key = action.ToLowerInvariant() + "_" + request.P(0);
-                request.Caller.Counts[key] = State.Count(request.Caller, key) + 1;
+                request.Caller.LastRequest = key;
+                if (reply.Success)
+                {
+                    request.Caller.Counts[key] = State.Count(request.Caller, key) + 1;
+                }
             }
             return reply;
         }

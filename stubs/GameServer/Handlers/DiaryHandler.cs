@@ -2,6 +2,8 @@
 // content, type, pageindex, pagesize, image. Diaries page newest first, one at a time: m4 own,
 // m6 of the players I follow, m10 one player's (diaryid 0 with type = that player, or the last
 // diaryid shown); each answers the next diary older than diaryid, Success:false at the end.
+// The client preloads m10 with diaryid 0 each time (src/Diary.cs): an m10 with diaryid 0 right
+// after another m10 of the caller goes on after the diary that one gave.
 // m1 publishes, m2 comments (type 1) or replies to a comment (type 2), m3 one diary, m5 pages
 // the comments others left on my diaries, m7 likes (type 1) or unlikes (2), m8 and m9 delete.
 using System;
@@ -87,7 +89,10 @@ namespace GameServer
                 case 10:
                 {
                     int author = r.I(1) == 0 ? r.I(3) : diary?.PlayerId ?? 0;
-                    return Next(s, r.I(1), d => d.PlayerId == author);
+                    bool goesOn = r.I(1) == 0 && me.LastRequest == "diaryhandler_10" && s.Diaries.Any(d => d.DiaryId == me.DiaryCursor && d.PlayerId == author);
+                    Reply next = Next(s, goesOn ? me.DiaryCursor : r.I(1), d => d.PlayerId == author);
+                    me.DiaryCursor = next.Success ? ((DiaryInfo)next.Body).DiaryId : 0;
+                    return next;
                 }
             }
             return r.Unknown();
