@@ -1,8 +1,8 @@
 // Stand-in for the game's server: turntableHandler (src/TurntableService.cs). Five spins a day:
 // the first is free, each other costs 10 diamonds. m1 answers "spinsLeft_price"; m2 spins and pays
-// one RuleTurntableChest row (ItemType not 0) picked by RewardPro; LinkBody.Body is its Code.
+// one RuleTurntableChest row picked by RewardPro (every row is a slot of the wheel, src/RotaryManager.cs);
+// LinkBody.Body is its Code.
 using System.Collections.Generic;
-using System.Linq;
 using Newtonsoft.Json.Linq;
 
 namespace GameServer
@@ -25,7 +25,7 @@ namespace GameServer
                 case 1:
                     return Request.Ok((Spins - me.Spins) + "_" + Price);
                 case 2:
-                    JToken prize = Rules.Pick(s.Rules.Table("RuleTurntableChest").Where(c => c.I("ItemType") != 0).ToList(), s.Random);
+                    JToken prize = Rules.Pick(s.Rules.Table("RuleTurntableChest"), s.Random);
                     if (prize == null)
                     {
                         return Request.Fail("转盘暂未开放");
