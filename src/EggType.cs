@@ -1,0 +1,10 @@
+/// <summary>
+/// eggHandler methods.
+/// </summary>
+public enum EggType
+{
+    /// <summary>
+    /// 扭蛋
+    /// </summary>
+    Play = 1
+}
