@@ -3,8 +3,8 @@ using UnityEngine;
 
 /// <summary>
 /// 玩家操作脚本: the house (and farm) editor. It puts builds into the room and drives one edit at
-/// a time: the selected build shows its assist boxes, the ring of controls ("Circle") and the
-/// guide grid of its wall or the floor. Between two moves a build always keeps its cells.
+/// a time: the selected build shows the ring of controls ("Circle") and the guide grid of its wall
+/// or the floor, and while it is moved its assist boxes. Between two moves a build keeps its cells.
 /// </summary>
 public class PlayerOption : MonoBehaviour
 {
@@ -56,9 +56,9 @@ public class PlayerOption : MonoBehaviour
     }
 
     /// <summary>
-    /// 选中建筑物 (null: nothing to select, e.g. no room was left for a new build). The assist
-    /// boxes are shown and closed at once, so the build keeps its cells until the move control is
-    /// pressed.
+    /// 选中建筑物 (null: nothing to select, e.g. no room was left for a new build): ends the edit
+    /// in progress and puts the ring of controls and the guides up for this build. It keeps its
+    /// cells until its move control is pressed.
     /// </summary>
     public void SelectedBuild(GameObject obj)
     {
@@ -68,9 +68,6 @@ public class PlayerOption : MonoBehaviour
         }
         EditViewClose();
         PlayerOP op = obj.GetComponent<PlayerOP>();
-        op.ShowAssistBox();
-        op.CloseAssistBox();
-        op.DeleteAssistOriBox();
         op.CreateCircle();
         SetWallAndFloorLine(op.build.Wall, true);
     }
@@ -121,7 +118,8 @@ public class PlayerOption : MonoBehaviour
     }
 
     /// <summary>
-    /// 开始移动: frees the build's cells and records the press the drag is measured from.
+    /// 开始移动: frees the build's cells, puts its assist boxes up and records the press the drag
+    /// is measured from.
     /// </summary>
     public void CircleMoveBegin(Transform build)
     {
