@@ -1,0 +1,57 @@
+// Stand-in for NGUI's UICamera: there is no pointer, so a click is delivered by the host or a test through
+// Click (not NGUI API), as a touch pressed and released on the object: the messages OnPress(true), OnPress(false)
+// and OnClick, which UIEventListener, UIButton, UIEventTrigger and the game's scripts receive.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+    // The camera of the UICamera delivering the current event.
+    public static Camera currentCamera;
+
+    // Layers whose objects this camera delivers events to.
+    public LayerMask eventReceiverMask = -1;
+
+    static readonly List<UICamera> cameras = new List<UICamera>();
+
+    void OnEnable()
+    {
+        cameras.Add(this);
+    }
+
+    void OnDisable()
+    {
+        cameras.Remove(this);
+    }
+
+    // Not NGUI API. Nothing happens when the object is inactive, its collider is disabled, or no UICamera takes
+    // events from its layer (with no UICamera at all, the main camera delivers).
+    public static void Click(GameObject go)
+    {
+        if (!Reachable(go))
+            return;
+        cameras.RemoveAll(c => c == null);
+        UICamera camera = cameras.Find(c => (c.eventReceiverMask & (1 << go.layer)) != 0);
+        if (camera == null && cameras.Count > 0)
+            return;
+        currentCamera = camera != null ? camera.GetComponent<Camera>() : Camera.main;
+        go.SendMessage("OnPress", true);
+        if (Reachable(go))
+            go.SendMessage("OnPress", false);
+        if (Reachable(go))
+            go.SendMessage("OnClick");
+    }
+
+    static bool Reachable(GameObject go)
+    {
+        if (go == null)
+            return false;
+        for (Transform t = go.transform; t != null; t = t.parent)
+        {
+            if (!t.gameObject.activeSelf)
+                return false;
+        }
+        Collider2D collider = go.GetComponent<Collider2D>();
+        return collider == null || collider.enabled;
+    }
+}

@@ -1,0 +1,34 @@
+// Stand-in for NGUI's UIEventListener: holds the handlers the game sets and calls them when the object gets the
+// OnPress/OnClick messages that UICamera sends.
+using UnityEngine;
+
+public class UIEventListener : MonoBehaviour
+{
+    public delegate void VoidDelegate(GameObject go);
+    public delegate void BoolDelegate(GameObject go, bool state);
+    public delegate void VectorDelegate(GameObject go, Vector2 delta);
+
+    public VoidDelegate onClick;
+    public BoolDelegate onPress;
+    public VectorDelegate onDrag;
+
+    void OnClick()
+    {
+        if (onClick != null)
+            onClick(gameObject);
+    }
+
+    void OnPress(bool isPressed)
+    {
+        if (onPress != null)
+            onPress(gameObject, isPressed);
+    }
+
+    public static UIEventListener Get(GameObject go)
+    {
+        UIEventListener listener = go.GetComponent<UIEventListener>();
+        if (listener == null)
+            listener = go.AddComponent<UIEventListener>();
+        return listener;
+    }
+}
