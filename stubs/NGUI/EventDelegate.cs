@@ -38,22 +38,21 @@ public class EventDelegate
     }
 
     // Runs the handler unless the script it belongs to has been destroyed.
-    bool Execute()
+    void Execute()
     {
         if (mCallback != null)
         {
-            if (mCallback.Target is Object && (Object)mCallback.Target == null)
-                return false;
-            mCallback();
-            return true;
+            if (!(mCallback.Target is Object) || (Object)mCallback.Target != null)
+                mCallback();
+            return;
         }
         if (mTarget == null || string.IsNullOrEmpty(mMethodName))
-            return false;
+            return;
         MethodInfo method = FindMethod(mTarget.GetType(), mMethodName);
         if (method == null)
         {
             Debug.LogWarning("EventDelegate: " + mTarget.GetType().Name + " has no method " + mMethodName);
-            return false;
+            return;
         }
         ParameterInfo[] pars = method.GetParameters();
         object[] args = new object[pars.Length];
@@ -67,7 +66,6 @@ public class EventDelegate
         {
             ExceptionDispatchInfo.Capture(e.InnerException).Throw();
         }
-        return true;
     }
 
     static MethodInfo FindMethod(System.Type type, string name)

@@ -51,7 +51,8 @@ public class UICamera : MonoBehaviour
             if (!t.gameObject.activeSelf)
                 return false;
         }
-        Collider2D collider = go.GetComponent<Collider2D>();
-        return collider == null || collider.enabled;
+        // With colliders, one of them must be enabled for the touch to hit.
+        Collider2D[] colliders = go.GetComponents<Collider2D>();
+        return colliders.Length == 0 || System.Array.Exists(colliders, c => c.enabled);
     }
 }
