@@ -24,8 +24,8 @@ public class UICamera : MonoBehaviour
         cameras.Remove(this);
     }
 
-    // Not NGUI API. Nothing happens when the object is inactive, its collider is disabled, or no UICamera takes
-    // events from its layer (with no UICamera at all, the main camera delivers).
+    // Not NGUI API. Nothing happens when the object is inactive, has colliders but none enabled, or no UICamera
+    // takes events from its layer (with no UICamera at all, the main camera delivers).
     public static void Click(GameObject go)
     {
         if (!Reachable(go))
@@ -44,14 +44,8 @@ public class UICamera : MonoBehaviour
 
     static bool Reachable(GameObject go)
     {
-        if (go == null)
+        if (go == null || !go.activeInHierarchy)
             return false;
-        for (Transform t = go.transform; t != null; t = t.parent)
-        {
-            if (!t.gameObject.activeSelf)
-                return false;
-        }
-        // With colliders, one of them must be enabled for the touch to hit.
         Collider2D[] colliders = go.GetComponents<Collider2D>();
         return colliders.Length == 0 || System.Array.Exists(colliders, c => c.enabled);
     }
