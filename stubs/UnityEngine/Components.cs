@@ -39,7 +39,7 @@ namespace UnityEngine
         }
     }
 
-    public class Renderer : Component
+    public abstract class Renderer : Component
     {
         public bool enabled { get; set; } = true;
     }
@@ -98,7 +98,7 @@ namespace UnityEngine
         public void Stop() => isPlaying = false;
     }
 
-    public class Collider2D : Behaviour
+    public abstract class Collider2D : Behaviour
     {
         public bool isTrigger { get; set; }
     }

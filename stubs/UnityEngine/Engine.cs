@@ -172,8 +172,13 @@ namespace UnityEngine
 
         internal static void ComponentAdded(Component c, bool wire = true)
         {
-            if (!(c is MonoBehaviour mb) || c.gameObject.asset) return;
+            if (!(c is MonoBehaviour mb)) return;
             wire = wire && c.gameObject.blank && IsGameType(c.GetType());
+            if (c.gameObject.asset)
+            {
+                if (wire) Blanks.Wire(mb);
+                return;
+            }
             if (building != null)
             {
                 building.Add((mb, wire));

@@ -67,8 +67,9 @@ namespace UnityEngine
         {
             try
             {
+                if (url.StartsWith("file:", StringComparison.OrdinalIgnoreCase))
+                    return (await File.ReadAllBytesAsync(Path.DirectorySeparatorChar + Uri.UnescapeDataString(url.Substring(5)).TrimStart('/')), null);
                 var uri = new Uri(url);
-                if (uri.IsFile) return (await File.ReadAllBytesAsync(uri.LocalPath), null);
                 if (mappedHosts.Contains(uri.Host)) uri = new Uri(new Uri(Engine.ServerAddress), uri.PathAndQuery);
                 HttpResponseMessage reply = form == null
                     ? await client.GetAsync(uri)
