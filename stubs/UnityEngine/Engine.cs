@@ -14,6 +14,7 @@ namespace UnityEngine
         public const float FrameTime = 1f / 30f;
 
         private static readonly List<GameObject> objects = new List<GameObject>();
+        private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         private static readonly List<Object> toDestroy = new List<Object>();
         private static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         private static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
@@ -74,6 +75,7 @@ namespace UnityEngine
         {
             foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
             objects.Clear();
+            behaviours.Clear();
             toDestroy.Clear();
             loads.Clear();
             levelsToLoad.Clear();
@@ -153,8 +155,11 @@ namespace UnityEngine
 
         internal static IEnumerable<GameObject> Objects() => objects.Where(g => !g.destroyed);
 
-        private static IEnumerable<MonoBehaviour> LiveBehaviours() =>
-            objects.ToList().Where(g => !g.destroyed).SelectMany(g => g.components.OfType<MonoBehaviour>().ToList()).Where(m => !m.destroyed);
+        private static List<MonoBehaviour> LiveBehaviours()
+        {
+            behaviours.RemoveAll(m => m.destroyed);
+            return behaviours.ToList();
+        }
 
         internal static IEnumerable<Object> FindObjects(Type type)
         {
@@ -179,6 +184,7 @@ namespace UnityEngine
                 if (wire) Blanks.Wire(mb);
                 return;
             }
+            behaviours.Add(mb);
             if (building != null)
             {
                 building.Add((mb, wire));
