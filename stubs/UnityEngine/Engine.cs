@@ -73,7 +73,7 @@ namespace UnityEngine
         /// The settings (Account, ServerAddress, Version, PersistentDataPath) and the registered scenes stay.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
+            foreach (GameObject go in Objects().Where(g => g.transform.parent == null)) DestroyNow(go);
             objects.Clear();
             behaviours.Clear();
             toDestroy.Clear();
@@ -111,7 +111,7 @@ namespace UnityEngine
                 Debug.LogError($"Level {index} couldn't be loaded because it has not been added to the scene list.");
                 return;
             }
-            foreach (GameObject go in objects.Where(g => !g.destroyed && g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(go);
+            foreach (GameObject go in Objects().Where(g => g.transform.parent == null && !g.keepOnLoad)) DestroyNow(go);
             toDestroy.RemoveAll(o => o.destroyed);
             LoadedLevel = index;
             LoadedLevelName = scenes[index].name;
@@ -153,7 +153,11 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) => objects.Add(go);
 
-        internal static IEnumerable<GameObject> Objects() => objects.Where(g => !g.destroyed);
+        internal static List<GameObject> Objects()
+        {
+            objects.RemoveAll(g => g.destroyed);
+            return objects.ToList();
+        }
 
         private static List<MonoBehaviour> LiveBehaviours()
         {
@@ -163,7 +167,7 @@ namespace UnityEngine
 
         internal static IEnumerable<Object> FindObjects(Type type)
         {
-            foreach (GameObject go in Objects().ToList())
+            foreach (GameObject go in Objects())
             {
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) yield return go;
@@ -255,7 +259,6 @@ namespace UnityEngine
                     foreach (Component c in go.components.ToList()) DestroyComponent(c);
                     go.destroyed = true;
                     go.transform.parent?.children.Remove(go.transform);
-                    objects.Remove(go);
                     break;
                 case Transform t:
                     Debug.LogError("Destroying the transform component is not permitted; destroy the GameObject instead.");

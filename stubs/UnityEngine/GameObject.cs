@@ -145,14 +145,17 @@ namespace UnityEngine
                 if (!mb.destroyed) Messages.Call(mb, methodName, value, true);
         }
 
-        /// <summary>By name, active objects only; "a/b/c" walks down from the root a (creating blank children below a blank root).</summary>
+        /// <summary>By name, active objects only; "a/b/c" walks down from an object a, roots first ("/a/b": a root), creating blank
+        /// children below a blank object.</summary>
         public static GameObject Find(string name)
         {
             if (string.IsNullOrEmpty(name)) return null;
             if (!name.Contains('/'))
                 return Engine.Objects().FirstOrDefault(g => g.name == name && g.activeInHierarchy);
             string[] parts = name.TrimStart('/').Split('/');
-            foreach (GameObject root in Engine.Objects().Where(g => g.transform.parent == null && g.name == parts[0] && g.activeInHierarchy).ToList())
+            bool fromRoot = name.StartsWith("/");
+            var starts = Engine.Objects().Where(g => g.name == parts[0] && g.activeInHierarchy && (!fromRoot || g.transform.parent == null));
+            foreach (GameObject root in starts.OrderBy(g => g.transform.parent == null ? 0 : 1).ToList())
             {
                 Transform t = parts.Length == 1 ? root.transform : root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
                 if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
