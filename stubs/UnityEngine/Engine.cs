@@ -37,8 +37,8 @@ namespace UnityEngine
         /// <summary>What Application.version answers.</summary>
         public static string Version = "1.0";
 
-        public static int LoadedLevel { get; private set; }
-        public static string LoadedLevelName { get; private set; } = string.Empty;
+        internal static int LoadedLevel { get; private set; }
+        internal static string LoadedLevelName { get; private set; } = string.Empty;
 
         /// <summary>Application.persistentDataPath: a folder of this run, created on first use.</summary>
         public static string PersistentDataPath
