@@ -1,0 +1,129 @@
+// The host: plays Unity's part for the game. It sets the settings, registers the scene list, loads the first
+// scene, runs frames, and passes typed commands to the game (README: the commands).
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Text.RegularExpressions;
+using UnityEngine;
+
+public static class Program
+{
+    public static void Main(string[] args)
+    {
+        string api = Environment.GetEnvironmentVariable("GAME_API_URL");
+        for (int i = 0; i + 1 < args.Length; i++)
+        {
+            if (args[i] == "--api") api = args[i + 1];
+            if (args[i] == "--account") Engine.Account = args[i + 1];
+        }
+        if (!string.IsNullOrEmpty(api)) UseServer(api);
+        SceneList.Register();
+        Engine.LoadScene(0);
+        Settle();
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            string[] words = Regex.Matches(line, "\"[^\"]*\"|\\S+").Select(m => m.Value.Trim('"')).ToArray();
+            if (words.Length == 0) continue;
+            if (words[0] == "quit") break;
+            Console.WriteLine("> " + line);
+            try
+            {
+                Run(words);
+            }
+            catch (Exception e)
+            {
+                Console.WriteLine("Exception: " + (e is TargetInvocationException && e.InnerException != null ? e.InnerException : e));
+            }
+            Settle();
+        }
+    }
+
+    /// <summary>Points the game at the server stand-in: the API, the upload page beside it and the hosts WWW maps.</summary>
+    public static void UseServer(string apiUrl)
+    {
+        var api = new Uri(apiUrl);
+        GlobalVariable.ApiUrl = api.ToString();
+        GlobalVariable.UploadImageUrl = new Uri(api, "/upload.ashx").ToString();
+        Engine.ServerAddress = new Uri(api, "/").ToString();
+    }
+
+    /// <summary>Runs frames until no request or load is pending, and a few more.</summary>
+    public static void Settle()
+    {
+        do
+        {
+            Engine.RunUntil(() => !Engine.Pending, 60);
+            Engine.RunFrames(10);
+        } while (Engine.Pending);
+    }
+
+    private static void Run(string[] w)
+    {
+        string rest = string.Join(" ", w.Skip(2));
+        switch (w[0])
+        {
+            case "show":
+                if (w.Length > 1) Show(Find(w[1]).transform, "");
+                else foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)) Show(t, "");
+                break;
+            case "click":
+                UICamera.Click(Find(w[1]));
+                break;
+            case "type":
+                Find(w[1]).GetComponent<UIInput>().value = rest;
+                break;
+            case "call":
+                Call(Find(w[1]), w[2], w.Skip(3).ToArray());
+                break;
+            case "scene":
+                // What the cloud transition's animation event does (Loading.LoadScene).
+                Application.LoadLevelAsync(w.Length > 1 ? w[1] : SceneSingleInstance.GetInstance().SceneName);
+                break;
+            case "wait":
+                Engine.RunFor(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture));
+                break;
+            default:
+                Console.WriteLine("commands: show [path], click <path>, type <path> <text>, call <path> <Script.Method> [args], scene [name], wait <seconds>, quit");
+                break;
+        }
+    }
+
+    /// <summary>An active object by name or "root/child/..." path.</summary>
+    public static GameObject Find(string path) =>
+        GameObject.Find(path) ?? throw new ArgumentException("no active object " + path);
+
+    private static void Show(Transform t, string indent)
+    {
+        GameObject go = t.gameObject;
+        if (!go.activeInHierarchy) return;
+        string scripts = string.Join(", ", go.GetComponents<MonoBehaviour>().Select(m => m.GetType().Name));
+        string text = (go.GetComponents<UILabel>().FirstOrDefault() is UILabel l ? " \"" + l.text + "\"" : "")
+            + (go.GetComponents<UISprite>().FirstOrDefault() is UISprite s && !string.IsNullOrEmpty(s.spriteName) ? " sprite " + s.spriteName : "")
+            + (go.GetComponents<UIInput>().FirstOrDefault() is UIInput i ? " input \"" + i.value + "\"" : "");
+        Console.WriteLine(indent + t.name + (scripts == "" ? "" : " [" + scripts + "]") + text);
+        foreach (Transform child in t) Show(child, indent + "  ");
+    }
+
+    /// <summary>Calls Script.Method on the object, as an inspector-bound button or an animation event does.
+    /// Arguments are converted to the parameter types; an object parameter is given by its path.</summary>
+    private static void Call(GameObject go, string target, string[] args)
+    {
+        string[] parts = target.Split('.');
+        Component script = go.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().Name == parts[0])
+            ?? throw new ArgumentException(go.name + " has no script " + parts[0]);
+        MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+            .FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == args.Length)
+            ?? throw new ArgumentException(parts[0] + " has no method " + parts[1] + " with " + args.Length + " arguments");
+        object[] values = method.GetParameters().Select((p, n) => Convert(args[n], p.ParameterType)).ToArray();
+        method.Invoke(script, values);
+    }
+
+    private static object Convert(string arg, Type type)
+    {
+        if (type == typeof(GameObject)) return Find(arg);
+        if (typeof(Component).IsAssignableFrom(type)) return Find(arg).GetComponent(type);
+        if (type.IsEnum) return Enum.Parse(type, arg);
+        return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
+    }
+}
