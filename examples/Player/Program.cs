@@ -105,18 +105,22 @@ public static class Program
         foreach (Transform child in t) Show(child, indent + "  ");
     }
 
-    /// <summary>Calls Script.Method on the object, as an inspector-bound button or an animation event does.
-    /// Arguments are converted to the parameter types; an object parameter is given by its path.</summary>
+    /// <summary>Calls Script.Method on the object, as an inspector-bound button or an animation event does. Arguments are
+    /// converted to the parameter types; an object parameter is given by its path. A blank object (unwritten scene or
+    /// prefab content) gets the script when it lacks it, as the designer's object held it; the engine then starts it.</summary>
     private static void Call(GameObject go, string target, string[] args)
     {
         string[] parts = target.Split('.');
-        Component script = go.GetComponents<MonoBehaviour>().FirstOrDefault(m => m.GetType().Name == parts[0])
-            ?? throw new ArgumentException(go.name + " has no script " + parts[0]);
-        MethodInfo method = script.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
+        Type type = AppDomain.CurrentDomain.GetAssemblies().Select(a => a.GetType(parts[0])).FirstOrDefault(t => t != null)
+            ?? throw new ArgumentException("no script " + parts[0]);
+        bool had = go.GetComponents<MonoBehaviour>().Any(m => type.IsInstanceOfType(m));
+        Component script = go.GetComponent(type) ?? throw new ArgumentException(go.name + " has no " + parts[0]);
+        if (!had && parts[1] == "Start") return;
+        MethodInfo method = type.GetMethods(BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic)
             .FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == args.Length)
             ?? throw new ArgumentException(parts[0] + " has no method " + parts[1] + " with " + args.Length + " arguments");
         object[] values = method.GetParameters().Select((p, n) => Convert(args[n], p.ParameterType)).ToArray();
-        method.Invoke(script, values);
+        method.Invoke(method.IsStatic ? null : script, values);
     }
 
     private static object Convert(string arg, Type type)

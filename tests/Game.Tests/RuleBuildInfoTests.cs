@@ -5,10 +5,10 @@ public class RuleBuildInfoTests
     [Fact]
     public void GetRuleLoadBuild_FindsTheEntriesOfTheLayoutData()
     {
-        RuleBuildDataBase build = RuleBuildInfo.GetInstance().GetRuleLoadBuild("JJ1009");
+        RuleBuildDataBase build = RuleBuildInfo.GetInstance().GetRuleLoadBuild("JJ1001");
         RuleBuildDataBase obstacle = RuleBuildInfo.GetInstance().GetRuleLoadBuild("Farm_Obs_6");
 
-        Assert.Equal("JJ1009", build.name);
+        Assert.Equal("JJ1001", build.name);
         Assert.True(build.assistBoxNumberX > 0 && build.assistBoxNumberY > 0);
         Assert.NotNull(build.ruleBuildHind);
         Assert.Equal("Farm_Obs_6", obstacle.name);
