@@ -10,13 +10,13 @@ public static class Program
 {
     public static void Main(string[] args)
     {
-        string api = Environment.GetEnvironmentVariable("GAME_API_URL");
+        string api = Environment.GetEnvironmentVariable("GAME_API_URL") ?? "http://127.0.0.1:8090/api/";
         for (int i = 0; i + 1 < args.Length; i++)
         {
             if (args[i] == "--api") api = args[i + 1];
             if (args[i] == "--account") Engine.Account = args[i + 1];
         }
-        if (!string.IsNullOrEmpty(api)) UseServer(api);
+        UseServer(api);
         SceneList.Register();
         Engine.LoadScene(0);
         Settle();
@@ -48,14 +48,14 @@ public static class Program
         Engine.ServerAddress = new Uri(api, "/").ToString();
     }
 
-    /// <summary>Runs frames until no request or load is pending, and a few more.</summary>
+    /// <summary>Runs frames until no request or load is pending, and a few more (gives up after a minute of pending).</summary>
     public static void Settle()
     {
-        do
+        while (Engine.RunUntil(() => !Engine.Pending, 60))
         {
-            Engine.RunUntil(() => !Engine.Pending, 60);
             Engine.RunFrames(10);
-        } while (Engine.Pending);
+            if (!Engine.Pending) return;
+        }
     }
 
     private static void Run(string[] w)
@@ -64,8 +64,13 @@ public static class Program
         switch (w[0])
         {
             case "show":
-                if (w.Length > 1) Show(Find(w[1]).transform, "");
-                else foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)) Show(t, "");
+                if (w.Length > 1)
+                {
+                    Show(Find(w[1]).transform, "");
+                    break;
+                }
+                Console.WriteLine("scene " + Application.loadedLevelName);
+                foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)) Show(t, "");
                 break;
             case "click":
                 UICamera.Click(Find(w[1]));
