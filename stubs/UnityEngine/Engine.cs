@@ -14,6 +14,7 @@ namespace UnityEngine
         public const float FrameTime = 1f / 30f;
 
         private static readonly List<GameObject> objects = new List<GameObject>();
+        private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         private static readonly List<Object> toDestroy = new List<Object>();
         private static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         private static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
@@ -36,8 +37,8 @@ namespace UnityEngine
         /// <summary>What Application.version answers.</summary>
         public static string Version = "1.0";
 
-        public static int LoadedLevel { get; private set; }
-        public static string LoadedLevelName { get; private set; } = string.Empty;
+        internal static int LoadedLevel { get; private set; }
+        internal static string LoadedLevelName { get; private set; } = string.Empty;
 
         /// <summary>Application.persistentDataPath: a folder of this run, created on first use.</summary>
         public static string PersistentDataPath
@@ -72,8 +73,9 @@ namespace UnityEngine
         /// The settings (Account, ServerAddress, Version, PersistentDataPath) and the registered scenes stay.</summary>
         public static void Reset()
         {
-            foreach (GameObject go in objects.Where(g => g.transform.parent == null).ToList()) DestroyNow(go);
+            foreach (GameObject go in Objects().Where(g => g.transform.parent == null)) DestroyNow(go);
             objects.Clear();
+            behaviours.Clear();
             toDestroy.Clear();
             loads.Clear();
             levelsToLoad.Clear();
@@ -109,7 +111,7 @@ namespace UnityEngine
                 Debug.LogError($"Level {index} couldn't be loaded because it has not been added to the scene list.");
                 return;
             }
-            foreach (GameObject go in objects.Where(g => !g.destroyed && g.transform.parent == null && !g.keepOnLoad).ToList()) DestroyNow(go);
+            foreach (GameObject go in Objects().Where(g => g.transform.parent == null && !g.keepOnLoad)) DestroyNow(go);
             toDestroy.RemoveAll(o => o.destroyed);
             LoadedLevel = index;
             LoadedLevelName = scenes[index].name;
@@ -151,14 +153,21 @@ namespace UnityEngine
 
         internal static void Register(GameObject go) => objects.Add(go);
 
-        internal static IEnumerable<GameObject> Objects() => objects.Where(g => !g.destroyed);
+        internal static List<GameObject> Objects()
+        {
+            objects.RemoveAll(g => g.destroyed);
+            return objects.ToList();
+        }
 
-        private static IEnumerable<MonoBehaviour> LiveBehaviours() =>
-            objects.ToList().Where(g => !g.destroyed).SelectMany(g => g.components.OfType<MonoBehaviour>().ToList()).Where(m => !m.destroyed);
+        private static List<MonoBehaviour> LiveBehaviours()
+        {
+            behaviours.RemoveAll(m => m.destroyed);
+            return behaviours.ToList();
+        }
 
         internal static IEnumerable<Object> FindObjects(Type type)
         {
-            foreach (GameObject go in Objects().ToList())
+            foreach (GameObject go in Objects())
             {
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) yield return go;
@@ -179,6 +188,7 @@ namespace UnityEngine
                 if (wire) Blanks.Wire(mb);
                 return;
             }
+            behaviours.Add(mb);
             if (building != null)
             {
                 building.Add((mb, wire));
@@ -249,7 +259,6 @@ namespace UnityEngine
                     foreach (Component c in go.components.ToList()) DestroyComponent(c);
                     go.destroyed = true;
                     go.transform.parent?.children.Remove(go.transform);
-                    objects.Remove(go);
                     break;
                 case Transform t:
                     Debug.LogError("Destroying the transform component is not permitted; destroy the GameObject instead.");
