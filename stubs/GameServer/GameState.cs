@@ -339,7 +339,7 @@ namespace GameServer
         public List<int> StarChests = new List<int>();
         public Dictionary<string, int> SuccessLevels = new Dictionary<string, int>();
         public Dictionary<string, MapState> Maps = new Dictionary<string, MapState>();
-        public DateTime GoldenEggDay;
+        public bool GoldenEgg;
         public List<int> SignedDays = new List<int>();
         public int MakeUps;
         /// <summary>Diamonds topped up (the festival's top-up tiers count these).</summary>

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: hdsdhandler, the festivals (src/DoubleEggsService.cs).
-// Parameters: method, day. The festival rules are the server's own: a golden egg once a day
-// (m1 Success = available, m2 claims 10 diamonds); a 7-day sign-in calendar from
+// Parameters: method, day. The festival rules are the server's own: a golden egg once (the
+// festival gift: m1 Success = available, m2 claims 10 diamonds); a 7-day sign-in calendar from
 // GameState.FestivalStart paying 100 gold times the day (m3 shows it, m4 signs today free or an
 // earlier day for (AddCount+1)*10 diamonds); top-up tiers of 60, 300 and 980 diamonds topped up,
 // each paying ten times its gold once (m5 shows them, m6 claims one by its Money).
@@ -20,14 +20,14 @@ namespace GameServer
             switch (r.Method)
             {
                 case 1:
-                    return me.GoldenEggDay == s.Now.Date ? Request.Fail(null) : Request.Ok();
+                    return me.GoldenEgg ? Request.Fail(null) : Request.Ok();
                 case 2:
                 {
-                    if (me.GoldenEggDay == s.Now.Date)
+                    if (me.GoldenEgg)
                     {
-                        return Request.Fail("今天已经领取过了");
+                        return Request.Fail("您已经领取了新春大礼包");
                     }
-                    me.GoldenEggDay = s.Now.Date;
+                    me.GoldenEgg = true;
                     var reward = new List<RewardInfo> { new RewardInfo { ItemCode = "Money", ItemCount = 10 } };
                     s.Give(me, reward);
                     return Request.Ok(reward);
