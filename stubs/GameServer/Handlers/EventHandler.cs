@@ -36,6 +36,12 @@ namespace GameServer
                         return Request.Fail("事件已完成");
                     }
                     done.IsComplete = 1;
+                    if (room == r.Caller.Player.PlayerId)
+                    {
+                        // A house action done at home, counted by its code for tasks and achievements (TaskHandler.Conditions).
+                        string key = "eventhandler_2_" + done.EventCode.ToLowerInvariant();
+                        r.Caller.Counts[key] = s.Count(r.Caller, key) + 1;
+                    }
                     r.Caller.Player.PlayerGold += Gold;
                     return Request.Ok(Gold);
             }
