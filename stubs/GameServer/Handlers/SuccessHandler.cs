@@ -1,8 +1,8 @@
 // Stand-in for the game's server: successHandler (src/SuccessService.cs). Parameters: method,
 // successcode, level. An achievement's progress is the number of its RuleSuccessItem items the
-// player has (a build, dress or caught fish of that code) when it lists items, else the count of
-// successful requests named by RuleSuccess.Con ("action_method"). Level n (RuleSuccessLevel) is
-// reached at ComplateNum and pays its Point as SuccessPoint and 10 gold a point.
+// player has (a build, dress or caught fish of that code) when it lists items, else how often the
+// player did what RuleSuccess.Con names (TaskHandler.Progress). Level n (RuleSuccessLevel) is
+// reached at ComplateNum and pays its Point as SuccessPoint and its RuleTaskReward rows.
 // m1 lists, m2 shows one achievement's levels, m3 claims the next level (Code = SuccessPoint
 // total), m4 answers 1 when something can be claimed.
 using System.Collections.Generic;
@@ -31,8 +31,8 @@ namespace GameServer
                     {
                         SLevel = l.I("Level"),
                         SuccessPoint = l.I("Point"),
-                        RewardInfos = Rewards(l),
-                        Flag = l.I("Level") <= one.SLevel ? 1 : one.CompleteNum >= l.I("ComplateNum") ? 2 : 0,
+                        RewardInfos = TaskHandler.Rewards(s, one.SCode, l.I("Level")),
+                        Flag = l.I("Level") <= one.SLevel ? 1 : l.I("Level") == one.SLevel + 1 && one.EnableReward == 1 ? 2 : 0,
                     }).ToList());
                 case 3:
                 {
@@ -41,7 +41,7 @@ namespace GameServer
                     {
                         return Request.Fail("成就未达成");
                     }
-                    List<RewardInfo> rewards = Rewards(level);
+                    List<RewardInfo> rewards = TaskHandler.Rewards(s, one.SCode, r.I(2));
                     s.Give(me, rewards);
                     me.SuccessLevels[one.SCode] = r.I(2);
                     me.Player.SuccessPoint += level.I("Point");
@@ -60,18 +60,13 @@ namespace GameServer
             return s.Rules.Table("RuleSuccessLevel").Where(l => l.S("Code") == code).OrderBy(l => l.I("Level")).ToList();
         }
 
-        private static List<RewardInfo> Rewards(JToken level)
-        {
-            return new List<RewardInfo> { new RewardInfo { ItemCode = "Gold", ItemCount = level.I("Point") * 10 } };
-        }
-
         private static Success Achievement(GameState s, PlayerData me, JToken row)
         {
             string code = row.S("Code");
             var items = s.Rules.Table("RuleSuccessItem").Where(i => i.S("Code") == code).Select(i => i.S("ItemCode"))
                 .Select(item => new SuccessItem { ItemCode = item, IsGet = Has(me, item) ? 1 : 0 }).ToList();
             int level = me.SuccessLevels.TryGetValue(code, out int l) ? l : 0;
-            int done = items.Count > 0 ? items.Count(i => i.IsGet == 1) : s.Count(me, row.S("Con"));
+            int done = items.Count > 0 ? items.Count(i => i.IsGet == 1) : TaskHandler.Progress(s, me, row.S("Con"));
             JToken next = Levels(s, code).FirstOrDefault(x => x.I("Level") == level + 1);
             bool reached = next != null && done >= next.I("ComplateNum");
             return new Success { SId = row.I("SuccessId"), SCode = code, SLevel = level, CompleteNum = done, Items = items, EnableReward = reached ? 1 : 0, IsComplate = reached || level == 3 ? 1 : 0 };

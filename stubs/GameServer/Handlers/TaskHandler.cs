@@ -1,6 +1,7 @@
 // Stand-in for the game's server: taskHandler (src/TaskService.cs). Parameters: method, taskcode.
-// A task's progress is the player's count of successful requests named by RuleTask.TaskCon
-// ("action_method", e.g. "fishHandler_4"); a level is reached at RuleTaskLevel.ComplateNum.
+// A task's progress is the count of what the player did of its RuleTask.TaskCon, a condition the
+// rule data names (Conditions: the requests that are that action); a level is reached at
+// RuleTaskLevel.ComplateNum.
 // m1 lists the tasks (SLevel = levels claimed) and the claimed star chests; m2 claims the next
 // level's RuleTaskReward rows; m3 opens a star chest (3, 6, 9, 12, 15 stars) with its RuleStarGift rows.
 using System.Collections.Generic;
@@ -12,6 +13,31 @@ namespace GameServer
     public static class TaskHandler
     {
         private static readonly int[] Chests = { 3, 6, 9, 12, 15 };
+
+        /// <summary>
+        /// The conditions of the rule data (RuleTask.TaskCon, RuleSuccess.Con) as the successful requests the server
+        /// counts: sending help (friendHandler m3), or an event of a house action done in one's own house (eventHandler
+        /// m2, by its EventCode: MC_1 sit down, MC_2 sleep, MC_7 water).
+        /// </summary>
+        private static readonly Dictionary<string, string> Conditions = new Dictionary<string, string>
+        {
+            { "SendHelpCount", "friendhandler_3" },
+            { "SitDownRestCount", "eventhandler_2_mc_1" },
+            { "SleepCount", "eventhandler_2_mc_2" },
+            { "WateringOwner", "eventhandler_2_mc_7" },
+        };
+
+        /// <summary>How often the player did what the condition names.</summary>
+        public static int Progress(GameState s, PlayerData me, string condition)
+        {
+            return s.Count(me, Conditions.TryGetValue(condition, out string key) ? key : condition);
+        }
+
+        /// <summary>The RuleTaskReward rows of a task's or an achievement's level.</summary>
+        public static List<RewardInfo> Rewards(GameState s, string code, int level)
+        {
+            return s.Rules.Table("RuleTaskReward").Where(w => w.S("Code") == code && w.I("RewardLevel") == level).Select(Rules.Reward).ToList();
+        }
 
         public static Reply Handle(GameState s, Request r)
         {
@@ -29,8 +55,7 @@ namespace GameServer
                     {
                         return Request.Fail("任务未完成");
                     }
-                    List<RewardInfo> rewards = s.Rules.Table("RuleTaskReward").Where(w => w.S("Code") == task.SCode && w.I("RewardLevel") == task.SLevel + 1)
-                        .Select(Rules.Reward).ToList();
+                    List<RewardInfo> rewards = Rewards(s, task.SCode, task.SLevel + 1);
                     s.Give(me, rewards);
                     me.TaskLevels[task.SCode] = task.SLevel + 1;
                     return Request.Ok(rewards);
@@ -55,7 +80,7 @@ namespace GameServer
         {
             string code = rule.S("TaskCode");
             int level = me.TaskLevels.TryGetValue(code, out int l) ? l : 0;
-            int done = s.Count(me, rule.S("TaskCon"));
+            int done = Progress(s, me, rule.S("TaskCon"));
             JToken next = s.Rules.Table("RuleTaskLevel").FirstOrDefault(t => t.S("TaskCode") == code && t.I("TaskLevel") == level + 1);
             bool reached = level < 3 && next != null && done >= next.I("ComplateNum");
             return new Success { SId = rule.I("SuccessId"), SCode = code, SLevel = level, CompleteNum = done, EnableReward = reached ? 1 : 0, IsComplate = reached || level == 3 ? 1 : 0 };
