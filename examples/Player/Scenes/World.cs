@@ -1,10 +1,34 @@
-// The scene "World". For now only what the account jobs need to arrive there; the World issue fills it.
+// The scene "World": the island with the players (MainView on UI Root), the houses, the camera and its drag, the floor
+// grid the figures walk on, and the tutorial.
+using System.Reflection;
 using UnityEngine;
 
 public static partial class SceneList
 {
     private static void WorldScene()
     {
-        Engine.Root("UI Root");
+        GameObject ui = Engine.Root("UI Root");
+        // The festival icon (Main/JinDan) asks for the golden egg at its start, before MainView hides it.
+        ui.transform.Find("Main/JinDan").gameObject.AddComponent<DoubleEggsManager>();
+        MainView main = ui.AddComponent<MainView>();
+        // The houses on the island (TeachManager finds them by name).
+        main.house = Engine.Root("Houses").transform;
+        // The figure prefab: FishingView.cs:217 loads the player prefab from Prefab/Player/Player_35.
+        main.playerPrefab = Resources.Load<GameObject>("Prefab/Player/Player_35");
+
+        GameObject camera = Engine.Root("Main Camera");
+        camera.AddComponent<Camera>();
+        // The drag moves this camera; the ground layers follow it.
+        camera.AddComponent<WorldDrag>()._Camera = camera.transform;
+        camera.AddComponent<WorldGroundMove>();
+
+        WorldPathFinding path = Engine.Root("WorldPathFinding").AddComponent<WorldPathFinding>();
+        // The floor grid (floorPointList) is scene data that InitFloor made; it is made as the scene loads. Its tile
+        // markers (ttt) are not shown.
+        path.ttt = path.transform.Find("ttt").gameObject;
+        path.ttt.SetActive(false);
+        typeof(WorldPathFinding).GetMethod("InitFloor", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(path, null);
+
+        Engine.Root("TeachManager").AddComponent<TeachManager>();
     }
 }
