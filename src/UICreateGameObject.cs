@@ -201,7 +201,7 @@ public class UICreateGameObject : MonoBehaviour
             MainView _main = _UiRoot.GetComponent<MainView>();
             if (_main != null)
             {
-                _main.OpenWorldDrag(true);
+                _main.OpenWorldDrag(false);
             }
         }
     }
