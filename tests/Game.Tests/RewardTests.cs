@@ -1,0 +1,397 @@
+// The events and rewards jobs J1-J7 (shared/JOBS.md), and the rules and error paths they rest on.
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class RewardTests : GameTest
+{
+    private const string Ok = "UI Root/AlertView/AlertConfirm/okBtn";
+    private const string Menu = "UI Root/Right/Sprite/Container/Grid/";
+
+    private GameServer.PlayerData Me => State.FindByCode("demo1");
+
+    /// <summary>Signs in to World with the tutorial done, after giving the player on the server the state the test needs.</summary>
+    private void Enter(System.Action<GameServer.PlayerData> state = null)
+    {
+        Register("demo1");
+        state?.Invoke(Me);
+        PlayerPrefs.SetInt("Teach", 1);
+        SignIn();
+    }
+
+    /// <summary>The server's draws take the first row of a table.</summary>
+    private class FirstRow : System.Random
+    {
+        public override int Next(int maxValue) => 0;
+    }
+
+    /// <summary>The festival icon's script in World (on Main/JinDan, which MainView hides).</summary>
+    private static DoubleEggsManager Festival => Find("UI Root").transform.Find("Main/JinDan").GetComponent<DoubleEggsManager>();
+
+    /// <summary>A festival panel's grid of n cells: prefab content, not written.</summary>
+    private static void Cells(string prefab, int n) =>
+        Resources.Load<GameObject>("Prefab/UI/DoubleEggs/" + prefab).transform.Find("Grid").gameObject.AddComponent<UIGrid>().transform.GetChild(n - 1);
+
+    /// <summary>The gashapon screen (the menu's line1/Egg) with the prefab content its code counts on: the screen's five
+    /// parts, the machine list's five rows, and the prize panel's first grid and sixteen slots, each a picture and a grid
+    /// of three stars.</summary>
+    private static GashaponManager Gashapon()
+    {
+        UICamera.Click(Find(Menu + "line1/Egg"));
+        GameObject screen = Find("UI Root/Gashapon(Clone)");
+        screen.transform.GetChild(4);
+        screen.transform.Find("grid").GetChild(4);
+        Transform slots = screen.transform.Find("gashaponRight").GetChild(1).GetChild(0);
+        slots.gameObject.AddComponent<UIGrid>();
+        for (int i = 0; i < 16; i++)
+        {
+            slots.Find("slot" + i).gameObject.AddComponent<UITexture>();
+            slots.Find("slot" + i + "/stars").gameObject.AddComponent<UIGrid>().transform.GetChild(2);
+        }
+        GashaponManager gashapon = screen.AddComponent<GashaponManager>();
+        Settle();
+        return gashapon;
+    }
+
+    /// <summary>The machine the carousel stops at (ScrollObject.State, when it reaches the centre), and its prize panel.</summary>
+    private static Transform Machine(GashaponManager gashapon, int eggId)
+    {
+        gashapon.ResetTargetItem(RuleData.GetInstance().GetEgg(eggId));
+        UICamera.Click(gashapon.gashaponsTarget.gameObject);
+        Settle();
+        return gashapon.transform.GetChild(3).Find("Gashapon_Right2");
+    }
+
+    /// <summary>The wheel (World's Main/Rotary); its first part, which holds the Center button, is prefab content.</summary>
+    private static RotaryManager Wheel()
+    {
+        UICamera.Click(Find("UI Root/Main/Rotary"));
+        GameObject wheel = Find("UI Root/Rotary(Clone)");
+        wheel.transform.GetChild(0);
+        RotaryManager rotary = wheel.AddComponent<RotaryManager>();
+        Settle();
+        return rotary;
+    }
+
+    private static string Text(Transform t) => t.GetComponent<UILabel>().text;
+
+    /// <summary>The achievement view (the menu's line4/Success), showing the achievement's levels (cell n of the first tab,
+    /// then its gift button).</summary>
+    private static Transform AchievementLevels(int cell)
+    {
+        UICamera.Click(Find(Menu + "line4/Success"));
+        Settle();
+        UICamera.Click(Find("SuccessView/Back/list/Scroll View/Grid/0/" + cell));
+        UICamera.Click(Find("SuccessView/Back/detail/Labels/GiftButton"));
+        Settle();
+        return Find("SuccessDialogView/Container/Item/Items_Container").transform;
+    }
+
+    /// <summary>The task view (World's Main/Task); its chests hold their labels (prefab content).</summary>
+    private static Transform Tasks()
+    {
+        Transform chests = Resources.Load<GameObject>("Prefab/UI/Task/Mission").transform.Find("Top/TopBack/GiftSlider");
+        for (int i = 1; i <= 5; i++)
+            chests.Find("Gift_" + i + "/Label").gameObject.AddComponent<UILabel>();
+        UICamera.Click(Find("UI Root/Main/Task"));
+        Settle();
+        return Find("TaskView").transform;
+    }
+
+    private static List<Success> TaskList()
+    {
+        List<Success> tasks = null;
+        TaskService.CtosAction(1, string.Empty, o => tasks = ((TaskService.TaskListResponse)o).Body);
+        Settle();
+        return tasks;
+    }
+
+    [Fact]
+    public void J1_TheGoldenEggGiftIsClaimed()
+    {
+        Enter();
+        DoubleEggsManager festival = Festival;
+        festival.OpenJinDanPanel();
+        UICamera.Click(Find("UI Root/SpringEgg(Clone)"));
+        Settle();
+        Assert.Equal(100 + 10, P.PlayerMoney);
+        Assert.Equal(P.PlayerMoney, Me.Player.PlayerMoney);
+        Assert.False(festival.GetComponent<UISprite>().enabled);
+        Assert.Null(Find("SpringEgg(Clone)"));
+    }
+
+    [Fact]
+    public void J1_AClaimedGoldenEggStaysClaimed()
+    {
+        Enter(m => m.GoldenEgg = true);
+        Festival.OpenJinDanPanel();
+        Assert.Equal("您已经领取了新春大礼包", FloatAlert);
+        Assert.Null(Find("SpringEgg(Clone)"));
+
+        DoubleEggsService.CtosAction(2);
+        Settle();
+        Assert.Equal("您已经领取了新春大礼包", FloatAlert);
+        Assert.Equal(100, Me.Player.PlayerMoney);
+    }
+
+    [Fact]
+    public void J2_SigningTodayInTheFestivalCalendar()
+    {
+        Enter();
+        Cells("SpringSign", 7);
+        Festival.OpenChristmasPanel();
+        Settle();
+        Transform today = Find("UI Root/SpringSign(Clone)/Grid").transform.GetChild(0);
+        Assert.Equal(("1", "SpringFestival_YellowBack"), (today.name, today.GetComponent<UISprite>().spriteName));
+        Assert.Equal("×100", Text(today.Find("Num")));
+        UICamera.Click(today.gameObject);
+        Settle();
+        Assert.Equal(1000 + 100, P.PlayerGold);
+        Assert.Equal(new[] { 1 }, Me.SignedDays);
+        Assert.NotNull(today.Find("Sign(Clone)"));
+    }
+
+    [Fact]
+    public void J2_AMissedDayIsSignedForDiamondsAndASignedDayStaysSigned()
+    {
+        State.FestivalStart = System.DateTime.UtcNow.Date.AddDays(-2);
+        Enter();
+        Cells("SpringSign", 7);
+        Festival.OpenChristmasPanel();
+        Settle();
+        Transform grid = Find("UI Root/SpringSign(Clone)/Grid").transform;
+        Assert.True(grid.GetChild(0).Find("Middle").gameObject.activeSelf);
+        UICamera.Click(grid.GetChild(0).gameObject);
+        UICamera.Click(Find(Ok));
+        Settle();
+        Assert.Equal((1000 + 100, 100 - 10), (Me.Player.PlayerGold, Me.Player.PlayerMoney));
+        Assert.Equal(1000 + 100, P.PlayerGold);
+
+        DoubleEggsService.CtosAction(4, 1);
+        Settle();
+        Assert.Equal("不能签到", FloatAlert);
+        DoubleEggsService.CtosAction(4, 5);
+        Settle();
+        Assert.Equal("不能签到", FloatAlert);
+        UnityEngine.Object.Destroy(Find("UI Root/SpringSign(Clone)"));
+        Settle();
+        Festival.OpenChristmasPanel();
+        Settle();
+        Transform signed = Find("UI Root/SpringSign(Clone)/Grid").transform.GetChild(0);
+        Assert.Equal("DoubleEggs_SignIconFore", signed.Find("Middle").GetComponent<UISprite>().spriteName);
+        Assert.Equal(1, Me.MakeUps);
+    }
+
+    [Fact]
+    public void J3_AReachedTopUpTierIsClaimedOnce()
+    {
+        Enter(m => m.ToppedUp = 300);
+        Cells("SpringBuy", 3);
+        Festival.OpenNewYearPanel();
+        Settle();
+        Transform panel = Find("UI Root/SpringBuy(Clone)").transform;
+        Assert.Equal("300", Text(panel.Find("Main/Girl/Circle/num")));
+        Transform first = panel.Find("Grid/60/Sprite");
+        Assert.Equal("DoubleEggs_NoSignButton", panel.Find("Grid/980/Sprite").GetComponent<UISprite>().spriteName);
+        UICamera.Click(first.gameObject);
+        Settle();
+        Assert.Equal(1000 + 600, P.PlayerGold);
+        Assert.Equal("DoubleEggs_SignedButton", first.GetComponent<UISprite>().spriteName);
+
+        DoubleEggsService.CtosAction(6, 60);
+        Settle();
+        DoubleEggsService.CtosAction(6, 980);
+        Settle();
+        Assert.Equal("不能领取", FloatAlert);
+        Assert.Equal(1000 + 600, Me.Player.PlayerGold);
+    }
+
+    [Fact]
+    public void J4_ADrawPaysAPrizeOfTheMachineAndChargesItsPrice()
+    {
+        State.Random = new FirstRow();
+        Enter();
+        GashaponManager gashapon = Gashapon();
+        Assert.Equal(new[] { "EGG001", "EGG002", "EGG003" }, gashapon.GetComponentsInChildren<ScrollObject>().Take(3).Select(s => s.ruleEgg.ECode));
+        Transform panel = Machine(gashapon, 2);
+        Assert.Equal("再抽10必获得3星道具", Text(panel.GetChild(3)));
+        UICamera.Click(panel.GetChild(2).gameObject);
+        Settle();
+        Assert.Equal(100 - 20 + 5, P.PlayerMoney);
+        Assert.Equal(P.PlayerMoney, Me.Player.PlayerMoney);
+
+        // The machine's animation ends on its event: the prize dialog.
+        GashaponMachines machine = gashapon.GetComponentInChildren<GashaponMachines>();
+        machine.MachinesResponse();
+        Settle();
+        Transform dialog = machine.transform.parent.Find("singleDialog(Clone)").GetChild(2);
+        Assert.Equal("再抽9必获得3星道具", Text(dialog.GetChild(3)));
+    }
+
+    [Fact]
+    public void J4_TheTenthDiamondDrawGivesAThreeStarPrize()
+    {
+        State.Random = new FirstRow();
+        Enter(m => m.EggDraws["EGG002"] = 9);
+        Transform panel = Machine(Gashapon(), 2);
+        Assert.Equal("再抽1必获得3星道具", Text(panel.GetChild(3)));
+        UICamera.Click(panel.GetChild(2).gameObject);
+        Settle();
+        Assert.Contains(Me.Builds, b => b.BuildCode == "JJ1003");
+        Assert.True(UIStatus.BuildChange);
+        Assert.Equal(0, Me.EggDraws["EGG002"]);
+    }
+
+    [Fact]
+    public void J4_ShortOfTheMachinesCurrencyOffersTheShop()
+    {
+        Enter(m => m.Player.PlayerGold = 100);
+        Transform panel = Machine(Gashapon(), 1);
+        UICamera.Click(panel.GetChild(2).gameObject);
+        UICamera.Click(Find(Ok));
+        Settle();
+        Assert.NotNull(Find("BuyGoldView"));
+        Assert.Equal(100, Me.Player.PlayerGold);
+        Assert.Empty(Me.EggDraws);
+    }
+
+    [Fact]
+    public void J5_ASpinPaysTheSlotTheWheelStopsAt()
+    {
+        State.Random = new FirstRow();
+        Enter();
+        RotaryManager wheel = Wheel();
+        Assert.True(wheel.rotaryFree.gameObject.activeSelf);
+        UICamera.Click(wheel.transform.GetChild(0).Find("Center").gameObject);
+        Settle();
+        Assert.Equal("今日剩余次数 4/5", Text(wheel.rotaryStart.GetChild(0)));
+        Assert.Equal(100 + 50, P.PlayerMoney);
+
+        // The wheel's animation events: the prize turns to the pointer, then the wheel stops.
+        RotaryResponse events = wheel.middle.gameObject.AddComponent<RotaryResponse>();
+        wheel.middle.Find("DZP001").GetChild(0).GetComponent<UILabel>().text = "50";
+        events.RotaryAnimaResponse();
+        events.RotaryStopAnimaResponse();
+        Transform dialog = Find("UI Root/rotaryDialog(Clone)").transform;
+        Assert.Equal("50", Text(dialog.GetChild(2).GetChild(0).GetChild(0).GetChild(0)));
+        Assert.False(wheel.colliderMask.enabled);
+    }
+
+    [Fact]
+    public void J5_TheDaysSpinsRunOutAndComeBackTheNextDay()
+    {
+        Enter(m =>
+        {
+            m.SpinDay = System.DateTime.UtcNow.Date;
+            m.Spins = 5;
+        });
+        RotaryManager wheel = Wheel();
+        Assert.Equal("今日剩余次数 0/5", Text(wheel.rotaryStart.GetChild(0)));
+        UICamera.Click(wheel.transform.GetChild(0).Find("Center").gameObject);
+        Settle();
+        Assert.Equal("今日次数已用完", FloatAlert);
+
+        Me.Spins = 1;
+        Me.Player.PlayerMoney = 5;
+        TurntableService.CtosAction(2);
+        Settle();
+        Assert.Equal("钻石不足", FloatAlert);
+
+        State.Clock = () => System.DateTime.UtcNow.AddDays(1);
+        Assert.True(Wheel().rotaryFree.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void J6_ClaimingAnAchievementLevelRaisesThePoints()
+    {
+        Enter(m => m.Counts["friendhandler_3"] = 1);
+        Transform levels = AchievementLevels(1);
+        Assert.Equal("第一级", Text(levels.GetChild(0).Find("Card")));
+        UICamera.Click(levels.GetChild(0).Find("lingqu").gameObject);
+        Settle();
+        Assert.Equal(10, P.SuccessPoint);
+        Assert.Equal(10, Me.Player.SuccessPoint);
+        Assert.Equal(1000 + 100, P.PlayerGold);
+        Assert.Equal("10", Find("SuccessView/Back/Tip").GetComponentInChildren<UILabel>().text);
+        Assert.False(Find("SuccessView").transform.Find("Back/list/Scroll View/Grid/0/1/RedCircle").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void J6_OnlyTheNextReachedLevelIsClaimed()
+    {
+        Enter(m => m.Counts["friendhandler_3"] = 5);
+        Transform levels = AchievementLevels(1);
+        Assert.False(levels.GetChild(0).Find("weidacheng").gameObject.activeSelf);
+        Assert.True(levels.GetChild(1).Find("weidacheng").gameObject.activeSelf);
+
+        SuccessService.CtosAction(3, "CJ002", 2);
+        Settle();
+        Assert.Equal("成就未达成", FloatAlert);
+        SuccessService.CtosAction(3, "CJ001", 1);
+        Settle();
+        Assert.Equal("成就未达成", FloatAlert);
+        Assert.Equal(0, Me.Player.SuccessPoint);
+    }
+
+    [Fact]
+    public void J7_ClaimingATaskLevelAddsAStar()
+    {
+        Enter(m => m.Counts["eventhandler_2_mc_1"] = 1);
+        Transform view = Tasks();
+        Transform sit = view.Find("Down/Scroll View/Grid").GetChild(0);
+        UICamera.Click(sit.Find("rewardBtn").gameObject);
+        Settle();
+        Assert.Equal(1, Me.TaskLevels["RW001"]);
+        Assert.Equal(1000 + 50, P.PlayerGold);
+        Assert.Equal("Mission_StarBig", sit.Find("Stars_Container/star_1").GetComponent<UISprite>().spriteName);
+        Assert.Equal("1", view.Find("Top/TopBack/DailyGains/Star").GetComponentInChildren<UILabel>().text);
+        Assert.NotNull(Find("TaskView_Dialog"));
+    }
+
+    [Fact]
+    public void J7_AStarChestOpensOnceWhenTheStarsReachIt()
+    {
+        Enter(m => m.TaskLevels["RW001"] = 3);
+        Transform chests = Tasks().Find("Top/TopBack/GiftSlider");
+        UICamera.Click(chests.Find("Gift_2").gameObject);
+        Assert.True(Find("TaskBox/Back/Button_2").activeSelf);
+        UnityEngine.Object.Destroy(Find("TaskBox"));
+        Settle();
+
+        UICamera.Click(chests.Find("Gift_1").gameObject);
+        UICamera.Click(Find("TaskBox/Back/Button_1"));
+        Settle();
+        Assert.True(chests.Find("Gift_1/baoxiang1_2").gameObject.activeSelf);
+        Assert.Equal(new[] { 3 }, Me.StarChests);
+        Assert.Equal((1000 + 200, 1000), (Me.Player.PlayerGold, P.PlayerGold));
+
+        TaskService.CtosAction(3, "3");
+        Settle();
+        Assert.Equal("星级不足或已领取", FloatAlert);
+        TaskService.CtosAction(2, "RW002");
+        Settle();
+        Assert.Equal("任务未完成", FloatAlert);
+    }
+
+    [Fact]
+    public void J7_WhatThePlayerDoesAtHomeAndForFriendsMakesItsTasksClaimable()
+    {
+        Register("friend");
+        Enter(m =>
+        {
+            State.AddBuild(m, "JJ1002").BuildFlag = 1;
+            State.AddBuild(m, "JJ3002").BuildFlag = 1;
+        });
+        EventService.CtosAction(1, P.PlayerId);
+        Settle();
+        foreach (EventModel e in UserData.Instance().EventData)
+        {
+            EventService.CtosAction(2, P.PlayerId, e.EventId);
+            Settle();
+        }
+        FriendService.CtosAction(3, State.FindByCode("friend").Player.PlayerId);
+        Settle();
+        Assert.Equal(new[] { 1, 1, 1 }, TaskList().Select(t => t.EnableReward));
+    }
+}
