@@ -79,7 +79,7 @@ public static class Program
                 Find(w[1]).GetComponent<UIInput>().value = rest;
                 break;
             case "call":
-                Call(Find(w[1]), w[2], w.Skip(3).ToArray());
+                Call(FindShownOrHidden(w[1]), w[2], w.Skip(3).ToArray());
                 break;
             case "scene":
                 // What the cloud transition's animation event does (Loading.LoadScene).
@@ -97,6 +97,15 @@ public static class Program
     /// <summary>An active object by name or "root/child/..." path.</summary>
     public static GameObject Find(string path) =>
         GameObject.Find(path) ?? throw new ArgumentException("no active object " + path);
+
+    /// <summary>An object by "root/child/..." path, hidden ones too: a button bound in the editor may call a script on a hidden
+    /// object.</summary>
+    private static GameObject FindShownOrHidden(string path)
+    {
+        int slash = path.IndexOf('/');
+        return GameObject.Find(path) ?? (slash > 0 ? Find(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1))?.gameObject : null)
+            ?? throw new ArgumentException("no object " + path);
+    }
 
     private static void Show(Transform t, string indent)
     {
