@@ -168,12 +168,13 @@ public class RewardTests : GameTest
         Assert.Equal((1000 + 100, 100 - 10), (Me.Player.PlayerGold, Me.Player.PlayerMoney));
         Assert.Equal(1000 + 100, P.PlayerGold);
 
-        DoubleEggsService.CtosAction(4, 1);
-        Settle();
-        Assert.Equal("不能签到", FloatAlert);
-        DoubleEggsService.CtosAction(4, 5);
-        Settle();
-        Assert.Equal("不能签到", FloatAlert);
+        foreach (int signedOrToCome in new[] { 1, 5 })
+        {
+            DoubleEggsService.CtosAction(4, signedOrToCome);
+            Settle();
+            Assert.Equal("不能签到", FloatAlert);
+        }
+        Assert.Equal(new[] { 1 }, Me.SignedDays);
         UnityEngine.Object.Destroy(Find("UI Root/SpringSign(Clone)"));
         Settle();
         Festival.OpenChristmasPanel();
@@ -199,11 +200,12 @@ public class RewardTests : GameTest
         Assert.Equal(1000 + 600, P.PlayerGold);
         Assert.Equal("DoubleEggs_SignedButton", first.GetComponent<UISprite>().spriteName);
 
-        DoubleEggsService.CtosAction(6, 60);
-        Settle();
-        DoubleEggsService.CtosAction(6, 980);
-        Settle();
-        Assert.Equal("不能领取", FloatAlert);
+        foreach (int claimedOrNotReached in new[] { 60, 980 })
+        {
+            DoubleEggsService.CtosAction(6, claimedOrNotReached);
+            Settle();
+            Assert.Equal("不能领取", FloatAlert);
+        }
         Assert.Equal(1000 + 600, Me.Player.PlayerGold);
     }
 
@@ -378,16 +380,13 @@ public class RewardTests : GameTest
     public void J7_WhatThePlayerDoesAtHomeAndForFriendsMakesItsTasksClaimable()
     {
         Register("friend");
-        Enter(m =>
+        // Today's events of the house: sitting down (MC_1) and watering (MC_7).
+        Enter(m => State.Events.AddRange(new[] { "MC_1", "MC_7" }.Select((code, i) =>
+            new GameServer.RoomEvent { EventId = i + 1, EventCode = code, RoomId = m.Player.PlayerId, Day = System.DateTime.UtcNow.Date })));
+        Assert.Equal(new[] { 0, 0, 0 }, TaskList().Select(t => t.EnableReward));
+        foreach (int id in new[] { 1, 2 })
         {
-            State.AddBuild(m, "JJ1002").BuildFlag = 1;
-            State.AddBuild(m, "JJ3002").BuildFlag = 1;
-        });
-        EventService.CtosAction(1, P.PlayerId);
-        Settle();
-        foreach (EventModel e in UserData.Instance().EventData)
-        {
-            EventService.CtosAction(2, P.PlayerId, e.EventId);
+            EventService.CtosAction(2, P.PlayerId, id);
             Settle();
         }
         FriendService.CtosAction(3, State.FindByCode("friend").Player.PlayerId);
