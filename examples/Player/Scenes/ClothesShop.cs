@@ -1,9 +1,26 @@
-// The scene "ClothesShop": its root objects and their game scripts (to be filled by the issue of its area).
+// The scene "ClothesShop": the clothes shop, the face shop and the wardrobe (DressShopView on UI Root; UIStatus picks the
+// panel), and the model "Player" they dress (UserFaceService takes the face from Player/DR/...).
 using UnityEngine;
 
 public static partial class SceneList
 {
     private static void ClothesShopScene()
     {
+        GameObject ui = Engine.Root("UI Root");
+        // Shown only on their step: the face shop after its start page (NextStep), the cart (ShowCart), the sell panel (RecoveryClothes).
+        foreach (string panel in new[] { "FaceShopPlayer", "Cart", "Wardrobe" }) ui.transform.Find(panel).gameObject.SetActive(false);
+        // The sell panel's tabs: a label each for "全部" and the six RuleDressBigType rows, each with its selection sprite.
+        for (int i = 1; i <= 7; i++)
+        {
+            Transform tab = ui.transform.Find("Wardrobe/insertDialog/" + i);
+            tab.gameObject.AddComponent<UILabel>();
+            tab.Find("Selected").gameObject.AddComponent<UISprite>();
+        }
+        GameObject player = Engine.Root("Player");
+        ui.AddComponent<DressShopView>().playerGameOjbect = player;
+        Transform skins = ui.transform.Find("FaceShopPlayer/SelectColor/Items");
+        // Its skin buttons are named by the skin number 01..08 (fs = "FS0" + name), as in CreatePlayer.
+        for (int n = 1; n <= 8; n++) skins.Find("0" + n).gameObject.AddComponent<UISprite>();
+        skins.gameObject.AddComponent<FsSkin>().playerGameOjbect = player;
     }
 }
