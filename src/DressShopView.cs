@@ -1292,7 +1292,7 @@ public class DressShopView : MonoBehaviour
     }
 
     private void DressBackConfirm() {
-        UIStatus.InDressShop = false;
+        UIStatus.InPlayerDress = false;
         buyGoods.Clear();
         SceneSingleInstance.GetInstance().ChangeScene(UIStatus.From);
     }
