@@ -1,7 +1,7 @@
 // Stand-in for the game's server: shopHandler (src/ShopService.cs). Parameters: method,
 // itemCodes (JSON string array), fs. m1/m2/m5 list the furniture, clothes and face shops
 // (InfoCode = method: the client files the list by it); m3 buys furniture, m4 clothes, m6 face
-// items (and a new skin when fs is set); LinkBody carries the gold (Code) and diamond (InfoCode) totals.
+// items and/or a new skin (fs, when set); LinkBody carries the gold (Code) and diamond (InfoCode) totals.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -33,12 +33,15 @@ namespace GameServer
                 case 4:
                 case 6:
                 {
-                    string failed = s.Buy(me, r.Json<string>(1), s.Shop(r.Method == 4 ? 2 : 5, me), out _, out _);
+                    List<string> codes = r.Json<string>(1);
+                    // The face shop may change the skin alone (no codes, fs set).
+                    bool skinOnly = r.Method == 6 && codes.Count == 0 && r.P(2) != "";
+                    string failed = skinOnly ? null : s.Buy(me, codes, s.Shop(r.Method == 4 ? 2 : 5, me), out _, out _);
                     if (failed != null)
                     {
                         return Request.Fail(failed);
                     }
-                    List<Dress> dresses = r.Json<string>(1).Select(code => s.Wear(me, s.AddDress(me, code))).ToList();
+                    List<Dress> dresses = codes.Select(code => s.Wear(me, s.AddDress(me, code))).ToList();
                     if (r.Method == 6 && r.P(2) != "")
                     {
                         me.Player.PlayerFs = r.P(2);
