@@ -9,12 +9,13 @@ public static partial class SceneList
         GameObject ui = Engine.Root("UI Root");
         // Shown only on their step: the face shop after its start page (NextStep), the cart (ShowCart), the sell panel (RecoveryClothes).
         foreach (string panel in new[] { "FaceShopPlayer", "Cart", "Wardrobe" }) ui.transform.Find(panel).gameObject.SetActive(false);
-        // The sell panel's tabs: a label each for "全部" and the six RuleDressBigType rows, each with its selection sprite.
+        // The sell panel's tabs: a label each for "全部" and the six RuleDressBigType rows, each with its selection sprite
+        // (written objects, not blanks: a hidden sprite stays unfound, as the panel expects).
         for (int i = 1; i <= 7; i++)
         {
-            Transform tab = ui.transform.Find("Wardrobe/insertDialog/" + i);
-            tab.gameObject.AddComponent<UILabel>();
-            tab.Find("Selected").gameObject.AddComponent<UISprite>();
+            var tab = new GameObject(i.ToString(), typeof(UILabel));
+            tab.transform.parent = ui.transform.Find("Wardrobe/insertDialog");
+            new GameObject("Selected", typeof(UISprite)).transform.parent = tab.transform;
         }
         GameObject player = Engine.Root("Player");
         ui.AddComponent<DressShopView>().playerGameOjbect = player;
