@@ -311,6 +311,7 @@ public class TravelManager : MonoBehaviour
                     {
                         Destroy(orderRequire);
                         var mapOrderInfos = response as List<MapOrderInfo>;
+                        mapDetailInfo.MapOrderInfos = mapOrderInfos;
                         OrderInit(_map.GetComponentInChildren<UIGrid>().transform, mapOrderInfos);
                     });
                 }));
