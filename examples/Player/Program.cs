@@ -112,7 +112,8 @@ public static class Program
 
     /// <summary>Calls Script.Method on the object, as an inspector-bound button or an animation event does. Arguments are
     /// converted to the parameter types; an object parameter is given by its path. A blank object (unwritten scene or
-    /// prefab content) gets the script when it lacks it, as the designer's object held it; the engine then starts it.</summary>
+    /// prefab content) gets the script when it lacks it, as the designer's object held it; the engine then starts it.
+    /// What the method returns is printed.</summary>
     private static void Call(GameObject go, string target, string[] args)
     {
         string[] parts = target.Split('.');
@@ -125,7 +126,8 @@ public static class Program
             .FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == args.Length)
             ?? throw new ArgumentException(parts[0] + " has no method " + parts[1] + " with " + args.Length + " arguments");
         object[] values = method.GetParameters().Select((p, n) => Convert(args[n], p.ParameterType)).ToArray();
-        method.Invoke(method.IsStatic ? null : script, values);
+        object result = method.Invoke(method.IsStatic ? null : script, values);
+        if (method.ReturnType != typeof(void)) Console.WriteLine("= " + result);
     }
 
     private static object Convert(string arg, Type type)
