@@ -84,7 +84,6 @@ public class Birthday : MonoBehaviour {
 		input.FindChild ("Label_yue").GetComponent<UILabel>().text = num;
 		Transform date = transform.FindChild ("Main/Input/Date_yue");
 		date.gameObject.SetActive (false);
-		ChangeXingZuo ();
 		int max = 31;
 		if (y == 1 || y == 3 || y == 5 || y == 7 || y == 8 || y == 10 || y == 12) {
 			max = 31;
@@ -123,6 +122,7 @@ public class Birthday : MonoBehaviour {
 			Transform inputRi = transform.FindChild ("Main/Input/Input_ri");
 			inputRi.FindChild ("Label_ri").GetComponent<UILabel>().text = r+"";
 		}
+		ChangeXingZuo ();
 	}
 
 	private void ChooseRi(GameObject obj) {
