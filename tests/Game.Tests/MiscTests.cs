@@ -152,7 +152,7 @@ public class MiscTests : GameTest
     [Fact]
     public void K5_TestToggleSetsTheSpriteWithItsMarkerAndClearsBoth()
     {
-        // The outfit prototype's scene held the sprite "mozhang" (test.cs:28).
+        // The outfit prototype's scene held the sprite "mozhang" (test.cs:29).
         SpriteRenderer mozhang = new GameObject("mozhang").AddComponent<SpriteRenderer>();
         Transform pos = new GameObject("pos").transform;
         test toggles = new GameObject("test").AddComponent<test>();
