@@ -136,7 +136,7 @@ public static class Program
             ?? throw new ArgumentException(parts[0] + " has no method " + parts[1] + " with " + args.Length + " arguments");
         object[] values = method.GetParameters().Select((p, n) => Convert(args[n], p.ParameterType)).ToArray();
         object result = method.Invoke(method.IsStatic ? null : script, values);
-        if (method.ReturnType != typeof(void)) Console.WriteLine(result);
+        if (method.ReturnType != typeof(void)) Console.WriteLine("= " + result);
     }
 
     private static object Convert(string arg, Type type)
