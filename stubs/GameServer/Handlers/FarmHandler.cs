@@ -4,8 +4,10 @@
 // NeedTime seconds; watering takes a tenth of NeedTime off and sets the water timer to a tenth;
 // a fertilizer (RuleFarmFertilizer) takes its AddTime off; finishing now costs a diamond per
 // started 10 minutes left. A ripe harvest puts OutputCount of OutputCode (RuleFarmOutput) in the
-// barn, which sells for SellGold each. Obstacles (RuleFarmObstacle) and land plots (the first
-// RuleFarmLand row whose LandLimit is above the plots owned) are paid by their NeedType/NeedCount.
+// barn, which sells for SellGold each. Obstacles (RuleFarmObstacle) are paid by their NeedType/
+// NeedCount. Land plots go by the RuleFarmLand tier the client shows (FarmBuildGrid.LoadItems): the
+// row before the first one the player's MagicValue has not reached (the last when all are) limits
+// the plots, and a plot costs the NeedCount of that next row (of the last row when all are reached).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -48,15 +50,18 @@ namespace GameServer
                 case 3:
                 {
                     JToken land = s.Rules.Table("RuleBuildBase").FirstOrDefault(b => b.I("BuildType") == 6001);
-                    int owned = me.Builds.Count(b => b.BuildType == 6001);
-                    JToken tier = s.Rules.Table("RuleFarmLand").FirstOrDefault(l => l.I("LandLimit") > owned);
-                    if (land == null || tier == null)
+                    List<JToken> tiers = s.Rules.Table("RuleFarmLand").ToList();
+                    Player p = s.View(me, me);
+                    int next = tiers.FindIndex(l => l.I("MagicValue") > p.MagicValue && (l.I("PlayerLevel") > p.PlayerLevel || l.I("PlayerLevel") == 0));
+                    JToken tier = next < 0 ? tiers.LastOrDefault() : next > 0 ? tiers[next - 1] : null;
+                    if (land == null || tier == null || me.Builds.Count(b => b.BuildType == 6001) >= tier.I("LandLimit"))
                     {
                         return Request.Fail("土地已达上限");
                     }
-                    if (!s.Charge(me, tier.S("NeedType"), tier.I("NeedCount")))
+                    JToken price = next < 0 ? tier : tiers[next];
+                    if (!s.Charge(me, price.S("NeedType"), price.I("NeedCount")))
                     {
-                        return Request.Fail(GameState.Short(tier.S("NeedType")));
+                        return Request.Fail(GameState.Short(price.S("NeedType")));
                     }
                     return Request.Ok(s.AddBuild(me, land.S("BuildCode")));
                 }
