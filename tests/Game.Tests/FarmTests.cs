@@ -1,0 +1,279 @@
+// The farm jobs G1-G13 (shared/JOBS.md), and the rules and error paths they rest on.
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class FarmTests : GameTest
+{
+    private static FarmRoom Room => Find("FarmRoom").GetComponent<FarmRoom>();
+
+    /// <summary>Signs in and enters the farm of UIStatus.FriendId (0: the own one) as CreatUI's farm button does.</summary>
+    private void EnterFarm(string account = "demo1")
+    {
+        PlayerPrefs.SetInt("Teach", 1);
+        SignIn(account);
+        Find("UI Root/CreatUI").AddComponent<CreatUI>().ffffff();
+        Settle();
+        EndTransition();
+    }
+
+    private static void Click(string path)
+    {
+        UICamera.Click(Find(path));
+        Settle();
+    }
+
+    /// <summary>The names of the children of the object at the path (looking creates nothing).</summary>
+    private static string[] Children(string path) => Find(path).transform.Cast<Transform>().Select(t => t.name).ToArray();
+
+    /// <summary>The account's starting land plot, placed on the farm on the server.</summary>
+    private GameServer.Build Plot(string account = "demo1")
+    {
+        Register(account);
+        GameServer.Build plot = State.FindByCode(account).Builds.First(b => b.BuildType == 6001);
+        plot.BuildFlag = 2;
+        plot.StartX = 10;
+        plot.StartY = 12;
+        return plot;
+    }
+
+    /// <summary>A seed on the account's placed plot, watered the given seconds ago (null: not yet watered).</summary>
+    private GameServer.Seed Sow(string code, int? wateredAgo, string account = "demo1")
+    {
+        GameServer.Build plot = Plot(account);
+        GameServer.PlayerData owner = State.FindByCode(account);
+        var seed = new GameServer.Seed { SId = State.NextId(), OwnerId = owner.Player.PlayerId, SeedCode = code, LandId = plot.BuildId };
+        if (wateredAgo.HasValue)
+        {
+            seed.Growing = true;
+            seed.StartedAt = seed.LastWatered = State.Now.AddSeconds(-wateredAgo.Value);
+        }
+        owner.Seeds.Add(seed);
+        return seed;
+    }
+
+    private static string SeedPath(GameServer.Seed seed) => seed.LandId + "/front/" + seed.SId;
+
+    private static SeedInfo Shown(GameServer.Seed seed) => SSI.farmInfo.SeedInfos.Single(s => s.SId == seed.SId);
+
+    [Fact]
+    public void G1_EnterFarmShowsTheObstaclesNotYetCleared()
+    {
+        Register("demo1");
+        State.FindByCode("demo1").ClearedObstacles.Add("OB002");
+        EnterFarm();
+        Assert.Equal("Farm", SSI.SceneName);
+        Assert.Equal("Farm", Application.loadedLevelName);
+        Assert.Equal(new[] { "OB002" }, SSI.farmInfo.ObstacleCodes);
+        Assert.Equal(new[] { "OB001", "OB003" }, Children("FarmRoom/obstacles"));
+    }
+
+    [Fact]
+    public void G2_ClearAnObstacle()
+    {
+        EnterFarm();
+        Click("FarmRoom/obstacles/OB001/Child0/Child0");
+        Click("FarmRoom/obstacles/OB001/Child0/Child0/paopao");
+        Assert.Equal("50", Find("UI Root/RemoveInformation(Clone)/Child0/Require/2/Coin").GetComponent<UILabel>().text);
+        Click("UI Root/RemoveInformation(Clone)/Child0/Sure");
+        Assert.Equal(new[] { "OB002", "OB003" }, Children("FarmRoom/obstacles"));
+        Assert.Equal(new[] { "OB001" }, State.FindByCode("demo1").ClearedObstacles);
+        Assert.Equal(950, State.FindByCode("demo1").Player.PlayerGold);
+    }
+
+    [Fact]
+    public void G3_PlantASeed()
+    {
+        GameServer.Build plot = Plot();
+        EnterFarm();
+        Click(plot.BuildId + "/front");
+        Assert.Equal(new[] { "ZZ1001", "ZZ1002", "ZZ1003" }, Children("UI Root/PlantManage/Scroll View/Grid"));
+        Click("UI Root/PlantManage/Scroll View/Grid/ZZ1001");
+        SeedInfo seed = Assert.Single(SSI.farmInfo.SeedInfos);
+        Assert.Equal(("ZZ1001", 120, 0), (seed.SeedCode, seed.Remain, seed.Growing));
+        Assert.NotNull(Find(plot.BuildId + "/front/" + seed.SId + "/" + seed.SId + "_Water"));
+        Assert.Equal(990, State.FindByCode("demo1").Player.PlayerGold);
+    }
+
+    [Fact]
+    public void G4_WaterTakesOffTheSecondsTheServerSays()
+    {
+        GameServer.Seed seed = Sow("ZZ1001", null);
+        EnterFarm();
+        Room.CancelInvoke("SeedSetRepeat"); // the farm's 1 s countdown, held still to see the reply's seconds alone
+        Click(SeedPath(seed) + "/" + seed.SId + "_Water");
+        Assert.Equal((108, 12, 1), (Shown(seed).Remain, Shown(seed).RemainWater, Shown(seed).Growing));
+        Assert.Equal(12, seed.Bonus);
+    }
+
+    [Fact]
+    public void G5_Fertilise()
+    {
+        GameServer.Seed seed = Sow("ZZ1002", 0);
+        EnterFarm();
+        Room.CancelInvoke("SeedSetRepeat");
+        int before = Shown(seed).Remain;
+        Click(SeedPath(seed));
+        Click("UI Root/SeedInformation(Clone)/1/manure");
+        Click("UI Root/PlantManage/Scroll View/Grid/FL1001");
+        Assert.Equal((before - 300, 300), (Shown(seed).Remain, seed.Bonus));
+        Assert.Equal(98, State.FindByCode("demo1").Player.PlayerMoney);
+    }
+
+    [Fact]
+    public void G6_FinishNow()
+    {
+        GameServer.Seed seed = Sow("ZZ1002", 0);
+        EnterFarm();
+        Click(SeedPath(seed));
+        Click("UI Root/SeedInformation(Clone)/1/accelerate");
+        Assert.Equal((0, 0), (Shown(seed).Remain, Shown(seed).RemainWater));
+        Assert.NotNull(Find(SeedPath(seed) + "/" + seed.SId + "_Pick"));
+        Assert.Equal(99, State.FindByCode("demo1").Player.PlayerMoney);
+    }
+
+    [Fact]
+    public void G7_HarvestFillsTheBarn()
+    {
+        GameServer.Seed seed = Sow("ZZ1001", 120);
+        EnterFarm();
+        Click(SeedPath(seed) + "/" + seed.SId + "_Pick");
+        Assert.Empty(SSI.farmInfo.SeedInfos);
+        Assert.Empty(Children(seed.LandId + "/front"));
+        Assert.Equal(5, State.FindByCode("demo1").Barn["NC1001"]);
+    }
+
+    /// <summary>Prefab content the barn needs (not written): the slots of Farm/StoreHouse (sprites in a centred list,
+    /// FarmRoom.cs:695) and the quantity of Farm/PlantDeal, which starts at 1 (FarmRoom.cs:717).</summary>
+    private static void BarnPrefabs()
+    {
+        Transform slots = Resources.Load<GameObject>("Prefab/UI/Farm/StoreHouse").transform.Find("Scroll View");
+        slots.GetComponent<UICenterOnChild>();
+        for (int i = 0; i < 3; i++)
+        {
+            slots.Find("Grid/" + i).GetComponent<UISprite>();
+            slots.Find("Grid/" + i + "/Sprite").GetComponent<UI2DSprite>();
+            slots.Find("Grid/" + i + "/Count").GetComponent<UILabel>();
+        }
+        Resources.Load<GameObject>("Prefab/UI/Farm/PlantDeal").transform.Find("Content/Middle/Input/Label").GetComponent<UILabel>().text = "1";
+    }
+
+    [Fact]
+    public void G8_SellFromTheBarn()
+    {
+        Register("demo1");
+        State.FindByCode("demo1").Barn["NC1002"] = 4;
+        EnterFarm();
+        BarnPrefabs();
+        Room.OpenStoreHouse();
+        Settle();
+        Assert.Equal(("NC1002", "4"), (Children("UI Root/StoreHouse(Clone)/Scroll View/Grid/0")[0], Find("UI Root/StoreHouse(Clone)/Scroll View/Grid/0/Count").GetComponent<UILabel>().text));
+        Click("UI Root/StoreHouse(Clone)/Scroll View/Grid/0");
+        EventDelegate.Execute(Find("UI Root/PlantDeal(Clone)/Content/Middle/Increase").GetComponent<UIButton>().onClick);
+        Assert.Equal("24", Find("UI Root/PlantDeal(Clone)/Content/Middle/Label").GetComponent<UILabel>().text);
+        EventDelegate.Execute(Find("UI Root/PlantDeal(Clone)/Content/Sell").GetComponent<UIButton>().onClick);
+        Settle();
+        Assert.Equal("出售成功！", FloatAlert);
+        Assert.Equal(2, State.FindByCode("demo1").Barn["NC1002"]);
+        Assert.Equal(1024, State.FindByCode("demo1").Player.PlayerGold);
+    }
+
+    [Fact]
+    public void G9_VisitAFriendsFarm()
+    {
+        GameServer.Seed seed = Sow("ZZ1001", 0, "demo2");
+        Register("demo1");
+        State.Follows.Add(new GameServer.Follow { From = State.FindByCode("demo1").Player.PlayerId, To = seed.OwnerId });
+        EnterFarm();
+        Room.FarmFriendButtonClick();
+        Settle();
+        Assert.Equal(new[] { "random", seed.OwnerId.ToString() }, Children("UI Root/PlantManage/Scroll View/Grid"));
+        Click("UI Root/PlantManage/Scroll View/Grid/" + seed.OwnerId);
+        EndTransition();
+        Assert.Equal(seed.OwnerId, UIStatus.FriendId);
+        Assert.NotNull(Find(SeedPath(seed)));
+        Assert.Equal("demo2", Find("UI Root/SubView/Player/RightBack/Label").GetComponent<UILabel>().text);
+        Assert.False(Find("UI Root").transform.Find("SubView/MakeFriends").gameObject.activeSelf);
+        Assert.Equal(("demo1", 1), (State.FindByCode("demo2").FarmLog.Single().Name, State.FindByCode("demo2").FarmLog.Single().MessageType));
+    }
+
+    /// <summary>Visits the farm of another player at random (the random item of the friend list).</summary>
+    private void VisitAtRandom()
+    {
+        Register("demo2");
+        EnterFarm();
+        Room.FarmFriendButtonClick();
+        Settle();
+        Click("UI Root/PlantManage/Scroll View/Grid/random");
+        EndTransition();
+    }
+
+    [Fact]
+    public void G10_BefriendTheOwner()
+    {
+        VisitAtRandom();
+        Assert.Equal(State.FindByCode("demo2").Player.PlayerId, UIStatus.FriendId);
+        Assert.NotNull(Find("UI Root/SubView/MakeFriends"));
+        Room.MakeFriendsButton();
+        Settle();
+        Assert.False(Find("UI Root").transform.Find("SubView/MakeFriends").gameObject.activeSelf);
+        Assert.True(State.IsFollowing(State.FindByCode("demo1").Player.PlayerId, UIStatus.FriendId));
+    }
+
+    [Fact]
+    public void G11_LeaveTheFarm()
+    {
+        VisitAtRandom();
+        Room.GoHomeButton();
+        Settle();
+        EndTransition();
+        Assert.Equal(0, UIStatus.FriendId);
+        Assert.Equal(State.FindByCode("demo1").Player.PlayerId, SSI.farmInfo.Player.PlayerId);
+        Assert.Null(Find("UI Root/SubView"));
+        Room.GoFriendHouseButton();
+        Assert.Equal(("Main", false), (SSI.SceneName, UIStatus.LoadOwner));
+        Room.BackToWorld();
+        Assert.Equal("World", SSI.SceneName);
+        Assert.Null(SSI.farmInfo);
+        EndTransition();
+        Assert.Equal("World", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void G12_FarmLogListsTheVisits()
+    {
+        Register("demo1");
+        State.FindByCode("demo1").FarmLog.Add(new GameServer.MessageInfo { MessageType = 1, CreateTime = "05-01 10:00", Name = "Bob" });
+        State.FindByCode("demo1").FarmLog.Add(new GameServer.MessageInfo { MessageType = 2, CreateTime = "05-01 11:00", Name = "Eve" });
+        EnterFarm();
+        Room.FarmDiaryButton();
+        Settle();
+        UITextList log = Find("UI Root/ComContent/TextList").GetComponent<UITextList>();
+        string[] lines = log.textLabel.text.Split('\n');
+        Assert.Equal(2, lines.Length);
+        Assert.Contains("Eve", lines[0]);
+        Assert.Contains("浇水", lines[0]);
+        Assert.Contains("Bob", lines[1]);
+        Assert.Contains("来你的庄园参观", lines[1]);
+        Room.CloseTextList(log);
+        Assert.Equal("", log.textLabel.text);
+    }
+
+    [Fact]
+    public void G13_PlaceTheLandAndSave()
+    {
+        EnterFarm();
+        Find("UI Root/Edit").AddComponent<Command>().FarmEditModel();
+        Click("UI Root/Edit/BottomButtons/6");
+        Assert.Equal(new[] { "土地", "地面装饰" }, Find("UI Root/Edit/Button_Tec/Labels").GetComponentsInChildren<UILabel>().Where(l => l.enabled).Select(l => l.text));
+        Click("UI Root/Edit/Button_Tec/FurnitureScrollView/Scroll View/Grid/landIdleCell(Clone)");
+        Build land = SSI.farmInfo.Builds.Single(b => b.BuildType == 6001);
+        Assert.Equal(2, land.BuildFlag);
+        Room.SaveBuilding();
+        Settle();
+        GameServer.Build saved = State.FindByCode("demo1").Builds.Single(b => b.BuildId == land.BuildId);
+        Assert.Equal((2, land.StartX, land.StartY), (saved.BuildFlag, saved.StartX, saved.StartY));
+        Assert.Empty(GameSingleInstance.GetInstance().buildInfos);
+    }
+}
