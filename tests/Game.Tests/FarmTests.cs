@@ -276,4 +276,142 @@ public class FarmTests : GameTest
         Assert.Equal((2, land.StartX, land.StartY), (saved.BuildFlag, saved.StartX, saved.StartY));
         Assert.Empty(GameSingleInstance.GetInstance().buildInfos);
     }
+
+    [Fact]
+    public void AFailedFarmLoadStaysWhereItWas()
+    {
+        PlayerPrefs.SetInt("Teach", 1);
+        SignIn();
+        UIStatus.FriendId = 99999;
+        Find("UI Root/CreatUI").AddComponent<CreatUI>().ffffff();
+        Settle();
+        Assert.Null(SSI.farmInfo);
+        Assert.NotEqual("Farm", SSI.SceneName);
+        Assert.Null(FloatAlert);
+    }
+
+    [Fact]
+    public void ObstaclesAreClearedOnlyWhenPaidAndKnown()
+    {
+        Register("demo1");
+        State.FindByCode("demo1").Player.PlayerGold = 40;
+        EnterFarm();
+        Click("FarmRoom/obstacles/OB001/Child0/Child0");
+        Click("FarmRoom/obstacles/OB001/Child0/Child0/paopao");
+        // 50 gold asked, 40 held: the cost shows red and Sure does nothing.
+        Assert.Equal(new Color(236 / 255f, 28 / 255f, 27 / 255f, 1), Find("UI Root/RemoveInformation(Clone)/Child0/Require/2/Coin").GetComponent<UILabel>().color);
+        Click("UI Root/RemoveInformation(Clone)/Child0/Sure");
+        Assert.Equal(0, Requests("demo1", "farmHandler", 2));
+        Assert.Contains("OB001", Children("FarmRoom/obstacles"));
+
+        FarmService.CtosAction(2, 0, "OB999");
+        Settle();
+        Assert.Equal("障碍物不存在", FloatAlert);
+    }
+
+    [Fact]
+    public void PlantingWithoutTheSeedsPriceIsRefused()
+    {
+        GameServer.Build plot = Plot();
+        State.FindByCode("demo1").Player.PlayerGold = 5;
+        EnterFarm();
+        Click(plot.BuildId + "/front");
+        Click("UI Root/PlantManage/Scroll View/Grid/ZZ1001");
+        Assert.Equal("金币不足", FloatAlert);
+        Assert.Empty(SSI.farmInfo.SeedInfos);
+        Assert.Empty(State.FindByCode("demo1").Seeds);
+    }
+
+    [Fact]
+    public void AnUnripeSeedIsDugUpWithoutProduce()
+    {
+        GameServer.Seed seed = Sow("ZZ1002", 0);
+        EnterFarm();
+        Assert.Null(Find(SeedPath(seed) + "/" + seed.SId + "_Pick"));
+        Click(SeedPath(seed));
+        Click("UI Root/SeedInformation(Clone)/1/remove");
+        Assert.Empty(SSI.farmInfo.SeedInfos);
+        Assert.Empty(State.FindByCode("demo1").Seeds);
+        Assert.Empty(State.FindByCode("demo1").Barn);
+    }
+
+    [Fact]
+    public void AWateredSeedRipensAfterItsRuleTime()
+    {
+        DateTime start = State.Now;
+        State.Clock = () => start;
+        GameServer.Seed seed = Sow("ZZ1001", 0);
+        EnterFarm();
+        // The water lasts a tenth of the 120 s: then the bubble asks again.
+        Engine.RunFor(13);
+        Assert.NotNull(Find(SeedPath(seed) + "/" + seed.SId + "_Water"));
+        Engine.RunFor(110);
+        Assert.NotNull(Find(SeedPath(seed) + "/" + seed.SId + "_Pick"));
+        State.Clock = () => start.AddSeconds(120);
+        Click(SeedPath(seed) + "/" + seed.SId + "_Pick");
+        Assert.Equal(5, State.FindByCode("demo1").Barn["NC1001"]);
+    }
+
+    [Fact]
+    public void AVisitorMayWaterButNotPlant()
+    {
+        GameServer.Seed seed = Sow("ZZ1001", null, "demo2");
+        GameServer.PlayerData owner = State.FindByCode("demo2");
+        owner.Builds.Add(new GameServer.Build { BuildId = State.NextId(), BuildCode = "TD6001", BuildType = 6001, BuildFlag = 2, StartX = 20, StartY = 10 });
+        VisitAtRandom();
+        Click(owner.Builds.Last().BuildId + "/front");
+        Assert.False(Find("UI Root").transform.Find("PlantManage").gameObject.activeSelf);
+        Click(SeedPath(seed) + "/" + seed.SId + "_Water");
+        Assert.Equal(12, seed.Bonus);
+        Assert.Equal(new[] { 1, 2 }, owner.FarmLog.Select(m => m.MessageType));
+    }
+
+    [Fact]
+    public void VisitingAtRandomWithNoOtherPlayerIsRefused()
+    {
+        EnterFarm();
+        Room.FarmFriendButtonClick();
+        Settle();
+        Assert.Equal(new[] { "random" }, Children("UI Root/PlantManage/Scroll View/Grid"));
+        Click("UI Root/PlantManage/Scroll View/Grid/random");
+        Assert.Equal("还没有其他玩家", FloatAlert);
+        Assert.Equal(0, UIStatus.FriendId);
+    }
+
+    [Fact]
+    public void LandIsSoldByTheTierTheMagicValueReaches()
+    {
+        Plot();
+        EnterFarm();
+        Find("UI Root/Edit").AddComponent<Command>().FarmEditModel();
+        Click("UI Root/Edit/BottomButtons/6");
+        // Magic value 18 (the starting outfit) reaches the first tier (4 plots, magic 0) but not the second (magic 50),
+        // whose price a plot costs.
+        Transform cell = Find("UI Root/Edit/Button_Tec/FurnitureScrollView/Scroll View/Grid/landIdleCell(Clone)").transform;
+        Assert.Equal(("1/4", "300"), (cell.Find("Sprite/sum").GetComponent<UILabel>().text, cell.Find("Sprite/cost/label").GetComponent<UILabel>().text));
+        Click("UI Root/Edit/Button_Tec/FurnitureScrollView/Scroll View/Grid/landIdleCell(Clone)");
+        Assert.Equal(2, SSI.farmInfo.Builds.Count(b => b.BuildType == 6001 && b.BuildFlag == 2));
+        Assert.Equal(700, State.FindByCode("demo1").Player.PlayerGold);
+
+        for (int i = 0; i < 2; i++) State.AddBuild(State.FindByCode("demo1"), "TD6001");
+        FarmService.CtosAction(3);
+        Settle();
+        Assert.Equal("土地已达上限", FloatAlert);
+    }
+
+    [Fact]
+    public void ResetBuildingsUndoesWhatWasNotSaved()
+    {
+        EnterFarm();
+        Find("UI Root/Edit").AddComponent<Command>().FarmEditModel();
+        Click("UI Root/Edit/BottomButtons/6");
+        Click("UI Root/Edit/Button_Tec/FurnitureScrollView/Scroll View/Grid/landIdleCell(Clone)");
+        int land = SSI.farmInfo.Builds.Single(b => b.BuildType == 6001).BuildId;
+        Assert.NotNull(Find(land.ToString()));
+        Room.ResetBuildings();
+        Settle();
+        Assert.Equal("Farm", Application.loadedLevelName);
+        Assert.Null(Find(land.ToString()));
+        Assert.Equal(0, State.FindByCode("demo1").Builds.Single(b => b.BuildId == land).BuildFlag);
+    }
 }
