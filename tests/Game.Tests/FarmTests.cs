@@ -145,7 +145,7 @@ public class FarmTests : GameTest
     }
 
     /// <summary>Prefab content the barn needs (not written): the slots of Farm/StoreHouse (sprites in a centred list,
-    /// FarmRoom.cs:695) and the quantity of Farm/PlantDeal, which starts at 1 (FarmRoom.cs:717).</summary>
+    /// FarmRoom.cs:702) and the quantity label of Farm/PlantDeal, which starts at 1 (FarmRoom.cs:720, :734).</summary>
     private static void BarnPrefabs()
     {
         Transform slots = Resources.Load<GameObject>("Prefab/UI/Farm/StoreHouse").transform.Find("Scroll View");
@@ -170,10 +170,9 @@ public class FarmTests : GameTest
         Settle();
         Assert.Equal(("NC1002", "4"), (Children("UI Root/StoreHouse(Clone)/Scroll View/Grid/0")[0], Find("UI Root/StoreHouse(Clone)/Scroll View/Grid/0/Count").GetComponent<UILabel>().text));
         Click("UI Root/StoreHouse(Clone)/Scroll View/Grid/0");
-        EventDelegate.Execute(Find("UI Root/PlantDeal(Clone)/Content/Middle/Increase").GetComponent<UIButton>().onClick);
+        Click("UI Root/PlantDeal(Clone)/Content/Middle/Increase");
         Assert.Equal("24", Find("UI Root/PlantDeal(Clone)/Content/Middle/Label").GetComponent<UILabel>().text);
-        EventDelegate.Execute(Find("UI Root/PlantDeal(Clone)/Content/Sell").GetComponent<UIButton>().onClick);
-        Settle();
+        Click("UI Root/PlantDeal(Clone)/Content/Sell");
         Assert.Equal("出售成功！", FloatAlert);
         Assert.Equal(2, State.FindByCode("demo1").Barn["NC1002"]);
         Assert.Equal(1024, State.FindByCode("demo1").Player.PlayerGold);
