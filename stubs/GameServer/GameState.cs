@@ -49,7 +49,8 @@ namespace GameServer
         /// <summary>
         /// A new player: the start money, the chosen dresses worn, and what only the server
         /// knows the game needs from its start: a wall and a floor placed in the house (the first
-        /// RuleBuildBase rows of BuildType 4001 and 4002) and one stored farm land plot (6001).
+        /// RuleBuildBase rows of BuildType 4001 and 4002), one stored farm land plot (6001) and one
+        /// stored plant (3002, TeachManager.MainEnter places it).
         /// </summary>
         public PlayerData Register(string code, string nick, int roleId, string birthday, string fs, IEnumerable<string> dressCodes, string come = "")
         {
@@ -84,10 +85,14 @@ namespace GameServer
                     AddBuild(data, row.S("BuildCode")).BuildFlag = 1;
                 }
             }
-            JToken land = Rules.Table("RuleBuildBase").FirstOrDefault(b => b.I("BuildType") == 6001);
-            if (land != null)
+            // Stored: a farm land plot (6001) and the potted plant (3002) the house tutorial has the player place.
+            foreach (int type in new[] { 6001, 3002 })
             {
-                AddBuild(data, land.S("BuildCode"));
+                JToken row = Rules.Table("RuleBuildBase").FirstOrDefault(b => b.I("BuildType") == type);
+                if (row != null)
+                {
+                    AddBuild(data, row.S("BuildCode"));
+                }
             }
             return data;
         }
