@@ -97,7 +97,11 @@ namespace GameServer
             return data;
         }
 
-        /// <summary>A stored build (BuildFlag 0) with a fresh BuildId and its type from RuleBuildBase.</summary>
+        /// <summary>
+        /// A stored build (BuildFlag 0) with a fresh BuildId, unturned (RotationType 0; RuleBuildBase.RotationType is how
+        /// it may turn), and its type from RuleBuildBase. The builds that stand on the floor (furniture, electric,
+        /// decoration: BuildType below 4000) block it (IsObstacles 1): the figures walk round them and walk up to them.
+        /// </summary>
         public Build AddBuild(PlayerData data, string code)
         {
             JToken row = Rules.Build(code);
@@ -106,7 +110,7 @@ namespace GameServer
                 BuildId = NextId(),
                 BuildCode = code,
                 BuildType = row == null ? 0 : row.I("BuildType"),
-                RotationType = row == null ? 0 : row.I("RotationType"),
+                IsObstacles = row != null && row.I("BuildType") < 4000 ? 1 : 0,
                 McCode = row == null ? "" : row.S("McCode"),
             };
             data.Builds.Add(build);
