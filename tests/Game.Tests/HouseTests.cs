@@ -136,4 +136,175 @@ public class HouseTests : GameTest
         Assert.True(UIStatus.BuildChange);
         Assert.Null(Find("Circle"));
     }
+
+    [Fact]
+    public void D6_ClearThenResetTheLayout()
+    {
+        GameServer.Build plant = PlacePlant("demo1", 5, 6);
+        EnterHouse();
+        Find("UI Root").GetComponent<Command>().EditModel();
+        Find("UI Root").GetComponent<CreatUI>().ClearBuildings();
+        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
+        Settle();
+        Assert.Empty(GSI.game_Transforms);
+        Assert.Equal(0, UserData.Instance().GetBuild(plant.BuildId).BuildFlag);
+        Assert.Equal(3, GSI.buildInfos.Single(i => i.BuildId == plant.BuildId).Type);
+
+        Find("UI Root").GetComponent<CreatUI>().ResetBuildings();
+        Settle();
+        Assert.Equal(1, UserData.Instance().GetBuild(plant.BuildId).BuildFlag);
+        Assert.NotNull(Op(plant.BuildId));
+    }
+
+    [Fact]
+    public void D7_BuyFurnitureInTheBuildingShop()
+    {
+        EnterHouse();
+        Find("UI Root").GetComponent<BuildClickFunc>().OpenBuildShop();
+        ShopView shop = Find("BuildShop").AddComponent<ShopView>();
+        Settle();
+        shop.Preview(UserData.Instance().BuildShopInfos.First(i => i.ItemCode == "JJ1001"));
+        UICamera.Click(Find("BuildShop/Purchase"));
+        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
+        Settle();
+        Build bought = UserData.Instance().OwnerInfo.BuildList.Single(b => b.BuildCode == "JJ1001");
+        Assert.Equal(0, bought.BuildFlag);
+        Assert.Contains(State.FindByCode("demo1").Builds, b => b.BuildId == bought.BuildId);
+        Assert.Equal(1000 - 160, P.PlayerGold);
+        Assert.Equal(P.PlayerGold, State.FindByCode("demo1").Player.PlayerGold);
+    }
+
+    [Fact]
+    public void D8_SellFurniture()
+    {
+        EnterHouse();
+        int plant = UserData.Instance().OwnerInfo.BuildList.First(b => b.BuildType == 3002).BuildId;
+        GameObject panel = NGUITools.AddChild(Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/BuildRecover"));
+        BuildRecover recover = panel.AddComponent<BuildRecover>();
+        // The prefab's row of five slots (in use mark, icon, chosen mark) and its coin count (src/BuildRecover.cs:103, :143).
+        for (int i = 0; i < 5; i++)
+        {
+            Transform slot = recover.recoverLine.transform.Find("Slot" + i);
+            slot.gameObject.AddComponent<UISprite>();
+            slot.Find("statuImg").gameObject.SetActive(false);
+            slot.Find("Icon").gameObject.AddComponent<UITexture>();
+            slot.Find("Selected").gameObject.SetActive(false);
+        }
+        recover.coinLabel.text = "0";
+        Settle();
+        UICamera.Click(panel.GetComponentsInChildren<UITexture>().First(t => t.name == "JJ3002").transform.parent.gameObject);
+        Assert.Equal("20", recover.coinLabel.text);
+        recover.RecoverButtonClick();
+        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
+        Settle();
+        Assert.Equal(1020, P.PlayerGold);
+        Assert.DoesNotContain(UserData.Instance().OwnerInfo.BuildList, b => b.BuildId == plant);
+        Assert.DoesNotContain(State.FindByCode("demo1").Builds, b => b.BuildId == plant);
+    }
+
+    /// <summary>The extension tip's prefab holds its tap collider two levels down, the dialog's prefab its panel (src/GenerateRoom.cs:689, :701).</summary>
+    private static void ExtensionPrefabs()
+    {
+        Resources.Load<GameObject>("Prefab/RoomObject/ExtendTips").transform.Find("Tip/Button").gameObject.AddComponent<CircleCollider2D>();
+        Resources.Load<GameObject>("Prefab/UI/Room/RoomExtendUI").AddComponent<UIPanel>();
+    }
+
+    [Fact]
+    public void D9_BuyARoomExtension()
+    {
+        EnterHouse();
+        ExtensionPrefabs();
+        GSI.generateRoom.ExtendButtonInit();
+        UICamera.Click(Find("GenerateRoom/floorFile/RoomFloors/1/ExtendTips/Tip/Button"));
+        UICamera.Click(Find("UI Root/RoomExtendUI(Clone)/BackGround/Sure"));
+        Settle();
+        Assert.Equal("1", P.RoomArea);
+        Assert.Equal("1", State.FindByCode("demo1").Player.RoomArea);
+        Assert.Equal(1000 - 500, State.FindByCode("demo1").Player.PlayerGold);
+        Assert.True(Find("GenerateRoom/floorFile/RoomFloors/1").activeSelf);
+    }
+
+    [Fact]
+    public void D10_VisitARandomHouse()
+    {
+        GameServer.Build plant = PlacePlant("neighbour", 4, 4);
+        PlayerPrefs.SetInt("Teach", 1);
+        SignIn();
+        Find("UI Root/house/_SendHouse").AddComponent<BuildClickFunc>().EntryFriendHouse();
+        EndTransition();
+        Assert.Equal(State.FindByCode("neighbour").Player.PlayerId, UserData.Instance().FriendInfo.Player.PlayerId);
+        Assert.NotNull(Op(plant.BuildId));
+        Assert.True(GSI.generateRoom.visitBtn.activeSelf);
+        Assert.True(GSI.friend.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void D11_VisitAFriendsHouseFromTheirCard()
+    {
+        Register("friend");
+        PlayerPrefs.SetInt("Teach", 1);
+        SignIn();
+        int friend = State.FindByCode("friend").Player.PlayerId;
+        // The card's Visit button "1" sits in the prefab's grid (src/FriendDetail.cs:30).
+        Resources.Load<GameObject>("Prefab/UI/Friend/Friend_Dialog").transform.Find("Grid/1").gameObject.AddComponent<UISprite>();
+        GameObject card = NGUITools.AddChild(Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/Friend/Friend_Dialog"));
+        card.AddComponent<FriendDetail>().LoadInfo(new PlayerInfo { Player = new Player { PlayerId = friend } }, null);
+        UICamera.Click(card.transform.Find("Grid/1").gameObject);
+        EndTransition();
+        Assert.Equal(friend, UserData.Instance().FriendInfo.Player.PlayerId);
+        Assert.Equal(friend, UIStatus.FriendId);
+        Assert.True(GSI.generateRoom.visitBtn.activeSelf);
+    }
+
+    [Fact]
+    public void D12_CollectARoomEvent()
+    {
+        GameServer.Build plant = PlacePlant("demo1", 5, 6);
+        EnterHouse();
+        EventModel e = UserData.Instance().EventData.Single();
+        Assert.Equal(plant.McCode, e.EventCode);
+        PlayerOP op = Op(plant.BuildId);
+        Assert.Same(e, op.BuildEvent);
+        UICamera.Click(op.transform.Find("qipao").GetChild(0).gameObject);
+        Assert.True(RunUntil(() => P.PlayerGold == 1000 + GameServer.EventHandler.Gold));
+        Assert.Equal(1, State.Events.Single().IsComplete);
+        Assert.Null(op.BuildEvent);
+    }
+
+    [Fact]
+    public void D13_TheFiguresIdleWanderAndShowTheirCard()
+    {
+        PlacePlant("neighbour", 4, 4);
+        PlayerPrefs.SetInt("Teach", 1);
+        SignIn();
+        Find("UI Root/house/_SendHouse").AddComponent<BuildClickFunc>().EntryFriendHouse();
+        EndTransition();
+        Assert.True(GSI.friend.IsInvoking("StartAI"));
+        UICamera.Click(GSI.friend.gameObject);
+        Assert.Equal("neighbour", Find("Friend_Dialog(Clone)").transform.GetChild(1).GetChild(1).GetChild(0).GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void D14_RoomPhoto()
+    {
+        EnterHouse();
+        Find("UI Root").GetComponent<Command>().ChangeSceneToRoomShot(Find("UI Root/button1").transform, Find("UI Root/main_buttons").transform);
+        Assert.False(Find("UI Root").transform.Find("main_buttons").gameObject.activeSelf);
+        RoomScreenShot shot = Find("UI Root/PhotoShot").AddComponent<RoomScreenShot>();
+        Settle();
+        shot.StartShot();
+        Engine.RunFor(2);
+        Assert.NotNull(SSI.imageBytes);
+        Assert.Equal(SSI.imageBytes, File.ReadAllBytes(Application.persistentDataPath + "/RoomTemp.jpg"));
+    }
+
+    [Fact]
+    public void D15_LeaveTheHouse()
+    {
+        EnterHouse();
+        Find("UI Root").GetComponent<BuildClickFunc>().EntryWorld();
+        Assert.Equal("World", SSI.SceneName);
+        EndTransition();
+        Assert.Equal("World", Application.loadedLevelName);
+    }
 }

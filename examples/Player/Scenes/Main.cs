@@ -22,6 +22,8 @@ public static partial class SceneList
         GameObject room = Engine.Root("GenerateRoom");
         GenerateRoom generateRoom = room.AddComponent<GenerateRoom>();
         generateRoom.buildClone = BuildPrefab();
+        // The room's extension areas 1..20 (RoomExtendHandler): shown once bought (GenerateRoom.InitFloor), or to offer them.
+        for (int area = 1; area <= 20; area++) room.transform.Find("floorFile/RoomFloors/" + area).gameObject.SetActive(false);
 
         GameObject single = Engine.Root("GameSingleInstance");
         GameSingleInstance gsi = single.AddComponent<GameSingleInstance>();
