@@ -156,17 +156,24 @@ public class HouseTests : GameTest
         Assert.NotNull(Op(plant.BuildId));
     }
 
+    /// <summary>The building shop ((I) BuildClickFunc.OpenBuildShop, with the script its prefab held): the item chosen
+    /// as a goods cell does (BuildGrid.ChooseGoods → ShopView.Preview), Purchase, and the confirmation.</summary>
+    private static void Buy(string code)
+    {
+        Find("UI Root").GetComponent<BuildClickFunc>().OpenBuildShop();
+        ShopView shop = Find("BuildShop").AddComponent<ShopView>();
+        Settle();
+        shop.Preview(UserData.Instance().BuildShopInfos.First(i => i.ItemCode == code));
+        UICamera.Click(Find("BuildShop/Purchase"));
+        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
+        Settle();
+    }
+
     [Fact]
     public void D7_BuyFurnitureInTheBuildingShop()
     {
         EnterHouse();
-        Find("UI Root").GetComponent<BuildClickFunc>().OpenBuildShop();
-        ShopView shop = Find("BuildShop").AddComponent<ShopView>();
-        Settle();
-        shop.Preview(UserData.Instance().BuildShopInfos.First(i => i.ItemCode == "JJ1001"));
-        UICamera.Click(Find("BuildShop/Purchase"));
-        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
-        Settle();
+        Buy("JJ1001");
         Build bought = UserData.Instance().OwnerInfo.BuildList.Single(b => b.BuildCode == "JJ1001");
         Assert.Equal(0, bought.BuildFlag);
         Assert.Contains(State.FindByCode("demo1").Builds, b => b.BuildId == bought.BuildId);
@@ -202,22 +209,25 @@ public class HouseTests : GameTest
         Assert.DoesNotContain(State.FindByCode("demo1").Builds, b => b.BuildId == plant);
     }
 
-    /// <summary>The extension tip's prefab holds its tap collider two levels down, the dialog's prefab its panel (src/GenerateRoom.cs:689, :701).</summary>
-    private static void ExtensionPrefabs()
+    /// <summary>
+    /// The extension tips ((I) GenerateRoom.ExtendButtonInit), the first one's tip and its dialog's Sure. The tip's
+    /// prefab holds its tap collider two levels down, the dialog's prefab its panel (src/GenerateRoom.cs:689, :701).
+    /// </summary>
+    private static void BuyExtension()
     {
         Resources.Load<GameObject>("Prefab/RoomObject/ExtendTips").transform.Find("Tip/Button").gameObject.AddComponent<CircleCollider2D>();
         Resources.Load<GameObject>("Prefab/UI/Room/RoomExtendUI").AddComponent<UIPanel>();
+        GSI.generateRoom.ExtendButtonInit();
+        UICamera.Click(Find("GenerateRoom/floorFile/RoomFloors/1/ExtendTips/Tip/Button"));
+        UICamera.Click(Find("UI Root/RoomExtendUI(Clone)/BackGround/Sure"));
+        Settle();
     }
 
     [Fact]
     public void D9_BuyARoomExtension()
     {
         EnterHouse();
-        ExtensionPrefabs();
-        GSI.generateRoom.ExtendButtonInit();
-        UICamera.Click(Find("GenerateRoom/floorFile/RoomFloors/1/ExtendTips/Tip/Button"));
-        UICamera.Click(Find("UI Root/RoomExtendUI(Clone)/BackGround/Sure"));
-        Settle();
+        BuyExtension();
         Assert.Equal("1", P.RoomArea);
         Assert.Equal("1", State.FindByCode("demo1").Player.RoomArea);
         Assert.Equal(1000 - 500, State.FindByCode("demo1").Player.PlayerGold);
@@ -306,5 +316,110 @@ public class HouseTests : GameTest
         Assert.Equal("World", SSI.SceneName);
         EndTransition();
         Assert.Equal("World", Application.loadedLevelName);
+    }
+
+    private static Point Cell(int x, int y) => GSI.generateRoom.floorPointList[x * 16 + y];
+
+    [Fact]
+    public void TheRoomGridPlacesBuildsAndSnapsPositionsBackToCells()
+    {
+        EnterHouse();
+        GenerateRoom room = GSI.generateRoom;
+        Assert.Equal((256, 128, 128), (room.floorPointList.Count, room.wallPointList_Left.Count, room.wallPointList_Right.Count));
+        Point cell = Cell(9, 3);
+        Assert.Equal((9, 3), (cell.iPoint.X, cell.iPoint.Y));
+        Assert.Equal(-0.64f * 9 + 0.64f * 3 - 0.32f, cell.X, 4);
+        Assert.Equal(-0.32f * 9 - 0.32f * 3 - 0.32f, cell.Y, 4);
+        Assert.Equal(new Vector3(cell.X, cell.Y, cell.floor * SSI.BuildPositionZ), room.getBuildPosition(9, 3, 0));
+        Assert.Equal(new Vector3(9, 3, 0), GSI.GetBuildingPositionIndex(new Vector3(cell.X + 0.005f, cell.Y, -5), 0));
+        Assert.Equal(Vector3.zero, GSI.GetBuildingPositionIndex(new Vector3(100, 100, 0), 0));
+        Assert.Equal((2, 0), (GSI.GetWallOrBuildingIndex(5001), GSI.GetWallOrBuildingIndex(1001)));
+    }
+
+    [Fact]
+    public void PlacementTakesFreeCellsAndRefusesTakenOrMissingOnes()
+    {
+        EnterHouse();
+        // A footprint grows towards lower rows, so row 0 has no room for a 2x2.
+        Assert.Equal(new IPoint(1, 0), GSI.SelectEmptyBuildingPos(2, 2, 0, 0));
+        GSI.Calculate(5, 6, 2, 2, 0, 1, true, 77);
+        Assert.All(new[] { Cell(5, 6), Cell(5, 7), Cell(4, 6), Cell(4, 7) }, c => Assert.Equal((1, 77), (c.State, c.CoverBuildID)));
+        Assert.False(GSI.Calculate(6, 7, 2, 2, 0, 1, false));
+        Assert.True(GSI.Calculate(7, 8, 2, 2, 0, 1, false));
+        Assert.False(GSI.Calculate(0, 15, 2, 2, 0, 1, false));
+        GSI.Calculate(5, 6, 2, 2, 0, 0, true, 0);
+        Assert.True(GSI.Calculate(5, 6, 2, 2, 0, 1, false));
+        GSI.Calculate(15, 0, 16, 16, 0, 1, true, 0);
+        Assert.Equal(new IPoint(-1, -1), GSI.SelectEmptyBuildingPos(1, 1, 0, 0));
+    }
+
+    [Fact]
+    public void AHouseWithNothingPlacedLoadsBareAndTheEditorListsOnlyTheShop()
+    {
+        Register("demo1");
+        State.FindByCode("demo1").Builds.ForEach(b => b.BuildFlag = 0);
+        EnterHouse();
+        Assert.Empty(GSI.game_Transforms);
+        Assert.Equal(0, GSI.generateRoom.wallsRight.childCount);
+        Assert.True(GSI.generateRoom.ownerBtns.activeSelf);
+        Find("UI Root").GetComponent<Command>().EditModel();
+        UICamera.Click(Find("UI Root/BuildingEditor/Bottom_UI/Buttons/electric/2"));
+        Settle();
+        Transform grid = Find("UI Root/BuildingEditor/Furniture/Scroll View/Grid").transform;
+        Assert.Equal("BuildIdleCell(Clone)", grid.GetChild(0).name);
+        Assert.Equal(1, grid.childCount);
+    }
+
+    [Fact]
+    public void TheServerRefusesAPurchaseShortOfGold()
+    {
+        Register("demo1");
+        State.FindByCode("demo1").Player.PlayerGold = 100;
+        EnterHouse();
+        int builds = UserData.Instance().OwnerInfo.BuildList.Count;
+        Buy("JJ1001");
+        Assert.Equal("金币不足", FloatAlert);
+        Assert.Equal(builds, UserData.Instance().OwnerInfo.BuildList.Count);
+        Assert.Equal(100, P.PlayerGold);
+        Assert.Null(Find("AlertView"));
+    }
+
+    [Fact]
+    public void ARoomExtensionIsRefusedWithoutEnoughGold()
+    {
+        Register("demo1");
+        State.FindByCode("demo1").Player.PlayerGold = 500;
+        EnterHouse();
+        BuyExtension();
+        Assert.Equal("您未达到购买的条件~", FloatAlert);
+        Assert.Equal(0, Requests("demo1", "roomExtendHandler", 1));
+        Assert.Equal("", P.RoomArea);
+    }
+
+    [Fact]
+    public void ARandomVisitWithNoOtherPlayerStaysEmpty()
+    {
+        PlayerPrefs.SetInt("Teach", 1);
+        SignIn();
+        Find("UI Root/house/_SendHouse").AddComponent<BuildClickFunc>().EntryFriendHouse();
+        EndTransition();
+        Assert.Equal("还没有其他玩家", FloatAlert);
+        Assert.Null(UserData.Instance().FriendInfo);
+        Assert.False(GSI.generateRoom.visitBtn.activeSelf);
+    }
+
+    [Fact]
+    public void AnEventCollectedTwiceIsRefused()
+    {
+        PlacePlant("demo1", 5, 6);
+        EnterHouse();
+        EventModel e = UserData.Instance().EventData.Single();
+        PlayerOP op = GSI.game_Transforms.Single();
+        GSI.eventManager.TriggerEvent(e, op);
+        Settle();
+        GSI.eventManager.TriggerEvent(e, op);
+        Settle();
+        Assert.Equal("事件已完成", FloatAlert);
+        Assert.Equal(1000 + GameServer.EventHandler.Gold, P.PlayerGold);
     }
 }
