@@ -19,14 +19,17 @@ public class HouseTests : GameTest
         return plant;
     }
 
-    /// <summary>Signs in (tutorial done) and enters the own house by the World's house button ((I) BuildClickFunc.EntryHouse).</summary>
-    private void EnterHouse(string account = "demo1")
+    /// <summary>Signs in (tutorial done), then the World's button: the own house (Main/House) or a random one (line3/Friend).</summary>
+    private void EnterHouse(string button = "Main/House")
     {
         PlayerPrefs.SetInt("Teach", 1);
-        SignIn(account);
-        Find("UI Root/house/_MyHouse").AddComponent<BuildClickFunc>().EntryHouse();
+        SignIn();
+        UICamera.Click(Find("UI Root/" + button));
+        Settle();
         EndTransition();
     }
+
+    private const string RandomHouse = "Right/Sprite/Container/Grid/line3/Friend";
 
     /// <summary>Edit mode (the edit button, (I) Command.EditModel), then the editor's tab, sub-tab and first furniture cell.</summary>
     private static void PlaceFromEditor(string tab, string label)
@@ -53,15 +56,19 @@ public class HouseTests : GameTest
     private static PlayerOP Op(int buildId) => GSI.GetBuildOp(buildId);
 
     [Fact]
-    public void D1_EnterOwnHouse()
+    public void D1_EnterOwnHouseFetchesChangedBuilds()
     {
         PlayerPrefs.SetInt("Teach", 1);
         SignIn();
+        GameServer.Build plant = PlacePlant("demo1", 5, 6);
+        UIStatus.BuildChange = true;
         UIStatus.LoadOwner = false;
-        Find("UI Root/house/_MyHouse").AddComponent<BuildClickFunc>().EntryHouse();
+        UICamera.Click(Find("UI Root/Main/House"));
+        Settle();
+        Assert.Equal(1, UserData.Instance().GetBuild(plant.BuildId).BuildFlag);
+        Assert.False(UIStatus.BuildChange);
+        Assert.True(UIStatus.LoadOwner);
         Assert.Equal("Main", SSI.SceneName);
-        EndTransition();
-        Assert.Equal("Main", Application.loadedLevelName);
     }
 
     [Fact]
@@ -238,10 +245,7 @@ public class HouseTests : GameTest
     public void D10_VisitARandomHouse()
     {
         GameServer.Build plant = PlacePlant("neighbour", 4, 4);
-        PlayerPrefs.SetInt("Teach", 1);
-        SignIn();
-        Find("UI Root/house/_SendHouse").AddComponent<BuildClickFunc>().EntryFriendHouse();
-        EndTransition();
+        EnterHouse(RandomHouse);
         Assert.Equal(State.FindByCode("neighbour").Player.PlayerId, UserData.Instance().FriendInfo.Player.PlayerId);
         Assert.NotNull(Op(plant.BuildId));
         Assert.True(GSI.generateRoom.visitBtn.activeSelf);
@@ -285,10 +289,7 @@ public class HouseTests : GameTest
     public void D13_TheFiguresIdleWanderAndShowTheirCard()
     {
         PlacePlant("neighbour", 4, 4);
-        PlayerPrefs.SetInt("Teach", 1);
-        SignIn();
-        Find("UI Root/house/_SendHouse").AddComponent<BuildClickFunc>().EntryFriendHouse();
-        EndTransition();
+        EnterHouse(RandomHouse);
         Assert.True(GSI.friend.IsInvoking("StartAI"));
         UICamera.Click(GSI.friend.gameObject);
         Assert.Equal("neighbour", Find("Friend_Dialog(Clone)").transform.GetChild(1).GetChild(1).GetChild(0).GetComponent<UILabel>().text);
@@ -399,10 +400,7 @@ public class HouseTests : GameTest
     [Fact]
     public void ARandomVisitWithNoOtherPlayerStaysEmpty()
     {
-        PlayerPrefs.SetInt("Teach", 1);
-        SignIn();
-        Find("UI Root/house/_SendHouse").AddComponent<BuildClickFunc>().EntryFriendHouse();
-        EndTransition();
+        EnterHouse(RandomHouse);
         Assert.Equal("还没有其他玩家", FloatAlert);
         Assert.Null(UserData.Instance().FriendInfo);
         Assert.False(GSI.generateRoom.visitBtn.activeSelf);
