@@ -283,6 +283,8 @@ public class HouseTests : GameTest
         Assert.True(RunUntil(() => P.PlayerGold == 1000 + GameServer.EventHandler.Gold));
         Assert.Equal(1, State.Events.Single().IsComplete);
         Assert.Null(op.BuildEvent);
+        Engine.RunFor(5);
+        Assert.True(GSI.player.transform.Find("gold").gameObject.activeSelf);
     }
 
     [Fact]

@@ -22,7 +22,7 @@ public static partial class SceneList
         GameObject room = Engine.Root("GenerateRoom");
         GenerateRoom generateRoom = room.AddComponent<GenerateRoom>();
         generateRoom.buildClone = BuildPrefab();
-        // The room's extension areas 1..20 (RoomExtendHandler): shown once bought (GenerateRoom.InitFloor), or to offer them.
+        // The room's extension areas 1..20, hidden until bought (GenerateRoom.InitFloor) or offered (ExtendTipsInit).
         for (int area = 1; area <= 20; area++) room.transform.Find("floorFile/RoomFloors/" + area).gameObject.SetActive(false);
 
         GameObject single = Engine.Root("GameSingleInstance");
@@ -99,6 +99,8 @@ public static partial class SceneList
         move.animator_BM = figure.transform.Find("UL").gameObject.AddComponent<Animator>();
         move.playerAnima = figure.AddComponent<PlayerAnimationContraller>();
         figure.transform.Find("qipao");
+        // The two coin sprites of a collected event (ShowGold); the art is not here, so they are blank.
+        move.goldSprite = new Sprite[2];
         return move;
     }
 }
