@@ -304,11 +304,14 @@ public class HouseTests : GameTest
         Find("UI Root").GetComponent<Command>().ChangeSceneToRoomShot(Find("UI Root/button1").transform, Find("UI Root/main_buttons").transform);
         Assert.False(Find("UI Root").transform.Find("main_buttons").gameObject.activeSelf);
         RoomScreenShot shot = Find("UI Root/PhotoShot").AddComponent<RoomScreenShot>();
+        // The prefab's flash sprite sits in a layer of its own, shown and hidden round the capture (src/RoomScreenShot.cs:101).
+        shot.white = shot.transform.Find("Flash/white").GetComponent<UISprite>();
         Settle();
         shot.StartShot();
         Engine.RunFor(2);
         Assert.NotNull(SSI.imageBytes);
         Assert.Equal(SSI.imageBytes, File.ReadAllBytes(Application.persistentDataPath + "/RoomTemp.jpg"));
+        Assert.Same(SSI.screenShot, shot.GetComponentInChildren<UITexture>().mainTexture);
     }
 
     [Fact]
