@@ -86,18 +86,26 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D3_EditModeAndBack()
+    public void D3_EditModeLetsATapSelectABuild()
     {
+        GameServer.Build plant = PlacePlant("demo1", 5, 6);
         EnterHouse();
+        GameObject sprite = Op(plant.BuildId).transform.Find("sprites").gameObject;
+        UICamera.Click(sprite);
+        Assert.Null(Find("Circle"));
+        Assert.False(GSI.generateRoom.GuidesFile.gameObject.activeSelf);
         Command command = Find("UI Root").GetComponent<Command>();
         command.EditModel();
         Assert.True(GSI.buildingEditor);
         Assert.False(GSI.roomMove.flag);
-        Assert.True(SSI.buildCanMove);
         Assert.Equal(UserData.Instance().OwnerInfo.BuildList.Count, UserData.Instance().BuildCloneData.Count);
+        UICamera.Click(sprite);
+        Assert.Same(Op(plant.BuildId), Find("Circle").GetComponentInParent<PlayerOP>());
+        Assert.True(GSI.generateRoom.GuidesFile.GetChild(0).gameObject.activeInHierarchy);
         command.QuitEditModel();
         Assert.False(GSI.buildingEditor);
         Assert.True(GSI.roomMove.flag);
+        Assert.False(GSI.generateRoom.GuidesFile.gameObject.activeSelf);
     }
 
     [Fact]

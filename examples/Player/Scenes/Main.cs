@@ -22,11 +22,16 @@ public static partial class SceneList
         GameObject room = Engine.Root("GenerateRoom");
         GenerateRoom generateRoom = room.AddComponent<GenerateRoom>();
         generateRoom.buildClone = BuildPrefab();
+        // The guide grids, the floor's first, the walls' second; shown while a build is edited (PlayerOption.SetWallAndFloorLine).
+        room.transform.Find("GuidesFile/Floor");
+        room.transform.Find("GuidesFile/Wall");
+        room.transform.Find("GuidesFile").gameObject.SetActive(false);
         // The room's extension areas 1..20, hidden until bought (GenerateRoom.InitFloor) or offered (ExtendTipsInit).
         for (int area = 1; area <= 20; area++) room.transform.Find("floorFile/RoomFloors/" + area).gameObject.SetActive(false);
 
         GameObject single = Engine.Root("GameSingleInstance");
         GameSingleInstance gsi = single.AddComponent<GameSingleInstance>();
+        // The room camera: builds are dragged in its view, edit mode hides the figures from it.
         gsi._camera = cam;
         single.AddComponent<PlayerOption>();
         single.AddComponent<RoomMove>();
