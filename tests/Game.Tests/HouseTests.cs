@@ -43,7 +43,7 @@ public class HouseTests : GameTest
         Settle();
     }
 
-    /// <summary>The edit ring on the selected build, with the controls and the script its prefab held (src/PlayerOP.cs:1053).</summary>
+    /// <summary>The edit ring on the selected build, with the controls and the script its prefab held (src/PlayerOP.cs:1055).</summary>
     private static Transform Ring()
     {
         Transform ring = Find("Circle").transform;
@@ -61,6 +61,7 @@ public class HouseTests : GameTest
         PlayerPrefs.SetInt("Teach", 1);
         SignIn();
         GameServer.Build plant = PlacePlant("demo1", 5, 6);
+        // The builds changed since sign-in (a save or a reward sets this: PlayerOption.SaveBuilding, SyncRewardInfo).
         UIStatus.BuildChange = true;
         UIStatus.LoadOwner = false;
         UICamera.Click(Find("UI Root/Main/House"));
@@ -203,7 +204,7 @@ public class HouseTests : GameTest
         int plant = UserData.Instance().OwnerInfo.BuildList.First(b => b.BuildType == 3002).BuildId;
         GameObject panel = NGUITools.AddChild(Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/BuildRecover"));
         BuildRecover recover = panel.AddComponent<BuildRecover>();
-        // The prefab's row of five slots (in use mark, icon, chosen mark) and its coin count (src/BuildRecover.cs:103, :143).
+        // The prefab's row of five slots (in use mark, icon, chosen mark) and its coin count (src/BuildRecover.cs:106, :143).
         for (int i = 0; i < 5; i++)
         {
             Transform slot = recover.recoverLine.transform.Find("Slot" + i);
@@ -226,7 +227,7 @@ public class HouseTests : GameTest
 
     /// <summary>
     /// The extension tips ((I) GenerateRoom.ExtendButtonInit), the first one's tip and its dialog's Sure. The tip's
-    /// prefab holds its tap collider two levels down, the dialog's prefab its panel (src/GenerateRoom.cs:689, :701).
+    /// prefab holds its tap collider two levels down, the dialog's prefab its panel (src/GenerateRoom.cs:690 and :704, :703).
     /// </summary>
     private static void BuyExtension()
     {
