@@ -49,7 +49,8 @@ namespace GameServer
         /// <summary>
         /// A new player: the start money, the chosen dresses worn, and what only the server
         /// knows the game needs from its start: a wall and a floor placed in the house (the first
-        /// RuleBuildBase rows of BuildType 4001 and 4002) and one stored farm land plot (6001).
+        /// RuleBuildBase rows of BuildType 4001 and 4002), one stored farm land plot (6001) and one
+        /// stored plant (3002, TeachManager.MainEnter places it).
         /// </summary>
         public PlayerData Register(string code, string nick, int roleId, string birthday, string fs, IEnumerable<string> dressCodes, string come = "")
         {
@@ -84,15 +85,23 @@ namespace GameServer
                     AddBuild(data, row.S("BuildCode")).BuildFlag = 1;
                 }
             }
-            JToken land = Rules.Table("RuleBuildBase").FirstOrDefault(b => b.I("BuildType") == 6001);
-            if (land != null)
+            // Stored: a farm land plot (6001) and the potted plant (3002) the house tutorial has the player place.
+            foreach (int type in new[] { 6001, 3002 })
             {
-                AddBuild(data, land.S("BuildCode"));
+                JToken row = Rules.Table("RuleBuildBase").FirstOrDefault(b => b.I("BuildType") == type);
+                if (row != null)
+                {
+                    AddBuild(data, row.S("BuildCode"));
+                }
             }
             return data;
         }
 
-        /// <summary>A stored build (BuildFlag 0) with a fresh BuildId and its type from RuleBuildBase.</summary>
+        /// <summary>
+        /// A stored build (BuildFlag 0) with a fresh BuildId, unturned (RotationType 0; RuleBuildBase.RotationType is how
+        /// it may turn), and its type from RuleBuildBase. The builds that stand on the floor (furniture, electric,
+        /// decoration: BuildType below 4000) block it (IsObstacles 1): the figures walk round them and walk up to them.
+        /// </summary>
         public Build AddBuild(PlayerData data, string code)
         {
             JToken row = Rules.Build(code);
@@ -101,7 +110,7 @@ namespace GameServer
                 BuildId = NextId(),
                 BuildCode = code,
                 BuildType = row == null ? 0 : row.I("BuildType"),
-                RotationType = row == null ? 0 : row.I("RotationType"),
+                IsObstacles = row != null && row.I("BuildType") < 4000 ? 1 : 0,
                 McCode = row == null ? "" : row.S("McCode"),
             };
             data.Builds.Add(build);

@@ -1,0 +1,437 @@
+// The house jobs D1-D15 (shared/JOBS.md), and the rules and error paths they rest on.
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class HouseTests : GameTest
+{
+    private static GameSingleInstance GSI => GameSingleInstance.GetInstance();
+
+    /// <summary>The account's potted plant (a new player's stored build), placed in the house at the cell.</summary>
+    private GameServer.Build PlacePlant(string account, int x, int y)
+    {
+        Register(account);
+        GameServer.Build plant = State.FindByCode(account).Builds.First(b => b.BuildType == 3002);
+        plant.BuildFlag = 1;
+        plant.StartX = x;
+        plant.StartY = y;
+        return plant;
+    }
+
+    /// <summary>Signs in (tutorial done), then the World's button: the own house (Main/House) or a random one (line3/Friend).</summary>
+    private void EnterHouse(string button = "Main/House")
+    {
+        PlayerPrefs.SetInt("Teach", 1);
+        SignIn();
+        UICamera.Click(Find("UI Root/" + button));
+        Settle();
+        EndTransition();
+    }
+
+    private const string RandomHouse = "Right/Sprite/Container/Grid/line3/Friend";
+
+    /// <summary>Edit mode (the edit button, (I) Command.EditModel), then the editor's tab, sub-tab and first furniture cell.</summary>
+    private static void PlaceFromEditor(string tab, string label)
+    {
+        Find("UI Root").GetComponent<Command>().EditModel();
+        UICamera.Click(Find("UI Root/BuildingEditor/Bottom_UI/Buttons/" + tab));
+        Settle();
+        UICamera.Click(Find("UI Root/BuildingEditor/Bottom_UI/Button_Tec/Labels/" + label));
+        Settle();
+        UICamera.Click(Find("UI Root/BuildingEditor/Furniture/Scroll View/Grid/BuildCell(Clone)"));
+        Settle();
+    }
+
+    /// <summary>The edit ring on the selected build, with the controls and the script its prefab held (src/PlayerOP.cs:1055).</summary>
+    private static Transform Ring()
+    {
+        Transform ring = Find("Circle").transform;
+        foreach (string control in new[] { "circle_move", "circle_turn", "circle_close", "circle_sure" }) ring.Find(control);
+        ring.gameObject.AddComponent<Circle_Adapter>();
+        Settle();
+        return ring;
+    }
+
+    private static PlayerOP Op(int buildId) => GSI.GetBuildOp(buildId);
+
+    [Fact]
+    public void D1_EnterOwnHouseFetchesChangedBuilds()
+    {
+        PlayerPrefs.SetInt("Teach", 1);
+        SignIn();
+        GameServer.Build plant = PlacePlant("demo1", 5, 6);
+        // The builds changed since sign-in (a save or a reward sets this: PlayerOption.SaveBuilding, SyncRewardInfo).
+        UIStatus.BuildChange = true;
+        UIStatus.LoadOwner = false;
+        UICamera.Click(Find("UI Root/Main/House"));
+        Settle();
+        Assert.Equal(1, UserData.Instance().GetBuild(plant.BuildId).BuildFlag);
+        Assert.False(UIStatus.BuildChange);
+        Assert.True(UIStatus.LoadOwner);
+        Assert.Equal("Main", SSI.SceneName);
+    }
+
+    [Fact]
+    public void D2_LoadHouseDrawsThePlacedBuilds()
+    {
+        GameServer.Build plant = PlacePlant("demo1", 5, 6);
+        EnterHouse();
+        PlayerOP op = Op(plant.BuildId);
+        Assert.Equal(GSI.generateRoom.getBuildPosition(5, 6, 0).x, op.transform.position.x);
+        Assert.Equal(GSI.generateRoom.getBuildPosition(5, 6, 0).y, op.transform.position.y);
+        Assert.Single(GSI.game_Transforms);
+        Assert.True(GSI.generateRoom.ownerBtns.activeSelf);
+        Assert.False(GSI.generateRoom.visitBtn.activeSelf);
+        Assert.False(GSI.friend.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void D3_EditModeLetsATapSelectABuild()
+    {
+        GameServer.Build plant = PlacePlant("demo1", 5, 6);
+        EnterHouse();
+        GameObject sprite = Op(plant.BuildId).transform.Find("sprites").gameObject;
+        UICamera.Click(sprite);
+        Assert.Null(Find("Circle"));
+        Assert.False(GSI.generateRoom.GuidesFile.gameObject.activeSelf);
+        Command command = Find("UI Root").GetComponent<Command>();
+        command.EditModel();
+        Assert.True(GSI.buildingEditor);
+        Assert.False(GSI.roomMove.flag);
+        Assert.Equal(UserData.Instance().OwnerInfo.BuildList.Count, UserData.Instance().BuildCloneData.Count);
+        UICamera.Click(sprite);
+        Assert.Same(Op(plant.BuildId), Find("Circle").GetComponentInParent<PlayerOP>());
+        Assert.True(GSI.generateRoom.GuidesFile.GetChild(0).gameObject.activeInHierarchy);
+        command.QuitEditModel();
+        Assert.False(GSI.buildingEditor);
+        Assert.True(GSI.roomMove.flag);
+        Assert.False(GSI.generateRoom.GuidesFile.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void D4_PlaceMoveTurnAndStoreFurniture()
+    {
+        EnterHouse();
+        Build plant = UserData.Instance().OwnerInfo.BuildList.First(b => b.BuildType == 3002);
+        PlaceFromEditor("decoration/3", "Label_2");
+        Assert.Equal(1, plant.BuildFlag);
+        Assert.Equal(2, GSI.buildInfos.Single().Type);
+
+        Transform ring = Ring();
+        UICamera.Click(ring.Find("circle_turn").gameObject);
+        Assert.Equal(2, plant.RotationType);
+
+        // The drag (pointer input, which the stand-in has none of) leaves the build on a grid point: here cell (9, 3).
+        PlayerOP op = Op(plant.BuildId);
+        GameObject move = ring.Find("circle_move").gameObject;
+        move.SendMessage("OnPress", true);
+        op.transform.position = GSI.generateRoom.getBuildPosition(9, 3, 0);
+        move.SendMessage("OnPress", false);
+        Assert.Equal((9, 3), (plant.StartX, plant.StartY));
+        Assert.Equal((9, 3, 2), (GSI.buildInfos.Single().X, GSI.buildInfos.Single().Y, GSI.buildInfos.Single().RotationType));
+
+        UICamera.Click(ring.Find("circle_close").gameObject);
+        Settle();
+        Assert.Equal(0, plant.BuildFlag);
+        Assert.Equal(3, GSI.buildInfos.Single().Type);
+        Assert.Empty(GSI.game_Transforms);
+    }
+
+    [Fact]
+    public void D5_SaveLayoutKeepsItOnTheServer()
+    {
+        EnterHouse();
+        PlaceFromEditor("decoration/3", "Label_2");
+        Build plant = UserData.Instance().OwnerInfo.BuildList.First(b => b.BuildType == 3002);
+        Find("UI Root").GetComponent<Command>().SavaBuildings();
+        Settle();
+        GameServer.Build saved = State.FindByCode("demo1").Builds.Single(b => b.BuildId == plant.BuildId);
+        Assert.Equal((1, plant.StartX, plant.StartY), (saved.BuildFlag, saved.StartX, saved.StartY));
+        Assert.Empty(GSI.buildInfos);
+        Assert.True(UIStatus.BuildChange);
+        Assert.Null(Find("Circle"));
+    }
+
+    [Fact]
+    public void D6_ClearThenResetTheLayout()
+    {
+        GameServer.Build plant = PlacePlant("demo1", 5, 6);
+        EnterHouse();
+        Find("UI Root").GetComponent<Command>().EditModel();
+        Find("UI Root").GetComponent<CreatUI>().ClearBuildings();
+        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
+        Settle();
+        Assert.Empty(GSI.game_Transforms);
+        Assert.Equal(0, UserData.Instance().GetBuild(plant.BuildId).BuildFlag);
+        Assert.Equal(3, GSI.buildInfos.Single(i => i.BuildId == plant.BuildId).Type);
+
+        Find("UI Root").GetComponent<CreatUI>().ResetBuildings();
+        Settle();
+        Assert.Equal(1, UserData.Instance().GetBuild(plant.BuildId).BuildFlag);
+        Assert.NotNull(Op(plant.BuildId));
+    }
+
+    /// <summary>The building shop ((I) BuildClickFunc.OpenBuildShop, with the script its prefab held): the item chosen
+    /// as a goods cell does (BuildGrid.ChooseGoods → ShopView.Preview), Purchase, and the confirmation.</summary>
+    private static void Buy(string code)
+    {
+        Find("UI Root").GetComponent<BuildClickFunc>().OpenBuildShop();
+        ShopView shop = Find("BuildShop").AddComponent<ShopView>();
+        Settle();
+        shop.Preview(UserData.Instance().BuildShopInfos.First(i => i.ItemCode == code));
+        UICamera.Click(Find("BuildShop/Purchase"));
+        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
+        Settle();
+    }
+
+    [Fact]
+    public void D7_BuyFurnitureInTheBuildingShop()
+    {
+        EnterHouse();
+        Buy("JJ1001");
+        Build bought = UserData.Instance().OwnerInfo.BuildList.Single(b => b.BuildCode == "JJ1001");
+        Assert.Equal(0, bought.BuildFlag);
+        Assert.Contains(State.FindByCode("demo1").Builds, b => b.BuildId == bought.BuildId);
+        Assert.Equal(1000 - 160, P.PlayerGold);
+        Assert.Equal(P.PlayerGold, State.FindByCode("demo1").Player.PlayerGold);
+    }
+
+    [Fact]
+    public void D8_SellFurniture()
+    {
+        EnterHouse();
+        int plant = UserData.Instance().OwnerInfo.BuildList.First(b => b.BuildType == 3002).BuildId;
+        GameObject panel = NGUITools.AddChild(Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/BuildRecover"));
+        BuildRecover recover = panel.AddComponent<BuildRecover>();
+        // The prefab's row of five slots (in use mark, icon, chosen mark) and its coin count (src/BuildRecover.cs:106, :143).
+        for (int i = 0; i < 5; i++)
+        {
+            Transform slot = recover.recoverLine.transform.Find("Slot" + i);
+            slot.gameObject.AddComponent<UISprite>();
+            slot.Find("statuImg").gameObject.SetActive(false);
+            slot.Find("Icon").gameObject.AddComponent<UITexture>();
+            slot.Find("Selected").gameObject.SetActive(false);
+        }
+        recover.coinLabel.text = "0";
+        Settle();
+        UICamera.Click(panel.GetComponentsInChildren<UITexture>().First(t => t.name == "JJ3002").transform.parent.gameObject);
+        Assert.Equal("20", recover.coinLabel.text);
+        recover.RecoverButtonClick();
+        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
+        Settle();
+        Assert.Equal(1020, P.PlayerGold);
+        Assert.DoesNotContain(UserData.Instance().OwnerInfo.BuildList, b => b.BuildId == plant);
+        Assert.DoesNotContain(State.FindByCode("demo1").Builds, b => b.BuildId == plant);
+    }
+
+    /// <summary>
+    /// The extension tips ((I) GenerateRoom.ExtendButtonInit), the first one's tip and its dialog's Sure. The tip's
+    /// prefab holds its tap collider two levels down, the dialog's prefab its panel (src/GenerateRoom.cs:690 and :704, :703).
+    /// </summary>
+    private static void BuyExtension()
+    {
+        Resources.Load<GameObject>("Prefab/RoomObject/ExtendTips").transform.Find("Tip/Button").gameObject.AddComponent<CircleCollider2D>();
+        Resources.Load<GameObject>("Prefab/UI/Room/RoomExtendUI").AddComponent<UIPanel>();
+        GSI.generateRoom.ExtendButtonInit();
+        UICamera.Click(Find("GenerateRoom/floorFile/RoomFloors/1/ExtendTips/Tip/Button"));
+        UICamera.Click(Find("UI Root/RoomExtendUI(Clone)/BackGround/Sure"));
+        Settle();
+    }
+
+    [Fact]
+    public void D9_BuyARoomExtension()
+    {
+        EnterHouse();
+        BuyExtension();
+        Assert.Equal("1", P.RoomArea);
+        Assert.Equal("1", State.FindByCode("demo1").Player.RoomArea);
+        Assert.Equal(1000 - 500, State.FindByCode("demo1").Player.PlayerGold);
+        Assert.True(Find("GenerateRoom/floorFile/RoomFloors/1").activeSelf);
+    }
+
+    [Fact]
+    public void D10_VisitARandomHouse()
+    {
+        GameServer.Build plant = PlacePlant("neighbour", 4, 4);
+        EnterHouse(RandomHouse);
+        Assert.Equal(State.FindByCode("neighbour").Player.PlayerId, UserData.Instance().FriendInfo.Player.PlayerId);
+        Assert.NotNull(Op(plant.BuildId));
+        Assert.True(GSI.generateRoom.visitBtn.activeSelf);
+        Assert.True(GSI.friend.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void D11_VisitAFriendsHouseFromTheirCard()
+    {
+        Register("friend");
+        PlayerPrefs.SetInt("Teach", 1);
+        SignIn();
+        int friend = State.FindByCode("friend").Player.PlayerId;
+        // The card's Visit button "1" sits in the prefab's grid (src/FriendDetail.cs:30).
+        Resources.Load<GameObject>("Prefab/UI/Friend/Friend_Dialog").transform.Find("Grid/1").gameObject.AddComponent<UISprite>();
+        GameObject card = NGUITools.AddChild(Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/Friend/Friend_Dialog"));
+        card.AddComponent<FriendDetail>().LoadInfo(new PlayerInfo { Player = new Player { PlayerId = friend } }, null);
+        UICamera.Click(card.transform.Find("Grid/1").gameObject);
+        EndTransition();
+        Assert.Equal(friend, UserData.Instance().FriendInfo.Player.PlayerId);
+        Assert.Equal(friend, UIStatus.FriendId);
+        Assert.True(GSI.generateRoom.visitBtn.activeSelf);
+    }
+
+    [Fact]
+    public void D12_CollectARoomEvent()
+    {
+        GameServer.Build plant = PlacePlant("demo1", 5, 6);
+        EnterHouse();
+        EventModel e = UserData.Instance().EventData.Single();
+        Assert.Equal(plant.McCode, e.EventCode);
+        PlayerOP op = Op(plant.BuildId);
+        Assert.Same(e, op.BuildEvent);
+        UICamera.Click(op.transform.Find("qipao").GetChild(0).gameObject);
+        Assert.True(RunUntil(() => P.PlayerGold == 1000 + GameServer.EventHandler.Gold));
+        Assert.Equal(1, State.Events.Single().IsComplete);
+        Assert.Null(op.BuildEvent);
+        Engine.RunFor(5);
+        Assert.True(GSI.player.transform.Find("gold").gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void D13_TheFiguresIdleWanderAndShowTheirCard()
+    {
+        PlacePlant("neighbour", 4, 4);
+        EnterHouse(RandomHouse);
+        Assert.True(GSI.friend.IsInvoking("StartAI"));
+        UICamera.Click(GSI.friend.gameObject);
+        Assert.Equal("neighbour", Find("Friend_Dialog(Clone)").transform.GetChild(1).GetChild(1).GetChild(0).GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void D14_RoomPhoto()
+    {
+        EnterHouse();
+        Find("UI Root").GetComponent<Command>().ChangeSceneToRoomShot(Find("UI Root/button1").transform, Find("UI Root/main_buttons").transform);
+        Assert.False(Find("UI Root").transform.Find("main_buttons").gameObject.activeSelf);
+        RoomScreenShot shot = Find("UI Root/PhotoShot").AddComponent<RoomScreenShot>();
+        // The prefab's flash sprite sits in a layer of its own, shown and hidden round the capture (src/RoomScreenShot.cs:101).
+        shot.white = shot.transform.Find("Flash/white").GetComponent<UISprite>();
+        Settle();
+        shot.StartShot();
+        Engine.RunFor(2);
+        Assert.NotNull(SSI.imageBytes);
+        Assert.Equal(SSI.imageBytes, File.ReadAllBytes(Application.persistentDataPath + "/RoomTemp.jpg"));
+        Assert.Same(SSI.screenShot, shot.GetComponentInChildren<UITexture>().mainTexture);
+    }
+
+    [Fact]
+    public void D15_LeaveTheHouse()
+    {
+        EnterHouse();
+        Find("UI Root").GetComponent<BuildClickFunc>().EntryWorld();
+        Assert.Equal("World", SSI.SceneName);
+        EndTransition();
+        Assert.Equal("World", Application.loadedLevelName);
+    }
+
+    private static Point Cell(int x, int y) => GSI.generateRoom.floorPointList[x * 16 + y];
+
+    [Fact]
+    public void TheRoomGridPlacesBuildsAndSnapsPositionsBackToCells()
+    {
+        EnterHouse();
+        GenerateRoom room = GSI.generateRoom;
+        Assert.Equal((256, 128, 128), (room.floorPointList.Count, room.wallPointList_Left.Count, room.wallPointList_Right.Count));
+        Point cell = Cell(9, 3);
+        Assert.Equal((9, 3), (cell.iPoint.X, cell.iPoint.Y));
+        Assert.Equal(-0.64f * 9 + 0.64f * 3 - 0.32f, cell.X, 4);
+        Assert.Equal(-0.32f * 9 - 0.32f * 3 - 0.32f, cell.Y, 4);
+        Assert.Equal(new Vector3(cell.X, cell.Y, cell.floor * SSI.BuildPositionZ), room.getBuildPosition(9, 3, 0));
+        Assert.Equal(new Vector3(9, 3, 0), GSI.GetBuildingPositionIndex(new Vector3(cell.X + 0.005f, cell.Y, -5), 0));
+        Assert.Equal(Vector3.zero, GSI.GetBuildingPositionIndex(new Vector3(100, 100, 0), 0));
+        Assert.Equal((2, 0), (GSI.GetWallOrBuildingIndex(5001), GSI.GetWallOrBuildingIndex(1001)));
+    }
+
+    [Fact]
+    public void PlacementTakesFreeCellsAndRefusesTakenOrMissingOnes()
+    {
+        EnterHouse();
+        // A footprint grows towards lower rows, so row 0 has no room for a 2x2.
+        Assert.Equal(new IPoint(1, 0), GSI.SelectEmptyBuildingPos(2, 2, 0, 0));
+        GSI.Calculate(5, 6, 2, 2, 0, 1, true, 77);
+        Assert.All(new[] { Cell(5, 6), Cell(5, 7), Cell(4, 6), Cell(4, 7) }, c => Assert.Equal((1, 77), (c.State, c.CoverBuildID)));
+        Assert.False(GSI.Calculate(6, 7, 2, 2, 0, 1, false));
+        Assert.True(GSI.Calculate(7, 8, 2, 2, 0, 1, false));
+        Assert.False(GSI.Calculate(0, 15, 2, 2, 0, 1, false));
+        GSI.Calculate(5, 6, 2, 2, 0, 0, true, 0);
+        Assert.True(GSI.Calculate(5, 6, 2, 2, 0, 1, false));
+        GSI.Calculate(15, 0, 16, 16, 0, 1, true, 0);
+        Assert.Equal(new IPoint(-1, -1), GSI.SelectEmptyBuildingPos(1, 1, 0, 0));
+    }
+
+    [Fact]
+    public void AHouseWithNothingPlacedLoadsBareAndTheEditorListsOnlyTheShop()
+    {
+        Register("demo1");
+        State.FindByCode("demo1").Builds.ForEach(b => b.BuildFlag = 0);
+        EnterHouse();
+        Assert.Empty(GSI.game_Transforms);
+        Assert.Equal(0, GSI.generateRoom.wallsRight.childCount);
+        Assert.True(GSI.generateRoom.ownerBtns.activeSelf);
+        Find("UI Root").GetComponent<Command>().EditModel();
+        UICamera.Click(Find("UI Root/BuildingEditor/Bottom_UI/Buttons/electric/2"));
+        Settle();
+        Transform grid = Find("UI Root/BuildingEditor/Furniture/Scroll View/Grid").transform;
+        Assert.Equal("BuildIdleCell(Clone)", grid.GetChild(0).name);
+        Assert.Equal(1, grid.childCount);
+    }
+
+    [Fact]
+    public void TheServerRefusesAPurchaseShortOfGold()
+    {
+        Register("demo1");
+        State.FindByCode("demo1").Player.PlayerGold = 100;
+        EnterHouse();
+        int builds = UserData.Instance().OwnerInfo.BuildList.Count;
+        Buy("JJ1001");
+        Assert.Equal("金币不足", FloatAlert);
+        Assert.Equal(builds, UserData.Instance().OwnerInfo.BuildList.Count);
+        Assert.Equal(100, P.PlayerGold);
+        Assert.Null(Find("AlertView"));
+    }
+
+    [Fact]
+    public void ARoomExtensionIsRefusedWithoutEnoughGold()
+    {
+        Register("demo1");
+        State.FindByCode("demo1").Player.PlayerGold = 500;
+        EnterHouse();
+        BuyExtension();
+        Assert.Equal("您未达到购买的条件~", FloatAlert);
+        Assert.Equal(0, Requests("demo1", "roomExtendHandler", 1));
+        Assert.Equal("", P.RoomArea);
+    }
+
+    [Fact]
+    public void ARandomVisitWithNoOtherPlayerStaysEmpty()
+    {
+        EnterHouse(RandomHouse);
+        Assert.Equal("还没有其他玩家", FloatAlert);
+        Assert.Null(UserData.Instance().FriendInfo);
+        Assert.False(GSI.generateRoom.visitBtn.activeSelf);
+    }
+
+    [Fact]
+    public void AnEventCollectedTwiceIsRefused()
+    {
+        PlacePlant("demo1", 5, 6);
+        EnterHouse();
+        EventModel e = UserData.Instance().EventData.Single();
+        PlayerOP op = GSI.game_Transforms.Single();
+        GSI.eventManager.TriggerEvent(e, op);
+        Settle();
+        GSI.eventManager.TriggerEvent(e, op);
+        Settle();
+        Assert.Equal("事件已完成", FloatAlert);
+        Assert.Equal(1000 + GameServer.EventHandler.Gold, P.PlayerGold);
+    }
+}
