@@ -1,6 +1,8 @@
 // Stand-in for the Unity engine: the inspector's part for blank objects (DESIGN "Blank objects"). A game script added to a
 // blank object gets its null public GameObject, Transform and component fields wired to blank children named after the field.
+// A game script the game's own code attaches (AddComponent<T>) is no designer content: a blank does not make one up.
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 
@@ -8,6 +10,37 @@ namespace UnityEngine
 {
     internal static class Blanks
     {
+        private static readonly Dictionary<Assembly, HashSet<Type>> codeAdded = new Dictionary<Assembly, HashSet<Type>>();
+
+        /// <summary>Whether the type's own assembly calls AddComponent&lt;type&gt; (read from its method bodies: a call whose
+        /// operand is a generic method instance).</summary>
+        internal static bool CodeAdded(Type type)
+        {
+            if (!codeAdded.TryGetValue(type.Assembly, out HashSet<Type> added))
+            {
+                codeAdded[type.Assembly] = added = new HashSet<Type>();
+                const BindingFlags all = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                foreach (Type t in type.Assembly.GetTypes())
+                {
+                    foreach (MethodBase m in t.GetMethods(all).Cast<MethodBase>().Concat(t.GetConstructors(all)))
+                    {
+                        byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? Array.Empty<byte>();
+                        for (int i = 0; i + 4 < il.Length; i++)
+                        {
+                            if ((il[i] != 0x28 && il[i] != 0x6F) || il[i + 4] != 0x2B) continue;
+                            try
+                            {
+                                if (t.Module.ResolveMethod(BitConverter.ToInt32(il, i + 1)) is MethodInfo call && call.Name == "AddComponent")
+                                    added.Add(call.GetGenericArguments()[0]);
+                            }
+                            catch (ArgumentException) { }
+                        }
+                    }
+                }
+            }
+            return added.Contains(type);
+        }
+
         internal static void Wire(MonoBehaviour mb)
         {
             GameObject go = mb.gameObject;

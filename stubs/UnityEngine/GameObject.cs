@@ -127,11 +127,12 @@ namespace UnityEngine
             foreach (Transform child in ownTransform.children) child.gameObject.CollectInChildren(list, includeInactive);
         }
 
-        /// <summary>On a blank object, GetComponent adds the missing type (on a scene root only engine and NGUI types).</summary>
+        /// <summary>On a blank object, GetComponent adds the missing type (on a scene root only engine and NGUI types; never a
+        /// game script the game's code attaches itself).</summary>
         private Component AddBlankComponent(Type type)
         {
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract || type.IsInterface) return null;
-            if (sceneRoot && Engine.IsGameType(type)) return null;
+            if (Engine.IsGameType(type) && (sceneRoot || Blanks.CodeAdded(type))) return null;
             return AddComponent(type);
         }
 
