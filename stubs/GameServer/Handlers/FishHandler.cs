@@ -2,12 +2,14 @@
 // scenecode, sitecode, baitcode, sitenum, completetype.
 // Scenes have a 4-digit code and 10 platforms. m1 joins one (named, or "" for the fullest one with
 // room, else a new one) and lists everyone in it, the caller too; m2 sits down (platform free,
-// site and bait unlocked as RuleFishSite/RuleBaitBase say); m3 casts for 1 stamina (50 a day);
-// m4 reels in: the bait's RuleFishPro rows (Pro in percent) pick a fish type, the catch being its
-// largest RuleFishBase size when perfect (1), its smallest when good (2), adding FishExp to the
-// fishing skill and Beike shells; a roll past the fish is a chest of 50 gold (5%) or rubbish (10
-// gold). m7 stands up, m8 refills stamina for 100 gold (or 10 diamonds), m9 syncs players and
-// messages. A player idle 10 minutes leaves the platform, 20 minutes the scene.
+// site and bait known and unlocked as RuleFishSite/RuleBaitBase say); m3 casts for 1 stamina (50 a
+// day); m4 reels in: the bait's RuleFishPro rows (Pro in percent) pick a fish type, the site the
+// size (the n-th RuleFishSite row gives size n, a perfect (1) reel-in one size more, as far as
+// RuleFishBase has sizes), adding FishExp to the fishing skill and Beike shells (a kind caught the
+// first time adds them twice: AddBeiKe, the report's "new"); a roll past the fish is a chest of 50
+// gold (the last 5%) or rubbish (10 gold). m7 stands up, m8 refills stamina for 100 gold (or 10
+// diamonds), m9 syncs players and messages. A player idle 10 minutes leaves the platform, 20
+// minutes the scene.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -56,7 +58,7 @@ namespace GameServer
                     {
                         return Request.Fail("已经有人在钓鱼台上了哦,换个吧");
                     }
-                    if (site != null && !Unlocked(me, site) || bait != null && bait.I("FishSkillLevel") > me.FishSkill)
+                    if (site == null || bait == null || !Unlocked(me, site) || bait.I("FishSkillLevel") > me.FishSkill)
                     {
                         return Request.Fail("尚未解锁");
                     }
@@ -167,6 +169,7 @@ namespace GameServer
             var report = new FishReport();
             var said = new List<MsgInfo>();
             int roll = s.Random.Next(100), left = roll;
+            int size = s.Rules.Table("RuleFishSite").ToList().FindIndex(x => x.S("SiteCode") == fisher.SiteCode) + (complete == 1 ? 2 : 1);
             JToken fish = null;
             foreach (JToken pro in s.Rules.Table("RuleFishPro").Where(p => p.S("BaitCode") == fisher.BaitCode))
             {
@@ -174,7 +177,7 @@ namespace GameServer
                 if (left < 0)
                 {
                     var sizes = s.Rules.Table("RuleFishBase").Where(f => f.S("FishType") == pro.S("FishType")).OrderBy(f => f.I("FishSize")).ToList();
-                    fish = complete == 1 ? sizes.LastOrDefault() : sizes.FirstOrDefault();
+                    fish = sizes.LastOrDefault(f => f.I("FishSize") <= size) ?? sizes.FirstOrDefault();
                     break;
                 }
             }
@@ -182,10 +185,10 @@ namespace GameServer
             {
                 report.ReportType = 2;
                 report.FishCode = fish.S("FishCode");
+                report.AddBeiKe = me.Fishes.ContainsKey(report.FishCode) ? 0 : fish.I("Beike");
                 me.FishSkill += fish.I("FishExp");
-                me.Player.Beike += fish.I("Beike");
+                me.Player.Beike += fish.I("Beike") + report.AddBeiKe;
                 me.Fishes[report.FishCode] = (me.Fishes.TryGetValue(report.FishCode, out int n) ? n : 0) + 1;
-                report.AddBeiKe = fish.I("Beike");
                 said.Add(Say(s, scene, me, me.Player.NickName + "钓到了" + fish.S("FishName")));
             }
             else if (roll >= 95)
