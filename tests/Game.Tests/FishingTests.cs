@@ -33,13 +33,16 @@ public class FishingTests : GameTest
         lock (State) return GameServer.FishHandler.Handle(State, request);
     }
 
-    /// <summary>Signs in (the tutorials done, unless the fishing one is left open) and opens World's fishing window.</summary>
+    /// <summary>Signs in (the tutorials done, unless the fishing one is left open) and opens the fishing window from
+    /// World's menu, with the script its prefab held.</summary>
     private void OpenLobby(bool fishTaught = true)
     {
         PlayerPrefs.SetInt("Teach", 1);
         PlayerPrefs.SetInt("TeachFish", fishTaught ? 1 : 0);
         SignIn();
-        OpenView<JoinFishing>("Prefab/UI/Fishing/FishingStart", "FishingView");
+        UICamera.Click(Find("UI Root/Right/Sprite/Container/Grid/line1/Fishing"));
+        Find("UI Root/FishingView").AddComponent<JoinFishing>();
+        Settle();
     }
 
     /// <summary>Quick join from the window, through the transition into the Fishing scene.</summary>
@@ -219,5 +222,203 @@ public class FishingTests : GameTest
 
         Assert.Equal(("YE002", "DY002", 2), (Owner.BaitCode, Owner.SiteCode, Owner.SiteNum));
         Assert.Equal(("YE002", "DY002", 2), (Fisher("demo1").BaitCode, Fisher("demo1").SiteCode, Fisher("demo1").SiteNum));
+    }
+
+    [Fact]
+    public void H4_LockedBaitsAndSitesCannotBeChosen()
+    {
+        Join();
+        UICamera.Click(Find("FishingWorld/sites/site_2"));
+        Assert.True(RunUntil(() => Find("FishPanel") != null));
+        Settle();
+        Assert.Equal("3级开放", Label("UI Root/FishPanel/Top/Grid/2/Locked/Label"));
+        UICamera.Click(Find("UI Root/FishPanel/Top/Grid/2"));
+        Assert.Equal("YE001", Owner.BaitCode);
+
+        UICamera.Click(Find("UI Root/FishPanel/Down/change_Button"));
+        Settle();
+        Transform cells = Find("UI Root/FishingLevel/Container/Scroll View/Grid/Container").transform;
+        Assert.Equal("5", cells.GetChild(1).Find("LevelLab").GetComponent<UILabel>().text);
+        Assert.Equal("成就点数达到20点", cells.GetChild(2).Find("LevelLab").GetComponent<UILabel>().text);
+        UICamera.Click(cells.GetChild(2).gameObject);
+        UICamera.Click(Find("UI Root/FishingLevel/Submit"));
+        Settle();
+        Assert.Equal("DY001", Owner.SiteCode);
+
+        // The server refuses a locked site all the same.
+        FishingService.CtosAction(2, "", "DY003", "YE001", 2, 0, null);
+        Settle();
+        Assert.Equal("尚未解锁", FloatAlert);
+        Assert.Equal(0, Fisher("demo1").SiteNum);
+    }
+
+    [Fact]
+    public void H5_CastAndReelInAPerfectCatch()
+    {
+        Join();
+        Sit(1);
+        State.Random = new Roll(0);
+        Cast(perfect: true);
+
+        // Bait YE001's first kind (F01), at the first site one size more for a perfect reel-in; a new kind adds its shells twice.
+        Assert.Equal("鲫鱼", Label("UI Root/FishReport/Bubbles/fishName"));
+        Assert.Equal("2", Label("UI Root/FishReport/Obtain/Num"));
+        Assert.Equal(4, P.Beike);
+        Assert.Equal("4", Label("FishingWorld/Beike/Label"));
+        Assert.Equal("49/50", Label("FishingWorld/Energy/tl_lab"));
+        Assert.Equal(2, Owner.FishSkill);
+        Assert.Equal("FISH0102", Owner.PlayerFishs.Single().FishCode);
+        Assert.Equal("demo1钓到了鲫鱼", Label("FishingWorld/Message/Label"));
+    }
+
+    [Fact]
+    public void H5_TheCatchFollowsBaitSiteAndReelIn()
+    {
+        Join();
+        Sit(1);
+        var catches = new List<(int roll, string name, int beike, int gold)>();
+        foreach (int roll in new[] { 60, 60, 90, 99 })
+        {
+            State.Random = new Roll(roll);
+            Cast(perfect: false);
+            catches.Add((roll, Label("UI Root/FishReport/Bubbles/fishName"), P.Beike, P.PlayerGold));
+            UICamera.Click(Find("UI Root/FishReport/Button"));
+            Settle();
+        }
+
+        // YE001: F01 below 60, F02 below 85 (size 1 at the first site when good; shells twice the first time only),
+        // rubbish (10 gold) below 95, then a chest (50 gold).
+        Assert.Equal(new List<(int, string, int, int)> { (60, "小鲈鱼", 4, 1000), (60, "小鲈鱼", 6, 1000), (90, "垃圾", 6, 1010), (99, "宝箱", 6, 1060) }, catches);
+        Assert.Equal((6, 1060), (Data("demo1").Player.Beike, Data("demo1").Player.PlayerGold));
+    }
+
+    [Fact]
+    public void H5_AMissedBiteOrNoStaminaLandsNothing()
+    {
+        Register("demo1");
+        Data("demo1").Stamina = 1;
+        Data("demo1").StaminaDay = State.Now.Date;
+        Join();
+        Sit(1);
+        UICamera.Click(Find("FishingWorld/OperBtns/Start"));
+        Settle();
+        UICamera.Click(Find("FishingWorld/OperBtns/Cue"));
+        Settle();
+        Assert.NotNull(Find("FishingWorld/OperBtns/Start"));
+        Assert.Equal("0/50", Label("FishingWorld/Energy/tl_lab"));
+
+        UICamera.Click(Find("FishingWorld/OperBtns/Start"));
+        Settle();
+        Assert.Equal("没有足够的体力了，请够买体力或等待体力回复", FloatAlert);
+        Assert.Equal(1, Requests("demo1", "fishHandler", 3));
+        Assert.Equal(0, Requests("demo1", "fishHandler", 4));
+    }
+
+    [Fact]
+    public void H6_LeaveThePlatformThenTheScene()
+    {
+        Join();
+        Sit(3);
+        UICamera.Click(Find("FishingWorld/Back"));
+        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
+        Settle();
+        Assert.Equal(0, Owner.SiteNum);
+        Assert.Equal(0, Fisher("demo1").SiteNum);
+        Assert.False(Find("FishingWorld").transform.Find("OperBtns/Start").gameObject.activeSelf);
+
+        UICamera.Click(Find("FishingWorld/Back"));
+        Assert.Equal("World", SSI.SceneName);
+        EndTransition();
+        Assert.Equal("World", Application.loadedLevelName);
+    }
+
+    [Fact]
+    public void H7_SyncShowsTheOthersMessagesAndDepartures()
+    {
+        Act("ann", 1);
+        Act("ann", 2, "", "DY001", "YE001", 4);
+        Join();
+        int ann = Data("ann").Player.PlayerId;
+        Act("ann", 7);
+        Engine.RunFor(60);
+        Settle();
+        Assert.Equal("ann来钓鱼了", Label("FishingWorld/Message/Label"));
+        Assert.Equal(State.FishScenes.Single().Messages.Max(m => m.MsgId), UserData.Instance().LastMsgId);
+        Assert.Equal(0, UserData.Instance().FishInfos.Single(f => f.Player.PlayerId == ann).SiteNum);
+
+        // Idle for 20 minutes, she is out of the scene: her figure goes.
+        Fisher("ann").LastAction -= TimeSpan.FromMinutes(20);
+        Engine.RunFor(60);
+        Settle();
+        Assert.Null(Find("Player_" + ann));
+        Assert.Equal(P.PlayerId, UserData.Instance().FishInfos.Single().Player.PlayerId);
+    }
+
+    [Fact]
+    public void H7_AnIdlePlayerIsTakenOffThePlatformThenSentBackToWorld()
+    {
+        Join();
+        Sit(3);
+        Fisher("demo1").LastAction -= TimeSpan.FromMinutes(10);
+        Engine.RunFor(60);
+        Settle();
+        Assert.Equal("您长时间没有钓鱼，已人钓鱼台上下来", FloatAlert);
+        Assert.Equal(0, Owner.SiteNum);
+
+        Find("FloatAlertView").name = "old alert";
+        Fisher("demo1").LastAction -= TimeSpan.FromMinutes(20);
+        Engine.RunFor(60);
+        Settle();
+        Assert.Equal("您长时间没有钓鱼，先回去休息休息吧", FloatAlert);
+        Assert.Equal("World", SSI.SceneName);
+    }
+
+    /// <summary>Joins with the stamina, gold and diamonds given, and buys stamina through the confirm dialog.</summary>
+    private void BuyStamina(int stamina, int gold, int money)
+    {
+        Register("demo1");
+        GameServer.PlayerData me = Data("demo1");
+        (me.Stamina, me.StaminaDay, me.Player.PlayerGold, me.Player.PlayerMoney) = (stamina, State.Now.Date, gold, money);
+        Join();
+        UICamera.Click(Find("FishingWorld/Energy/tl_btn"));
+        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
+        Settle();
+    }
+
+    [Fact]
+    public void H8_BuyStamina()
+    {
+        BuyStamina(10, 1000, 100);
+        Assert.Equal("50/50", Label("FishingWorld/Energy/tl_lab"));
+        Assert.Equal((900, 100), (P.PlayerGold, P.PlayerMoney));
+        Assert.Equal((50, 900), (Data("demo1").Stamina, Data("demo1").Player.PlayerGold));
+    }
+
+    [Fact]
+    public void H8_ShortOfGoldDiamondsPayAndShortOfBothNothing()
+    {
+        BuyStamina(10, 50, 15);
+        Assert.Equal("50/50", Label("FishingWorld/Energy/tl_lab"));
+        Assert.Equal((50, 5), (P.PlayerGold, P.PlayerMoney));
+
+        UICamera.Click(Find("FishingWorld/Energy/tl_btn"));
+        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
+        Settle();
+        Assert.Equal("金币和钻石都不足", FloatAlert);
+        Assert.Equal((50, 5), (P.PlayerGold, P.PlayerMoney));
+    }
+
+    [Fact]
+    public void H9_TheCameraEasesToItsRestingZoomAndGgggLoadsGuochang()
+    {
+        Join();
+        FishDrag drag = Find("Main Camera").GetComponent<FishDrag>();
+        Assert.Same(Camera.main, drag._Camera);
+        Engine.RunFor(2);
+        Assert.Equal(7, Camera.main.orthographicSize, 2);
+
+        drag.gggg();
+        Settle();
+        Assert.Equal("guochang", Application.loadedLevelName);
     }
 }

@@ -1,5 +1,6 @@
 // The scene "Fishing": FishingView on "FishingWorld" (its buttons, platforms and path grid below it), FishDrag on the camera.
 using System.Collections.Generic;
+using System.Reflection;
 using UnityEngine;
 
 public static partial class SceneList
@@ -12,7 +13,10 @@ public static partial class SceneList
         camera.AddComponent<FishDrag>()._Camera = camera.AddComponent<Camera>();
         GameObject world = Engine.Root("FishingWorld");
         WorldPathFinding path = world.transform.Find("WorldPathFinding").gameObject.AddComponent<WorldPathFinding>();
-        path.floorPointList = Floor(path);
+        // The floor grid (floorPointList) is scene data that InitFloor made, as in World; its tile markers (ttt) are not shown.
+        path.ttt = path.transform.Find("ttt").gameObject;
+        path.ttt.SetActive(false);
+        typeof(WorldPathFinding).GetMethod("InitFloor", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(path, null);
         // Until the player sits down the saved scene showed no fishing buttons (ChangeOperBtn shows them).
         foreach (string button in new[] { "OperBtns/Start", "OperBtns/Cue", "OperBtns/shougan", "Bait" }) world.transform.Find(button).gameObject.SetActive(false);
         // The message box's text list wrote into its label (set in the saved scene).
@@ -27,21 +31,5 @@ public static partial class SceneList
             site.position = new Vector3(-path.posX + 3 * n + 0.5f, -path.posY - path.posHeight * (path.Height - 0.5f), 0);
             view.sites.Add(site);
         }
-    }
-
-    /// <summary>The walkable grid the saved scene held for a WorldPathFinding (its floorPointList): Width x Height free
-    /// cells laid out as its GetPoint reads them, as its InitFloor lays them out.</summary>
-    private static List<Point> Floor(WorldPathFinding path)
-    {
-        var floor = new List<Point>();
-        int flo = 200;
-        for (int y = 0; y < path.Height; y++, flo += 5)
-        {
-            for (int x = 0; x < path.Width; x++, flo++)
-            {
-                floor.Add(new Point { X = -path.posX + x * path.posWidth, Y = -path.posY - path.posHeight * y, floor = flo, iPoint = new IPoint(x, y) });
-            }
-        }
-        return floor;
     }
 }
