@@ -105,7 +105,8 @@ public static class Program
         string scripts = string.Join(", ", go.GetComponents<MonoBehaviour>().Select(m => m.GetType().Name));
         string text = (go.GetComponents<UILabel>().FirstOrDefault() is UILabel l ? " \"" + l.text + "\"" : "")
             + (go.GetComponents<UISprite>().FirstOrDefault() is UISprite s && !string.IsNullOrEmpty(s.spriteName) ? " sprite " + s.spriteName : "")
-            + (go.GetComponents<UIInput>().FirstOrDefault() is UIInput i ? " input \"" + i.value + "\"" : "");
+            + (go.GetComponents<UIInput>().FirstOrDefault() is UIInput i ? " input \"" + i.value + "\"" : "")
+            + (t.localPosition.x != 0 || t.localPosition.y != 0 ? string.Format(System.Globalization.CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##})", t.localPosition.x, t.localPosition.y) : "");
         Console.WriteLine(indent + t.name + (scripts == "" ? "" : " [" + scripts + "]") + text);
         foreach (Transform child in t) Show(child, indent + "  ");
     }
