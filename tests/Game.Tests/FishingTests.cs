@@ -333,6 +333,21 @@ public class FishingTests : GameTest
     }
 
     [Fact]
+    public void H6_AfterLeavingThePlatformTheNextOneIsTakenWithTheSameBait()
+    {
+        Join();
+        Sit(3);
+        UICamera.Click(Find("FishingWorld/Back"));
+        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
+        Settle();
+        UICamera.Click(Find("FishingWorld/sites/site_6"));
+        Assert.True(RunUntil(() => Owner.SiteNum == 6));
+        Assert.Null(Find("FishPanel"));
+        Assert.Equal((6, "YE001"), (Fisher("demo1").SiteNum, Fisher("demo1").BaitCode));
+        Assert.Equal(-18 + 18, Find("Player_" + P.PlayerId).transform.position.x, 3);
+    }
+
+    [Fact]
     public void H7_SyncShowsTheOthersMessagesAndDepartures()
     {
         Act("ann", 1);

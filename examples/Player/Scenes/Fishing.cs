@@ -7,7 +7,7 @@ public static partial class SceneList
 {
     private static void FishingScene()
     {
-        Engine.Root("UI Root");
+        GameObject ui = Engine.Root("UI Root");
         // PlayerHUD places the names through Camera.main; FishDrag pans and zooms that camera (its _Camera in the saved scene).
         GameObject camera = Engine.Root("Main Camera");
         camera.AddComponent<FishDrag>()._Camera = camera.AddComponent<Camera>();
@@ -22,6 +22,8 @@ public static partial class SceneList
         // The message box's text list wrote into its label (set in the saved scene).
         world.transform.Find("Message").gameObject.AddComponent<UITextList>().textLabel = world.transform.Find("Message/Label").gameObject.AddComponent<UILabel>();
         FishingView view = world.AddComponent<FishingView>();
+        // The finger hint has a holder of its own on the interface (ShowFinger shows and moves the finger's parent).
+        view.finger = ui.transform.Find("Finger/finger").gameObject.AddComponent<Animation>();
         // The saved scene held the ten platforms "site_N" along the water's edge (the grid's last row) and their art (absent).
         view.sites = new List<Transform>();
         view.siteSprites = new List<Sprite>();
