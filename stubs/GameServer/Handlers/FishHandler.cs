@@ -134,6 +134,8 @@ namespace GameServer
                 while (s.FishScenes.Any(f => f.Code == code));
                 scene = new FishScene { Code = code };
                 s.FishScenes.Add(scene);
+                // Players pass a scene's code on by word of mouth; here the operator reads it.
+                Console.WriteLine("fishing scene " + code + " opened");
             }
             scene.Fishers.Add(new Fisher { Data = me, LastAction = s.Now });
             Say(s, scene, me, me.Player.NickName + "来钓鱼了");
