@@ -25,12 +25,12 @@ public class FishingTests : GameTest
     private static string Label(string path) => Find(path).GetComponent<UILabel>().text;
 
     /// <summary>Another player's client: a fishHandler request of the account (registered first if unknown).</summary>
-    private GameServer.Reply Act(string account, int method, string scene = "", string site = "", string bait = "", int seat = 0)
+    private void Act(string account, int method, string site = "", string bait = "", int seat = 0)
     {
         Register(account);
         var request = new GameServer.Request { Action = "fishHandler", Caller = Data(account) };
-        request.Params.AddRange(new[] { method.ToString(), scene, site, bait, seat.ToString(), "0" });
-        lock (State) return GameServer.FishHandler.Handle(State, request);
+        request.Params.AddRange(new[] { method.ToString(), "", site, bait, seat.ToString(), "0" });
+        lock (State) GameServer.FishHandler.Handle(State, request);
     }
 
     /// <summary>Signs in (the tutorials done, unless the fishing one is left open) and opens the fishing window from
@@ -84,22 +84,25 @@ public class FishingTests : GameTest
         Settle();
     }
 
-    /// <summary>Clicks the lobby's search, opens its number pad (keys labelled with their digits, as the prefab's
-    /// were), types the code and submits it.</summary>
-    private static void JoinByCode(string code)
+    private static string Key(int n) => (n < 6 ? "Down/Line1/" : "Down/Line2/") + n;
+
+    /// <summary>The lobby's search opens its number pad (its script, and the keys labelled with their digits, as the
+    /// prefab held them).</summary>
+    private static Transform OpenPad()
     {
         UICamera.Click(Find("UI Root/FishingView/JoinSearch"));
         GameObject pad = Find("UI Root/SelectNumView");
         pad.AddComponent<SelectNumView>();
-        for (int key = 1; key <= 10; key++)
-            pad.transform.Find((key < 6 ? "Down/Line1/" : "Down/Line2/") + key).GetComponentInChildren<UILabel>().text = (key % 10).ToString();
+        for (int n = 1; n <= 10; n++) pad.transform.Find(Key(n)).GetComponentInChildren<UILabel>().text = (n % 10).ToString();
         Settle();
-        foreach (char digit in code)
-        {
-            int key = digit == '0' ? 10 : digit - '0';
-            UICamera.Click(pad.transform.Find((key < 6 ? "Down/Line1/" : "Down/Line2/") + key).gameObject);
-        }
-        UICamera.Click(pad.transform.Find("Down/Submit").gameObject);
+        return pad.transform;
+    }
+
+    /// <summary>Types the code on the pad and submits it.</summary>
+    private static void Submit(Transform pad, string code)
+    {
+        foreach (char digit in code) UICamera.Click(pad.Find(Key(digit == '0' ? 10 : digit - '0')).gameObject);
+        UICamera.Click(pad.Find("Down/Submit").gameObject);
         Settle();
     }
 
@@ -124,7 +127,7 @@ public class FishingTests : GameTest
         Act("ann", 1);
         string code = State.FishScenes.Single().Code;
         OpenLobby();
-        JoinByCode(code);
+        Submit(OpenPad(), code);
 
         Assert.Equal(code, UserData.Instance().FishSceneCode);
         Assert.Equal(2, UserData.Instance().FishInfos.Count);
@@ -136,13 +139,14 @@ public class FishingTests : GameTest
     public void H1_AnUnknownOrShortCodeJoinsNothing()
     {
         OpenLobby();
-        JoinByCode("12");
+        Transform pad = OpenPad();
+        Submit(pad, "12");
         Assert.Equal("请输入4位场景编号", FloatAlert);
         Assert.Equal(0, Requests("demo1", "fishHandler", 1));
 
         Find("FloatAlertView").name = "old alert";
-        UICamera.Click(Find("UI Root/SelectNumView/Down/Clear"));
-        JoinByCode("0000");
+        UICamera.Click(pad.Find("Down/Clear").gameObject);
+        Submit(pad, "0000");
         Assert.Equal("钓鱼场不存在", FloatAlert);
         Assert.Null(UserData.Instance().FishSceneCode);
         Assert.Empty(State.FishScenes);
@@ -154,7 +158,7 @@ public class FishingTests : GameTest
     public void H2_TheSceneShowsEveryFisherAndTheFirstTimeTutorial()
     {
         Act("ann", 1);
-        Act("ann", 2, "", "DY001", "YE001", 4);
+        Act("ann", 2, "DY001", "YE001", 4);
         Join(fishTaught: false);
 
         Assert.Equal(1, PlayerPrefs.GetInt("TeachFish", 0));
@@ -185,7 +189,7 @@ public class FishingTests : GameTest
     public void H3_ATakenPlatformIsRefused()
     {
         Act("ann", 1);
-        Act("ann", 2, "", "DY001", "YE001", 4);
+        Act("ann", 2, "DY001", "YE001", 4);
         Join();
         UICamera.Click(Find("FishingWorld/sites/site_4"));
         Assert.Equal("已经有人在钓鱼台上了哦,换个吧", FloatAlert);
@@ -193,7 +197,7 @@ public class FishingTests : GameTest
 
         // Taken after the scene was listed: the server refuses it.
         Find("FloatAlertView").name = "old alert";
-        Act("ann", 2, "", "DY001", "YE001", 5);
+        Act("ann", 2, "DY001", "YE001", 5);
         Sit(5);
         Assert.Equal("已经有人在钓鱼台上了哦,换个吧", FloatAlert);
         Assert.Equal(0, Owner.SiteNum);
@@ -344,14 +348,15 @@ public class FishingTests : GameTest
         Assert.True(RunUntil(() => Owner.SiteNum == 6));
         Assert.Null(Find("FishPanel"));
         Assert.Equal((6, "YE001"), (Fisher("demo1").SiteNum, Fisher("demo1").BaitCode));
-        Assert.Equal(-18 + 18, Find("Player_" + P.PlayerId).transform.position.x, 3);
+        // On the cell of site_6 (column 18).
+        Assert.Equal(0, Find("Player_" + P.PlayerId).transform.position.x, 3);
     }
 
     [Fact]
     public void H7_SyncShowsTheOthersMessagesAndDepartures()
     {
         Act("ann", 1);
-        Act("ann", 2, "", "DY001", "YE001", 4);
+        Act("ann", 2, "DY001", "YE001", 4);
         Join();
         int ann = Data("ann").Player.PlayerId;
         Act("ann", 7);
@@ -427,12 +432,11 @@ public class FishingTests : GameTest
     public void H9_TheCameraEasesToItsRestingZoomAndGgggLoadsGuochang()
     {
         Join();
-        FishDrag drag = Find("Main Camera").GetComponent<FishDrag>();
-        Assert.Same(Camera.main, drag._Camera);
+        // No touches: the zoom eases to its resting size.
         Engine.RunFor(2);
         Assert.Equal(7, Camera.main.orthographicSize, 2);
 
-        drag.gggg();
+        Find("Main Camera").GetComponent<FishDrag>().gggg();
         Settle();
         Assert.Equal("guochang", Application.loadedLevelName);
     }
