@@ -79,7 +79,7 @@ public static class Program
                 Find(w[1]).GetComponent<UIInput>().value = rest;
                 break;
             case "call":
-                Call(Find(w[1]), w[2], w.Skip(3).ToArray());
+                Call(FindShownOrHidden(w[1]), w[2], w.Skip(3).ToArray());
                 break;
             case "scene":
                 // What the cloud transition's animation event does (Loading.LoadScene).
@@ -98,6 +98,15 @@ public static class Program
     public static GameObject Find(string path) =>
         GameObject.Find(path) ?? throw new ArgumentException("no active object " + path);
 
+    /// <summary>An object by "root/child/..." path, hidden ones too: a button bound in the editor may call a script on a hidden
+    /// object.</summary>
+    private static GameObject FindShownOrHidden(string path)
+    {
+        int slash = path.IndexOf('/');
+        return GameObject.Find(path) ?? (slash > 0 ? Find(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1))?.gameObject : null)
+            ?? throw new ArgumentException("no object " + path);
+    }
+
     private static void Show(Transform t, string indent)
     {
         GameObject go = t.gameObject;
@@ -113,7 +122,8 @@ public static class Program
 
     /// <summary>Calls Script.Method on the object, as an inspector-bound button or an animation event does. Arguments are
     /// converted to the parameter types; an object parameter is given by its path. A blank object (unwritten scene or
-    /// prefab content) gets the script when it lacks it, as the designer's object held it; the engine then starts it.</summary>
+    /// prefab content) gets the script when it lacks it, as the designer's object held it; the engine then starts it.
+    /// What the method returns is printed.</summary>
     private static void Call(GameObject go, string target, string[] args)
     {
         string[] parts = target.Split('.');
@@ -126,7 +136,8 @@ public static class Program
             .FirstOrDefault(m => m.Name == parts[1] && m.GetParameters().Length == args.Length)
             ?? throw new ArgumentException(parts[0] + " has no method " + parts[1] + " with " + args.Length + " arguments");
         object[] values = method.GetParameters().Select((p, n) => Convert(args[n], p.ParameterType)).ToArray();
-        method.Invoke(method.IsStatic ? null : script, values);
+        object result = method.Invoke(method.IsStatic ? null : script, values);
+        if (method.ReturnType != typeof(void)) Console.WriteLine("= " + result);
     }
 
     private static object Convert(string arg, Type type)
