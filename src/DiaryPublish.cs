@@ -23,7 +23,7 @@ public class DiaryPublish : MonoBehaviour
 
 	public void TurnRoomScene()
 	{
-		SceneSingleInstance.GetInstance().SetSceneModel(true);
+		SceneSingleInstance.GetInstance().SetSceneModel(true, 1);
 		SceneSingleInstance.GetInstance().ChangeScene("Main");
 	}
 
