@@ -1,4 +1,4 @@
-// The diary jobs E1-E6 (shared/JOBS.md), and the rules and error paths they rest on.
+// The diary and friend jobs E1-E11 (shared/JOBS.md), and the rules and error paths they rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -22,7 +22,7 @@ public class DiaryTests : GameTest
     /// <summary>The diary window's prefab: DiaryManager with its book template, the book it opens with (method 4),
     /// the Publish panel at child 2 and the bottom buttons at child 4, where the code reaches them by index; and the
     /// confirm dialog, whose buttons are named "1" (yes) and "2" (no).</summary>
-    private static void Prefabs()
+    private static void DiaryPrefabs()
     {
         GameObject view = Resources.Load<GameObject>("Prefab/UI/Diary/Diary");
         view.AddComponent<DiaryManager>().diary = Book(Resources.Load<GameObject>("Prefab/UI/Diary/Book"));
@@ -46,7 +46,7 @@ public class DiaryTests : GameTest
     /// <summary>Opens the diary window as World's Diary button does; its book loads.</summary>
     private static Diary OpenDiary()
     {
-        Prefabs();
+        DiaryPrefabs();
         new GameObject("Buttons").AddComponent<BuildClickFunc>().OpenDiaryWin();
         Settle();
         return Find("UI Root/DiaryView/Book").GetComponent<Diary>();
@@ -153,7 +153,7 @@ public class DiaryTests : GameTest
     public void E6_PublishTheBoothPhotoWithText()
     {
         SignIn();
-        Prefabs();
+        DiaryPrefabs();
         SSI.screenShot = new Texture2D(640, 480, TextureFormat.RGB24, false);
         SSI.imageBytes = SSI.screenShot.EncodeToJPG();
         Find("UI Root/ShotDialog").AddComponent<ShotDialog>().PublishDiary();
@@ -179,5 +179,356 @@ public class DiaryTests : GameTest
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.NotNull(Find("PhotoShot(Clone)"));
         Assert.Null(Find("main_buttons"));
+    }
+
+    // ---- friends ----
+
+    private static readonly string[] Tabs = { "MyAttention", "AttentionBoth", "AttentMe" };
+
+    /// <summary>The friend window's prefab: FriendManager with its three tabs (title and count labels), the two
+    /// new-follower badges, a list page of 12 cards (follow mark, face, new badge, name) and the player card dialog;
+    /// the pages centre on the grid (prefab content is not written).</summary>
+    private static void FriendPrefabs()
+    {
+        GameObject view = Resources.Load<GameObject>("Prefab/UI/Friend/Friend");
+        FriendManager m = view.AddComponent<FriendManager>();
+        m.navagations = Tabs.Select(tab =>
+        {
+            Transform t = view.transform.Find("Tabs/" + tab);
+            t.GetComponent<UISprite>();
+            t.Find("Title").GetComponent<UILabel>();
+            return t.Find("Count").GetComponent<UILabel>();
+        }).ToArray();
+        m.points = new[] { "NewBoth", "NewAttention" }.Select(p => view.transform.Find(p).GetComponent<UISprite>()).ToArray();
+        view.GetComponent<UIPanel>();
+        m.center = m.grid.gameObject.AddComponent<UICenterOnChild>();
+        // The page is made of plain objects: FriendManager binds a card's click only when it has no listener yet,
+        // which a blank object never lacks.
+        m.item = new GameObject("Page");
+        for (int i = 0; i < 12; i++)
+        {
+            GameObject card = Child(m.item, "Card" + i);
+            card.AddComponent<UISprite>();
+            Child(Child(card, "Mark"), "Icon").AddComponent<UISprite>();
+            Child(Child(card, "Face"), "mask").transform.parent.gameObject.AddComponent<UITexture>();
+            Child(card, "New");
+            Child(card, "Name").AddComponent<UILabel>();
+        }
+        // The card: the model at child 0, then the names, the buttons "1" to "4", the follow and follower counts.
+        m.friendInfo = Resources.Load<GameObject>("Prefab/UI/Friend/Friend_Dialog");
+        m.friendInfo.AddComponent<FriendDetail>();
+        foreach (string child in new[] { "Info", "Grid", "Attention", "Attented/sum" }) m.friendInfo.transform.Find(child);
+        Transform grid = m.friendInfo.transform.Find("Grid");
+        grid.GetComponent<UIGrid>();
+        foreach (string button in new[] { "1", "2", "3", "4" }) grid.Find(button).GetComponent<UISprite>();
+        grid.Find("2/Label").GetComponent<UILabel>();
+    }
+
+    private static GameObject Child(GameObject parent, string name)
+    {
+        var child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        return child;
+    }
+
+    /// <summary>The player card of the account, opened from the friend window's search (E8, E9).</summary>
+    private static Transform Card(string account)
+    {
+        FriendManager m = OpenFriends();
+        m.SearchFriends(Input(account));
+        Settle();
+        UICamera.Click(m.FriendLists[0].transform.GetChild(0).gameObject);
+        Settle();
+        return Find("UI Root/Friend_Dialog(Clone)").transform;
+    }
+
+    private static FriendManager OpenFriends()
+    {
+        FriendPrefabs();
+        GameObject view = NGUITools.AddChild(Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/Friend/Friend"));
+        view.name = "FriendView";
+        Settle();
+        return view.GetComponent<FriendManager>();
+    }
+
+    private void Follow(string from, string to)
+    {
+        Register(from);
+        Register(to);
+        State.Follows.Add(new GameServer.Follow { From = State.FindByCode(from).Player.PlayerId, To = State.FindByCode(to).Player.PlayerId });
+    }
+
+    private static string[] Names(FriendManager m, int page = 0) =>
+        m.FriendLists[page].GetComponentsInChildren<UITexture>().Select(t => t.parent.GetComponentInChildren<UILabel>().text).Where(n => n != "").ToArray();
+
+    private static string[] Counts(FriendManager m) => m.navagations.Select(l => l.text).ToArray();
+
+    [Fact]
+    public void E7_FriendListTabsAndCounts()
+    {
+        Follow("demo1", "ann");
+        Follow("demo1", "bob");
+        Follow("bob", "demo1");
+        Follow("carl", "demo1");
+        SignIn();
+        FriendManager m = OpenFriends();
+        Assert.Equal(new[] { "ann", "bob" }, Names(m));
+        Assert.Equal(new[] { "2", "1", "2" }, Counts(m));
+
+        UICamera.Click(m.navagations[2].transform.parent.gameObject);
+        Settle();
+        Assert.Equal(new[] { "bob", "carl" }, Names(m));
+    }
+
+    [Fact]
+    public void E8_SearchFindsPlayersByNickname()
+    {
+        Register("Anna");
+        Register("joanne");
+        Register("bob");
+        SignIn();
+        FriendManager m = OpenFriends();
+        m.SearchFriends(Input("ANN"));
+        Settle();
+        Assert.Equal(new[] { "Anna", "joanne" }, Names(m));
+    }
+
+    [Fact]
+    public void E9_CardShowsThePlayer()
+    {
+        Follow("demo1", "ann");
+        State.FindByCode("ann").Player.Motto = "hello";
+        SignIn();
+        FriendManager m = OpenFriends();
+        UICamera.Click(m.FriendLists[0].transform.GetChild(0).gameObject);
+        Settle();
+        Transform card = Find("UI Root/Friend_Dialog(Clone)").transform;
+        Assert.Equal("ann", card.GetChild(1).GetChild(1).GetChild(0).GetComponent<UILabel>().text);
+        Assert.Equal("个性签名: hello", card.GetChild(1).GetChild(1).GetChild(1).GetComponent<UILabel>().text);
+        Assert.Equal("取消关注", card.Find("Grid/2/Label").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void E10_FollowAndUnfollowFromTheCard()
+    {
+        Register("ann");
+        SignIn();
+        Transform card = Card("ann");
+        UICamera.Click(card.Find("Grid/2").gameObject);
+        Settle();
+        Assert.Equal("取消关注", card.Find("Grid/2/Label").GetComponent<UILabel>().text);
+        Assert.Equal("1", card.Find("Attented/sum").GetComponent<UILabel>().text);
+        Assert.Equal(1, State.View(State.FindByCode("ann"), null).AttentionCount);
+        Assert.Equal(1, State.View(State.FindByCode("demo1"), null).FriendCount);
+
+        UICamera.Click(card.Find("Grid/2").gameObject);
+        Settle();
+        Assert.Equal("关注", card.Find("Grid/2/Label").GetComponent<UILabel>().text);
+        Assert.Equal("0", card.Find("Attented/sum").GetComponent<UILabel>().text);
+        Assert.Empty(State.Follows);
+    }
+
+    /// <summary>A friend's house as Main holds it after the visit (friendHandler m1): the owner's and the friend's
+    /// figures, and the friend's bubble (GenerateRoom shows it when FriendInfo.SendHelp).</summary>
+    private PlayerMove House(string friend)
+    {
+        FriendService.CtosAction(1, State.FindByCode(friend).Player.PlayerId);
+        Settle();
+        GameSingleInstance house = Engine.Root("GameSingleInstance").AddComponent<GameSingleInstance>();
+        house.player = Engine.Root("Player").AddComponent<PlayerMove>();
+        house.player.Owner = true;
+        house.friend = Engine.Root("Friend").AddComponent<PlayerMove>();
+        Settle();
+        return house.friend;
+    }
+
+    [Fact]
+    public void E11_HelpBubbleInAFriendsHouse()
+    {
+        Register("ann");
+        SignIn();
+        PlayerMove friend = House("ann");
+        Assert.True(UserData.Instance().FriendInfo.SendHelp);
+        friend.ShowPiPao("aixin", true);
+        UICamera.Click(friend.transform.Find("qipao").GetComponentInChildren<CircleCollider2D>().gameObject);
+        Settle();
+        Assert.Equal(1, P.Help);
+        Assert.Equal(1, UserData.Instance().FriendInfo.Player.Help);
+        Assert.Equal(1, State.FindByCode("ann").Player.TotalHelp);
+        Assert.True(friend.transform.Find("aixin").gameObject.activeSelf);
+    }
+
+    // ---- the rules and error paths the jobs rest on ----
+
+    /// <summary>A tab of the diary window (its button calls DiaryManager.CreateDiary and CreateTargetDiary): a new book
+    /// of that method in place of the old one.</summary>
+    private static Diary Shelf(Diary book, int method)
+    {
+        DiaryManager window = book.GetComponentInParent<DiaryManager>();
+        window.CreateDiary(method);
+        window.CreateTargetDiary();
+        Settle();
+        return window.GetComponentInChildren<Diary>();
+    }
+
+    private static string LastPageText(Diary book) => book.diaryItems.Last().transform.parent.GetComponentInChildren<UILabel>().text;
+
+    [Fact]
+    public void E1_TheEndOfAListIsTheLastPage()
+    {
+        Write("demo1", "one");
+        SignIn();
+        Diary book = OpenDiary();
+        Assert.Equal(new[] { "one" }, book.diaryInfo.Select(d => d.Content));
+        Assert.Equal(-1, book.diaryItems.Last().indexNum);
+        Assert.Null(FloatAlert);
+
+        book = Shelf(book, 6);
+        Assert.Empty(book.diaryInfo);
+        Assert.Equal("你还没有关注任何玩家\n赶快去交朋友吧", LastPageText(book));
+    }
+
+    [Fact]
+    public void E1_FollowedPlayersDiaries()
+    {
+        Write("ann", "from ann");
+        Write("bob", "from bob");
+        Follow("demo1", "ann");
+        SignIn();
+        Diary book = Shelf(OpenDiary(), 6);
+        Assert.Equal(new[] { "from ann" }, book.diaryInfo.Select(d => d.Content));
+        Assert.Equal("你关注的玩家尚未发表任何日记", LastPageText(book));
+    }
+
+    [Fact]
+    public void E9_TheDiaryButtonPagesThatPlayersDiaries()
+    {
+        foreach (string text in new[] { "a1", "a2", "a3", "a4" }) Write("ann", text);
+        Write("demo1", "mine");
+        SignIn();
+        DiaryPrefabs();
+        UICamera.Click(Card("ann").Find("Grid/3").gameObject);
+        Settle();
+        Diary book = Find("UI Root/DiaryView").GetComponentInChildren<Diary>();
+        Assert.Equal(new[] { "a4", "a3", "a2" }, book.diaryInfo.Select(d => d.Content));
+        Assert.Null(Find("Friend_Dialog(Clone)"));
+    }
+
+    [Fact]
+    public void E2_ALikeOnADeletedDiaryFails()
+    {
+        GameServer.DiaryInfo d = Write("demo1", "one");
+        SignIn();
+        DiaryItem page = OpenDiary().diaryItems[1];
+        State.Diaries.Remove(d);
+        page.ZanDiary();
+        Settle();
+        Assert.Equal("日记不存在", FloatAlert);
+        Assert.Equal("0", page.attentedNum.text);
+    }
+
+    [Fact]
+    public void E5_TheInboxPagesBySevenOthersCommentsOnMyDiaries()
+    {
+        GameServer.DiaryInfo mine = Write("demo1", "mine");
+        GameServer.DiaryInfo bobs = Write("bob", "bob's");
+        SignIn();
+        DiaryComment inbox = OpenDiary().transform.parent.Find("Comments").gameObject.AddComponent<DiaryComment>();
+        inbox.PostComments();
+        Settle();
+        Assert.Equal(0, inbox.grid.transform.childCount);
+
+        int bob = State.FindByCode("bob").Player.PlayerId;
+        mine.CommentInfos.Add(new GameServer.CommentInfo { CommentId = State.NextId(), PlayerId = P.PlayerId, Content = "own" });
+        bobs.CommentInfos.Add(new GameServer.CommentInfo { CommentId = State.NextId(), PlayerId = bob, Content = "not mine" });
+        for (int i = 0; i < 8; i++) mine.CommentInfos.Add(new GameServer.CommentInfo { CommentId = State.NextId(), PlayerId = bob, Content = "c" + i });
+        inbox.PostComments();
+        Settle();
+        Assert.Equal(new[] { 7, 1 }, inbox.grid.transform.Cast<Transform>().Select(page => page.childCount));
+        Assert.Equal("c0", inbox.grid.transform.GetChild(1).GetChild(0).GetChild(2).GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void E6_NothingToPublishAndAFailedUpload()
+    {
+        SignIn();
+        DiaryManager window = OpenDiary().GetComponentInParent<DiaryManager>();
+        UITexture photo = window.transform.GetChild(2).GetChild(0).GetChild(1).GetComponent<UITexture>();
+        window.DiaryPublish(Input(""), photo);
+        Settle();
+        Assert.Equal("日记内容错误", FloatAlert);
+        Assert.Empty(State.Diaries);
+
+        photo.mainTexture = new Texture2D(4, 4, TextureFormat.RGB24, false);
+        window.SetByteImage(new byte[] { 1, 2, 3 });
+        GlobalVariable.UploadImageUrl = "http://127.0.0.1:1/upload.ashx";
+        window.DiaryPublish(Input("text only"), photo);
+        Settle();
+        Assert.Equal(("text only", ""), State.Diaries.Select(d => (d.Content, d.ImageUrl)).Single());
+    }
+
+    [Fact]
+    public void E7_NewFollowersAreMarkedUntilSeen()
+    {
+        Follow("bob", "demo1");
+        Follow("carl", "demo1");
+        SignIn();
+        FriendManager m = OpenFriends();
+        Assert.Equal("您还未关注任何好友~", m.tips.text);
+        Assert.Equal("2", m.points[1].GetComponentInChildren<UILabel>().text);
+
+        UICamera.Click(m.navagations[2].transform.parent.gameObject);
+        Settle();
+        Assert.All(m.FriendLists[0].GetComponentsInChildren<UITexture>().Take(2), face => Assert.True(face.parent.transform.GetChild(2).gameObject.activeSelf));
+        UICamera.Click(m.navagations[0].transform.parent.gameObject);
+        Settle();
+        Assert.False(m.points[1].gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void E7_PagesOfTwelveFillWhenCentred()
+    {
+        for (int i = 0; i < 13; i++) Follow("demo1", "p" + i.ToString("00"));
+        SignIn();
+        FriendManager m = OpenFriends();
+        Assert.Equal(2, m.FriendLists.Count);
+        Assert.Equal(12, Names(m).Length);
+
+        // What a drag of the list does: the second page comes to the centre.
+        m.grid.transform.localPosition = -m.FriendLists[1].transform.localPosition;
+        m.center.Recenter();
+        Settle();
+        Assert.Equal(new[] { "p12" }, Names(m, 1));
+    }
+
+    [Fact]
+    public void E8_ASearchThatFindsNobody()
+    {
+        Register("ann");
+        SignIn();
+        FriendManager m = OpenFriends();
+        m.SearchFriends(Input("zed"));
+        Settle();
+        Assert.Equal("未找到任何与 zed 相关的用户~", m.tips.text);
+        Assert.Empty(m.FriendLists);
+    }
+
+    [Fact]
+    public void E11_HelpOncePerDay()
+    {
+        Register("ann");
+        SignIn();
+        House("ann").ShowPiPao("aixin", true);
+        UICamera.Click(Find("Friend").transform.Find("qipao").GetComponentInChildren<CircleCollider2D>().gameObject);
+        Settle();
+        int ann = State.FindByCode("ann").Player.PlayerId;
+        FriendService.CtosAction(1, ann);
+        Settle();
+        Assert.False(UserData.Instance().FriendInfo.SendHelp);
+
+        State.Clock = () => System.DateTime.UtcNow.AddDays(1);
+        FriendService.CtosAction(1, ann);
+        Settle();
+        Assert.True(UserData.Instance().FriendInfo.SendHelp);
     }
 }
