@@ -5,6 +5,9 @@ using Xunit;
 
 public class DiaryTests : GameTest
 {
+    /// <summary>None of these is about the tutorial: it is done.</summary>
+    public DiaryTests() => PlayerPrefs.SetInt("Teach", 1);
+
     /// <summary>A diary book as its prefab holds it: a Diary whose page list starts with its cover page, and page
     /// templates whose DiaryItem says what they are, the diary page's like count inside its own button (prefab
     /// content is not written).</summary>
@@ -43,11 +46,11 @@ public class DiaryTests : GameTest
         return d;
     }
 
-    /// <summary>Opens the diary window as World's Diary button does; its book loads.</summary>
+    /// <summary>Opens the diary window with World's Diary button; its book loads.</summary>
     private static Diary OpenDiary()
     {
         DiaryPrefabs();
-        new GameObject("Buttons").AddComponent<BuildClickFunc>().OpenDiaryWin();
+        UICamera.Click(Find("UI Root/Right/Sprite/Container/Grid/line3/Diary"));
         Settle();
         return Find("UI Root/DiaryView/Book").GetComponent<Diary>();
     }
@@ -242,13 +245,13 @@ public class DiaryTests : GameTest
         return Find("UI Root/Friend_Dialog(Clone)").transform;
     }
 
+    /// <summary>Opens the friend window with World's Friend button; its list loads.</summary>
     private static FriendManager OpenFriends()
     {
         FriendPrefabs();
-        GameObject view = NGUITools.AddChild(Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/Friend/Friend"));
-        view.name = "FriendView";
+        UICamera.Click(Find("UI Root/Main/Friend"));
         Settle();
-        return view.GetComponent<FriendManager>();
+        return Find("UI Root/FriendView").GetComponent<FriendManager>();
     }
 
     private void Follow(string from, string to)
@@ -329,7 +332,7 @@ public class DiaryTests : GameTest
     }
 
     /// <summary>A friend's house as Main holds it after the visit (friendHandler m1): the owner's and the friend's
-    /// figures, and the friend's bubble (GenerateRoom shows it when FriendInfo.SendHelp).</summary>
+    /// figures.</summary>
     private PlayerMove House(string friend)
     {
         FriendService.CtosAction(1, State.FindByCode(friend).Player.PlayerId);
@@ -342,6 +345,14 @@ public class DiaryTests : GameTest
         return house.friend;
     }
 
+    /// <summary>The help bubble over the friend (GenerateRoom shows it when FriendInfo.SendHelp), tapped.</summary>
+    private static void Help(PlayerMove friend)
+    {
+        friend.ShowPiPao("aixin", true);
+        UICamera.Click(friend.transform.Find("qipao").GetComponentInChildren<CircleCollider2D>().gameObject);
+        Settle();
+    }
+
     [Fact]
     public void E11_HelpBubbleInAFriendsHouse()
     {
@@ -349,9 +360,7 @@ public class DiaryTests : GameTest
         SignIn();
         PlayerMove friend = House("ann");
         Assert.True(UserData.Instance().FriendInfo.SendHelp);
-        friend.ShowPiPao("aixin", true);
-        UICamera.Click(friend.transform.Find("qipao").GetComponentInChildren<CircleCollider2D>().gameObject);
-        Settle();
+        Help(friend);
         Assert.Equal(1, P.Help);
         Assert.Equal(1, UserData.Instance().FriendInfo.Player.Help);
         Assert.Equal(1, State.FindByCode("ann").Player.TotalHelp);
@@ -518,9 +527,7 @@ public class DiaryTests : GameTest
     {
         Register("ann");
         SignIn();
-        House("ann").ShowPiPao("aixin", true);
-        UICamera.Click(Find("Friend").transform.Find("qipao").GetComponentInChildren<CircleCollider2D>().gameObject);
-        Settle();
+        Help(House("ann"));
         int ann = State.FindByCode("ann").Player.PlayerId;
         FriendService.CtosAction(1, ann);
         Settle();
