@@ -268,9 +268,6 @@ public class AccountTests : GameTest
     public void A16_TutorialStartsOnTheServersWord()
     {
         SignIn();
-        // TeachManager is a root of World (the World issue puts it in the scene).
-        Engine.Root("TeachManager").AddComponent<TeachManager>();
-        Settle();
         Assert.Equal(1, PlayerPrefs.GetInt("Teach", 0));
         Assert.True(State.FindByCode("demo1").LeadDone);
     }

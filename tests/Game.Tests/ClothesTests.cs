@@ -8,15 +8,13 @@ using Xunit;
 public class ClothesTests : GameTest
 {
     private const string ShopGrid = "UI Root/AttireShopPlayer/Container/Scroll View/NormalGrid/DressNormalLine(Clone)/cell";
-    private const string Ok = "UI Root/AlertView/AlertConfirm/okBtn";
 
     /// <summary>Signs in to World with the tutorial done, owning the extra dresses (not worn).</summary>
     private void Enter(params string[] dresses)
     {
-        PlayerPrefs.SetInt("Teach", 1);
         Register("demo1");
         foreach (string code in dresses) State.AddDress(State.FindByCode("demo1"), code);
-        SignIn();
+        base.Enter();
     }
 
     /// <summary>World's shop chooser, then the shop picked there ("DressShop" or "FaceShop").</summary>

@@ -11,8 +11,7 @@ public class FarmTests : GameTest
     /// <summary>Signs in and enters the farm of UIStatus.FriendId (0: the own one) as CreatUI's farm button does.</summary>
     private void EnterFarm(string account = "demo1")
     {
-        PlayerPrefs.SetInt("Teach", 1);
-        SignIn(account);
+        Enter(account);
         Find("UI Root/CreatUI").AddComponent<CreatUI>().ffffff();
         Settle();
         EndTransition();
@@ -279,8 +278,7 @@ public class FarmTests : GameTest
     [Fact]
     public void AFailedFarmLoadStaysWhereItWas()
     {
-        PlayerPrefs.SetInt("Teach", 1);
-        SignIn();
+        Enter();
         UIStatus.FriendId = 99999;
         Find("UI Root/CreatUI").AddComponent<CreatUI>().ffffff();
         Settle();

@@ -71,6 +71,16 @@ public abstract class GameTest : IDisposable
         Settle();
     }
 
+    /// <summary>The OK button of the confirm dialog on screen.</summary>
+    protected const string Ok = "UI Root/AlertView/AlertConfirm/okBtn";
+
+    /// <summary>Signs in to World as a player who has had the tutorial (PlayerPrefs "Teach" = 1).</summary>
+    protected void Enter(string account = "demo1")
+    {
+        PlayerPrefs.SetInt("Teach", 1);
+        SignIn(account);
+    }
+
     /// <summary>Runs frames until done() (at most the seconds of the frame clock, longer while a request is in flight).</summary>
     protected static bool RunUntil(Func<bool> done, float seconds = 60) => Engine.RunUntil(done, seconds);
 

@@ -22,8 +22,7 @@ public class HouseTests : GameTest
     /// <summary>Signs in (tutorial done), then the World's button: the own house (Main/House) or a random one (line3/Friend).</summary>
     private void EnterHouse(string button = "Main/House")
     {
-        PlayerPrefs.SetInt("Teach", 1);
-        SignIn();
+        Enter();
         UICamera.Click(Find("UI Root/" + button));
         Settle();
         EndTransition();
@@ -58,8 +57,7 @@ public class HouseTests : GameTest
     [Fact]
     public void D1_EnterOwnHouseFetchesChangedBuilds()
     {
-        PlayerPrefs.SetInt("Teach", 1);
-        SignIn();
+        Enter();
         GameServer.Build plant = PlacePlant("demo1", 5, 6);
         // The builds changed since sign-in (a save or a reward sets this: PlayerOption.SaveBuilding, SyncRewardInfo).
         UIStatus.BuildChange = true;
@@ -265,8 +263,7 @@ public class HouseTests : GameTest
     public void D11_VisitAFriendsHouseFromTheirCard()
     {
         Register("friend");
-        PlayerPrefs.SetInt("Teach", 1);
-        SignIn();
+        Enter();
         int friend = State.FindByCode("friend").Player.PlayerId;
         // The card's Visit button "1" sits in the prefab's grid (src/FriendDetail.cs:30).
         Resources.Load<GameObject>("Prefab/UI/Friend/Friend_Dialog").transform.Find("Grid/1").gameObject.AddComponent<UISprite>();

@@ -34,8 +34,7 @@ public class MiscTests : GameTest
     /// here on an object of its own), the cloud transition ended.</summary>
     private void OpenPhotoBooth()
     {
-        PlayerPrefs.SetInt("Teach", 1);
-        SignIn();
+        Enter();
         new GameObject("Command").AddComponent<Command>().ChangeSceneToRoloShot();
         EndTransition();
     }

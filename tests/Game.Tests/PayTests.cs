@@ -4,15 +4,6 @@ using Xunit;
 
 public class PayTests : GameTest
 {
-    private const string Ok = "UI Root/AlertView/AlertConfirm/okBtn";
-
-    /// <summary>Signs in to World with the tutorial done.</summary>
-    private void Enter()
-    {
-        PlayerPrefs.SetInt("Teach", 1);
-        SignIn();
-    }
-
     /// <summary>A World button's charge view, with the script its prefab holds.</summary>
     private static GameObject Open<T>(string button, string view) where T : Component
     {

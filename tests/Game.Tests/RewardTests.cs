@@ -6,7 +6,6 @@ using Xunit;
 
 public class RewardTests : GameTest
 {
-    private const string Ok = "UI Root/AlertView/AlertConfirm/okBtn";
     private const string Menu = "UI Root/Right/Sprite/Container/Grid/";
 
     private GameServer.PlayerData Me => State.FindByCode("demo1");
@@ -16,8 +15,7 @@ public class RewardTests : GameTest
     {
         Register("demo1");
         state?.Invoke(Me);
-        PlayerPrefs.SetInt("Teach", 1);
-        SignIn();
+        base.Enter();
     }
 
     /// <summary>The server's draws take the first row of a table.</summary>

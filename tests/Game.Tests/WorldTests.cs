@@ -9,13 +9,6 @@ public class WorldTests : GameTest
     private const string Menu = "UI Root/Right/Sprite/Container/Grid/";
     private const string RedDot = "Right/Sprite/Container/Grid/line4/Success/RedCircle";
 
-    /// <summary>Signs in to World with the tutorial done.</summary>
-    private void Enter()
-    {
-        PlayerPrefs.SetInt("Teach", 1);
-        SignIn();
-    }
-
     /// <summary>An object below UI Root, shown or hidden.</summary>
     private static GameObject UI(string path) => Find("UI Root").transform.Find(path).gameObject;
 
