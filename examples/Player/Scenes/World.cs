@@ -15,6 +15,8 @@ public static partial class SceneList
         main.house = Engine.Root("Houses").transform;
         // The figure prefab: FishingView.cs:217 loads the player prefab from Prefab/Player/Player_35.
         main.playerPrefab = Resources.Load<GameObject>("Prefab/Player/Player_35");
+        // The finger hint has a holder of its own on the interface (ShowFinger shows and moves the finger's parent).
+        main.finger = ui.transform.Find("Finger/finger").gameObject.AddComponent<Animation>();
 
         GameObject camera = Engine.Root("Main Camera");
         camera.AddComponent<Camera>();
