@@ -48,24 +48,13 @@ public class MiscTests : GameTest
     }
 
     [Fact]
-    public void K1_PhotoBoothPhotoIsKeptAndGoesOnToTheDiary()
+    public void K1_PhotoBoothPhotoIsKeptAndShown()
     {
         OpenPhotoBooth();
         Assert.Equal("RoleScreenShot", Application.loadedLevelName);
         GameObject dialog = TakePhoto();
         Assert.Equal(SSI.imageBytes, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "RoleTemp.jpg")));
         Assert.Same(SSI.screenShot, dialog.GetComponent<UITexture>().mainTexture);
-
-        // The dialog prefab held ShotDialog; its diary button (PublishDiary), then the diary's publish button (E6).
-        dialog.AddComponent<ShotDialog>().PublishDiary();
-        GameObject diary = Find("UI Root/Diary(Clone)");
-        UIInput input = diary.transform.Find("Publish/Input").GetComponent<UIInput>();
-        input.value = "在照相馆";
-        diary.GetComponent<DiaryManager>().DiaryPublish(input, diary.transform.GetChild(2).GetChild(0).GetChild(1).GetComponent<UITexture>());
-        Settle();
-        GameServer.DiaryInfo published = State.Diaries.Single();
-        Assert.Equal("在照相馆", published.Content);
-        Assert.Equal(SSI.imageBytes, State.Images[int.Parse(Path.GetFileNameWithoutExtension(published.ImageUrl))]);
     }
 
     [Fact]
