@@ -18,6 +18,7 @@ public static class Program
         }
         UseServer(api);
         SceneList.Register();
+        PrefabList.Register();
         Engine.LoadScene(0);
         Settle();
         string line;

@@ -20,7 +20,7 @@ public class UICenterOnChild : MonoBehaviour
 
     public void Recenter()
     {
-        UIPanel panel = GetComponentInParent<UIPanel>();
+        UIPanel panel = gameObject.FindInParent<UIPanel>();
         Vector3 center = panel != null ? panel.transform.position : transform.position;
         Transform closest = null;
         float best = float.MaxValue;

@@ -1,5 +1,6 @@
 // Stand-in for NGUI's UIGrid: on Start, and on the next frame after it is enabled again, lays its active children
-// out in a row cellWidth apart, calls onReposition and disables itself.
+// out in a row cellWidth apart (or, arranged vertically, in a column cellHeight apart downwards), calls onReposition
+// and disables itself.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -7,7 +8,15 @@ public class UIGrid : MonoBehaviour
 {
     public delegate void OnReposition();
 
+    public enum Arrangement
+    {
+        Horizontal,
+        Vertical,
+    }
+
+    public Arrangement arrangement = Arrangement.Horizontal;
     public float cellWidth = 200f;
+    public float cellHeight = 200f;
     public OnReposition onReposition;
 
     void Start()
@@ -28,7 +37,9 @@ public class UIGrid : MonoBehaviour
         for (int i = 0; i < children.Count; i++)
         {
             Vector3 pos = children[i].localPosition;
-            children[i].localPosition = new Vector3(i * cellWidth, 0f, pos.z);
+            children[i].localPosition = arrangement == Arrangement.Horizontal
+                ? new Vector3(i * cellWidth, 0f, pos.z)
+                : new Vector3(0f, -i * cellHeight, pos.z);
         }
         if (onReposition != null)
             onReposition();

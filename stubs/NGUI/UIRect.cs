@@ -17,7 +17,7 @@ public abstract class UIRect : MonoBehaviour
         get
         {
             Transform up = transform.parent;
-            return up != null ? up.GetComponentInParent<UIRect>() : null;
+            return up != null ? up.gameObject.FindInParent<UIRect>() : null;
         }
     }
 
@@ -26,7 +26,7 @@ public abstract class UIRect : MonoBehaviour
     {
         get
         {
-            UIRoot found = GetComponentInParent<UIRoot>();
+            UIRoot found = gameObject.FindInParent<UIRoot>();
             return found != null ? found : transform.root.GetComponent<UIRoot>();
         }
     }

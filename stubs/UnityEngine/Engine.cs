@@ -17,6 +17,7 @@ namespace UnityEngine
         private static readonly List<MonoBehaviour> behaviours = new List<MonoBehaviour>();
         private static readonly List<Object> toDestroy = new List<Object>();
         private static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
+        private static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
         private static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         private static readonly List<int> levelsToLoad = new List<int>();
         private static readonly List<WWW> requests = new List<WWW>();
@@ -63,6 +64,15 @@ namespace UnityEngine
             else scenes.Add((name, build));
         }
 
+        /// <summary>Registers a prefab's content: build adds to the blank prefab loaded from the path (Resources.Load) the game
+        /// scripts the prefab held and the children its code needs. A path added again is replaced.</summary>
+        public static void AddPrefab(string path, Action<GameObject> build) => prefabs[path] = build;
+
+        internal static void BuildPrefab(string path, GameObject prefab)
+        {
+            if (prefabs.TryGetValue(path, out Action<GameObject> build)) build(prefab);
+        }
+
         /// <summary>A blank scene root for a scene's build: lookups below it create blank children.</summary>
         public static GameObject Root(string name) => new GameObject(name) { blank = true, sceneRoot = true };
 
@@ -70,7 +80,7 @@ namespace UnityEngine
         public static bool Pending => requests.Count > 0 || deviceMessages.Count > 0 || loads.Count > 0 || levelsToLoad.Count > 0;
 
         /// <summary>A fresh world: every object destroyed, time at 0, no coroutines, invokes, loads, PlayerPrefs or cached assets.
-        /// The settings (Account, ServerAddress, Version, PersistentDataPath) and the registered scenes stay.</summary>
+        /// The settings (Account, ServerAddress, Version, PersistentDataPath) and the registered scenes and prefabs stay.</summary>
         public static void Reset()
         {
             foreach (GameObject go in Objects().Where(g => g.transform.parent == null)) DestroyNow(go);

@@ -101,6 +101,13 @@ namespace UnityEngine
 
         public T GetComponentInParent<T>()
         {
+            T found = FindInParent<T>();
+            return found == null && blank && activeInHierarchy ? (T)(object)AddBlankComponent(typeof(T)) : found;
+        }
+
+        /// <summary>The first T on the object or above it, active objects only; adds nothing (the stand-ins' own lookup).</summary>
+        internal T FindInParent<T>()
+        {
             for (Transform t = ownTransform; t != null; t = t.parent)
             {
                 if (!t.gameObject.activeInHierarchy) continue;
@@ -127,7 +134,7 @@ namespace UnityEngine
             foreach (Transform child in ownTransform.children) child.gameObject.CollectInChildren(list, includeInactive);
         }
 
-        /// <summary>On a blank object, GetComponent adds the missing type (on a scene root only engine and NGUI types; never a
+        /// <summary>On a blank object, GetComponent (InChildren, InParent) adds the missing type (on a scene root only engine and NGUI types; never a
         /// game script the game's code attaches itself).</summary>
         private Component AddBlankComponent(Type type)
         {

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: Resources. Text assets are read from Assets/Resources under the program's folder (any
-// extension, e.g. Rule.xml for "Rule"); art and prefabs are missing, so those load as blanks of the type asked.
+// extension, e.g. Rule.xml for "Rule"); art and prefabs are missing, so those load as blanks of the type asked, a prefab
+// with what the host's prefab list holds for its path.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -40,7 +41,12 @@ namespace UnityEngine
                 byte[] bytes = file != null ? File.ReadAllBytes(file) : Array.Empty<byte>();
                 return new TextAsset { name = name, bytes = bytes, text = Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF') };
             }
-            if (type == typeof(GameObject)) return new GameObject(name, true) { blank = true };
+            if (type == typeof(GameObject))
+            {
+                var prefab = new GameObject(name, true) { blank = true };
+                Engine.BuildPrefab(path, prefab);
+                return prefab;
+            }
             if (typeof(Component).IsAssignableFrom(type)) return ((GameObject)Load(path, typeof(GameObject))).GetComponent(type);
             var blank = (Object)Activator.CreateInstance(type, true);
             blank.name = name;
@@ -57,12 +63,17 @@ namespace UnityEngine
                 .FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name && Path.GetExtension(f) != ".meta");
         }
 
-        /// <summary>Sprite sheets and the like are not here: an empty array.</summary>
-        public static Object[] LoadAll(string path) => new Object[0];
+        /// <summary>The art of a sprite sheet is not here: one blank sprite named after the path's last part.</summary>
+        public static Object[] LoadAll(string path) => LoadAll(path, typeof(Sprite));
 
-        public static Object[] LoadAll(string path, Type type) => (Object[])Array.CreateInstance(type, 0);
+        public static Object[] LoadAll(string path, Type type)
+        {
+            var all = (Object[])Array.CreateInstance(type, 1);
+            all[0] = Load(path, type);
+            return all;
+        }
 
-        public static T[] LoadAll<T>(string path) where T : Object => new T[0];
+        public static T[] LoadAll<T>(string path) where T : Object => (T[])LoadAll(path, typeof(T));
 
         public static AsyncOperation UnloadUnusedAssets() => AsyncOperation.Done();
     }

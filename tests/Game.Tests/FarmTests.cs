@@ -139,7 +139,7 @@ public class FarmTests : GameTest
         EnterFarm();
         Click(SeedPath(seed) + "/" + seed.SId + "_Pick");
         Assert.Empty(SSI.farmInfo.SeedInfos);
-        Assert.Empty(Children(seed.LandId + "/front"));
+        Assert.DoesNotContain(seed.SId.ToString(), Children(seed.LandId + "/front"));
         Assert.Equal(5, State.FindByCode("demo1").Barn["NC1001"]);
     }
 

@@ -11,7 +11,7 @@ using Xunit;
 
 /// <summary>
 /// Each test gets a fresh engine world, the game's statics as they were at start, a server stand-in of its own that
-/// the game's settings point at, and the host's scene list.
+/// the game's settings point at, and the host's scene and prefab lists.
 /// </summary>
 public abstract class GameTest : IDisposable
 {
@@ -28,6 +28,7 @@ public abstract class GameTest : IDisposable
         Engine.Account = "demo1";
         Program.UseServer(Server.ApiUrl);
         SceneList.Register();
+        PrefabList.Register();
     }
 
     public void Dispose()

@@ -36,8 +36,8 @@ public static partial class SceneList
         room.plantManage = ui.transform.Find("PlantManage");
         // One sprite an obstacle type, indexed by OType - 1 (ObstacleInit); the art is missing, the entries blank.
         room.obstacleSprites = new Sprite[6];
-        // The build prefab: a PlayerOP over its front sprite (child 0, the collider taps reach) and back sprite (child 1;
-        // SceneSingleInstance.SetBuildInfo). Its root holds no other script, so a plot without a seed answers no Param
+        // The build prefab: a PlayerOP over its front sprite (child 0, the collider taps reach), back sprite (child 1;
+        // SceneSingleInstance.SetBuildInfo) and bubble place. Its root holds no other script, so a plot without a seed answers no Param
         // (FarmRoom.LandClick), which a blank root would make up. Kept below a hidden holder, as a prefab is not in the scene.
         Transform prefabs = Engine.Root("Prefabs").transform;
         prefabs.gameObject.SetActive(false);
@@ -46,8 +46,12 @@ public static partial class SceneList
         room.buildClone.AddComponent<PlayerOP>();
         prefabs.Find("front").parent = room.buildClone.transform;
         prefabs.Find("back").parent = room.buildClone.transform;
+        // The event bubble's place (SceneSingleInstance.SetBuildInfo sets its position).
+        prefabs.Find("qipao").parent = room.buildClone.transform;
         room.buildClone.transform.GetChild(0).gameObject.AddComponent<SpriteRenderer>();
         room.buildClone.transform.GetChild(0).gameObject.AddComponent<CircleCollider2D>();
+        // The front sprite's first child is the figure's spot (SetBuildInfo places it).
+        room.buildClone.transform.GetChild(0).Find("mc");
         // Its inspector held the farm's room, editor and camera; the house's walking player, friend and room mover are not
         // on the farm (a blank object would give it ones that start without a player to show).
         GameSingleInstance single = new GameObject("GameSingleInstance").AddComponent<GameSingleInstance>();
