@@ -1,6 +1,7 @@
 // The host: plays Unity's part for the game. It sets the settings, registers the scene list, loads the first
 // scene, runs frames, and passes typed commands to the game (README: the commands).
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Text.RegularExpressions;
@@ -31,6 +32,10 @@ public static class Program
             try
             {
                 Run(words);
+            }
+            catch (ArgumentException e) when (e.TargetSite?.DeclaringType == typeof(Program))
+            {
+                Console.WriteLine(e.Message);
             }
             catch (Exception e)
             {
@@ -96,16 +101,37 @@ public static class Program
     }
 
     /// <summary>An active object by name or "root/child/..." path.</summary>
-    public static GameObject Find(string path) =>
-        GameObject.Find(path) ?? throw new ArgumentException("no active object " + path);
+    public static GameObject Find(string path) => Lookup(path, false) ?? throw new ArgumentException("no active object " + path);
 
     /// <summary>An object by "root/child/..." path, hidden ones too: a button bound in the editor may call a script on a hidden
     /// object.</summary>
-    private static GameObject FindShownOrHidden(string path)
+    private static GameObject FindShownOrHidden(string path) => Lookup(path, true) ?? throw new ArgumentException("no object " + path);
+
+    /// <summary>The object at the path, or null; a host lookup creates nothing. The first step names an active object (roots
+    /// first), each next step a child; "name[n]" is the n-th (from 0) child of that name. Below the first step, hidden
+    /// objects count only when hidden is true.</summary>
+    private static GameObject Lookup(string path, bool hidden)
     {
-        int slash = path.IndexOf('/');
-        return GameObject.Find(path) ?? (slash > 0 ? Find(path.Substring(0, slash)).transform.Find(path.Substring(slash + 1))?.gameObject : null)
-            ?? throw new ArgumentException("no object " + path);
+        string[] steps = path.TrimStart('/').Split('/');
+        foreach (Transform start in Step(UnityEngine.Object.FindObjectsOfType<Transform>().OrderBy(t => t.parent == null ? 0 : 1), steps[0]))
+        {
+            Transform t = start;
+            foreach (string step in steps.Skip(1))
+            {
+                t = Step(t.Cast<Transform>().Where(c => hidden || c.gameObject.activeSelf), step).FirstOrDefault();
+                if (t == null) break;
+            }
+            if (t != null) return t.gameObject;
+        }
+        return null;
+    }
+
+    /// <summary>Those of the objects that a path step names: by name, or for "name[n]" the n-th of that name only.</summary>
+    private static IEnumerable<Transform> Step(IEnumerable<Transform> objects, string step)
+    {
+        Match indexed = Regex.Match(step, @"^(.*)\[(\d+)\]$");
+        if (!indexed.Success) return objects.Where(t => t.name == step);
+        return objects.Where(t => t.name == indexed.Groups[1].Value).Skip(int.Parse(indexed.Groups[2].Value)).Take(1);
     }
 
     private static void Show(Transform t, string indent)
@@ -143,8 +169,15 @@ public static class Program
 
     private static object Convert(string arg, Type type)
     {
-        if (type == typeof(GameObject)) return Find(arg);
-        if (typeof(Component).IsAssignableFrom(type)) return Find(arg).GetComponent(type);
+        if (type == typeof(GameObject)) return FindShownOrHidden(arg);
+        if (typeof(Component).IsAssignableFrom(type)) return FindShownOrHidden(arg).GetComponent(type);
+        // A collision is given by the object that hit.
+        if (type == typeof(Collision)) return new Collision { gameObject = FindShownOrHidden(arg) };
+        if (type == typeof(Vector3))
+        {
+            float[] xyz = arg.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            return new Vector3(xyz[0], xyz[1], xyz[2]);
+        }
         if (type.IsEnum) return Enum.Parse(type, arg);
         return System.Convert.ChangeType(arg, type, System.Globalization.CultureInfo.InvariantCulture);
     }

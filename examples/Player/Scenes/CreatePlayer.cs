@@ -5,7 +5,8 @@ public static partial class SceneList
 {
     private static void CreatePlayerScene()
     {
-        Engine.Root("UI Root");
+        // The nickname input, which the save button passes to UICreateGameObject.SavePlayer.
+        Engine.Root("UI Root").transform.Find("NickName").gameObject.AddComponent<UIInput>();
         // The saved scene held a role 1..3: with the default 0, GetInitAllDress answers null and Start fails.
         Engine.Root("CreatePlayerInfo").AddComponent<CreatePlayerInfo>().RoleId = 1;
         Engine.Root("UICreateGameObject").AddComponent<UICreateGameObject>();
