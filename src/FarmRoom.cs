@@ -358,7 +358,8 @@ public class FarmRoom : GenerateRoom
 
 			// When some seeds are locked, the rule entry at the position after the kept seeds is
 			// added as a preview. It is shown with the Lock marker on the last item.
-			if(seeds.Count != RuleData.GetInstance().GetFarmSeeds().Count){
+			bool locked = seeds.Count != RuleData.GetInstance().GetFarmSeeds().Count;
+			if(locked){
 				seeds.Add(RuleData.GetInstance().GetFarmSeeds()[seeds.Count]);
 			}
 			Transform grid = plantManage.Find("Scroll View/Grid");
@@ -367,8 +368,7 @@ public class FarmRoom : GenerateRoom
 					farmSprite.FirstOrDefault(c=>c.name == seeds[i].Code + "_3"));
 				// Items are laid out 300 units apart on the grid.
 				item.transform.localPosition = new Vector3(300 * i,0,0);
-				if(i == seeds.Count - 1  && seeds.Count !=
-					RuleData.GetInstance().GetFarmSeeds().Count){
+				if(i == seeds.Count - 1  && locked){
 					item.transform.Find("Lock").gameObject.SetActive(true);	
 				}
 				item.name = seeds[i].Code;

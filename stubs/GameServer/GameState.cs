@@ -100,7 +100,8 @@ namespace GameServer
         /// <summary>
         /// A stored build (BuildFlag 0) with a fresh BuildId, unturned (RotationType 0; RuleBuildBase.RotationType is how
         /// it may turn), and its type from RuleBuildBase. The builds that stand on the floor (furniture, electric,
-        /// decoration: BuildType below 4000) block it (IsObstacles 1): the figures walk round them and walk up to them.
+        /// decoration: BuildType below 4000) block it (IsObstacles 1): the figures walk round them and walk up to them. So
+        /// does farm land (6001): a placed plot takes its cells (PlayerOption.CreateStuff) and the next plot goes elsewhere.
         /// </summary>
         public Build AddBuild(PlayerData data, string code)
         {
@@ -110,7 +111,7 @@ namespace GameServer
                 BuildId = NextId(),
                 BuildCode = code,
                 BuildType = row == null ? 0 : row.I("BuildType"),
-                IsObstacles = row != null && row.I("BuildType") < 4000 ? 1 : 0,
+                IsObstacles = row != null && (row.I("BuildType") < 4000 || row.I("BuildType") == 6001) ? 1 : 0,
                 McCode = row == null ? "" : row.S("McCode"),
             };
             data.Builds.Add(build);

@@ -88,6 +88,8 @@ public class FarmTests : GameTest
         EnterFarm();
         Click(plot.BuildId + "/front");
         Assert.Equal(new[] { "ZZ1001", "ZZ1002", "ZZ1003" }, Children("UI Root/PlantManage/Scroll View/Grid"));
+        // ZZ1003 (level 5, magic 100) is beyond the new player: offered as a preview, with its Lock marker.
+        Assert.Equal(new[] { false, false, true }, Find("UI Root/PlantManage/Scroll View/Grid").transform.Cast<Transform>().Select(t => t.Find("Lock").gameObject.activeSelf));
         Click("UI Root/PlantManage/Scroll View/Grid/ZZ1001");
         SeedInfo seed = Assert.Single(SSI.farmInfo.SeedInfos);
         Assert.Equal(("ZZ1001", 120, 0), (seed.SeedCode, seed.Remain, seed.Growing));
@@ -143,28 +145,12 @@ public class FarmTests : GameTest
         Assert.Equal(5, State.FindByCode("demo1").Barn["NC1001"]);
     }
 
-    /// <summary>Prefab content the barn needs (not written): the slots of Farm/StoreHouse (sprites in a centred list,
-    /// FarmRoom.cs:702) and the quantity label of Farm/PlantDeal, which starts at 1 (FarmRoom.cs:720, :734).</summary>
-    private static void BarnPrefabs()
-    {
-        Transform slots = Resources.Load<GameObject>("Prefab/UI/Farm/StoreHouse").transform.Find("Scroll View");
-        slots.GetComponent<UICenterOnChild>();
-        for (int i = 0; i < 3; i++)
-        {
-            slots.Find("Grid/" + i).GetComponent<UISprite>();
-            slots.Find("Grid/" + i + "/Sprite").GetComponent<UI2DSprite>();
-            slots.Find("Grid/" + i + "/Count").GetComponent<UILabel>();
-        }
-        Resources.Load<GameObject>("Prefab/UI/Farm/PlantDeal").transform.Find("Content/Middle/Input/Label").GetComponent<UILabel>().text = "1";
-    }
-
     [Fact]
     public void G8_SellFromTheBarn()
     {
         Register("demo1");
         State.FindByCode("demo1").Barn["NC1002"] = 4;
         EnterFarm();
-        BarnPrefabs();
         Room.OpenStoreHouse();
         Settle();
         Assert.Equal(("NC1002", "4"), (Children("UI Root/StoreHouse(Clone)/Scroll View/Grid/0")[0], Find("UI Root/StoreHouse(Clone)/Scroll View/Grid/0/Count").GetComponent<UILabel>().text));
@@ -268,6 +254,12 @@ public class FarmTests : GameTest
         Click("UI Root/Edit/Button_Tec/FurnitureScrollView/Scroll View/Grid/landIdleCell(Clone)");
         Build land = SSI.farmInfo.Builds.Single(b => b.BuildType == 6001);
         Assert.Equal(2, land.BuildFlag);
+        Assert.NotNull(Find(land.BuildId + "/" + SSI.circle));
+        // A second plot, bought, goes where it does not overlap the first (both take 2 by 2 cells).
+        Click("UI Root/Edit/Button_Tec/Labels/0");
+        Click("UI Root/Edit/Button_Tec/FurnitureScrollView/Scroll View/Grid/landIdleCell(Clone)");
+        Build second = SSI.farmInfo.Builds.Last();
+        Assert.True(Math.Abs(second.StartX - land.StartX) >= 2 || Math.Abs(second.StartY - land.StartY) >= 2);
         Room.SaveBuilding();
         Settle();
         GameServer.Build saved = State.FindByCode("demo1").Builds.Single(b => b.BuildId == land.BuildId);
@@ -317,6 +309,18 @@ public class FarmTests : GameTest
         Assert.Equal("金币不足", FloatAlert);
         Assert.Empty(SSI.farmInfo.SeedInfos);
         Assert.Empty(State.FindByCode("demo1").Seeds);
+    }
+
+    [Fact]
+    public void ALockedSeedIsRefused()
+    {
+        GameServer.Build plot = Plot();
+        EnterFarm();
+        Click(plot.BuildId + "/front");
+        Click("UI Root/PlantManage/Scroll View/Grid/ZZ1003");
+        Assert.Equal("等级不足", FloatAlert);
+        Assert.Empty(State.FindByCode("demo1").Seeds);
+        Assert.Equal(1000, State.FindByCode("demo1").Player.PlayerGold);
     }
 
     [Fact]

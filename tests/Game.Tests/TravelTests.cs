@@ -138,8 +138,6 @@ public class TravelTests : GameTest
     [Fact]
     public void I5_AGiftOfTheReachedLevelIsClaimed()
     {
-        // The gift panel prefab held a slot per prestige level (TravelManager.cs:618 shows no more gifts than slots).
-        for (int i = 0; i < 3; i++) Resources.Load<GameObject>("Prefab/UI/Travel/MapGift").transform.Find("main/Container/Slot" + i);
         OpenMap();
         int gold = P.PlayerGold;
         Click(Panel + "/Gift");
@@ -153,9 +151,6 @@ public class TravelTests : GameTest
     [Fact]
     public void I6_MapShopSellsABuildAndADressIntoTheServersLists()
     {
-        // The outfit row prefab held four cells, each with its selection mark (hidden) as child 0 (TravelManager.cs:472).
-        Transform row = Resources.Load<GameObject>("Prefab/UI/Travel/ClothesLine").transform;
-        for (int i = 0; i < 4; i++) row.Find("Cell" + i + "/Mark").gameObject.SetActive(false);
         OpenMap();
         int gold = P.PlayerGold;
         Click(Panel + "/Shop");

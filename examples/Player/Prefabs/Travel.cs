@@ -5,5 +5,22 @@ public static partial class PrefabList
 {
     private static void TravelPrefabs()
     {
+        // I5, the gifts of a map: a slot per prestige level of RuleMapLevel (three a map), as no more gifts are shown than
+        // there are slots (TravelManager.cs:619); a slot's tip and its claim mark are hidden until its status shows one (:629, :634).
+        Engine.AddPrefab("Prefab/UI/Travel/MapGift", gift =>
+        {
+            for (int i = 0; i < 3; i++)
+            {
+                Transform slot = gift.transform.Find("main/Container/Slot" + i);
+                slot.Find("Tip").gameObject.SetActive(false);
+                slot.Find("Des").gameObject.SetActive(false);
+            }
+        });
+        // I6, a row of the map shop's outfits: four cells (TravelManager.cs:473), each with its selection mark, hidden, as
+        // child 0 (:482).
+        Engine.AddPrefab("Prefab/UI/Travel/ClothesLine", row =>
+        {
+            for (int i = 0; i < 4; i++) row.transform.Find("Cell" + i + "/Mark").gameObject.SetActive(false);
+        });
     }
 }

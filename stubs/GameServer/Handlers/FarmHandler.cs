@@ -1,7 +1,8 @@
 // Stand-in for the game's server: farmHandler (src/FarmService.cs). Parameters: method, friendId,
 // oCode, seedCode, landId, seedId, count, buildInfo.
-// A seed (RuleFarmSeed, paid by NeedType/NeedCount) grows once first watered and is ripe after
-// NeedTime seconds; watering takes a tenth of NeedTime off and sets the water timer to a tenth;
+// A seed (RuleFarmSeed, paid by NeedType/NeedCount; planted once the player reaches its PlayerLevel
+// and MagicValue) grows once first watered and is ripe after NeedTime seconds; watering takes a
+// tenth of NeedTime off and sets the water timer to a tenth;
 // a fertilizer (RuleFarmFertilizer) takes its AddTime off; finishing now costs a diamond per
 // started 10 minutes left. A ripe harvest puts OutputCount of OutputCode (RuleFarmOutput) in the
 // barn, which sells for SellGold each. Obstacles (RuleFarmObstacle) are paid by their NeedType/
@@ -71,6 +72,14 @@ namespace GameServer
                     if (kind == null || !me.Builds.Any(b => b.BuildId == r.I(4) && b.BuildType == 6001) || me.Seeds.Any(x => x.LandId == r.I(4)))
                     {
                         return Request.Fail("不能种植");
+                    }
+                    if (kind.I("PlayerLevel") > me.Player.PlayerLevel)
+                    {
+                        return Request.Fail("等级不足");
+                    }
+                    if (s.View(me, me).MagicValue < kind.I("MagicValue"))
+                    {
+                        return Request.Fail("魅力值不足");
                     }
                     if (!s.Charge(me, kind.S("NeedType"), kind.I("NeedCount")))
                     {
