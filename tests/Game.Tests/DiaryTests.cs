@@ -8,35 +8,6 @@ public class DiaryTests : GameTest
     /// <summary>None of these is about the tutorial: it is done.</summary>
     public DiaryTests() => PlayerPrefs.SetInt("Teach", 1);
 
-    /// <summary>A diary book as its prefab holds it: a Diary whose page list starts with its cover page, and page
-    /// templates whose DiaryItem says what they are, the diary page's like count inside its own button (prefab
-    /// content is not written).</summary>
-    private static GameObject Book(GameObject go)
-    {
-        Diary book = go.AddComponent<Diary>();
-        DiaryItem page = book.Context.transform.GetChild(0).GetComponent<DiaryItem>();
-        page.diaryType = DiaryItem.DiaryType.Context;
-        page.zanNum = page.transform.Find("ZanSum/Label").GetComponent<UILabel>();
-        book.LastPage.transform.GetChild(0).GetComponent<DiaryItem>().diaryType = DiaryItem.DiaryType.LastPage;
-        book.diaryItems.Add(book.Cover.transform.GetChild(0).GetComponent<DiaryItem>());
-        return go;
-    }
-
-    /// <summary>The diary window's prefab: DiaryManager with its book template, the book it opens with (method 4),
-    /// the Publish panel at child 2 and the bottom buttons at child 4, where the code reaches them by index; and the
-    /// confirm dialog, whose buttons are named "1" (yes) and "2" (no).</summary>
-    private static void DiaryPrefabs()
-    {
-        GameObject view = Resources.Load<GameObject>("Prefab/UI/Diary/Diary");
-        view.AddComponent<DiaryManager>().diary = Book(Resources.Load<GameObject>("Prefab/UI/Diary/Book"));
-        Book(view.transform.Find("Book").gameObject);
-        foreach (string child in new[] { "Publish", "Child3", "BottomButtons" }) view.transform.Find(child);
-        GameObject confirm = Resources.Load<GameObject>("Prefab/UI/ResetDialog");
-        confirm.AddComponent<UIPanel>();
-        confirm.transform.GetChild(0).GetChild(2).name = "2";
-        confirm.transform.GetChild(0).GetChild(1).name = "1";
-    }
-
     /// <summary>A diary on the server, as a publish leaves it.</summary>
     private GameServer.DiaryInfo Write(string account, string text)
     {
@@ -49,17 +20,17 @@ public class DiaryTests : GameTest
     /// <summary>Opens the diary window with World's Diary button; its book loads.</summary>
     private static Diary OpenDiary()
     {
-        DiaryPrefabs();
         UICamera.Click(Find("UI Root/Right/Sprite/Container/Grid/line3/Diary"));
         Settle();
         return Find("UI Root/DiaryView/Book").GetComponent<Diary>();
     }
 
-    private static UIInput Input(string text)
+    /// <summary>The input, with the text typed into it.</summary>
+    private static UIInput Typed(Component input, string text)
     {
-        UIInput input = new GameObject("Input").AddComponent<UIInput>();
-        input.value = text;
-        return input;
+        UIInput field = input.GetComponent<UIInput>();
+        field.value = text;
+        return field;
     }
 
     private static string[] Rows(DiaryItem page) =>
@@ -100,11 +71,11 @@ public class DiaryTests : GameTest
         d.CommentInfos.Add(new GameServer.CommentInfo { CommentId = State.NextId(), DiaryId = d.DiaryId, NickName = "ann", Content = "hi" });
         SignIn();
         DiaryItem page = OpenDiary().diaryItems[1];
-        page.CommentDiary(Input("nice"));
+        page.CommentDiary(Typed(page.transform.Find("Input"), "nice"));
         Settle();
         UICamera.Click(page.CommentTrans.GetChild(0).gameObject);
         Assert.Equal("回复 ann:", page.commentTip.text);
-        page.CommentDiary(Input("thanks"));
+        page.CommentDiary(Typed(page.transform.Find("Input"), "thanks"));
         Settle();
         Assert.Equal(new[] { "annhi", "demo1nice", "demo1 回复 ann:thanks" }, Rows(page));
         Assert.Equal("ann", d.CommentInfos.Last().DNickName);
@@ -139,8 +110,7 @@ public class DiaryTests : GameTest
         d.CommentInfos.Add(new GameServer.CommentInfo { CommentId = State.NextId(), DiaryId = d.DiaryId, PlayerId = State.FindByCode("ann").Player.PlayerId, NickName = "ann", Content = "hi" });
         SignIn();
         Diary book = OpenDiary();
-        DiaryComment inbox = book.transform.parent.Find("Comments").gameObject.AddComponent<DiaryComment>();
-        inbox.diaryItem = book.diaryItems[1];
+        DiaryComment inbox = book.GetComponentInChildren<DiaryComment>();
         inbox.PostComments();
         Settle();
         Transform row = inbox.grid.transform.GetChild(0).GetChild(0);
@@ -156,14 +126,13 @@ public class DiaryTests : GameTest
     public void E6_PublishTheBoothPhotoWithText()
     {
         SignIn();
-        DiaryPrefabs();
         SSI.screenShot = new Texture2D(640, 480, TextureFormat.RGB24, false);
         SSI.imageBytes = SSI.screenShot.EncodeToJPG();
         Find("UI Root/ShotDialog").AddComponent<ShotDialog>().PublishDiary();
         Settle();
         GameObject view = Find("UI Root/Diary(Clone)");
         UITexture photo = view.transform.GetChild(2).GetChild(0).GetChild(1).GetComponent<UITexture>();
-        view.GetComponent<DiaryManager>().DiaryPublish(Input("my room"), photo);
+        view.GetComponent<DiaryManager>().DiaryPublish(Typed(view.transform.Find("Publish/Input"), "my room"), photo);
         Settle();
         GameServer.DiaryInfo d = State.Diaries.Single();
         Assert.Equal("my room", d.Content);
@@ -177,7 +146,7 @@ public class DiaryTests : GameTest
         SignIn();
         // Only Main's UI Root and its first panel matter here; the house in Main is another area's.
         Engine.AddScene("Main", () => Engine.Root("UI Root").transform.Find("main_buttons"));
-        Find("UI Root/DiaryView/Publish").AddComponent<DiaryPublish>().TurnRoomScene();
+        OpenDiary().transform.parent.Find("Publish").GetComponent<DiaryPublish>().TurnRoomScene();
         EndTransition();
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.NotNull(Find("PhotoShot(Clone)"));
@@ -188,57 +157,11 @@ public class DiaryTests : GameTest
 
     private static readonly string[] Tabs = { "MyAttention", "AttentionBoth", "AttentMe" };
 
-    /// <summary>The friend window's prefab: FriendManager with its three tabs (title and count labels), the two
-    /// new-follower badges, a list page of 12 cards (follow mark, face, new badge, name) and the player card dialog;
-    /// the pages centre on the grid (prefab content is not written).</summary>
-    private static void FriendPrefabs()
-    {
-        GameObject view = Resources.Load<GameObject>("Prefab/UI/Friend/Friend");
-        FriendManager m = view.AddComponent<FriendManager>();
-        m.navagations = Tabs.Select(tab =>
-        {
-            Transform t = view.transform.Find("Tabs/" + tab);
-            t.GetComponent<UISprite>();
-            t.Find("Title").GetComponent<UILabel>();
-            return t.Find("Count").GetComponent<UILabel>();
-        }).ToArray();
-        m.points = new[] { "NewBoth", "NewAttention" }.Select(p => view.transform.Find(p).GetComponent<UISprite>()).ToArray();
-        view.GetComponent<UIPanel>();
-        m.center = m.grid.gameObject.AddComponent<UICenterOnChild>();
-        // The page is made of plain objects: FriendManager binds a card's click only when it has no listener yet,
-        // which a blank object never lacks.
-        m.item = new GameObject("Page");
-        for (int i = 0; i < 12; i++)
-        {
-            GameObject card = Child(m.item, "Card" + i);
-            card.AddComponent<UISprite>();
-            Child(Child(card, "Mark"), "Icon").AddComponent<UISprite>();
-            Child(Child(card, "Face"), "mask").transform.parent.gameObject.AddComponent<UITexture>();
-            Child(card, "New");
-            Child(card, "Name").AddComponent<UILabel>();
-        }
-        // The card: the model at child 0, then the names, the buttons "1" to "4", the follow and follower counts.
-        m.friendInfo = Resources.Load<GameObject>("Prefab/UI/Friend/Friend_Dialog");
-        m.friendInfo.AddComponent<FriendDetail>();
-        foreach (string child in new[] { "Info", "Grid", "Attention", "Attented/sum" }) m.friendInfo.transform.Find(child);
-        Transform grid = m.friendInfo.transform.Find("Grid");
-        grid.GetComponent<UIGrid>();
-        foreach (string button in new[] { "1", "2", "3", "4" }) grid.Find(button).GetComponent<UISprite>();
-        grid.Find("2/Label").GetComponent<UILabel>();
-    }
-
-    private static GameObject Child(GameObject parent, string name)
-    {
-        var child = new GameObject(name);
-        child.transform.parent = parent.transform;
-        return child;
-    }
-
     /// <summary>The player card of the account, opened from the friend window's search (E8, E9).</summary>
     private static Transform Card(string account)
     {
         FriendManager m = OpenFriends();
-        m.SearchFriends(Input(account));
+        m.SearchFriends(Typed(m.nameInput, account));
         Settle();
         UICamera.Click(m.FriendLists[0].transform.GetChild(0).gameObject);
         Settle();
@@ -248,7 +171,6 @@ public class DiaryTests : GameTest
     /// <summary>Opens the friend window with World's Friend button; its list loads.</summary>
     private static FriendManager OpenFriends()
     {
-        FriendPrefabs();
         UICamera.Click(Find("UI Root/Main/Friend"));
         Settle();
         return Find("UI Root/FriendView").GetComponent<FriendManager>();
@@ -291,7 +213,7 @@ public class DiaryTests : GameTest
         Register("bob");
         SignIn();
         FriendManager m = OpenFriends();
-        m.SearchFriends(Input("ANN"));
+        m.SearchFriends(Typed(m.nameInput, "ANN"));
         Settle();
         Assert.Equal(new[] { "Anna", "joanne" }, Names(m));
     }
@@ -415,7 +337,6 @@ public class DiaryTests : GameTest
         foreach (string text in new[] { "a1", "a2", "a3", "a4" }) Write("ann", text);
         Write("demo1", "mine");
         SignIn();
-        DiaryPrefabs();
         UICamera.Click(Card("ann").Find("Grid/3").gameObject);
         Settle();
         Diary book = Find("UI Root/DiaryView").GetComponentInChildren<Diary>();
@@ -442,7 +363,7 @@ public class DiaryTests : GameTest
         GameServer.DiaryInfo mine = Write("demo1", "mine");
         GameServer.DiaryInfo bobs = Write("bob", "bob's");
         SignIn();
-        DiaryComment inbox = OpenDiary().transform.parent.Find("Comments").gameObject.AddComponent<DiaryComment>();
+        DiaryComment inbox = OpenDiary().GetComponentInChildren<DiaryComment>();
         inbox.PostComments();
         Settle();
         Assert.Equal(0, inbox.grid.transform.childCount);
@@ -463,7 +384,8 @@ public class DiaryTests : GameTest
         SignIn();
         DiaryManager window = OpenDiary().GetComponentInParent<DiaryManager>();
         UITexture photo = window.transform.GetChild(2).GetChild(0).GetChild(1).GetComponent<UITexture>();
-        window.DiaryPublish(Input(""), photo);
+        UIInput input = window.transform.Find("Publish/Input").GetComponent<UIInput>();
+        window.DiaryPublish(input, photo);
         Settle();
         Assert.Equal("日记内容错误", FloatAlert);
         Assert.Empty(State.Diaries);
@@ -471,7 +393,7 @@ public class DiaryTests : GameTest
         photo.mainTexture = new Texture2D(4, 4, TextureFormat.RGB24, false);
         window.SetByteImage(new byte[] { 1, 2, 3 });
         GlobalVariable.UploadImageUrl = "http://127.0.0.1:1/upload.ashx";
-        window.DiaryPublish(Input("text only"), photo);
+        window.DiaryPublish(Typed(input, "text only"), photo);
         Settle();
         Assert.Equal(("text only", ""), State.Diaries.Select(d => (d.Content, d.ImageUrl)).Single());
     }
@@ -516,7 +438,7 @@ public class DiaryTests : GameTest
         Register("ann");
         SignIn();
         FriendManager m = OpenFriends();
-        m.SearchFriends(Input("zed"));
+        m.SearchFriends(Typed(m.nameInput, "zed"));
         Settle();
         Assert.Equal("未找到任何与 zed 相关的用户~", m.tips.text);
         Assert.Empty(m.FriendLists);

@@ -265,10 +265,9 @@ public class HouseTests : GameTest
         Register("friend");
         Enter();
         int friend = State.FindByCode("friend").Player.PlayerId;
-        // The card's Visit button "1" sits in the prefab's grid (src/FriendDetail.cs:30).
-        Resources.Load<GameObject>("Prefab/UI/Friend/Friend_Dialog").transform.Find("Grid/1").gameObject.AddComponent<UISprite>();
-        GameObject card = NGUITools.AddChild(Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/Friend/Friend_Dialog"));
-        card.AddComponent<FriendDetail>().LoadInfo(new PlayerInfo { Player = new Player { PlayerId = friend } }, null);
+        // The card of the friend's figure in World.
+        UICamera.Click(Find("Player_" + friend));
+        GameObject card = Find("UI Root/Friend_Dialog(Clone)");
         UICamera.Click(card.transform.Find("Grid/1").gameObject);
         EndTransition();
         Assert.Equal(friend, UserData.Instance().FriendInfo.Player.PlayerId);

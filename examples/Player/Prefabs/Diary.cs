@@ -1,9 +1,113 @@
 // The prefabs of the area Diary (the jobs of shared/JOBS.md that open them).
+using System.Linq;
 using UnityEngine;
 
 public static partial class PrefabList
 {
     private static void DiaryPrefabs()
     {
+        // E1-E6: the diary window. Its DiaryManager's book template (diary, DiaryManager.cs:181) is a prefab of its own;
+        // wiring the field first left a blank child 0.
+        Engine.AddPrefab("Prefab/UI/Diary/Diary", window =>
+        {
+            window.AddComponent<DiaryManager>().diary = Book(Resources.Load<GameObject>("DiaryBook"));
+            // The book it opens with (child 1; DiaryManager.cs:176, FriendDetail.cs:185).
+            Book(window.transform.Find("Book").gameObject);
+            // The Publish panel at child 2 (Diary.cs:521, ShotDialog.cs:63) with its script, its photo (DiaryPublish.cs:171,
+            // ShotDialog.cs:64) and the input its publish button passes with the photo (E6, DiaryManager.DiaryPublish).
+            Transform publish = window.transform.Find("Publish");
+            publish.gameObject.AddComponent<DiaryPublish>();
+            publish.GetChild(0).GetChild(1).gameObject.AddComponent<UITexture>();
+            publish.Find("Input").gameObject.AddComponent<UIInput>();
+            // The bottom buttons at child 4 (Diary.cs:510, ShotDialog.cs:62, DiaryManager.cs:199).
+            window.transform.GetChild(3);
+            window.transform.Find("BottomButtons");
+        });
+
+        // The confirm dialog, closed by its panel (DiaryItem.cs:368): its box (child 0) holds the message and the buttons
+        // "1" (yes) and "2" (no) (DiaryItem.cs:338-340, :352, ShotDialog.cs:22-24).
+        Engine.AddPrefab("Prefab/UI/ResetDialog", dialog =>
+        {
+            dialog.AddComponent<UIPanel>();
+            Transform box = dialog.transform.GetChild(0);
+            box.Find("Label").gameObject.AddComponent<UILabel>();
+            box.Find("1");
+            box.Find("2");
+        });
+
+        // E7, E8: the friend window.
+        Engine.AddPrefab("Prefab/UI/Friend/Friend", view =>
+        {
+            FriendManager m = view.AddComponent<FriendManager>();
+            // The three tabs, told apart by name (FriendManager.cs:307-318): a sprite over its title (child 0) and count
+            // (child 1, :304-305); navagations are the counts (:40, :80-82).
+            m.navagations = new[] { "MyAttention", "AttentionBoth", "AttentMe" }.Select(tab =>
+            {
+                Transform t = view.transform.Find("Tabs/" + tab);
+                t.Find("Title");
+                return t.Find("Count").gameObject.AddComponent<UILabel>();
+            }).ToArray();
+            // The new-follower badges (:86-99).
+            m.points = new[] { "NewBoth", "NewAttention" }.Select(p => view.transform.Find(p).gameObject.AddComponent<UISprite>()).ToArray();
+            // The pages centre on the grid, in the window's panel (:43-52, :71).
+            view.AddComponent<UIPanel>();
+            m.center = m.grid.gameObject.AddComponent<UICenterOnChild>();
+            // A list page of 12 cards (:106-148): a sprite over its follow mark (child 0, its icon), face (with its round
+            // mask), new-follower badge (child 2) and name. A card is written, not blank: FriendManager binds its click
+            // only when it has no listener yet (:113), which a blank object never lacks.
+            m.item = Resources.Load<GameObject>("FriendPage");
+            for (int i = 0; i < 12; i++)
+            {
+                Transform card = m.item.transform.Find("Card" + i);
+                card.gameObject.AddComponent<UISprite>();
+                card.Find("Mark/Icon");
+                card.Find("Face").gameObject.AddComponent<UITexture>();
+                card.Find("New");
+                card.Find("Name").gameObject.AddComponent<UILabel>();
+                card.gameObject.blank = false;
+            }
+            // The player card (:169).
+            m.friendInfo = Resources.Load<GameObject>("Prefab/UI/Friend/Friend_Dialog");
+        });
+
+        // E9-E11, D11: the player card. By index (FriendDetail.cs:37-50): the model (playerGameObject) 0, the name and
+        // motto 1, the buttons 2, the follow count 3, the follower count 4 ("Attented/sum", :214).
+        Engine.AddPrefab("Prefab/UI/Friend/Friend_Dialog", card =>
+        {
+            card.AddComponent<FriendDetail>();
+            foreach (string child in new[] { "Info", "Grid", "Attention", "Attented/sum" }) card.transform.Find(child);
+            // The buttons "1" visit, "2" follow (its label, :46, :209), "3" diary, "4": sprites in the grid (:30, :63).
+            Transform grid = card.transform.Find("Grid");
+            grid.gameObject.AddComponent<UIGrid>();
+            foreach (string button in new[] { "1", "2", "3", "4" }) grid.Find(button).gameObject.AddComponent<UISprite>();
+            grid.Find("2/Label").gameObject.AddComponent<UILabel>();
+        });
+    }
+
+    /// <summary>A diary book (Diary): the cover page, which its page list starts with (Diary.cs:72, :247), a diary page and
+    /// the last page, each a holder over the page (child 0) whose DiaryItem says what it is (DiaryItem.cs:106-201); and
+    /// the comment inbox (E5).</summary>
+    private static GameObject Book(GameObject book)
+    {
+        Diary diary = book.AddComponent<Diary>();
+        diary.diaryItems.Add(diary.Cover.transform.GetChild(0).GetComponent<DiaryItem>());
+        Page(diary.Context.transform.GetChild(0).GetComponent<DiaryItem>());
+        diary.LastPage.transform.GetChild(0).GetComponent<DiaryItem>().diaryType = DiaryItem.DiaryType.LastPage;
+        // The inbox hides itself and shows the commented diary on a page of the book (DiaryComment.cs:64-68): its
+        // single diary and that page are moved out of it.
+        DiaryComment inbox = book.transform.Find("Comments").gameObject.AddComponent<DiaryComment>();
+        inbox.singleDiary.parent = book.transform;
+        inbox.diaryItem.transform.parent = inbox.singleDiary;
+        Page(inbox.diaryItem);
+        return book;
+    }
+
+    /// <summary>A diary page: its like count sits in its own button (DiaryItem.cs:223, :627), and it has the input its
+    /// comment button passes (E3, DiaryItem.CommentDiary).</summary>
+    private static void Page(DiaryItem page)
+    {
+        page.diaryType = DiaryItem.DiaryType.Context;
+        page.zanNum = page.transform.Find("ZanSum/Label").GetComponent<UILabel>();
+        page.transform.Find("Input").gameObject.AddComponent<UIInput>();
     }
 }
