@@ -144,13 +144,11 @@ public class DiaryTests : GameTest
     public void E6_TheRoomPhotoButtonOpensThePhotoPanelInMain()
     {
         SignIn();
-        // Only Main's UI Root and its first panel matter here; the house in Main is another area's.
-        Engine.AddScene("Main", () => Engine.Root("UI Root").transform.Find("main_buttons"));
         OpenDiary().transform.parent.Find("Publish").GetComponent<DiaryPublish>().TurnRoomScene();
         EndTransition();
         Assert.Equal("Main", Application.loadedLevelName);
         Assert.NotNull(Find("PhotoShot(Clone)"));
-        Assert.Null(Find("main_buttons"));
+        Assert.False(Find("UI Root").transform.GetChild(0).gameObject.activeSelf);
     }
 
     // ---- friends ----
@@ -253,24 +251,18 @@ public class DiaryTests : GameTest
         Assert.Empty(State.Follows);
     }
 
-    /// <summary>A friend's house as Main holds it after the visit (friendHandler m1): the owner's and the friend's
-    /// figures.</summary>
+    /// <summary>A visit to the friend's house from the card of their figure in World (D11): the friend's figure there.</summary>
     private PlayerMove House(string friend)
     {
-        FriendService.CtosAction(1, State.FindByCode(friend).Player.PlayerId);
-        Settle();
-        GameSingleInstance house = Engine.Root("GameSingleInstance").AddComponent<GameSingleInstance>();
-        house.player = Engine.Root("Player").AddComponent<PlayerMove>();
-        house.player.Owner = true;
-        house.friend = Engine.Root("Friend").AddComponent<PlayerMove>();
-        Settle();
-        return house.friend;
+        UICamera.Click(Find("Player_" + State.FindByCode(friend).Player.PlayerId));
+        UICamera.Click(Find("UI Root/Friend_Dialog(Clone)/Grid/1"));
+        EndTransition();
+        return GameSingleInstance.GetInstance().friend;
     }
 
     /// <summary>The help bubble over the friend (GenerateRoom shows it when FriendInfo.SendHelp), tapped.</summary>
     private static void Help(PlayerMove friend)
     {
-        friend.ShowPiPao("aixin", true);
         UICamera.Click(friend.transform.Find("qipao").GetComponentInChildren<CircleCollider2D>().gameObject);
         Settle();
     }
