@@ -27,29 +27,12 @@ public class RewardTests : GameTest
     /// <summary>The festival icon's script in World (on Main/JinDan, which MainView hides).</summary>
     private static DoubleEggsManager Festival => Find("UI Root").transform.Find("Main/JinDan").GetComponent<DoubleEggsManager>();
 
-    /// <summary>A festival panel's grid of n cells: prefab content, not written.</summary>
-    private static void Cells(string prefab, int n) =>
-        Resources.Load<GameObject>("Prefab/UI/DoubleEggs/" + prefab).transform.Find("Grid").gameObject.AddComponent<UIGrid>().transform.GetChild(n - 1);
-
-    /// <summary>The gashapon screen (the menu's line1/Egg) with the prefab content its code counts on: the screen's five
-    /// parts, the machine list's five rows, and the prize panel's first grid and sixteen slots, each a picture and a grid
-    /// of three stars.</summary>
+    /// <summary>The gashapon screen (the menu's line1/Egg).</summary>
     private static GashaponManager Gashapon()
     {
         UICamera.Click(Find(Menu + "line1/Egg"));
-        GameObject screen = Find("UI Root/Gashapon(Clone)");
-        screen.transform.GetChild(4);
-        screen.transform.Find("grid").GetChild(4);
-        Transform slots = screen.transform.Find("gashaponRight").GetChild(1).GetChild(0);
-        slots.gameObject.AddComponent<UIGrid>();
-        for (int i = 0; i < 16; i++)
-        {
-            slots.Find("slot" + i).gameObject.AddComponent<UITexture>();
-            slots.Find("slot" + i + "/stars").gameObject.AddComponent<UIGrid>().transform.GetChild(2);
-        }
-        GashaponManager gashapon = screen.AddComponent<GashaponManager>();
         Settle();
-        return gashapon;
+        return UnityEngine.Object.FindObjectOfType<GashaponManager>();
     }
 
     /// <summary>The machine the carousel stops at (ScrollObject.State, when it reaches the centre), and its prize panel.</summary>
@@ -61,15 +44,12 @@ public class RewardTests : GameTest
         return gashapon.transform.GetChild(3).Find("Gashapon_Right2");
     }
 
-    /// <summary>The wheel (World's Main/Rotary); its first part, which holds the Center button, is prefab content.</summary>
+    /// <summary>The wheel (World's Main/Rotary).</summary>
     private static RotaryManager Wheel()
     {
         UICamera.Click(Find("UI Root/Main/Rotary"));
-        GameObject wheel = Find("UI Root/Rotary(Clone)");
-        wheel.transform.GetChild(0);
-        RotaryManager rotary = wheel.AddComponent<RotaryManager>();
         Settle();
-        return rotary;
+        return UnityEngine.Object.FindObjectOfType<RotaryManager>();
     }
 
     private static string Text(Transform t) => t.GetComponent<UILabel>().text;
@@ -86,12 +66,9 @@ public class RewardTests : GameTest
         return Find("SuccessDialogView/Container/Item/Items_Container").transform;
     }
 
-    /// <summary>The task view (World's Main/Task); its chests hold their labels (prefab content).</summary>
+    /// <summary>The task view (World's Main/Task).</summary>
     private static Transform Tasks()
     {
-        Transform chests = Resources.Load<GameObject>("Prefab/UI/Task/Mission").transform.Find("Top/TopBack/GiftSlider");
-        for (int i = 1; i <= 5; i++)
-            chests.Find("Gift_" + i + "/Label").gameObject.AddComponent<UILabel>();
         UICamera.Click(Find("UI Root/Main/Task"));
         Settle();
         return Find("TaskView").transform;
@@ -137,7 +114,6 @@ public class RewardTests : GameTest
     public void J2_SigningTodayInTheFestivalCalendar()
     {
         Enter();
-        Cells("SpringSign", 7);
         Festival.OpenChristmasPanel();
         Settle();
         Transform today = Find("UI Root/SpringSign(Clone)/Grid").transform.GetChild(0);
@@ -155,7 +131,6 @@ public class RewardTests : GameTest
     {
         State.FestivalStart = System.DateTime.UtcNow.Date.AddDays(-2);
         Enter();
-        Cells("SpringSign", 7);
         Festival.OpenChristmasPanel();
         Settle();
         Transform grid = Find("UI Root/SpringSign(Clone)/Grid").transform;
@@ -186,7 +161,6 @@ public class RewardTests : GameTest
     public void J3_AReachedTopUpTierIsClaimedOnce()
     {
         Enter(m => m.ToppedUp = 300);
-        Cells("SpringBuy", 3);
         Festival.OpenNewYearPanel();
         Settle();
         Transform panel = Find("UI Root/SpringBuy(Clone)").transform;
@@ -269,8 +243,7 @@ public class RewardTests : GameTest
         Assert.Equal(100 + 50, P.PlayerMoney);
 
         // The wheel's animation events: the prize turns to the pointer, then the wheel stops.
-        RotaryResponse events = wheel.middle.gameObject.AddComponent<RotaryResponse>();
-        wheel.middle.Find("DZP001").GetChild(0).GetComponent<UILabel>().text = "50";
+        RotaryResponse events = UnityEngine.Object.FindObjectOfType<RotaryResponse>();
         events.RotaryAnimaResponse();
         events.RotaryStopAnimaResponse();
         Transform dialog = Find("UI Root/rotaryDialog(Clone)").transform;
@@ -298,6 +271,7 @@ public class RewardTests : GameTest
         Settle();
         Assert.Equal("钻石不足", FloatAlert);
 
+        UnityEngine.Object.Destroy(wheel.gameObject);
         State.Clock = () => System.DateTime.UtcNow.AddDays(1);
         Assert.True(Wheel().rotaryFree.gameObject.activeSelf);
     }
