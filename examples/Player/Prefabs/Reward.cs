@@ -37,7 +37,7 @@ public static partial class PrefabList
             }
         });
 
-        // J5: the prize wheel (MainView.cs:577). Its first part holds the Center button (RotaryManager.cs:39).
+        // J5: the prize wheel (MainView.cs:579). Its first part holds the Center button (RotaryManager.cs:39).
         Engine.AddPrefab("Prefab/UI/Rotary/Rotary", p =>
         {
             p.transform.GetChild(0);
