@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: the inspector's part for blank objects (DESIGN "Blank objects"). A game script added to a
-// blank object gets its null public GameObject, Transform and component fields wired to blank children named after the field.
+// blank object gets its null public GameObject, Transform and component fields wired to blank children named after the field,
+// or a game-script field to the instance of that script in its prefab or scene.
 // A game script the game's own code attaches (AddComponent<T>) is no designer content: a blank does not make one up.
 using System;
 using System.Collections.Generic;
@@ -41,6 +42,12 @@ namespace UnityEngine
             return added.Contains(type);
         }
 
+        /// <summary>The instance of a game script that a field of a script on go is wired to: in a prefab, the prefab's own;
+        /// in the scene, the scene's.</summary>
+        private static Object Existing(GameObject go, Type type) => go.asset
+            ? go.transform.root.gameObject.GetComponentsInChildren<Component>(true).FirstOrDefault(type.IsInstanceOfType)
+            : Engine.FindObjects(type).FirstOrDefault();
+
         internal static void Wire(MonoBehaviour mb)
         {
             GameObject go = mb.gameObject;
@@ -54,7 +61,7 @@ namespace UnityEngine
                     if (ft.IsAbstract || (Object)f.GetValue(mb) != null) continue;
                     if (mb.destroyed || go.destroyed) return;
                     object value;
-                    if (Engine.IsGameType(ft) && Engine.FindObjects(ft).FirstOrDefault() is Object existing) value = existing;
+                    if (Engine.IsGameType(ft) && Existing(go, ft) is Object existing) value = existing;
                     else
                     {
                         Transform child = go.transform.Find(f.Name);

@@ -52,9 +52,8 @@ public static partial class PrefabList
                 prize.spriteName = "Rotary_" + prize.name;
                 prize.transform.GetChild(0).gameObject.AddComponent<UILabel>().text = prizes[i];
             }
-            // The wheel's animation events (RotaryResponse.cs) reach this manager; wiring by field name made one of its own.
-            rotary.middle.gameObject.AddComponent<RotaryResponse>().rotaryManager = rotary;
-            Object.DestroyImmediate(rotary.middle.Find("rotaryManager").gameObject);
+            // The wheel's animation events (RotaryResponse.cs) reach this manager.
+            rotary.middle.gameObject.AddComponent<RotaryResponse>();
         });
 
         // J7: the task view's five star chests, each with its label (taskview.cs:92).
