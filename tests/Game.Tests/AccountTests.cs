@@ -191,23 +191,33 @@ public class AccountTests : GameTest
         Assert.Equal(P.SmallFace, State.FindByCode("demo1").Player.SmallFace);
     }
 
+    /// <summary>World's menu line1/UserInfo: the profile view.</summary>
+    private static Transform Profile()
+    {
+        UICamera.Click(Find("UI Root/Right/Sprite/Container/Grid/line1/UserInfo"));
+        Settle();
+        return Find("UI Root/UserInfoView").transform;
+    }
+
     [Fact]
     public void A10_ProfileView()
     {
         SignIn();
-        GameObject view = OpenView<UserInfoView>("Prefab/UI/User/UserInformation", "UserInfoView");
-        Assert.Equal(P.NickName, view.transform.Find("Items/Properties/nickname").GetComponent<UILabel>().text);
-        Assert.Equal("1月1日\n摩羯座", view.transform.Find("Items/Information/birthdayLabel/Label").GetComponent<UILabel>().text);
+        Transform view = Profile();
+        Assert.Equal(P.NickName, view.Find("Items/Properties/nickname").GetComponent<UILabel>().text);
+        Assert.Equal("1月1日\n摩羯座", view.Find("Items/Information/birthdayLabel/Label").GetComponent<UILabel>().text);
     }
 
     [Fact]
     public void A11_ProfileEdit()
     {
         SignIn();
-        GameObject edit = OpenView<EditInfoView>("Prefab/UI/User/EditInformation", "UserInfoEditView");
-        edit.transform.Find("BackGround/UpSide/NickName").GetComponent<UIInput>().value = "Bella";
-        edit.transform.Find("BackGround/DownSide/motto").GetComponent<UIInput>().value = "hello";
-        UICamera.Click(edit.transform.Find("BackGround/DownSide/okBtn").gameObject);
+        UICamera.Click(Profile().Find("Items/Information/singLabel").gameObject);
+        Settle();
+        Transform edit = Find("UI Root/UserInfoEditView").transform;
+        edit.Find("BackGround/UpSide/NickName").GetComponent<UIInput>().value = "Bella";
+        edit.Find("BackGround/DownSide/motto").GetComponent<UIInput>().value = "hello";
+        UICamera.Click(edit.Find("BackGround/DownSide/okBtn").gameObject);
         Settle();
         Assert.Equal("Bella", P.NickName);
         Assert.Equal("hello", P.Motto);
@@ -220,15 +230,17 @@ public class AccountTests : GameTest
     public void A12_MusicAndSoundSwitches()
     {
         SignIn();
-        GameObject view = OpenView<SettingsManager>("Prefab/UI/Settings/Settings", "SettingView");
-        UICamera.Click(view.transform.Find("button1").gameObject);
+        UICamera.Click(Find("UI Root/Right/Sprite/Container/Grid/line4/SysConfig"));
+        Settle();
+        Transform view = Find("UI Root/SettingView").transform;
+        UICamera.Click(view.Find("button1").gameObject);
         Engine.RunFor(1);
-        UICamera.Click(view.transform.Find("button2").gameObject);
+        UICamera.Click(view.Find("button2").gameObject);
         Engine.RunFor(1);
         Assert.Equal(0, PlayerPrefs.GetInt("Music", 1));
         Assert.Equal(0, PlayerPrefs.GetInt("Sound", 1));
 
-        UICamera.Click(view.transform.Find("button1").gameObject);
+        UICamera.Click(view.Find("button1").gameObject);
         Engine.RunFor(1);
         Assert.Equal(1, PlayerPrefs.GetInt("Music", 0));
         Assert.Equal(1, SSI.Music);

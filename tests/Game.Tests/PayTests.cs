@@ -4,11 +4,10 @@ using Xunit;
 
 public class PayTests : GameTest
 {
-    /// <summary>A World button's charge view, with the script its prefab holds.</summary>
-    private static GameObject Open<T>(string button, string view) where T : Component
+    /// <summary>A World button's charge view.</summary>
+    private static GameObject Open(string button, string view)
     {
         UICamera.Click(Find(button));
-        Find(view).AddComponent<T>();
         Settle();
         return Find(view);
     }
@@ -19,9 +18,9 @@ public class PayTests : GameTest
 
     private static string Title(GameObject pack) => pack.transform.parent.Find("TopTitle/Label").GetComponent<UILabel>().text;
 
-    private static GameObject DiamondShop() => Open<DiamondView>("UI Root/Main/Diamond/Pay", "BuyDiamondView");
+    private static GameObject DiamondShop() => Open("UI Root/Main/Diamond/Pay", "BuyDiamondView");
 
-    private static GameObject GoldShop() => Open<GoldView>("UI Root/Main/Coins/Pay", "BuyGoldView");
+    private static GameObject GoldShop() => Open("UI Root/Main/Coins/Pay", "BuyGoldView");
 
     /// <summary>Buys the n-th pack of the gold shop, confirming the price.</summary>
     private static void Buy(GameObject goldShop, int n)
@@ -32,13 +31,13 @@ public class PayTests : GameTest
     }
 
     /// <summary>The activation code typed into the code view (the menu's line2/active) and sent as its button does
-    /// (BuildClickFunc.ActiveReward).</summary>
+    /// (the view's BuildClickFunc.ActiveReward).</summary>
     private static void Redeem(string code)
     {
         UICamera.Click(Find("UI Root/Right/Sprite/Container/Grid/line2/active"));
         UIInput input = Find("ActiveCodeView/Input").GetComponent<UIInput>();
         input.value = code;
-        new GameObject("Menu").AddComponent<BuildClickFunc>().ActiveReward(input);
+        Find("ActiveCodeView").GetComponent<BuildClickFunc>().ActiveReward(input);
         Settle();
     }
 
