@@ -98,6 +98,8 @@ public class FishingService : MonoBehaviour
         }
         else
         {
+            // A refused join (e.g. a wrong scene code) frees the join buttons for the next try.
+            EventClick.UnRegisterClick(EventClick.OpenFishingWin);
             if (!string.IsNullOrEmpty(response.Message))
                 AlertHelper.ShowFloatAlert(response.Message);
         }

@@ -32,8 +32,8 @@ public class JoinFishing : MonoBehaviour {
 
     private void JoinFastly(GameObject obj)
     {
-        // RegisterClick acts as a guard against repeat taps; it is released only in JoinBack, so a
-        // join request is sent at most once until the reply arrives.
+        // RegisterClick acts as a guard against repeat taps; it is released when the reply arrives
+        // (JoinBack, or FishingService.JoinBack on a refusal), so one join request is sent at a time.
         if (EventClick.RegisterClick(EventClick.OpenFishingWin))
         {
             // An empty scene code asks the server for any session rather than a particular one.

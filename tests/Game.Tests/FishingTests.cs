@@ -34,14 +34,13 @@ public class FishingTests : GameTest
     }
 
     /// <summary>Signs in (the tutorials done, unless the fishing one is left open) and opens the fishing window from
-    /// World's menu, with the script its prefab held.</summary>
+    /// World's menu.</summary>
     private void OpenLobby(bool fishTaught = true)
     {
         PlayerPrefs.SetInt("Teach", 1);
         PlayerPrefs.SetInt("TeachFish", fishTaught ? 1 : 0);
         SignIn();
         UICamera.Click(Find("UI Root/Right/Sprite/Container/Grid/line1/Fishing"));
-        Find("UI Root/FishingView").AddComponent<JoinFishing>();
         Settle();
     }
 
@@ -86,16 +85,12 @@ public class FishingTests : GameTest
 
     private static string Key(int n) => (n < 6 ? "Down/Line1/" : "Down/Line2/") + n;
 
-    /// <summary>The lobby's search opens its number pad (its script, and the keys labelled with their digits, as the
-    /// prefab held them).</summary>
+    /// <summary>The lobby's search opens its number pad.</summary>
     private static Transform OpenPad()
     {
         UICamera.Click(Find("UI Root/FishingView/JoinSearch"));
-        GameObject pad = Find("UI Root/SelectNumView");
-        pad.AddComponent<SelectNumView>();
-        for (int n = 1; n <= 10; n++) pad.transform.Find(Key(n)).GetComponentInChildren<UILabel>().text = (n % 10).ToString();
         Settle();
-        return pad.transform;
+        return Find("UI Root/SelectNumView").transform;
     }
 
     /// <summary>Types the code on the pad and submits it.</summary>
@@ -136,7 +131,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H1_AnUnknownOrShortCodeJoinsNothing()
+    public void H1_AnUnknownOrShortCodeJoinsNothingAndTheRightOneThenJoins()
     {
         OpenLobby();
         Transform pad = OpenPad();
@@ -152,6 +147,12 @@ public class FishingTests : GameTest
         Assert.Empty(State.FishScenes);
         Assert.NotNull(Find("SelectNumView"));
         Assert.NotEqual("Fishing", SSI.SceneName);
+
+        Act("ann", 1);
+        UICamera.Click(pad.Find("Down/Clear").gameObject);
+        Submit(pad, State.FishScenes.Single().Code);
+        Assert.Equal(State.FishScenes.Single().Code, UserData.Instance().FishSceneCode);
+        Assert.Equal("Fishing", SSI.SceneName);
     }
 
     [Fact]
