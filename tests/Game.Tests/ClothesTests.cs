@@ -74,12 +74,25 @@ public class ClothesTests : GameTest
         Enter();
         ChooseShop("DressShop");
         Assert.True(UIStatus.InDressShop);
-        Assert.Equal(State.Shop(2, Me).Select(s => s.ItemCode), UserData.Instance().DressShopInfos.Select(s => s.ItemCode));
+        Assert.Equal(GameServer.ShopHandler.DressShop(State, Me).Select(s => s.ItemCode), UserData.Instance().DressShopInfos.Select(s => s.ItemCode));
         Assert.Equal("ClothesShop", SSI.SceneName);
         EndTransition();
         Assert.NotNull(Find("UI Root/AttireShopPlayer"));
         Assert.Null(Find("UI Root/AttirePlayer"));
         // It opens on the hair tab: the boy's short hair and the curls (40 gold to sell, 80 to buy).
+        Assert.Equal("80", Find(ShopGrid + "1/singlePrice").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
+    public void C1_TheWardrobesShopAfterTheFaceShopListsTheClothes()
+    {
+        OpenFaceShop();
+        Click("UI Root/FaceShopPlayer/Navigation_Buttons/Back");
+        EndTransition();
+        Click("UI Root/Main/Clothes");
+        EndTransition();
+        // The face shop's list is kept and reused: it holds the clothes as well.
+        Click("UI Root/AttirePlayer/Container/Panel/Shop");
         Assert.Equal("80", Find(ShopGrid + "1/singlePrice").GetComponent<UILabel>().text);
     }
 

@@ -1,7 +1,8 @@
 // Stand-in for the game's server: shopHandler (src/ShopService.cs). Parameters: method,
-// itemCodes (JSON string array), fs. m1/m2/m5 list the furniture, clothes and face shops
-// (InfoCode = method: the client files the list by it); m3 buys furniture, m4 clothes, m6 face
-// items and/or a new skin (fs, when set); LinkBody carries the gold (Code) and diamond (InfoCode) totals.
+// itemCodes (JSON string array), fs. m1 lists the furniture shop; m2 and m5 both list the one dress
+// shop, clothes and face parts (the client keeps one list for the clothes and face shops); InfoCode =
+// method: the client files the list by it. m3 buys furniture, m4 clothes, m6 face items and/or a new
+// skin (fs, when set); LinkBody carries the gold (Code) and diamond (InfoCode) totals.
 using System.Collections.Generic;
 using System.Linq;
 
@@ -17,7 +18,7 @@ namespace GameServer
                 case 1:
                 case 2:
                 case 5:
-                    Reply list = Request.Ok(s.Shop(r.Method, me));
+                    Reply list = Request.Ok(r.Method == 1 ? s.Shop(1, me) : DressShop(s, me));
                     list.InfoCode = r.Method;
                     return list;
                 case 3:
@@ -36,7 +37,7 @@ namespace GameServer
                     List<string> codes = r.Json<string>(1);
                     // The face shop may change the skin alone (no codes, fs set).
                     bool skinOnly = r.Method == 6 && codes.Count == 0 && r.P(2) != "";
-                    string failed = skinOnly ? null : s.Buy(me, codes, s.Shop(r.Method == 4 ? 2 : 5, me), out _, out _);
+                    string failed = skinOnly ? null : s.Buy(me, codes, DressShop(s, me), out _, out _);
                     if (failed != null)
                     {
                         return Request.Fail(failed);
@@ -51,6 +52,9 @@ namespace GameServer
             }
             return r.Unknown();
         }
+
+        /// <summary>The dress shop: the clothes and the face parts.</summary>
+        public static List<ShopInfo> DressShop(GameState s, PlayerData me) => s.Shop(2, me).Concat(s.Shop(5, me)).ToList();
 
         private static Reply Totals(PlayerData me)
         {
