@@ -79,7 +79,23 @@ public static class Program
                 foreach (Transform t in UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null)) Show(t, "");
                 break;
             case "click":
-                UICamera.Click(Find(w[1]));
+                GameObject clicked = Find(w[1]);
+                if (w.Length > 3) Input.mousePosition = new Vector2(Number(w[2]), Number(w[3]));
+                UICamera.Click(clicked);
+                break;
+            case "drag":
+                int n = w.Length - 4;
+                Drag(n > 1 ? Find(w[1]) : null, new Vector2(Number(w[n]), Number(w[n + 1])), new Vector2(Number(w[n + 2]), Number(w[n + 3])));
+                break;
+            case "pinch":
+                // Two fingers either side of (x, y), 100 px apart when they spread, 100 + |d| when they close.
+                float apart = 100 + Math.Max(0, -Number(w[3])), at = Number(w[1]), y = Number(w[2]);
+                Gesture(null, new[] { new Vector2(at - apart / 2, y), new Vector2(at + apart / 2, y) }, new[] { new Vector2(-Number(w[3]) / 2, 0), new Vector2(Number(w[3]) / 2, 0) });
+                break;
+            case "key":
+                Input.keyDown = Enum.Parse<KeyCode>(w[1]);
+                Engine.Frame();
+                Input.keyDown = KeyCode.None;
                 break;
             case "type":
                 Find(w[1]).GetComponent<UIInput>().value = rest;
@@ -92,12 +108,39 @@ public static class Program
                 Application.LoadLevelAsync(w.Length > 1 ? w[1] : SceneSingleInstance.GetInstance().SceneName);
                 break;
             case "wait":
-                Engine.RunFor(float.Parse(w[1], System.Globalization.CultureInfo.InvariantCulture));
+                Engine.RunFor(Number(w[1]));
                 break;
             default:
-                Console.WriteLine("commands: show [path], click <path>, type <path> <text>, call <path> <Script.Method> [args], scene [name], wait <seconds>, quit");
+                Console.WriteLine("commands: show [path], click <path> [x y], drag [path] <x> <y> <dx> <dy>, pinch <x> <y> <d>, key <KeyCode>, type <path> <text>, call <path> <Script.Method> [args], scene [name], wait <seconds>, quit");
                 break;
         }
+    }
+
+    private static float Number(string s) => float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+
+    /// <summary>One finger down at the screen point, moved by the offset, lifted (the mouse follows it); with an object, NGUI's
+    /// press, drag and release go to it as UICamera delivers them to the pressed object (no click after a drag).</summary>
+    public static void Drag(GameObject go, Vector2 at, Vector2 by) => Gesture(go, new[] { at }, new[] { by });
+
+    /// <summary>Fingers down at their points (a frame), each moved by its offset over five frames, lifted (a frame); the mouse
+    /// follows the first finger. The object, if any, gets OnPress(true), OnDrag for each move, OnPress(false).</summary>
+    private static void Gesture(GameObject go, Vector2[] at, Vector2[] by)
+    {
+        const int steps = 5;
+        for (int i = 0; i <= steps + 1; i++)
+        {
+            TouchPhase phase = i == 0 ? TouchPhase.Began : i <= steps ? TouchPhase.Moved : TouchPhase.Ended;
+            Input.touches = at.Select((p, f) => new Touch
+            {
+                position = p + by[f] * (Math.Min(i, steps) / (float)steps),
+                deltaPosition = phase == TouchPhase.Moved ? by[f] * (1f / steps) : Vector2.zero,
+                phase = phase,
+            }).ToArray();
+            Input.mousePosition = Input.touches[0].position;
+            if (go != null) UICamera.Send(go, phase == TouchPhase.Moved ? "OnDrag" : "OnPress", phase == TouchPhase.Moved ? Input.touches[0].deltaPosition : phase == TouchPhase.Began);
+            Engine.Frame();
+        }
+        Input.touches = new Touch[0];
     }
 
     /// <summary>An active object by name or "root/child/..." path.</summary>

@@ -1,6 +1,7 @@
 // Stand-in for NGUI's UICamera: there is no pointer, so a click is delivered by the host or a test through
 // Click (not NGUI API), as a touch pressed and released on the object: the messages OnPress(true), OnPress(false)
-// and OnClick, which UIEventListener, UIButton, UIEventTrigger and the game's scripts receive.
+// and OnClick, which UIEventListener, UIButton, UIEventTrigger and the game's scripts receive. The host's drag on an
+// object sends it OnPress(true), OnDrag(delta) and OnPress(false) through Send.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -28,18 +29,22 @@ public class UICamera : MonoBehaviour
     // takes events from its layer (with no UICamera at all, the main camera delivers).
     public static void Click(GameObject go)
     {
+        if (Send(go, "OnPress", true) && Send(go, "OnPress", false))
+            Send(go, "OnClick", null);
+    }
+
+    // Not NGUI API: one event (OnPress, OnDrag, OnClick) to the object, as above; false when it did not reach it.
+    internal static bool Send(GameObject go, string message, object arg)
+    {
         if (!Reachable(go))
-            return;
+            return false;
         cameras.RemoveAll(c => c == null);
         UICamera camera = cameras.Find(c => (c.eventReceiverMask & (1 << go.layer)) != 0);
         if (camera == null && cameras.Count > 0)
-            return;
+            return false;
         currentCamera = camera != null ? camera.GetComponent<Camera>() : Camera.main;
-        go.SendMessage("OnPress", true);
-        if (Reachable(go))
-            go.SendMessage("OnPress", false);
-        if (Reachable(go))
-            go.SendMessage("OnClick");
+        go.SendMessage(message, arg);
+        return true;
     }
 
     static bool Reachable(GameObject go)

@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIEventListener: holds the handlers the game sets and calls them when the object gets the
-// OnPress/OnClick messages that UICamera sends.
+// OnPress/OnClick/OnDrag messages that UICamera sends.
 using UnityEngine;
 
 public class UIEventListener : MonoBehaviour
@@ -22,6 +22,12 @@ public class UIEventListener : MonoBehaviour
     {
         if (onPress != null)
             onPress(gameObject, isPressed);
+    }
+
+    void OnDrag(Vector2 delta)
+    {
+        if (onDrag != null)
+            onDrag(gameObject, delta);
     }
 
     public static UIEventListener Get(GameObject go)

@@ -1,5 +1,6 @@
-// Stand-in for NGUI's UIScrollView: there is no dragging; Scroll moves the content up or down and ResetPosition
-// moves it back to where it started, the view's panel clipping the opposite way.
+// Stand-in for NGUI's UIScrollView: Scroll, or a drag on a UIDragScrollView in it, moves the content up or down
+// (the stand-in's scroll views are vertical) and ResetPosition moves it back to where it started, the view's panel
+// clipping the opposite way.
 using UnityEngine;
 
 public class UIScrollView : MonoBehaviour

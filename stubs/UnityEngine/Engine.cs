@@ -79,7 +79,7 @@ namespace UnityEngine
         /// <summary>True while a WWW request is in flight, a device reply is still to come, or a level load is under way.</summary>
         public static bool Pending => requests.Count > 0 || deviceMessages.Count > 0 || loads.Count > 0 || levelsToLoad.Count > 0;
 
-        /// <summary>A fresh world: every object destroyed, time at 0, no coroutines, invokes, loads, PlayerPrefs or cached assets.
+        /// <summary>A fresh world: every object destroyed, time at 0, no coroutines, invokes, loads, PlayerPrefs, cached assets or input.
         /// The settings (Account, ServerAddress, Version, PersistentDataPath) and the registered scenes and prefabs stay.</summary>
         public static void Reset()
         {
@@ -96,6 +96,7 @@ namespace UnityEngine
             PlayerPrefs.Clear();
             Resources.Clear();
             BillingStandIn.Clear();
+            Input.Clear();
             RenderTexture.active = null;
             Application.targetFrameRate = -1;
             frameCount = 0;

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: Input. There is no pointer, touch screen or keyboard here: no touches, no keys.
+// Stand-in for the Unity engine: Input. There is no touch screen or keyboard here: the pointer, the touches and the key
+// down are what the host sets (internal, not Unity API), and stay until it sets them again.
 namespace UnityEngine
 {
     public enum KeyCode
@@ -25,9 +26,20 @@ namespace UnityEngine
 
     public static class Input
     {
-        public static Vector3 mousePosition => Vector3.zero;
-        public static int touchCount => 0;
-        public static Touch GetTouch(int index) => default;
-        public static bool GetKeyDown(KeyCode key) => false;
+        // Not Unity API: what the host sets; Engine.Reset clears it.
+        internal static Touch[] touches = new Touch[0];
+        internal static KeyCode keyDown;
+
+        public static Vector3 mousePosition { get; internal set; }
+        public static int touchCount => touches.Length;
+        public static Touch GetTouch(int index) => touches[index];
+        public static bool GetKeyDown(KeyCode key) => key == keyDown;
+
+        internal static void Clear()
+        {
+            touches = new Touch[0];
+            keyDown = KeyCode.None;
+            mousePosition = Vector3.zero;
+        }
     }
 }

@@ -69,6 +69,12 @@ namespace UnityEngine
             double omega = Math.Acos(dot);
             float length = la + (lb - la) * t;
             if (omega < 1e-5) return Lerp(a, b, t);
+            if (Math.PI - omega < 1e-5)
+            {
+                // Opposite directions: the turn goes about an axis at right angles to them.
+                Vector3 p = Math.Abs(na.x) < 0.9f ? new Vector3(0, -na.z, na.y) : new Vector3(-na.y, na.x, 0);
+                return (na * (float)Math.Cos(t * Math.PI) + p * (float)(Math.Sin(t * Math.PI) / p.magnitude)) * length;
+            }
             double s = Math.Sin(omega);
             float wa = (float)(Math.Sin((1 - t) * omega) / s), wb = (float)(Math.Sin(t * omega) / s);
             return (na * wa + nb * wb) * length;

@@ -110,21 +110,26 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void B7_MenusStopTheWorldDragAndTheGroundFollowsTheCamera()
+    public void B7_AFingerPansTheWorldTillAMenuStopsItAndTheGroundFollows()
     {
         Enter();
+        Transform camera = Find("Main Camera").transform;
+        // A swipe to the left moves the camera right, as far as the limit of a 16:9 screen (7.39).
+        Program.Drag(null, new Vector2(640, 360), new Vector2(-200, 0));
+        Engine.RunFor(1);
+        Assert.Equal(7.39, camera.position.x, 1);
+        foreach (int n in new[] { 1, 2, 3 }) Assert.Equal(camera.position.x / (2 * n + 2), camera.Find("ground_" + n).position.x, 3);
+
         WorldDrag drag = Object.FindObjectOfType<WorldDrag>();
         UICamera.Click(Find(Menu + "line4/SysConfig"));
         Assert.False(drag.enabled);
+        Program.Drag(null, new Vector2(640, 360), new Vector2(200, 0));
+        Engine.RunFor(1);
+        Assert.Equal(7.39, camera.position.x, 1);
         UICreateGameObject buttons = Find("UI Root/Buttons").AddComponent<UICreateGameObject>();
         buttons.OpenMainDrag();
         Assert.True(drag.enabled);
         buttons.CloseMainDrag();
         Assert.False(drag.enabled);
-
-        Transform camera = Find("Main Camera").transform;
-        camera.position = new Vector3(3, 0, 0);
-        Engine.RunFrames(1);
-        Assert.Equal(new[] { 0.75f, 0.5f, 0.375f }, new[] { 1, 2, 3 }.Select(n => camera.Find("ground_" + n).position.x));
     }
 }
