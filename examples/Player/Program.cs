@@ -88,9 +88,10 @@ public static class Program
                 Drag(n > 1 ? Find(w[1]) : null, new Vector2(Number(w[n]), Number(w[n + 1])), new Vector2(Number(w[n + 2]), Number(w[n + 3])));
                 break;
             case "pinch":
-                // Two fingers either side of (x, y), 100 px apart when they spread, 100 + |d| when they close.
-                float apart = 100 + Math.Max(0, -Number(w[3])), at = Number(w[1]), y = Number(w[2]);
-                Gesture(null, new[] { new Vector2(at - apart / 2, y), new Vector2(at + apart / 2, y) }, new[] { new Vector2(-Number(w[3]) / 2, 0), new Vector2(Number(w[3]) / 2, 0) });
+                // Two fingers either side of the point, 100 px apart when they spread, 100 + |d| when they close; each moves d/2.
+                float d = Number(w[3]);
+                Vector2 mid = new Vector2(Number(w[1]), Number(w[2])), half = new Vector2(50 + Math.Max(0, -d) / 2, 0), move = new Vector2(d / 2, 0);
+                Gesture(null, new[] { mid - half, mid + half }, new[] { move * -1, move });
                 break;
             case "key":
                 Input.keyDown = Enum.Parse<KeyCode>(w[1]);
@@ -137,7 +138,8 @@ public static class Program
                 phase = phase,
             }).ToArray();
             Input.mousePosition = Input.touches[0].position;
-            if (go != null) UICamera.Send(go, phase == TouchPhase.Moved ? "OnDrag" : "OnPress", phase == TouchPhase.Moved ? Input.touches[0].deltaPosition : phase == TouchPhase.Began);
+            if (go != null && phase == TouchPhase.Moved) UICamera.Send(go, "OnDrag", Input.touches[0].deltaPosition);
+            else if (go != null) UICamera.Send(go, "OnPress", phase == TouchPhase.Began);
             Engine.Frame();
         }
         Input.touches = new Touch[0];
@@ -185,6 +187,7 @@ public static class Program
         string text = (go.GetComponents<UILabel>().FirstOrDefault() is UILabel l ? " \"" + l.text + "\"" : "")
             + (go.GetComponents<UISprite>().FirstOrDefault() is UISprite s && !string.IsNullOrEmpty(s.spriteName) ? " sprite " + s.spriteName : "")
             + (go.GetComponents<UIInput>().FirstOrDefault() is UIInput i ? " input \"" + i.value + "\"" : "")
+            + (go.GetComponents<Camera>().FirstOrDefault() is Camera c ? string.Format(System.Globalization.CultureInfo.InvariantCulture, " size {0:0.##}", c.orthographicSize) : "")
             + (t.localPosition.x != 0 || t.localPosition.y != 0 ? string.Format(System.Globalization.CultureInfo.InvariantCulture, " at ({0:0.##}, {1:0.##})", t.localPosition.x, t.localPosition.y) : "");
         Console.WriteLine(indent + t.name + (scripts == "" ? "" : " [" + scripts + "]") + text);
         foreach (Transform child in t) Show(child, indent + "  ");
