@@ -169,7 +169,8 @@ public static class Program
 
     private static object Convert(string arg, Type type)
     {
-        if (type == typeof(GameObject)) return FindShownOrHidden(arg);
+        // A prefab (an inspector reference to an asset) is given by its Resources path.
+        if (type == typeof(GameObject)) return arg.StartsWith("Prefab/") ? Resources.Load<GameObject>(arg) : FindShownOrHidden(arg);
         if (typeof(Component).IsAssignableFrom(type)) return FindShownOrHidden(arg).GetComponent(type);
         // A collision is given by the object that hit.
         if (type == typeof(Collision)) return new Collision { gameObject = FindShownOrHidden(arg) };

@@ -42,16 +42,6 @@ public class HouseTests : GameTest
         Settle();
     }
 
-    /// <summary>The edit ring on the selected build, with the controls and the script its prefab held (src/PlayerOP.cs:1055).</summary>
-    private static Transform Ring()
-    {
-        Transform ring = Find("Circle").transform;
-        foreach (string control in new[] { "circle_move", "circle_turn", "circle_close", "circle_sure" }) ring.Find(control);
-        ring.gameObject.AddComponent<Circle_Adapter>();
-        Settle();
-        return ring;
-    }
-
     private static PlayerOP Op(int buildId) => GSI.GetBuildOp(buildId);
 
     [Fact]
@@ -116,7 +106,7 @@ public class HouseTests : GameTest
         Assert.Equal(1, plant.BuildFlag);
         Assert.Equal(2, GSI.buildInfos.Single().Type);
 
-        Transform ring = Ring();
+        Transform ring = Find("Circle").transform;
         UICamera.Click(ring.Find("circle_turn").gameObject);
         Assert.Equal(2, plant.RotationType);
 
@@ -170,14 +160,14 @@ public class HouseTests : GameTest
         Assert.NotNull(Op(plant.BuildId));
     }
 
-    /// <summary>The building shop ((I) BuildClickFunc.OpenBuildShop, with the script its prefab held): the item chosen
-    /// as a goods cell does (BuildGrid.ChooseGoods → ShopView.Preview), Purchase, and the confirmation.</summary>
+    /// <summary>The building shop ((I) BuildClickFunc.OpenBuildShop), open on its first tab and sub-tab (tables), the
+    /// item's goods cell (BuildGrid.ChooseGoods → ShopView.Preview), Purchase, and the confirmation.</summary>
     private static void Buy(string code)
     {
         Find("UI Root").GetComponent<BuildClickFunc>().OpenBuildShop();
-        ShopView shop = Find("BuildShop").AddComponent<ShopView>();
-        Settle();
-        shop.Preview(UserData.Instance().BuildShopInfos.First(i => i.ItemCode == code));
+        Transform goods = Find("BuildShop").transform.Find("Furniture_2/Scroll View/Grid");
+        Assert.True(RunUntil(() => goods.childCount > 0));
+        UICamera.Click(goods.Cast<Transform>().First(c => ((ShopInfo)c.GetComponent<Param>().data).ItemCode == code).gameObject);
         UICamera.Click(Find("BuildShop/Purchase"));
         UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
         Settle();
@@ -200,20 +190,11 @@ public class HouseTests : GameTest
     {
         EnterHouse();
         int plant = UserData.Instance().OwnerInfo.BuildList.First(b => b.BuildType == 3002).BuildId;
-        GameObject panel = NGUITools.AddChild(Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/BuildRecover"));
-        BuildRecover recover = panel.AddComponent<BuildRecover>();
-        // The prefab's row of five slots (in use mark, icon, chosen mark) and its coin count (src/BuildRecover.cs:106, :143).
-        for (int i = 0; i < 5; i++)
-        {
-            Transform slot = recover.recoverLine.transform.Find("Slot" + i);
-            slot.gameObject.AddComponent<UISprite>();
-            slot.Find("statuImg").gameObject.SetActive(false);
-            slot.Find("Icon").gameObject.AddComponent<UITexture>();
-            slot.Find("Selected").gameObject.SetActive(false);
-        }
-        recover.coinLabel.text = "0";
+        // The panel's button ((I) CreatUI.CreateUIObj with the panel's prefab).
+        Find("UI Root").GetComponent<CreatUI>().CreateUIObj(Resources.Load<GameObject>("Prefab/UI/BuildRecover"), Find("UI Root"), Vector3.zero);
         Settle();
-        UICamera.Click(panel.GetComponentsInChildren<UITexture>().First(t => t.name == "JJ3002").transform.parent.gameObject);
+        BuildRecover recover = GameObject.FindObjectOfType<BuildRecover>();
+        UICamera.Click(recover.GetComponentsInChildren<UITexture>().First(t => t.name == "JJ3002").transform.parent.gameObject);
         Assert.Equal("20", recover.coinLabel.text);
         recover.RecoverButtonClick();
         UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
@@ -223,14 +204,9 @@ public class HouseTests : GameTest
         Assert.DoesNotContain(State.FindByCode("demo1").Builds, b => b.BuildId == plant);
     }
 
-    /// <summary>
-    /// The extension tips ((I) GenerateRoom.ExtendButtonInit), the first one's tip and its dialog's Sure. The tip's
-    /// prefab holds its tap collider two levels down, the dialog's prefab its panel (src/GenerateRoom.cs:690 and :704, :703).
-    /// </summary>
+    /// <summary>The extension tips ((I) GenerateRoom.ExtendButtonInit), the first one's tip and its dialog's Sure.</summary>
     private static void BuyExtension()
     {
-        Resources.Load<GameObject>("Prefab/RoomObject/ExtendTips").transform.Find("Tip/Button").gameObject.AddComponent<CircleCollider2D>();
-        Resources.Load<GameObject>("Prefab/UI/Room/RoomExtendUI").AddComponent<UIPanel>();
         GSI.generateRoom.ExtendButtonInit();
         UICamera.Click(Find("GenerateRoom/floorFile/RoomFloors/1/ExtendTips/Tip/Button"));
         UICamera.Click(Find("UI Root/RoomExtendUI(Clone)/BackGround/Sure"));
@@ -309,9 +285,7 @@ public class HouseTests : GameTest
         EnterHouse();
         Find("UI Root").GetComponent<Command>().ChangeSceneToRoomShot(Find("UI Root/button1").transform, Find("UI Root/main_buttons").transform);
         Assert.False(Find("UI Root").transform.Find("main_buttons").gameObject.activeSelf);
-        RoomScreenShot shot = Find("UI Root/PhotoShot").AddComponent<RoomScreenShot>();
-        // The prefab's flash sprite sits in a layer of its own, shown and hidden round the capture (src/RoomScreenShot.cs:101).
-        shot.white = shot.transform.Find("Flash/white").GetComponent<UISprite>();
+        RoomScreenShot shot = GameObject.FindObjectOfType<RoomScreenShot>();
         Settle();
         shot.StartShot();
         Engine.RunFor(2);

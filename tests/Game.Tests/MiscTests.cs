@@ -54,7 +54,7 @@ public class MiscTests : GameTest
         Assert.Equal("RoleScreenShot", Application.loadedLevelName);
         GameObject dialog = TakePhoto();
         Assert.Equal(SSI.imageBytes, File.ReadAllBytes(Path.Combine(Application.persistentDataPath, "RoleTemp.jpg")));
-        Assert.Same(SSI.screenShot, dialog.GetComponent<UITexture>().mainTexture);
+        Assert.Same(SSI.screenShot, dialog.GetComponentInChildren<UITexture>().mainTexture);
     }
 
     [Fact]
@@ -77,7 +77,8 @@ public class MiscTests : GameTest
     public void AnUnsavedPhotoAsksBeforeItIsDiscardedASavedOneClosesAtOnce()
     {
         OpenPhotoBooth();
-        ShotDialog dialog = TakePhoto().AddComponent<ShotDialog>();
+        TakePhoto();
+        ShotDialog dialog = GameObject.FindObjectOfType<ShotDialog>();
         dialog.DeleteDialog();
         Settle();
         GameObject ask = GameObject.Find("ResetDialog(Clone)");

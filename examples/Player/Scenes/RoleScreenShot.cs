@@ -15,6 +15,8 @@ public static partial class SceneList
         flash.gameObject.SetActive(false);
         RoleScreenShot shot = ui.AddComponent<RoleScreenShot>();
         shot.white = flash.Find("white").gameObject.AddComponent<UISprite>();
+        // The photo dialog is a prefab (the prefab list's).
+        shot.dialog = Resources.Load<GameObject>("Prefab/UI/PhotoShot/dialog");
         // The tab buttons are told apart by their names (RoleScreenShot.cs:75).
         shot.button_1 = ui.transform.Find("Button_1").gameObject.AddComponent<UISprite>();
         shot.button_2 = ui.transform.Find("Button_2").gameObject.AddComponent<UISprite>();
