@@ -126,9 +126,11 @@ public class DiaryTests : GameTest
     public void E6_PublishTheBoothPhotoWithText()
     {
         SignIn();
-        SSI.screenShot = new Texture2D(640, 480, TextureFormat.RGB24, false);
-        SSI.imageBytes = SSI.screenShot.EncodeToJPG();
-        Find("UI Root/ShotDialog").AddComponent<ShotDialog>().PublishDiary();
+        OpenDiary().transform.parent.Find("Publish").GetComponent<DiaryPublish>().TurnRoleScene();
+        EndTransition();
+        Find("UI Root").GetComponent<RoleScreenShot>().StartShot();
+        Assert.True(RunUntil(() => GameObject.Find("dialog(Clone)") != null));
+        Find("dialog(Clone)").GetComponent<ShotDialog>().PublishDiary();
         Settle();
         GameObject view = Find("UI Root/Diary(Clone)");
         UITexture photo = view.transform.GetChild(2).GetChild(0).GetChild(1).GetComponent<UITexture>();

@@ -95,17 +95,6 @@ public abstract class GameTest : IDisposable
         Settle();
     }
 
-    /// <summary>Opens a view as the game does (the prefab under UI Root, renamed) with the script the prefab holds
-    /// (prefab content is not written), and lets it start.</summary>
-    protected static GameObject OpenView<T>(string prefab, string name) where T : Component
-    {
-        GameObject view = NGUITools.AddChild(Find("UI Root"), Resources.Load<GameObject>(prefab));
-        view.name = name;
-        view.AddComponent<T>();
-        Settle();
-        return view;
-    }
-
     /// <summary>An active object by name, or by "root/child/..." path (below a blank root a missing child is made blank).</summary>
     protected static GameObject Find(string path) => GameObject.Find(path);
 
