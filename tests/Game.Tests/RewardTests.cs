@@ -35,10 +35,12 @@ public class RewardTests : GameTest
         return UnityEngine.Object.FindObjectOfType<GashaponManager>();
     }
 
-    /// <summary>The machine the carousel stops at (ScrollObject.State, when it reaches the centre), and its prize panel.</summary>
+    /// <summary>The machine's row dragged to the centre of the carousel (the third row's place: ScrollObject.State picks
+    /// it there), then its prize panel.</summary>
     private static Transform Machine(GashaponManager gashapon, int eggId)
     {
-        gashapon.ResetTargetItem(RuleData.GetInstance().GetEgg(eggId));
+        Program.Drag(gashapon.scrollView.GetChild(0).GetChild(eggId - 1).gameObject, new Vector2(640, 360), new Vector2(0, (eggId - 3) * 200));
+        Settle();
         UICamera.Click(gashapon.gashaponsTarget.gameObject);
         Settle();
         return gashapon.transform.GetChild(3).Find("Gashapon_Right2");

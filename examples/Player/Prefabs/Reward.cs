@@ -26,6 +26,11 @@ public static partial class PrefabList
             machines.arrangement = UIGrid.Arrangement.Vertical;
             machines.transform.GetChild(4);
             machines.Reposition();
+            // The list scrolls: a drag on a machine row (the five and the extra ones, :330) moves the scroll view, and the
+            // carousel picks the machine it brings to the centre (GashaponManager.cs:417; ScrollObject.cs:212-216).
+            gashapon.scrollView.gameObject.AddComponent<UIScrollView>();
+            foreach (Transform row in machines.transform) row.gameObject.AddComponent<UIDragScrollView>();
+            gashapon.gashaponItems.AddComponent<UIDragScrollView>();
             // The prize panel: its first grid, then sixteen slots, each a picture and a grid of three stars
             // (GashaponManager.cs:102-134).
             Transform slots = gashapon.gashaponRight.transform.GetChild(1).GetChild(0);
