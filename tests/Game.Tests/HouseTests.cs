@@ -110,14 +110,10 @@ public class HouseTests : GameTest
         UICamera.Click(ring.Find("circle_turn").gameObject);
         Assert.Equal(2, plant.RotationType);
 
-        // The drag (pointer input, which the stand-in has none of) leaves the build on a grid point: here cell (9, 3).
-        PlayerOP op = Op(plant.BuildId);
-        GameObject move = ring.Find("circle_move").gameObject;
-        move.SendMessage("OnPress", true);
-        op.transform.position = GSI.generateRoom.getBuildPosition(9, 3, 0);
-        move.SendMessage("OnPress", false);
-        Assert.Equal((9, 3), (plant.StartX, plant.StartY));
-        Assert.Equal((9, 3, 2), (GSI.buildInfos.Single().X, GSI.buildInfos.Single().Y, GSI.buildInfos.Single().RotationType));
+        // A drag on the ring's move handle leaves the build on the grid point under the pointer: here cell (0, 2).
+        Program.Drag(ring.Find("circle_move").gameObject, new Vector2(640, 360), new Vector2(150, -60));
+        Assert.Equal((0, 2), (plant.StartX, plant.StartY));
+        Assert.Equal((0, 2, 2), (GSI.buildInfos.Single().X, GSI.buildInfos.Single().Y, GSI.buildInfos.Single().RotationType));
 
         UICamera.Click(ring.Find("circle_close").gameObject);
         Settle();

@@ -22,6 +22,12 @@ public static partial class SceneList
         ui.transform.Find("main_buttons");
         ui.transform.Find("button1");
         PrefabList.EditBar(ui.transform.Find("BuildingEditor"), "Furniture");
+        // The bar's back button: its editor-bound handlers close the bar and give the room back to the editor (the room
+        // takes taps, builds move); choosing a build runs them (BuildGrid.cs:61-65).
+        Transform bar = ui.transform.Find("BuildingEditor/Bottom_UI/Button_Tec");
+        UIButton back = bar.Find("Sprite").gameObject.AddComponent<UIButton>();
+        back.onClick.Add(new EventDelegate(() => ui.GetComponent<BuildClickFunc>().Back(bar.gameObject)));
+        back.onClick.Add(new EventDelegate(bar.GetComponent<SliderController>().ResetLabelColor));
 
         GameObject room = Engine.Root("GenerateRoom");
         GenerateRoom generateRoom = room.AddComponent<GenerateRoom>();
