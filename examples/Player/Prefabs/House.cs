@@ -40,12 +40,8 @@ public static partial class PrefabList
             shop.transform.Find("previewImg").gameObject.AddComponent<UI2DSprite>();
             shop.transform.Find("goldLab").gameObject.AddComponent<UILabel>();
             shop.transform.Find("moneyLab").gameObject.AddComponent<UILabel>();
-            // ShopView.Show fills the bar's tabs and sub-tabs; wiring by field name made objects of their own.
-            ShopView view = shop.AddComponent<ShopView>();
-            view.BottomButtons = shop.transform.Find("Bottom_UI/Buttons").GetComponent<Bottom_buttons>();
-            view.SliderController = shop.transform.Find("Bottom_UI/Button_Tec").GetComponent<SliderController>();
-            Object.DestroyImmediate(shop.transform.Find("BottomButtons").gameObject);
-            Object.DestroyImmediate(shop.transform.Find("SliderController").gameObject);
+            // ShopView.Show fills the bar's tabs and sub-tabs (its fields are wired to the bar's scripts).
+            shop.AddComponent<ShopView>();
         });
         // A goods cell: its name and price labels, its chosen mark off (BuildGrid.cs:94-102, :137-140).
         Engine.AddPrefab("Prefab/UI/Shop/BuildGoods", cell =>
