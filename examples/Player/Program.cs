@@ -222,7 +222,7 @@ public static class Program
         if (type == typeof(Collision)) return new Collision { gameObject = FindShownOrHidden(arg) };
         if (type == typeof(Vector3))
         {
-            float[] xyz = arg.Split(',').Select(v => float.Parse(v, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+            float[] xyz = arg.Split(',').Select(Number).ToArray();
             return new Vector3(xyz[0], xyz[1], xyz[2]);
         }
         if (type.IsEnum) return Enum.Parse(type, arg);
