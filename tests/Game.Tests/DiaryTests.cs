@@ -123,6 +123,29 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
+    public void E1_TheCoverShowsTheOwnerAndTheInboxOpensADiaryOnItsOwnPage()
+    {
+        GameServer.DiaryInfo d = Write("demo1", "mine");
+        Follow("demo1", "ann");
+        Follow("demo1", "bob");
+        Follow("carl", "demo1");
+        d.CommentInfos.Add(new GameServer.CommentInfo { CommentId = State.NextId(), DiaryId = d.DiaryId, PlayerId = State.FindByCode("ann").Player.PlayerId, NickName = "ann", Content = "hi" });
+        SignIn();
+        Diary book = OpenDiary();
+        DiaryItem cover = book.diaryItems[0];
+        string[] Cover() => new[] { cover.playerName.text, cover.attentionNum.text, cover.attentedNum.text };
+        Assert.Equal(new[] { "demo1", "2", "1" }, Cover());
+
+        DiaryComment inbox = book.GetComponentInChildren<DiaryComment>();
+        inbox.PostComments();
+        Settle();
+        UICamera.Click(inbox.grid.transform.GetChild(0).GetChild(0).gameObject);
+        Settle();
+        Assert.Equal("mine", inbox.diaryItem.context.text);
+        Assert.Equal(new[] { "demo1", "2", "1" }, Cover());
+    }
+
+    [Fact]
     public void E6_PublishTheBoothPhotoWithText()
     {
         SignIn();

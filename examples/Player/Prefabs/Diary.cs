@@ -93,11 +93,11 @@ public static partial class PrefabList
         diary.diaryItems.Add(diary.Cover.transform.GetChild(0).GetComponent<DiaryItem>());
         Page(diary.Context.transform.GetChild(0).GetComponent<DiaryItem>());
         diary.LastPage.transform.GetChild(0).GetComponent<DiaryItem>().diaryType = DiaryItem.DiaryType.LastPage;
-        // The inbox hides itself and shows the commented diary on a page of the book (DiaryComment.cs:64-68): its
-        // single diary and that page are moved out of it.
+        // The inbox hides itself and shows the commented diary on a page of its own (DiaryComment.cs:64-68), the page
+        // (child 0) of its single diary, which is moved out of it onto the book.
         DiaryComment inbox = book.transform.Find("Comments").gameObject.AddComponent<DiaryComment>();
         inbox.singleDiary.parent = book.transform;
-        inbox.diaryItem.transform.parent = inbox.singleDiary;
+        inbox.diaryItem = inbox.singleDiary.GetChild(0).GetComponent<DiaryItem>();
         Page(inbox.diaryItem);
         return book;
     }
