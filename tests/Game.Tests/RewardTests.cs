@@ -254,6 +254,24 @@ public class RewardTests : GameTest
     }
 
     [Fact]
+    public void J5_J2_APaidSpinAndAMakeUpDayTakeTheirDiamondsOffTheLabel()
+    {
+        State.Random = new FirstRow();
+        State.FestivalStart = System.DateTime.UtcNow.Date.AddDays(-2);
+        Enter(m => (m.SpinDay, m.Spins) = (System.DateTime.UtcNow.Date, 1));
+        UILabel diamonds = Find("UI Root/Main/Diamond").GetComponentInChildren<UILabel>();
+        UICamera.Click(Wheel().transform.GetChild(0).Find("Center").gameObject);
+        Settle();
+        Assert.Equal(("140", 100 - 10 + 50), (diamonds.text, Me.Player.PlayerMoney));
+        Festival.OpenChristmasPanel();
+        Settle();
+        UICamera.Click(Find("UI Root/SpringSign(Clone)/Grid").transform.GetChild(0).gameObject);
+        UICamera.Click(Find(Ok));
+        Settle();
+        Assert.Equal(("130", 140 - 10), (diamonds.text, Me.Player.PlayerMoney));
+    }
+
+    [Fact]
     public void J5_TheDaysSpinsRunOutAndComeBackTheNextDay()
     {
         Enter(m =>

@@ -2,8 +2,9 @@
 // Parameters: method, day. The festival rules are the server's own: a golden egg once (the
 // festival gift: m1 Success = available, m2 claims 10 diamonds); a 7-day sign-in calendar from
 // GameState.FestivalStart paying 100 gold times the day (m3 shows it, m4 signs today free or an
-// earlier day for (AddCount+1)*10 diamonds); top-up tiers of 60, 300 and 980 diamonds topped up,
-// each paying ten times its gold once (m5 shows them, m6 claims one by its Money).
+// earlier day for (AddCount+1)*10 diamonds, listed after the day's gold as minus that Money: the
+// client adds every entry and deducts nothing itself); top-up tiers of 60, 300 and 980 diamonds
+// topped up, each paying ten times its gold once (m5 shows them, m6 claims one by its Money).
 using System.Collections.Generic;
 using System.Linq;
 
@@ -57,6 +58,7 @@ namespace GameServer
                     me.SignedDays.Add(day);
                     var reward = new List<RewardInfo> { DayReward(day) };
                     s.Give(me, reward);
+                    if (statu == 3) reward.Add(new RewardInfo { ItemCode = "Money", ItemCount = -me.MakeUps * 10 });
                     return Request.Ok(reward);
                 }
                 case 5:

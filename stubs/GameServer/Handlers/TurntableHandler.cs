@@ -1,7 +1,8 @@
 // Stand-in for the game's server: turntableHandler (src/TurntableService.cs). Five spins a day:
 // the first is free, each other costs 10 diamonds. m1 answers "spinsLeft_price"; m2 spins and pays
 // one RuleTurntableChest row picked by RewardPro (every row is a slot of the wheel, src/RotaryManager.cs);
-// LinkBody.Body is its Code.
+// LinkBody.Body is its Code. After the free spin the reply's list also holds the spend, -10 Money (the client
+// adds every entry and deducts nothing itself).
 using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 
@@ -41,6 +42,7 @@ namespace GameServer
                     me.Spins++;
                     var reward = new List<RewardInfo> { Rules.Reward(prize) };
                     s.Give(me, reward);
+                    if (me.Spins > 1) reward.Add(new RewardInfo { ItemCode = "Money", ItemCount = -Price });
                     return Request.Ok(reward, new Reply { Success = true, Body = prize.S("Code") });
             }
             return r.Unknown();
