@@ -78,7 +78,8 @@ public class FarmTests : GameTest
         Click("UI Root/RemoveInformation(Clone)/Child0/Sure");
         Assert.Equal(new[] { "OB002", "OB003" }, Children("FarmRoom/obstacles"));
         Assert.Equal(new[] { "OB001" }, State.FindByCode("demo1").ClearedObstacles);
-        Assert.Equal(950, State.FindByCode("demo1").Player.PlayerGold);
+        // 50 paid, and OB001's RuleObstacleReward, 20 gold, given.
+        Assert.Equal(1000 - 50 + 20, State.FindByCode("demo1").Player.PlayerGold);
     }
 
     [Fact]

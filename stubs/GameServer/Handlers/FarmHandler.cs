@@ -6,7 +6,8 @@
 // a fertilizer (RuleFarmFertilizer) takes its AddTime off; finishing now costs a diamond per
 // started 10 minutes left. A ripe harvest puts OutputCount of OutputCode (RuleFarmOutput) in the
 // barn, which sells for SellGold each. Obstacles (RuleFarmObstacle) are paid by their NeedType/
-// NeedCount. Land plots go by the RuleFarmLand tier the client shows (FarmBuildGrid.LoadItems): the
+// NeedCount and give one row of their RuleObstacleReward group (Code = OCode) picked by RewardPro.
+// Land plots go by the RuleFarmLand tier the client shows (FarmBuildGrid.LoadItems): the
 // row before the first one the player's MagicValue has not reached (the last when all are) limits
 // the plots, and a plot costs the NeedCount of that next row (of the last row when all are reached).
 using System;
@@ -46,6 +47,8 @@ namespace GameServer
                         return Request.Fail(GameState.Short(obstacle.S("NeedType")));
                     }
                     me.ClearedObstacles.Add(r.P(2));
+                    JToken reward = Rules.Pick(s.Rules.Table("RuleObstacleReward").Where(o => o.S("Code") == r.P(2)).ToList(), s.Random);
+                    if (reward != null) s.Give(me, new[] { Rules.Reward(reward) });
                     return Request.Ok();
                 }
                 case 3:
