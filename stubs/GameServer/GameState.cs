@@ -235,8 +235,8 @@ namespace GameServer
         /// The shop list (1 furniture, 2 clothes, 5 face), built from the rule tables: every
         /// RuleBuildBase row, or every RuleDressBase row for the player's sex, filed under the
         /// RuleShopSubDetail TypeCode whose TypeName is its type's name (RuleBuildType.SubName,
-        /// RuleDressType.TypeName) in shop "2", "1" or "3". Price: twice the sell price, or 100
-        /// gold when that is 0; always gold.
+        /// RuleDressType.TypeName) in shop "2", "1" or "3" (a dress: its tab's first one, Rules.ShopTypeCode).
+        /// Price: twice the sell price, or 100 gold when that is 0; always gold.
         /// </summary>
         public List<ShopInfo> Shop(int kind, PlayerData data)
         {

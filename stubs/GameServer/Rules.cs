@@ -52,13 +52,14 @@ namespace GameServer
 
         /// <summary>
         /// The shop detail TypeCode an item is listed under: the RuleShopSubDetail of that shop
-        /// ("1" clothes, "2" furniture, "3" face) whose TypeName is the item type's name; "" if none.
+        /// ("1" clothes, "2" furniture, "3" face) whose TypeName is the item type's name; "" if none. The clothes and
+        /// face shops show a tab's first detail only (src/DressShopView.cs LoadShopType): there, that first one.
         /// </summary>
         public string ShopTypeCode(string shop, string typeName)
         {
             var subTypes = Table("RuleShopSubType").Where(t => t.S("ShopType") == shop).Select(t => t.S("ShopSubType")).ToList();
             JToken detail = Table("RuleShopSubDetail").FirstOrDefault(d => subTypes.Contains(d.S("ShopType")) && d.S("TypeName") == typeName);
-            return detail == null || string.IsNullOrEmpty(typeName) ? "" : detail.S("TypeCode");
+            return detail == null || string.IsNullOrEmpty(typeName) ? "" : (shop == "2" ? detail : Row("RuleShopSubDetail", "ShopType", detail.S("ShopType"))).S("TypeCode");
         }
 
         /// <summary>A row picked at random, each weighted by its RewardPro (all alike when none is set).</summary>

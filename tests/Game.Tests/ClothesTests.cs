@@ -125,6 +125,23 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
+    public void C3_EveryTopAndShoeIsListedUnderItsTabAndBought()
+    {
+        OpenShop();
+        Click("UI Root/AttireShopPlayer/Container/Buttons/3");
+        Assert.Equal(new[] { "SZ1001", "SZ1002", "SZ1003" }, Find("UI Root/AttireShopPlayer/Container/Scroll View/NormalGrid")
+            .GetComponentsInChildren<Param>().Select(p => ((ShopInfo)p.data).ItemCode));
+        Click(Cell("AttireShopPlayer", "SZ1003"));
+        Click("UI Root/AttireShopPlayer/Container/Buttons/5");
+        Click(Cell("AttireShopPlayer", "XZ1002"));
+        Click("UI Root/AttireShopPlayer/Container/Panel/ShoppingCart");
+        Click("UI Root/Cart/downDialog/Buy");
+        Click(Ok);
+        Assert.Equal(1000 - 80 - 70, Me.Player.PlayerGold);
+        Assert.Equal(2, Me.Dresses.Count(d => d.DressCode == "SZ1003" || d.DressCode == "XZ1002"));
+    }
+
+    [Fact]
     public void C3_APurchaseShortOfGoldIsRefused()
     {
         OpenShop();
