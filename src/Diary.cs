@@ -168,8 +168,8 @@ public class Diary : MonoBehaviour {
             barrier.gameObject.SetActive(false);
             
             // For followed players the end page says why it is empty, based on the player's
-            // FriendCount.
-            if(method == 6)
+            // FriendCount, when not a single diary came back.
+            if(method == 6 && CallIndex == 1)
             {
                 if(UserData.Instance().OwnerInfo.Player.FriendCount <= 0)
                 {

@@ -322,7 +322,7 @@ public class DiaryTests : GameTest
         SignIn();
         Diary book = Shelf(OpenDiary(), 6);
         Assert.Equal(new[] { "from ann" }, book.diaryInfo.Select(d => d.Content));
-        Assert.Equal("你关注的玩家尚未发表任何日记", LastPageText(book));
+        Assert.Equal("", LastPageText(book));
     }
 
     [Fact]
