@@ -595,9 +595,9 @@ public class GenerateRoom : MonoBehaviour
             }
 
             //激活将要激活的地板
-            if (!string.IsNullOrEmpty(UserData.Instance().OwnerInfo.Player.RoomArea))
+            if (!string.IsNullOrEmpty((UIStatus.LoadOwner ? UserData.Instance().OwnerInfo : UserData.Instance().FriendInfo).Player.RoomArea))
             {
-                foreach (string index in UserData.Instance().OwnerInfo.Player.RoomArea.Split(','))
+                foreach (string index in (UIStatus.LoadOwner ? UserData.Instance().OwnerInfo : UserData.Instance().FriendInfo).Player.RoomArea.Split(','))
                 {
                     Transform currentParent = spreadFloor.Find(index);
                     currentParent.gameObject.SetActive(true);

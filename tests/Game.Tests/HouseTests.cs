@@ -232,6 +232,19 @@ public class HouseTests : GameTest
     }
 
     [Fact]
+    public void D10_AVisitedHouseShowsItsOwnersExtensions()
+    {
+        Register("neighbour");
+        State.FindByCode("neighbour").Player.RoomArea = "2";
+        Register("demo1");
+        State.FindByCode("demo1").Player.RoomArea = "1";
+        EnterHouse(RandomHouse);
+        Transform areas = Find("GenerateRoom/floorFile/RoomFloors").transform;
+        Assert.True(areas.Find("2").gameObject.activeSelf);
+        Assert.False(areas.Find("1").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void D11_VisitAFriendsHouseFromTheirCard()
     {
         Register("friend");
