@@ -99,6 +99,14 @@ public class PayTests : GameTest
     }
 
     [Fact]
+    public void F2_AGoldPackAsksItsPriceFirst()
+    {
+        Enter();
+        UICamera.Click(Pack(GoldShop(), 1));
+        Assert.Equal("您是否要花费10钻石购买金币吗？", Find("UI Root/AlertView/alertText").GetComponent<UILabel>().text);
+    }
+
+    [Fact]
     public void F2_ALimitedPackIsSoldOnce()
     {
         Enter();

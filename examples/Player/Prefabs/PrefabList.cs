@@ -7,6 +7,7 @@ public static partial class PrefabList
 {
     public static void Register()
     {
+        AlertPrefabs();
         AccountPrefabs();
         PayPrefabs();
         FishingPrefabs();
