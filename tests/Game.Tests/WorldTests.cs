@@ -86,6 +86,18 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void B5_ThePropertyBarBringsTheMenuBack()
+    {
+        Enter();
+        UICamera.Click(Find(Menu + "line1/UserInfo"));
+        UICamera.Click(Find("UI Root/UserInfoView/Background_Up/close"));
+        UICamera.Click(Find("UI Root/Main/Property"));
+        Assert.False(UI("Main/Property").activeSelf);
+        UICamera.Click(Find(Menu + "line4/SysConfig"));
+        Assert.NotNull(Find("SettingView"));
+    }
+
+    [Fact]
     public void B5_AFailedReplyLeavesItsButtonLocked()
     {
         Enter();

@@ -17,6 +17,12 @@ public static partial class SceneList
         main.playerPrefab = Resources.Load<GameObject>("Prefab/Player/Player_35");
         // The finger hint has a holder of its own on the interface (ShowFinger shows and moves the finger's parent).
         main.finger = ui.transform.Find("Finger/finger").gameObject.AddComponent<Animation>();
+        // The menu's way back, bound in the editor on the property bar that ShowRight(false) shows: a tap shows the menu
+        // (Right) and hides the bar, as ShowRight(true) does (MainView.cs:598-601).
+        GameObject property = ui.transform.Find("Main/Property").gameObject;
+        UIButton back = property.AddComponent<UIButton>();
+        back.onClick.Add(new EventDelegate(() => ui.transform.Find("Right").gameObject.SetActive(true)));
+        back.onClick.Add(new EventDelegate(() => property.SetActive(false)));
 
         GameObject camera = Engine.Root("Main Camera");
         camera.AddComponent<Camera>();
