@@ -122,6 +122,17 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void B7_ASwipeBackPansTheWorldToItsOtherLimit()
+    {
+        Enter();
+        Program.Drag(null, new Vector2(640, 360), new Vector2(-200, 0));
+        Engine.RunFor(1);
+        Program.Drag(null, new Vector2(640, 360), new Vector2(400, 0));
+        Engine.RunFor(1);
+        Assert.Equal(-7.39, Find("Main Camera").transform.position.x, 1);
+    }
+
+    [Fact]
     public void B7_AFingerPansTheWorldTillAMenuStopsItAndTheGroundFollows()
     {
         Enter();

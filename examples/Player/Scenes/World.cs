@@ -26,6 +26,9 @@ public static partial class SceneList
 
         GameObject camera = Engine.Root("Main Camera");
         camera.AddComponent<Camera>();
+        // It stands where a Unity scene camera stands, in front of the island: WorldDrag eases it between positions with
+        // Vector3.Slerp (WorldDrag.cs:82).
+        camera.transform.position = new Vector3(0, 0, -10);
         // The drag moves this camera; the ground layers follow it.
         camera.AddComponent<WorldDrag>()._Camera = camera.transform;
         camera.AddComponent<WorldGroundMove>();
