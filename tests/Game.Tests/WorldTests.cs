@@ -86,6 +86,18 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void B5_ThePropertyBarBringsTheMenuBack()
+    {
+        Enter();
+        UICamera.Click(Find(Menu + "line1/UserInfo"));
+        UICamera.Click(Find("UI Root/UserInfoView/Background_Up/close"));
+        UICamera.Click(Find("UI Root/Main/Property"));
+        Assert.False(UI("Main/Property").activeSelf);
+        UICamera.Click(Find(Menu + "line4/SysConfig"));
+        Assert.NotNull(Find("SettingView"));
+    }
+
+    [Fact]
     public void B5_AFailedReplyLeavesItsButtonLocked()
     {
         Enter();
@@ -107,6 +119,17 @@ public class WorldTests : GameTest
         Enter();
         UICamera.Click(Find("Houses/_GameHouse"));
         Assert.Equal("当前版本游戏功能暂未开放", FloatAlert);
+    }
+
+    [Fact]
+    public void B7_ASwipeBackPansTheWorldToItsOtherLimit()
+    {
+        Enter();
+        Program.Drag(null, new Vector2(640, 360), new Vector2(-200, 0));
+        Engine.RunFor(1);
+        Program.Drag(null, new Vector2(640, 360), new Vector2(400, 0));
+        Engine.RunFor(1);
+        Assert.Equal(-7.39, Find("Main Camera").transform.position.x, 1);
     }
 
     [Fact]
