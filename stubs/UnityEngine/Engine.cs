@@ -18,6 +18,7 @@ namespace UnityEngine
         private static readonly List<Object> toDestroy = new List<Object>();
         private static readonly List<(string name, Action build)> scenes = new List<(string, Action)>();
         private static readonly Dictionary<string, Action<GameObject>> prefabs = new Dictionary<string, Action<GameObject>>();
+        private static readonly Dictionary<string, Func<IEnumerable<string>>> sheets = new Dictionary<string, Func<IEnumerable<string>>>();
         private static readonly List<AsyncOperation> loads = new List<AsyncOperation>();
         private static readonly List<int> levelsToLoad = new List<int>();
         private static readonly List<WWW> requests = new List<WWW>();
@@ -72,6 +73,12 @@ namespace UnityEngine
         {
             if (prefabs.TryGetValue(path, out Action<GameObject> build)) build(prefab);
         }
+
+        /// <summary>Registers the sprite names of a sprite sheet whose art is missing: Resources.LoadAll of the path gives a
+        /// blank sprite for each name, the missing art's placeholders. A path added again is replaced.</summary>
+        public static void AddSheet(string path, Func<IEnumerable<string>> names) => sheets[path] = names;
+
+        internal static IEnumerable<string> SheetNames(string path) => sheets.TryGetValue(path, out Func<IEnumerable<string>> names) ? names() : null;
 
         /// <summary>A blank scene root for a scene's build: lookups below it create blank children.</summary>
         public static GameObject Root(string name) => new GameObject(name) { blank = true, sceneRoot = true };

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine: Resources. Text assets are read from Assets/Resources under the program's folder (any
 // extension, e.g. Rule.xml for "Rule"); art and prefabs are missing, so those load as blanks of the type asked, a prefab
-// with what the host's prefab list holds for its path.
+// with what the host's prefab list holds for its path, a sprite sheet with a blank sprite for each name the host lists.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -63,13 +63,15 @@ namespace UnityEngine
                 .FirstOrDefault(f => Path.GetFileNameWithoutExtension(f) == name && Path.GetExtension(f) != ".meta");
         }
 
-        /// <summary>The art of a sprite sheet is not here: one blank sprite named after the path's last part.</summary>
+        /// <summary>The art of a sprite sheet is not here: a blank sprite for each name the host lists for the sheet
+        /// (Engine.AddSheet), else one blank sprite named after the path's last part.</summary>
         public static Object[] LoadAll(string path) => LoadAll(path, typeof(Sprite));
 
         public static Object[] LoadAll(string path, Type type)
         {
-            var all = (Object[])Array.CreateInstance(type, 1);
-            all[0] = Load(path, type);
+            string[] paths = Engine.SheetNames(path)?.Select(name => path + "/" + name).ToArray() ?? new[] { path };
+            var all = (Object[])Array.CreateInstance(type, paths.Length);
+            for (int i = 0; i < paths.Length; i++) all[i] = Load(paths[i], type);
             return all;
         }
 

@@ -283,4 +283,24 @@ public class AccountTests : GameTest
         Assert.Equal(1, PlayerPrefs.GetInt("Teach", 0));
         Assert.True(State.FindByCode("demo1").LeadDone);
     }
+
+    [Fact]
+    public void A16_TheTutorialsWardrobeStepChoosesPS1004AndSaves()
+    {
+        SignIn();
+        UICamera.Click(Find("UI Root/Main/Clothes"));
+        Settle();
+        EndTransition();
+        Engine.RunFor(2);
+        UICamera.Click(Find("UI Root/teach(Clone)/Child0"));
+        UICamera.Click(Find("UI Root/teach(Clone)/Child0"));
+        // The copy of the wardrobe cell that the hand points at.
+        UI2DSprite icon = Find("UI Root/teach(Clone)").GetComponentInChildren<UI2DSprite>();
+        Assert.Equal("PS1004", icon.sprite2D.name);
+        UICamera.Click(icon.transform.parent.gameObject);
+        UICamera.Click(Find("UI Root/teach(Clone)/Child0"));
+        UICamera.Click(Find("UI Root/teach(Clone)/Sure(Clone)"));
+        Settle();
+        Assert.Equal(1, Requests("demo1", "dressHandler", 4));
+    }
 }

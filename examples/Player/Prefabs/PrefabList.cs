@@ -11,6 +11,7 @@ public static partial class PrefabList
         PayPrefabs();
         FishingPrefabs();
         HousePrefabs();
+        ClothesPrefabs();
         DiaryPrefabs();
         FarmPrefabs();
         TravelPrefabs();
