@@ -12,6 +12,7 @@ public static partial class PrefabList
         PayPrefabs();
         FishingPrefabs();
         HousePrefabs();
+        ClothesPrefabs();
         DiaryPrefabs();
         FarmPrefabs();
         TravelPrefabs();
