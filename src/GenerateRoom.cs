@@ -595,9 +595,10 @@ public class GenerateRoom : MonoBehaviour
             }
 
             //激活将要激活的地板
-            if (!string.IsNullOrEmpty((UIStatus.LoadOwner ? UserData.Instance().OwnerInfo : UserData.Instance().FriendInfo).Player.RoomArea))
+            string roomArea = (UIStatus.LoadOwner ? UserData.Instance().OwnerInfo : UserData.Instance().FriendInfo).Player.RoomArea;
+            if (!string.IsNullOrEmpty(roomArea))
             {
-                foreach (string index in (UIStatus.LoadOwner ? UserData.Instance().OwnerInfo : UserData.Instance().FriendInfo).Player.RoomArea.Split(','))
+                foreach (string index in roomArea.Split(','))
                 {
                     Transform currentParent = spreadFloor.Find(index);
                     currentParent.gameObject.SetActive(true);

@@ -47,7 +47,8 @@ namespace GameServer
                     {
                         return Request.Fail("不能签到");
                     }
-                    if (statu == 3 && !s.Charge(me, "Money", (me.MakeUps + 1) * 10))
+                    int price = (me.MakeUps + 1) * 10;
+                    if (statu == 3 && !s.Charge(me, "Money", price))
                     {
                         return Request.Fail("钻石不足");
                     }
@@ -58,7 +59,7 @@ namespace GameServer
                     me.SignedDays.Add(day);
                     var reward = new List<RewardInfo> { DayReward(day) };
                     s.Give(me, reward);
-                    if (statu == 3) reward.Add(new RewardInfo { ItemCode = "Money", ItemCount = -me.MakeUps * 10 });
+                    if (statu == 3) reward.Add(new RewardInfo { ItemCode = "Money", ItemCount = -price });
                     return Request.Ok(reward);
                 }
                 case 5:
