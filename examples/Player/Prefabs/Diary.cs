@@ -84,13 +84,15 @@ public static partial class PrefabList
         });
     }
 
-    /// <summary>A diary book (Diary): the cover page, which its page list starts with (Diary.cs:72, :247), a diary page and
-    /// the last page, each a holder over the page (child 0) whose DiaryItem says what it is (DiaryItem.cs:106-201); and
-    /// the comment inbox (E5).</summary>
+    /// <summary>A diary book (Diary): the cover page, which its page list starts with (Diary.cs:72, :247) in the middle
+    /// slot, as page index 0 holds it (Diary.DiaryTypeInit), a diary page and the last page, each a holder over the page
+    /// (child 0) whose DiaryItem says what it is (DiaryItem.cs:106-201); and the comment inbox (E5).</summary>
     private static GameObject Book(GameObject book)
     {
         Diary diary = book.AddComponent<Diary>();
-        diary.diaryItems.Add(diary.Cover.transform.GetChild(0).GetComponent<DiaryItem>());
+        DiaryItem cover = diary.Cover.transform.GetChild(0).GetComponent<DiaryItem>();
+        cover.diary = DiaryPos.middle;
+        diary.diaryItems.Add(cover);
         Page(diary.Context.transform.GetChild(0).GetComponent<DiaryItem>());
         diary.LastPage.transform.GetChild(0).GetComponent<DiaryItem>().diaryType = DiaryItem.DiaryType.LastPage;
         // The inbox hides itself and shows the commented diary on a page of its own (DiaryComment.cs:64-68), the page
