@@ -31,6 +31,7 @@ public class DiaryManager : MonoBehaviour
 
 	void Start()
 	{
+		targetDiary = myDiary;
 		EventClick.UnRegisterClick(EventClick.OpenDiaryWin);
 	}
 
@@ -179,7 +180,7 @@ public class DiaryManager : MonoBehaviour
 		// Any existing Diary child is destroyed first, so only one instance lives under this
 		// panel.
 		GameObject go = NGUITools.AddChild(gameObject, diary);
-		// targetDiary is whatever index CreateDiary last set.
+		// targetDiary is whatever index CreateDiary last set, the player's own diary until then.
 		go.GetComponent<Diary>().method = targetDiary;
         if (Application.loadedLevelName == "Main")
         {
