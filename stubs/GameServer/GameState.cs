@@ -31,8 +31,9 @@ namespace GameServer
         public Dictionary<int, byte[]> Images = new Dictionary<int, byte[]>();
         public int StartGold = 1000;
         public int StartMoney = 100;
-        /// <summary>First day of the festival sign-in calendar (7 days).</summary>
-        public DateTime FestivalStart = DateTime.UtcNow.Date;
+        /// <summary>First day of the festival sign-in calendar (7 days): three days before the server starts, as a player
+        /// who signs in mid-festival finds it (three make-up days, today, three days to come).</summary>
+        public DateTime FestivalStart = DateTime.UtcNow.Date.AddDays(-3);
         public Func<DateTime> Clock = () => DateTime.UtcNow;
         public Random Random = new Random();
         private int nextId = 1;

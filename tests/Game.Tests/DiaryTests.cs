@@ -143,6 +143,15 @@ public class DiaryTests : GameTest
         Settle();
         Assert.Equal("mine", inbox.diaryItem.context.text);
         Assert.Equal(new[] { "demo1", "2", "1" }, Cover());
+
+        // The cover is the middle page: a swipe left slides it off to the left, a swipe back brings it to the middle.
+        GameObject black = book.black.gameObject;
+        Program.Drag(black, new Vector2(900, 360), new Vector2(-300, 0));
+        Engine.RunFor(1.5f);
+        Assert.Equal(-450, cover.transform.localPosition.x);
+        Program.Drag(black, new Vector2(400, 360), new Vector2(300, 0));
+        Engine.RunFor(1.5f);
+        Assert.Equal(0, cover.transform.localPosition.x);
     }
 
     [Fact]
@@ -163,6 +172,9 @@ public class DiaryTests : GameTest
         Assert.Equal("my room", d.Content);
         Assert.Equal(SSI.imageBytes, State.Images[int.Parse(d.ImageUrl.Split('/').Last().Split('.')[0])]);
         Assert.False(view.transform.Find("Publish").gameObject.activeSelf);
+        // The book is built again as the player's own diary, the new page first.
+        Settle();
+        Assert.Equal("my room", view.GetComponentInChildren<Diary>().diaryItems[1].context.text);
     }
 
     [Fact]

@@ -118,20 +118,19 @@ public class RewardTests : GameTest
         Enter();
         Festival.OpenChristmasPanel();
         Settle();
-        Transform today = Find("UI Root/SpringSign(Clone)/Grid").transform.GetChild(0);
-        Assert.Equal(("1", "SpringFestival_YellowBack"), (today.name, today.GetComponent<UISprite>().spriteName));
-        Assert.Equal("×100", Text(today.Find("Num")));
+        Transform today = Find("UI Root/SpringSign(Clone)/Grid").transform.GetChild(3);
+        Assert.Equal(("4", "SpringFestival_YellowBack"), (today.name, today.GetComponent<UISprite>().spriteName));
+        Assert.Equal("×400", Text(today.Find("Num")));
         UICamera.Click(today.gameObject);
         Settle();
-        Assert.Equal(1000 + 100, P.PlayerGold);
-        Assert.Equal(new[] { 1 }, Me.SignedDays);
+        Assert.Equal(1000 + 400, P.PlayerGold);
+        Assert.Equal(new[] { 4 }, Me.SignedDays);
         Assert.NotNull(today.Find("Sign(Clone)"));
     }
 
     [Fact]
     public void J2_AMissedDayIsSignedForDiamondsAndASignedDayStaysSigned()
     {
-        State.FestivalStart = System.DateTime.UtcNow.Date.AddDays(-2);
         Enter();
         Festival.OpenChristmasPanel();
         Settle();
@@ -257,7 +256,6 @@ public class RewardTests : GameTest
     public void J5_J2_APaidSpinAndAMakeUpDayTakeTheirDiamondsOffTheLabel()
     {
         State.Random = new FirstRow();
-        State.FestivalStart = System.DateTime.UtcNow.Date.AddDays(-2);
         Enter(m => (m.SpinDay, m.Spins) = (System.DateTime.UtcNow.Date, 1));
         UILabel diamonds = Find("UI Root/Main/Diamond").GetComponentInChildren<UILabel>();
         UICamera.Click(Wheel().transform.GetChild(0).Find("Center").gameObject);
