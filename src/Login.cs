@@ -60,7 +60,7 @@ public class Login : MonoBehaviour
 
     private void UpdateApk()
 	{
-        Application.OpenURL("http://static.example/magic/apk/mitemex/magic.apk");
+        Application.OpenURL("https://static.example/magic/apk/mitemex/magic.apk");
     }
 
     private void UnUpdateApk()
@@ -158,14 +158,12 @@ public class Login : MonoBehaviour
 		}
 		string mD = CommandFunc.GetMD5(value2).ToLower();
 		string mD2 = CommandFunc.GetMD5(value + mD + "YOUR_LOGIN_SIGN_KEY");
-		string url = string.Format("http://login.example/login.aspx?username={0}&pwd={1}&sign={2}&opendev={3}", new object[]
-		{
-			value,
-			mD,
-			mD2,
-			string.Empty
-		});
-		WWW w = new WWW(url);
+		WWWForm form = new WWWForm();
+		form.AddField("username", value);
+		form.AddField("pwd", mD);
+		form.AddField("sign", mD2);
+		form.AddField("opendev", string.Empty);
+		WWW w = new WWW("https://login.example/login.aspx", form);
 		base.StartCoroutine(this.WaitForLogin(w));
 	}
 
@@ -191,8 +189,11 @@ public class Login : MonoBehaviour
 		}
 		string mD = CommandFunc.GetMD5(value2).ToLower();
 		string mD2 = CommandFunc.GetMD5(value + mD + "YOUR_LOGIN_SIGN_KEY");
-		string url = string.Format("http://login.example/register.aspx?username={0}&pwd={1}&sign={2}", value, mD, mD2);
-		WWW w = new WWW(url);
+		WWWForm form = new WWWForm();
+		form.AddField("username", value);
+		form.AddField("pwd", mD);
+		form.AddField("sign", mD2);
+		WWW w = new WWW("https://login.example/register.aspx", form);
 		base.StartCoroutine(this.WaitRegister(w));
 	}
 
@@ -322,14 +323,12 @@ public class Login : MonoBehaviour
 
 	public void Login360(string sign)
 	{
-		string url = string.Format("http://login.example/login.aspx?username={0}&pwd={1}&sign={2}&opendev={3}", new object[]
-		{
-			string.Empty,
-			string.Empty,
-			sign,
-			"qihoo"
-		});
-		WWW w = new WWW(url);
+		WWWForm form = new WWWForm();
+		form.AddField("username", string.Empty);
+		form.AddField("pwd", string.Empty);
+		form.AddField("sign", sign);
+		form.AddField("opendev", "qihoo");
+		WWW w = new WWW("https://login.example/login.aspx", form);
         base.StartCoroutine(this.WaitForLogin(w));
 	}
 }

@@ -114,7 +114,6 @@ namespace GameServer
             string path = request.Url.AbsolutePath;
             string body = new StreamReader(request.InputStream, Encoding.UTF8).ReadToEnd();
             NameValueCollection form = HttpUtility.ParseQueryString(body);
-            NameValueCollection query = request.QueryString;
             byte[] reply;
             string type = "text/plain; charset=utf-8";
             try
@@ -140,7 +139,7 @@ namespace GameServer
                     else if (path.EndsWith(".aspx"))
                     {
                         string page = Path.GetFileNameWithoutExtension(path);
-                        reply = Encoding.UTF8.GetBytes(LoginSite.Answer(State, page, query, Port) ?? "");
+                        reply = Encoding.UTF8.GetBytes(LoginSite.Answer(State, page, form, Port) ?? "");
                         Console.WriteLine("login site " + page);
                     }
                     else

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine: WWW and WWWForm over real HTTP (HttpClient). The hosts the game names (login.example,
-// static.example) go to Engine.ServerAddress; a request completes on a frame, so isDone is false when the game first looks.
+// static.example), by http or https, go to Engine.ServerAddress (plain http); a request completes on a frame, so isDone
+// is false when the game first looks.
 using System;
 using System.Collections.Generic;
 using System.IO;

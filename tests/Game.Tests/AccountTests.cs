@@ -121,6 +121,16 @@ public class AccountTests : GameTest
     }
 
     [Fact]
+    public void A5_Login360TheSignNamesTheAccount()
+    {
+        Register("qihoo_s1");
+        AtUpdateQuestion();
+        Login.GetInstance().Login360("s1");
+        Assert.True(RunUntil(() => Application.loadedLevelName == "World"));
+        Assert.Equal("qihoo_s1", P.PlayerCode);
+    }
+
+    [Fact]
     public void A6_RegisterAnAccount()
     {
         State.Accounts["taken"] = CommandFunc.GetMD5("secret1").ToLower();

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: the channel login site the client calls on login.example
-// (src/Login.cs): login.aspx answers "0" or "1,<channel>,<account code>", register.aspx "1" or
-// "-1" (exists), version.aspx names this server as the one to use (ServerModel JSON).
+// (src/Login.cs), reading the posted form: login.aspx answers "0" or "1,<channel>,<account code>",
+// register.aspx "1" or "-1" (exists), version.aspx names this server as the one to use (ServerModel JSON).
 using System.Collections.Specialized;
 using Newtonsoft.Json;
 
@@ -8,17 +8,17 @@ namespace GameServer
 {
     public static class LoginSite
     {
-        public static string Answer(GameState state, string page, NameValueCollection query, int port)
+        public static string Answer(GameState state, string page, NameValueCollection form, int port)
         {
-            string user = query["username"] ?? "";
-            string pwd = (query["pwd"] ?? "").ToLowerInvariant();
+            string user = form["username"] ?? "";
+            string pwd = (form["pwd"] ?? "").ToLowerInvariant();
             switch (page)
             {
                 case "login":
                     // A 360 sign-in carries only the channel's sign: it names the account.
-                    if (query["opendev"] == "qihoo")
+                    if (form["opendev"] == "qihoo")
                     {
-                        string sign = query["sign"] ?? "";
+                        string sign = form["sign"] ?? "";
                         return sign == "" ? "0" : "1,qihoo,qihoo_" + sign;
                     }
                     return user != "" && state.Accounts.TryGetValue(user, out string stored) && stored == pwd ? "1,mitemex," + user : "0";
