@@ -221,6 +221,12 @@ public class EditInfoView : MonoBehaviour
         string t = obj.GetComponentInChildren<UILabel>().text;
         y = int.Parse(t);
         this.transform.Find("BackGround/DownSide/month/Label_yue").GetComponent<UILabel>().text = t;
+        // A day past the new month's end (ShowDateRi's day counts) falls back to 1, as in Birthday.
+        if (r > (y == 2 ? 29 : y == 4 || y == 6 || y == 9 || y == 11 ? 30 : 31))
+        {
+            r = 1;
+            this.transform.Find("BackGround/DownSide/day/Label_ri").GetComponent<UILabel>().text = r + "";
+        }
         Transform dateYue = this.transform.FindChild("BackGround/DownSide/Date_yue");
         dateYue.gameObject.SetActive(false);
         showY = false;

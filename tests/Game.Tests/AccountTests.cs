@@ -227,11 +227,19 @@ public class AccountTests : GameTest
         Transform edit = Find("UI Root/UserInfoEditView").transform;
         edit.Find("BackGround/UpSide/NickName").GetComponent<UIInput>().value = "Bella";
         edit.Find("BackGround/DownSide/motto").GetComponent<UIInput>().value = "hello";
-        UICamera.Click(edit.Find("BackGround/DownSide/okBtn").gameObject);
+        // Day 31, then April: the day falls back to 1.
+        Transform down = edit.Find("BackGround/DownSide");
+        UICamera.Click(down.Find("day/Sprite").gameObject);
+        UICamera.Click(down.Find("Date_ri/Scroll View/Grid").GetChild(30).gameObject);
+        UICamera.Click(down.Find("month/Sprite").gameObject);
+        UICamera.Click(down.Find("Date_yue/Scroll View/Grid").GetChild(3).gameObject);
+        Assert.Equal("1", down.Find("day/Label_ri").GetComponent<UILabel>().text);
+        UICamera.Click(down.Find("okBtn").gameObject);
         Settle();
         Assert.Equal("Bella", P.NickName);
         Assert.Equal("hello", P.Motto);
-        Assert.Equal("1_1", P.Birthday);
+        Assert.Equal("4_1", P.Birthday);
+        Assert.Equal("4_1", State.FindByCode("demo1").Player.Birthday);
         Assert.Equal("hello", State.FindByCode("demo1").Player.Motto);
         Assert.Null(Find("UserInfoEditView"));
     }
