@@ -36,6 +36,13 @@ public class SoundManager : MonoBehaviour {
 
     void Start()
     {
+        // The scene holding this manager is loaded again (after a log out), while the one kept
+        // from before still lives: the newer one goes, so taps and the back key are answered once.
+        if (instance != null && instance != this)
+        {
+            Destroy(gameObject);
+            return;
+        }
         instance = this;
 
         sceneSingleInstance = SceneSingleInstance.GetInstance();

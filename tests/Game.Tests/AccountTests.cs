@@ -273,6 +273,8 @@ public class AccountTests : GameTest
         Assert.Equal("Start", SSI.SceneName);
         EndTransition();
         Assert.True(RunUntil(() => Application.loadedLevelName == "World"));
+        // Start's SoundManager came again: one is kept, so the back key opens one dialog.
+        Assert.Single(GameObject.FindObjectsOfType<SoundManager>());
     }
 
     [Fact]
