@@ -38,9 +38,8 @@ public class CreatUI : MonoBehaviour
             if (null != _cloth)
             {
                 _cloth.name = obj.name;
-                // The given position is subtracted from the child's local position; it is not set
-                // as the position.
-                _cloth.transform.localPosition -= pos;
+                // The given position is set as the child's local position.
+                _cloth.transform.localPosition = pos;
             }
         }
     }

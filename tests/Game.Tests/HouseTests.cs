@@ -187,9 +187,10 @@ public class HouseTests : GameTest
         EnterHouse();
         int plant = UserData.Instance().OwnerInfo.BuildList.First(b => b.BuildType == 3002).BuildId;
         // The panel's button ((I) CreatUI.CreateUIObj with the panel's prefab).
-        Find("UI Root").GetComponent<CreatUI>().CreateUIObj(Resources.Load<GameObject>("Prefab/UI/BuildRecover"), Find("UI Root"), Vector3.zero);
+        Find("UI Root").GetComponent<CreatUI>().CreateUIObj(Resources.Load<GameObject>("Prefab/UI/BuildRecover"), Find("UI Root"), new Vector3(0, 40, 0));
         Settle();
         BuildRecover recover = GameObject.FindObjectOfType<BuildRecover>();
+        Assert.Equal(new Vector3(0, 40, 0), recover.transform.localPosition);
         UICamera.Click(recover.GetComponentsInChildren<UITexture>().First(t => t.name == "JJ3002").transform.parent.gameObject);
         Assert.Equal("20", recover.coinLabel.text);
         recover.RecoverButtonClick();
