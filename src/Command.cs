@@ -3,6 +3,7 @@ using UnityEngine;
 public class Command : MonoBehaviour {
 	
 	public string nnnn;
+	private GameObject player;
 	// Use this for initialization
 	void Start () {
 	}
@@ -27,7 +28,10 @@ public class Command : MonoBehaviour {
 	public void OnAndOffPlayer(GameObject _obj)
 	{
 		if(null==_obj){
-			GameObject p=GameObject.Find("Player");
+			// Find skips inactive objects, so the player found first is kept to be shown again.
+			if(null==player)
+				player=GameObject.Find("Player");
+			GameObject p=player;
 			p.SetActive(!p.activeSelf);
 		}
 		else{

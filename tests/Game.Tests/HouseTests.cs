@@ -304,6 +304,17 @@ public class HouseTests : GameTest
     }
 
     [Fact]
+    public void OnAndOffPlayerShowsTheHiddenPlayerAgain()
+    {
+        EnterHouse();
+        Command command = Find("UI Root").GetComponent<Command>();
+        command.OnAndOffPlayer(null);
+        Assert.Null(Find("Player"));
+        command.OnAndOffPlayer(null);
+        Assert.NotNull(Find("Player"));
+    }
+
+    [Fact]
     public void D15_LeaveTheHouse()
     {
         EnterHouse();
