@@ -32,9 +32,9 @@ public class AlertHelper : MonoBehaviour
     public static void ShowAlert(string msg, ProcessDelegate process = null, ProcessDelegate cancelFunc = null)
     {
         // 弹出层结构
-        string path = process == null ? "Prefab/UI/Alert" : "Prefab/UI/AlertConfirm";
-        // The prefab depends on whether a confirm callback is given. Passing only cancelFunc loads
-        // the plain Alert, and the AlertConfirm lookup below then finds nothing to wire up.
+        string path = process == null && cancelFunc == null ? "Prefab/UI/Alert" : "Prefab/UI/AlertConfirm";
+        // The prefab depends on whether a callback is given: with either one the AlertConfirm
+        // buttons below are wired up.
         GameObject child = Resources.Load(path) as GameObject;
         GameObject parent = GameObject.Find("UI Root");
         GameObject alert = NGUITools.AddChild(parent, child);
@@ -58,7 +58,7 @@ public class AlertHelper : MonoBehaviour
         {
             // 为确定按钮添加委托
             Transform btnTrans = alert.transform.FindChild("AlertConfirm").FindChild("okBtn");
-            // The confirm button closes the dialog after p runs, so p can itself open a new alert.
+            // The confirm button closes the dialog before p runs, so p can itself open a new alert.
             UIEventListener.Get(btnTrans.gameObject).onClick = Confirm;
             p = process;
         }
@@ -92,11 +92,11 @@ public class AlertHelper : MonoBehaviour
     /// <param name="obj"></param>
     private static void Confirm(GameObject obj)
     {
+        CloseAlert();
         if (p != null)
         {
             p();
         }
-        CloseAlert();
 
     }
 
@@ -106,11 +106,11 @@ public class AlertHelper : MonoBehaviour
     /// <param name="obj"></param>
     private static void Cancel(GameObject obj)
     {
+        CloseAlert();
         if (p2 != null)
         {
             p2();
         }
-        CloseAlert();
     }
 
     /// <summary>
