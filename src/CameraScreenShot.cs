@@ -31,7 +31,7 @@ public class CameraScreenShot : MonoBehaviour
         RenderTexture.active = renderTexture;
 
         Texture2D savePicture = new Texture2D((int)(rect.width * 0.6f), (int)rect.height, TextureFormat.RGB24, false);
-        savePicture.ReadPixels(rect, 0, 0);
+        savePicture.ReadPixels(new Rect(0, 0, renderTexture.width, renderTexture.height), 0, 0);
         savePicture.Apply();
 
         camera.targetTexture = null;

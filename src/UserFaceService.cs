@@ -14,9 +14,9 @@ public class UserFaceService : MonoBehaviour
         {
             parentPath = "Player/DR/tou/yan/banzhengyan_0/CameraShot/cameraShot";  //马里奥大头
         }
-        // GameObject.Find returns null when the path is missing, and GetComponent on it throws
-        // before the null check below.
-        CameraScreenShot cameraScreenShot = GameObject.Find(parentPath).GetComponent<CameraScreenShot>();  //截图
+        // GameObject.Find returns null when the path is missing; then no face is taken.
+        GameObject shot = GameObject.Find(parentPath);
+        CameraScreenShot cameraScreenShot = shot == null ? null : shot.GetComponent<CameraScreenShot>();  //截图
         if (cameraScreenShot == null)
         {
             return;
