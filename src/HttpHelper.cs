@@ -127,6 +127,9 @@ public class HttpHelper : MonoBehaviour
             AlertHelper.ShowLoading();
         }
         System.DateTime start = System.DateTime.Now;
+        // Kept for the reply: a later CreateHttp replaces the fields while this request is out.
+        string actionName = _actionName;
+        List<object> parameters = _parameters;
         List<object> p = new List<object>();
         List<object> h = new List<object>();
         string enStr = _actionName;
@@ -194,23 +197,23 @@ public class HttpHelper : MonoBehaviour
             {
                 // The response text goes to the handler together with the original parameters, so
                 // the handler can see what was sent.
-                process(w.text, _parameters, callBack);
+                process(w.text, parameters, callBack);
                 System.DateTime end = System.DateTime.Now;
-                print("请求" + _actionName + "耗时：" + (end - start).TotalMilliseconds);
+                print("请求" + actionName + "耗时：" + (end - start).TotalMilliseconds);
                 AlertHelper.CloseLoading();
             }
         }
     } 
 
     /// <summary>
-    /// Turns the input string into bytes with UTF-8 and inflates them with zlib, reading 4096 bytes
+    /// Turns the input string into bytes from Base64 and inflates them with zlib, reading 4096 bytes
     /// at a time. The output array is copied into a larger one on every read.
     /// </summary>
     public static string Decompress(string input)
     {
         Debug.Log(input);
         string dictionary = string.Empty;
-        byte[] inputbuffer = System.Text.Encoding.UTF8.GetBytes(input);
+        byte[] inputbuffer = Convert.FromBase64String(input);
         using (Stream inputStream = new MemoryStream(inputbuffer))
         {
             byte[] outputBuffer = new byte[0];

@@ -199,14 +199,14 @@ public class HttpHelper_Old : MonoBehaviour
     } 
 
     /// <summary>
-    /// Turns the input string into bytes with UTF-8 and inflates them with zlib in 4096-byte reads,
+    /// Turns the input string into bytes from Base64 and inflates them with zlib in 4096-byte reads,
     /// growing the output array on every read.
     /// </summary>
     public static string Decompress(string input)
     {
         Debug.Log(input);
         string dictionary = string.Empty;
-        byte[] inputbuffer = System.Text.Encoding.UTF8.GetBytes(input);
+        byte[] inputbuffer = Convert.FromBase64String(input);
         using (Stream inputStream = new MemoryStream(inputbuffer))
         {
             byte[] outputBuffer = new byte[0];
