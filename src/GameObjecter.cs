@@ -65,7 +65,7 @@ public class GameObjecter : IObjectHelper
     /// <returns></returns>
     public override T[] ResourcesFindAll<T>(string name)
     {
-        return Resources.LoadAll(name, typeof(T)) as T[];
+        return Resources.LoadAll<T>(name);
     }
 
     /// <summary>
