@@ -185,6 +185,8 @@ public class TeachManager : MonoBehaviour
 					};
 					plant_temp.AddComponent<UIEventListener>().onClick = delegate(GameObject p)
 					{
+						// The copy is destroyed below, so the label's handler goes with it.
+						plant.GetComponent<UILabel>().onChange = null;
 						SetHandActive(false);
 						// A press followed by a release stands in for a full tap on the real
 						// label.
@@ -197,10 +199,12 @@ public class TeachManager : MonoBehaviour
 						plantCell_temp.AddComponent<UIEventListener>().onClick = delegate(GameObject cell2)
 						{
 							Transform cell3 = GameObject.Find("UI Root").transform.Find("BuildingEditor/Furniture/Scroll View/Grid").GetChild(0);
-							// Removing the layer does not stop execution, so the next line still
-							// runs when the grid is empty.
+							// With the grid empty the layer is removed and the step ends there.
 							if (cell3 == null)
+							{
 								Destroy(teachClone);
+								return;
+							}
 							cell3.GetComponent<UIEventListener>().onClick(cell3.gameObject);
 							Destroy(plantCell_temp);
 							black.gameObject.SetActive(true);
