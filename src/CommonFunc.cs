@@ -30,6 +30,7 @@ using System;
 				int index = random.Next(i, num);
 				list2.Add(list[index]);
 				list[index] = list[i];
+				list[i] = list2[i];
 			}
 			return list2;
 		}
