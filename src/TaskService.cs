@@ -97,7 +97,7 @@ public class TaskService : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Unlike RewardAction, this does not sync gold or money from the reward list.
+		/// As RewardAction, the callback runs first, then gold and money are synced from the reward list.
 		/// </summary>
 		public static void RewardStarAction (string responseJson, List<object> sendParams, HttpHelper.ProcessDelegate2 callBack)
 		{
@@ -107,6 +107,7 @@ public class TaskService : MonoBehaviour
 						if (callBack != null) {
 							callBack (taskRewardResponse.Body);
 						}
+						SyncRewardInfo.UpdateMoneyGold (taskRewardResponse.Body);
 				} else if (!string.IsNullOrEmpty (taskRewardResponse.Message)) {
 						AlertHelper.ShowFloatAlert (taskRewardResponse.Message);
 						return;

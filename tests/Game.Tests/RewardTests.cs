@@ -356,7 +356,7 @@ public class RewardTests : GameTest
         Settle();
         Assert.True(chests.Find("Gift_1/baoxiang1_2").gameObject.activeSelf);
         Assert.Equal(new[] { 3 }, Me.StarChests);
-        Assert.Equal((1000 + 200, 1000), (Me.Player.PlayerGold, P.PlayerGold));
+        Assert.Equal((1000 + 200, 1000 + 200, "1200"), (Me.Player.PlayerGold, P.PlayerGold, Text(Find("UI Root/Main/Coins").transform)));
 
         TaskService.CtosAction(3, "3");
         Settle();
