@@ -136,11 +136,17 @@ public class GashaponMachines : MonoBehaviour
 
     private void MoreClick(GameObject obj)
     {
+        // Affordability is checked against the price shown on the button, special when on offer.
+        int num = gashaponManager.ruleEgg.NeedCount;
+        if (gashaponManager.ruleEgg.IsSpecial == 1
+            && System.DateTime.Parse(gashaponManager.ruleEgg.SpecialStart) < System.DateTime.Now
+            && System.DateTime.Parse(gashaponManager.ruleEgg.SpecialEnd) > System.DateTime.Now)
+        {
+            num = gashaponManager.ruleEgg.SpecialCount;
+        }
         if (gashaponManager.ruleEgg.NeedType == "1" || gashaponManager.ruleEgg.NeedType == "Gold")
         {
-            // Affordability is checked against NeedCount, not the special price shown on the
-            // button.
-            if (gashaponManager.ruleEgg.NeedCount > UserData.Instance().OwnerInfo.Player.PlayerGold)
+            if (num > UserData.Instance().OwnerInfo.Player.PlayerGold)
             {
                 AlertHelper.ShowAlert("您的金币不足，是否购买金币", gashaponManager.BuyGold, null);
             }
@@ -155,7 +161,7 @@ public class GashaponMachines : MonoBehaviour
         }
         else if (gashaponManager.ruleEgg.NeedType == "2" || gashaponManager.ruleEgg.NeedType == "Money")
         {
-            if (gashaponManager.ruleEgg.NeedCount > UserData.Instance().OwnerInfo.Player.PlayerMoney)
+            if (num > UserData.Instance().OwnerInfo.Player.PlayerMoney)
             {
                 AlertHelper.ShowAlert("您的钻石不足，是否购买钻石", gashaponManager.BuyMoney, null);
             }
@@ -168,7 +174,7 @@ public class GashaponMachines : MonoBehaviour
         }
         else if (gashaponManager.ruleEgg.NeedType == "3" || gashaponManager.ruleEgg.NeedType == "Beike")
         {
-            if (gashaponManager.ruleEgg.NeedCount > UserData.Instance().OwnerInfo.Player.Beike)
+            if (num > UserData.Instance().OwnerInfo.Player.Beike)
             {
                 AlertHelper.ShowAlert("您的贝壳币不足。", null, null);
             }

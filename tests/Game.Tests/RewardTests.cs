@@ -205,6 +205,31 @@ public class RewardTests : GameTest
     }
 
     [Fact]
+    public void J4_ADrawAgainOnOfferPaysTheOfferPriceTheButtonShows()
+    {
+        State.Random = new FirstRow();
+        Enter(m => m.Player.PlayerGold = 200);
+        // The gold machine is on offer from yesterday to tomorrow: 150 gold instead of 200.
+        string from = System.DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss"), to = System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
+        RuleEgg egg = RuleData.GetInstance().GetEggs(1)[0];
+        (egg.IsSpecial, egg.SpecialStart, egg.SpecialEnd) = (1, from, to);
+        Newtonsoft.Json.Linq.JToken row = State.Rules.Row("RuleEgg", "ECode", egg.ECode);
+        (row["IsSpecial"], row["SpecialStart"], row["SpecialEnd"]) = (1, from, to);
+        GashaponManager gashapon = Gashapon();
+        UICamera.Click(Machine(gashapon, 1).GetChild(2).gameObject);
+        Settle();
+        GashaponMachines machine = gashapon.GetComponentInChildren<GashaponMachines>();
+        machine.MachinesResponse();
+        Settle();
+        // 200 - 150 + the first prize's 100 gold, and the dialog's button offers the next draw at 150.
+        Transform more = machine.transform.parent.Find("singleDialog(Clone)").GetChild(2).GetChild(2);
+        Assert.Equal((150, "150"), (P.PlayerGold, Text(more.GetChild(1).GetChild(0))));
+        UICamera.Click(more.gameObject);
+        Settle();
+        Assert.Equal((100, 100), (P.PlayerGold, Me.Player.PlayerGold));
+    }
+
+    [Fact]
     public void J4_TheTenthDiamondDrawGivesAThreeStarPrize()
     {
         State.Random = new FirstRow();

@@ -1,5 +1,6 @@
 // Stand-in for the game's server: eggHandler (src/EggService.cs). Parameters: method, eggCode.
-// m1 draws: charges the RuleEgg price (NeedType, NeedCount) and pays one RuleEggReward row of that
+// m1 draws: charges the RuleEgg price (NeedType, NeedCount; SpecialCount while IsSpecial is 1 and
+// now lies between SpecialStart and SpecialEnd) and pays one RuleEggReward row of that
 // egg (Sex 0 or the player's, RewardFlag 1) picked by RewardPro; after 9 draws without a Good 2
 // prize the 10th gives one. m2 answers those draws since the last Good 2 prize.
 using System.Collections.Generic;
@@ -26,7 +27,8 @@ namespace GameServer
                     {
                         return Request.Fail("扭蛋机不存在");
                     }
-                    if (!s.Charge(me, egg.S("NeedType"), egg.I("NeedCount")))
+                    bool special = egg.I("IsSpecial") == 1 && System.DateTime.Parse(egg.S("SpecialStart")) < s.Now && System.DateTime.Parse(egg.S("SpecialEnd")) > s.Now;
+                    if (!s.Charge(me, egg.S("NeedType"), egg.I(special ? "SpecialCount" : "NeedCount")))
                     {
                         return Request.Fail(GameState.Short(egg.S("NeedType")));
                     }
