@@ -1183,7 +1183,8 @@ public class DressShopView : MonoBehaviour
 
     /// <summary>
     /// Opens the sell panel. Tab labels are matched to "全部" plus the rule big types by position.
-    /// Extra types beyond the available labels are dropped. The first label is then opened.
+    /// Extra types beyond the available labels are dropped. The first label is then opened, its
+    /// grid rebuilt even when it was the tab shown last.
     /// </summary>
     private void RecoveryClothes(GameObject obj) {
         transform.FindChild("Wardrobe").gameObject.SetActive(true);
@@ -1212,6 +1213,7 @@ public class DressShopView : MonoBehaviour
                 UIEventListener.Get(recoveryLabs[i].gameObject).onClick = ChooseRecoverClothesType;
             }
         }
+        currentRecoverChooseObj = null;
         ChooseRecoverClothesType(recoveryLabs[0].gameObject);
     }
     private void RecoveryBack(GameObject obj)

@@ -257,6 +257,9 @@ public class ClothesTests : GameTest
         Assert.DoesNotContain(Me.Dresses, d => d.DressCode == "SZ1003");
         Assert.DoesNotContain(UserData.Instance().DressCloneData, d => d.DressCode == "SZ1003");
         Assert.Null(Find("UI Root/Wardrobe"));
+        // Opened again, on the same first tab, the grid no longer holds the sold dress.
+        Click("UI Root/AttirePlayer/Navigation_Buttons/Recovery");
+        Assert.DoesNotContain(Find("UI Root/Wardrobe").GetComponentsInChildren<Param>(), p => (p.data as Dress)?.DressCode == "SZ1003");
     }
 
     [Fact]
