@@ -1326,17 +1326,28 @@ public class DressShopView : MonoBehaviour
     }
 
     /// <summary>
-    /// Shop listings are fetched (action 2) only when none are cached yet. Otherwise the shop opens
-    /// directly.
+    /// Switching to the shop with unsaved wear changes asks first; confirming resets the wardrobe
+    /// to the saved set. Shop listings are fetched (action 2) only when none are cached yet.
+    /// Otherwise the shop opens directly.
     /// </summary>
     private void GoToShopView(GameObject obj)
     {
+        if (dressWearInfos != null && dressWearInfos.Count > 0)
+        {
+            AlertHelper.ShowAlert("变更的内容尚未储存，是否跳到商店界面？", ConfirmGoShopView);
+            return;
+        }
         if (UserData.Instance().DressShopInfos == null)
         {
             ShopService.CtosAction(2,string.Empty,string.Empty, ShowShop);
             return;
         }
         ShowShop();
+    }
+
+    private void ConfirmGoShopView() {
+        ConfirmReset();
+        GoToShopView(null);
     }
 
     private void ShopClothes(object data)

@@ -235,6 +235,19 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
+    public void C7_GoingToTheShopWithUnsavedChangesAsksAndUndoesThem()
+    {
+        OpenWardrobe("SZ1003");
+        Click(Cell("AttirePlayer", "SZ1003"));
+        Click("UI Root/AttirePlayer/Container/Panel/Shop");
+        Assert.NotNull(Find("UI Root/AttirePlayer"));
+        Click(Ok);
+        Assert.NotNull(Find("UI Root/AttireShopPlayer"));
+        Assert.Equal(0, UserData.Instance().DressCloneData.Single(d => d.DressCode == "SZ1003").DressFlag);
+        Assert.Equal(0, Requests("demo1", "dressHandler", 4));
+    }
+
+    [Fact]
     public void C7_WornHairCannotBeTakenOff()
     {
         OpenWardrobe();
