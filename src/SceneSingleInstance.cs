@@ -138,7 +138,7 @@ public class SceneSingleInstance
 		{
 			this.dressSprites.AddRange(Resources.LoadAll<Sprite>("charater/yifu" + i).ToList<Sprite>());
 		}
-		for (int i = 2; i < 5; i++)
+		for (int i = 2; i < 6; i++)
 		{
 			this.dressSprites.AddRange(Resources.LoadAll<Sprite>("charater/toufa" + i).ToList<Sprite>());
 		}

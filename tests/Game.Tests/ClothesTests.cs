@@ -220,6 +220,9 @@ public class ClothesTests : GameTest
         Assert.NotNull(Find("UI Root/AttirePlayer"));
         Assert.Equal(Me.Dresses.Select(d => d.EquipId), UserData.Instance().DressCloneData.Select(d => d.EquipId));
         Assert.NotNull(Cell("AttirePlayer", "SZ1003"));
+        // The model's sprites come from the dress sheets loaded at start, the hair sheets toufa2-5 among them (here a
+        // blank sprite named after each sheet).
+        Assert.Contains(SSI.dressSprites, s => s.name == "toufa5");
     }
 
     [Fact]
