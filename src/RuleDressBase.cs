@@ -30,7 +30,7 @@ public class RuleDressBase
     /// <summary>
     /// 性别 0 女 1 男 255 通用
     /// </summary>
-    public sbyte Sex { get; set; }
+    public byte Sex { get; set; }
     /// <summary>
     /// 装备排序
     /// </summary>

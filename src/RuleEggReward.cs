@@ -38,7 +38,7 @@ public class RuleEggReward
     /// <summary>
     /// 性别 0女 1 男 255 通用
     /// </summary>
-    public sbyte Sex { get; set; }
+    public byte Sex { get; set; }
     /// <summary>
     /// 是否绑定 1绑定 0不绑定
     /// </summary>

@@ -257,6 +257,14 @@ public class RewardTests : GameTest
     }
 
     [Fact]
+    public void J4_C6_RuleRowsForEitherSexLoad()
+    {
+        // Sex 255 marks a prize or a dress for either sex.
+        Assert.Equal(255, RuleData.GetInstance().DeserializeJson<RuleEggReward>("[{\"Code\":\"EGG001\",\"Sex\":255}]")[0].Sex);
+        Assert.Equal(255, RuleData.GetInstance().DeserializeJson<RuleDressBase>("[{\"DressCode\":\"SZ1003\",\"Sex\":255}]")[0].Sex);
+    }
+
+    [Fact]
     public void J5_ASpinPaysTheSlotTheWheelStopsAt()
     {
         State.Random = new FirstRow();
