@@ -48,8 +48,9 @@ public class CharaterHelper : MonoBehaviour
                         if (isUI)
                         {
                             RuleDressBase _base = RuleData.GetInstance().GetDressBase(dressCode);
-                            // Type "2007" is also resized to the sprite's native pixel size.
-                            if (_base.DressType == "2007")
+                            // Type "2007" is also resized to the sprite's native pixel size. A body
+                            // layer such as "SY001" has no base row.
+                            if (_base != null && _base.DressType == "2007")
                             {
                                 // Looked up by load.Code. No match assigns null and leaves the
                                 // slot blank.
@@ -79,7 +80,7 @@ public class CharaterHelper : MonoBehaviour
                     }
                 }
             }
-            // Removing a 2002 or 2003 item re-wears "SY001" on the same side in non-UI mode. wear
+            // Removing a 2002 or 2003 item re-wears "SY001" on the same side in the same mode. wear
             // is true there, so the recursion goes one level only.
             if (!wear)
             {
@@ -88,7 +89,7 @@ public class CharaterHelper : MonoBehaviour
                 RuleDressBase _base = RuleData.GetInstance().GetDressBase(dressCode);
                 if (_base.DressType == "2002" || _base.DressType == "2003")
                 {
-                    ChangeDress(player, "SY001", true, fore, false);
+                    ChangeDress(player, "SY001", true, fore, isUI);
                 }
             }
         }
