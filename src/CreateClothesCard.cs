@@ -22,10 +22,10 @@ public class CreateClothesCard:MonoBehaviour
 				Transform[] container = GetComponentsInChildren<Transform> ();
 				// The loop starts at 1 because index 0 is this object's own transform.
 				for (int i =1; i <container.Length; i++) {
-						// Random.Range on ints leaves out the upper bound, so this picks from 1 to
-						// Count-2; both the first and the last name are never chosen. The sprite
-						// is set on the prefab itself, before each child is made from it.
-						clothesCard.GetComponent<UI2DSprite> ().sprite2D = trans [str [Random.Range (1, str.Count - 1)]] as Sprite;
+						// Random.Range on ints leaves out the upper bound, so this picks any name
+						// from 0 to Count-1. The sprite is set on the prefab itself, before each
+						// child is made from it.
+						clothesCard.GetComponent<UI2DSprite> ().sprite2D = trans [str [Random.Range (0, str.Count)]] as Sprite;
 						GameObject child = NGUITools.AddChild (container [i].gameObject, clothesCard); 
 						child.GetComponent<UI2DSprite> ().MakePixelPerfect (); 
 						child.name = "banzhengyan_" + i;

@@ -112,8 +112,8 @@ public class GashaponManager : MonoBehaviour {
 			
 			if(count > 16){
 				// Layout assumes the prefab holds 16 prize slots and each added item adds 4 more;
-				// 17 prizes gives (17-16)/4+1 = 1 extra item, 20 also gives 1, 21 gives 2.
-				for (int i = 0,length = (count - 16)/4 + 1; i < length; i++) {
+				// 17 prizes gives (17-17)/4+1 = 1 extra item, 20 also gives 1, 21 gives 2.
+				for (int i = 0,length = (count - 17)/4 + 1; i < length; i++) {
                     GameObject item = NGUITools.AddChild(rightTransform.gameObject, gashaponRight_Item);
 					
 					uites.AddRange( item.GetComponentsInChildren<UITexture>().ToList());

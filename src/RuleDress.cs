@@ -75,7 +75,7 @@ public class RuleDress
 
     public RuleLoadDress GetRuleLoadDress(string dressCode)
     {
-        if (dressCode != null)
+        if (dressCode != null && ruleLoadDress != null)
         {
             // Returns the first match, so a code repeated in the XML resolves to the earlier
             // entry. An unknown code gives null.

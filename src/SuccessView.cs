@@ -356,9 +356,9 @@ public class SuccessView : MonoBehaviour
         int completePoint = 0;
         int tipCount = 0;
         int successLevel = 1;
+        detailPanel.FindChild("Labels/GiftButton/redCircle").gameObject.SetActive(success != null && success.EnableReward == 1);
         if (success != null)
         {
-            detailPanel.FindChild("Labels/GiftButton/redCircle").gameObject.SetActive(success.EnableReward == 1);
             completePoint = success.CompleteNum;
             successLevel = success.SLevel + 1;
             if (successLevel > 3)

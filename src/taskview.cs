@@ -246,7 +246,8 @@ public class TaskView : MonoBehaviour
             {
                 chooseTask.SLevel++;
                 chooseTask.EnableReward = 0;
-                chooseTask.IsComplate = 0;
+                // The third level completes the task, as the list shows it after a fresh load.
+                chooseTask.IsComplate = chooseTask.SLevel == 3 ? 1 : 0;
 
                 // SLevel + 1 here matches the curLevel that LoadTaskCell will show after the
                 // increment.
