@@ -220,6 +220,9 @@ public class ClothesTests : GameTest
         Assert.NotNull(Find("UI Root/AttirePlayer"));
         Assert.Equal(Me.Dresses.Select(d => d.EquipId), UserData.Instance().DressCloneData.Select(d => d.EquipId));
         Assert.NotNull(Cell("AttirePlayer", "SZ1003"));
+        // The model's sprites come from the dress sheets loaded at start, the hair sheets toufa2-5 among them (here a
+        // blank sprite named after each sheet).
+        Assert.Contains(SSI.dressSprites, s => s.name == "toufa5");
     }
 
     [Fact]
@@ -232,6 +235,19 @@ public class ClothesTests : GameTest
         Assert.Equal(1, Me.Dresses.Single(d => d.DressCode == "SZ1003").DressFlag);
         Assert.Equal(0, Me.Dresses.Single(d => d.DressCode == "SZ1002").DressFlag);
         Assert.Equal(1, UserData.Instance().OwnerInfo.DresseList.Single(d => d.DressCode == "SZ1003").DressFlag);
+    }
+
+    [Fact]
+    public void C7_GoingToTheShopWithUnsavedChangesAsksAndUndoesThem()
+    {
+        OpenWardrobe("SZ1003");
+        Click(Cell("AttirePlayer", "SZ1003"));
+        Click("UI Root/AttirePlayer/Container/Panel/Shop");
+        Assert.NotNull(Find("UI Root/AttirePlayer"));
+        Click(Ok);
+        Assert.NotNull(Find("UI Root/AttireShopPlayer"));
+        Assert.Equal(0, UserData.Instance().DressCloneData.Single(d => d.DressCode == "SZ1003").DressFlag);
+        Assert.Equal(0, Requests("demo1", "dressHandler", 4));
     }
 
     [Fact]
@@ -257,6 +273,9 @@ public class ClothesTests : GameTest
         Assert.DoesNotContain(Me.Dresses, d => d.DressCode == "SZ1003");
         Assert.DoesNotContain(UserData.Instance().DressCloneData, d => d.DressCode == "SZ1003");
         Assert.Null(Find("UI Root/Wardrobe"));
+        // Opened again, on the same first tab, the grid no longer holds the sold dress.
+        Click("UI Root/AttirePlayer/Navigation_Buttons/Recovery");
+        Assert.DoesNotContain(Find("UI Root/Wardrobe").GetComponentsInChildren<Param>(), p => (p.data as Dress)?.DressCode == "SZ1003");
     }
 
     [Fact]

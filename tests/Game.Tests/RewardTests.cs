@@ -205,6 +205,31 @@ public class RewardTests : GameTest
     }
 
     [Fact]
+    public void J4_ADrawAgainOnOfferPaysTheOfferPriceTheButtonShows()
+    {
+        State.Random = new FirstRow();
+        Enter(m => m.Player.PlayerGold = 200);
+        // The gold machine is on offer from yesterday to tomorrow: 150 gold instead of 200.
+        string from = System.DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss"), to = System.DateTime.Now.AddDays(1).ToString("yyyy-MM-dd HH:mm:ss");
+        RuleEgg egg = RuleData.GetInstance().GetEggs(1)[0];
+        (egg.IsSpecial, egg.SpecialStart, egg.SpecialEnd) = (1, from, to);
+        Newtonsoft.Json.Linq.JToken row = State.Rules.Row("RuleEgg", "ECode", egg.ECode);
+        (row["IsSpecial"], row["SpecialStart"], row["SpecialEnd"]) = (1, from, to);
+        GashaponManager gashapon = Gashapon();
+        UICamera.Click(Machine(gashapon, 1).GetChild(2).gameObject);
+        Settle();
+        GashaponMachines machine = gashapon.GetComponentInChildren<GashaponMachines>();
+        machine.MachinesResponse();
+        Settle();
+        // 200 - 150 + the first prize's 100 gold, and the dialog's button offers the next draw at 150.
+        Transform more = machine.transform.parent.Find("singleDialog(Clone)").GetChild(2).GetChild(2);
+        Assert.Equal((150, "150"), (P.PlayerGold, Text(more.GetChild(1).GetChild(0))));
+        UICamera.Click(more.gameObject);
+        Settle();
+        Assert.Equal((100, 100), (P.PlayerGold, Me.Player.PlayerGold));
+    }
+
+    [Fact]
     public void J4_TheTenthDiamondDrawGivesAThreeStarPrize()
     {
         State.Random = new FirstRow();
@@ -229,6 +254,14 @@ public class RewardTests : GameTest
         Assert.NotNull(Find("BuyGoldView"));
         Assert.Equal(100, Me.Player.PlayerGold);
         Assert.Empty(Me.EggDraws);
+    }
+
+    [Fact]
+    public void J4_C6_RuleRowsForEitherSexLoad()
+    {
+        // Sex 255 marks a prize or a dress for either sex.
+        Assert.Equal(255, RuleData.GetInstance().DeserializeJson<RuleEggReward>("[{\"Code\":\"EGG001\",\"Sex\":255}]")[0].Sex);
+        Assert.Equal(255, RuleData.GetInstance().DeserializeJson<RuleDressBase>("[{\"DressCode\":\"SZ1003\",\"Sex\":255}]")[0].Sex);
     }
 
     [Fact]
@@ -356,7 +389,7 @@ public class RewardTests : GameTest
         Settle();
         Assert.True(chests.Find("Gift_1/baoxiang1_2").gameObject.activeSelf);
         Assert.Equal(new[] { 3 }, Me.StarChests);
-        Assert.Equal((1000 + 200, 1000), (Me.Player.PlayerGold, P.PlayerGold));
+        Assert.Equal((1000 + 200, 1000 + 200, "1200"), (Me.Player.PlayerGold, P.PlayerGold, Text(Find("UI Root/Main/Coins").transform)));
 
         TaskService.CtosAction(3, "3");
         Settle();
