@@ -365,9 +365,15 @@ public class Diary : MonoBehaviour {
     /// </summary>
     private void CreateRightDiaryItem()
     {
-        // When the next page's diary is not cached, it is fetched and the page is built in
-        // GetDiaryCallBack. Until then canMoveLeft stays as the caller left it.
-        if (diaryItems[diaryItems.Count - 1].indexNum + 1 > diaryInfo.Count)
+        // While the end page is still the last page, no page comes after it. When the next page's
+        // diary is not cached, it is fetched and the page is built in GetDiaryCallBack. Until then
+        // canMoveLeft stays as the caller left it.
+        if (diaryItems[diaryItems.Count - 1].indexNum == -1)
+        {
+            canMoveLeft = true;
+            canDelete = true;
+        }
+        else if (diaryItems[diaryItems.Count - 1].indexNum + 1 > diaryInfo.Count)
         {
             DiaryService.CtosAction(method, rightDiaryID, string.Empty, 0, 0, 0, GetDiaryCallBack);
         }

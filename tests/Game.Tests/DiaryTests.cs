@@ -333,6 +333,17 @@ public class DiaryTests : GameTest
 
     private static string LastPageText(Diary book) => book.diaryItems.Last().transform.parent.GetComponentInChildren<UILabel>().text;
 
+    /// <summary>Swipes across the book (left: the next page, right: back), one second's slide each.</summary>
+    private static void Swipe(Diary book, params int[] moves)
+    {
+        foreach (int dx in moves)
+        {
+            Program.Drag(book.black.gameObject, new Vector2(dx < 0 ? 900 : 400, 360), new Vector2(dx, 0));
+            Engine.RunFor(1.5f);
+            Settle();
+        }
+    }
+
     [Fact]
     public void E1_TheEndOfAListIsTheLastPage()
     {
@@ -346,6 +357,12 @@ public class DiaryTests : GameTest
         book = Shelf(book, 6);
         Assert.Empty(book.diaryInfo);
         Assert.Equal("你还没有关注任何玩家\n赶快去交朋友吧", LastPageText(book));
+
+        // Back from near the end and on again: the end page, still the book's last page, comes to the middle.
+        foreach (string text in new[] { "two", "three", "four", "five", "six" }) Write("demo1", text);
+        book = Shelf(book, 4);
+        Swipe(book, -300, -300, -300, -300, -300, 300, -300, -300, -300);
+        Assert.Equal(-1, book.currentIndex);
     }
 
     [Fact]
