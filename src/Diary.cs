@@ -375,7 +375,7 @@ public class Diary : MonoBehaviour {
         }
         else if (diaryItems[diaryItems.Count - 1].indexNum + 1 > diaryInfo.Count)
         {
-            DiaryService.CtosAction(method, rightDiaryID, string.Empty, 0, 0, 0, GetDiaryCallBack);
+            DiaryService.CtosAction(method, rightDiaryID, string.Empty, method == 10 ? friendPlayer.PlayerId : 0, 0, 0, GetDiaryCallBack);
         }
         else
         {

@@ -388,6 +388,9 @@ public class DiaryTests : GameTest
         Diary book = Find("UI Root/DiaryView").GetComponentInChildren<Diary>();
         Assert.Equal(new[] { "a4", "a3", "a2" }, book.diaryInfo.Select(d => d.Content));
         Assert.Null(Find("Friend_Dialog(Clone)"));
+        // A swipe past the preloaded pages asks for that player's next diary.
+        Swipe(book, -300);
+        Assert.Equal(new[] { "a4", "a3", "a2", "a1" }, book.diaryInfo.Select(d => d.Content));
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for the game's server: diaryHandler (src/DiaryService.cs). Parameters: method, diaryid,
 // content, type, pageindex, pagesize, image. Diaries page newest first, one at a time: m4 own,
-// m6 of the players I follow, m10 one player's (diaryid 0 with type = that player, or the last
+// m6 of the players I follow, m10 one player's (type = that player; diaryid 0, or the last
 // diaryid shown); each answers the next diary older than diaryid, Success:false at the end.
 // The client preloads m10 with diaryid 0 each time (src/Diary.cs): an m10 with diaryid 0 right
 // after another m10 of the caller goes on after the diary that one gave.
@@ -88,7 +88,7 @@ namespace GameServer
                 }
                 case 10:
                 {
-                    int author = r.I(1) == 0 ? r.I(3) : diary?.PlayerId ?? 0;
+                    int author = r.I(3);
                     bool goesOn = r.I(1) == 0 && me.LastRequest == "diaryhandler_10" && s.Diaries.Any(d => d.DiaryId == me.DiaryCursor && d.PlayerId == author);
                     Reply next = Next(s, goesOn ? me.DiaryCursor : r.I(1), d => d.PlayerId == author);
                     me.DiaryCursor = next.Success ? ((DiaryInfo)next.Body).DiaryId : 0;
