@@ -525,12 +525,12 @@ public class DiaryItem : MonoBehaviour
 
     private void ZanDiaryCallBack(object obj)
     {
-        Player p = this.GetComponentInParent<Diary>().friendPlayer;
+        Player p = UserData.Instance().OwnerInfo.Player;
         if (p == null)
         {
             p = UserData.Instance().OwnerInfo.Player;
         }
-            // Toggle: if the looked-up player isn't in the list a like is added, otherwise it is
+            // Toggle: if the owner isn't in the list a like is added, otherwise it is
             // removed. The count label and the face row are then rebuilt from the updated list.
             ZanInfo info = diaryInfo_temp.ZanInfos.Where(c => c.PlayerId == p.PlayerId).FirstOrDefault();
             if (info == null)
@@ -704,7 +704,7 @@ public class DiaryItem : MonoBehaviour
     //赞
     public void ZanDiary()
     {
-        Player p = this.GetComponentInParent<Diary>().friendPlayer;
+        Player p = UserData.Instance().OwnerInfo.Player;
         if (p == null)
         {
             p = UserData.Instance().OwnerInfo.Player;
@@ -713,7 +713,7 @@ public class DiaryItem : MonoBehaviour
         if (info == null)
         {
             // Action 7 with mode 1 adds a like and mode 2 removes it. The choice comes from
-            // whether the player is already in the list.
+            // whether the owner is already in the list.
             DiaryService.CtosAction(7, diartID, string.Empty, 1, 0, 0, ZanDiaryCallBack, string.Empty);
         }
         else

@@ -380,7 +380,9 @@ public class DiaryTests : GameTest
     [Fact]
     public void E9_TheDiaryButtonPagesThatPlayersDiaries()
     {
-        foreach (string text in new[] { "a1", "a2", "a3", "a4" }) Write("ann", text);
+        foreach (string text in new[] { "a1", "a2", "a3" }) Write("ann", text);
+        GameServer.DiaryInfo a4 = Write("ann", "a4");
+        a4.ZanInfos.Add(new GameServer.ZanInfo { PlayerId = a4.PlayerId });
         Write("demo1", "mine");
         SignIn();
         UICamera.Click(Card("ann").Find("Grid/3").gameObject);
@@ -391,6 +393,17 @@ public class DiaryTests : GameTest
         // A swipe past the preloaded pages asks for that player's next diary.
         Swipe(book, -300);
         Assert.Equal(new[] { "a4", "a3", "a2", "a1" }, book.diaryInfo.Select(d => d.Content));
+
+        // A like there (E2) is the player's own, beside the author's, and so is the unlike.
+        DiaryItem page = book.diaryItems[1];
+        page.ZanDiary();
+        Settle();
+        Assert.Equal("2", page.attentedNum.text);
+        Assert.Equal(new[] { a4.PlayerId, P.PlayerId }, a4.ZanInfos.Select(z => z.PlayerId));
+        page.ZanDiary();
+        Settle();
+        Assert.Equal("1", page.attentedNum.text);
+        Assert.Equal(new[] { a4.PlayerId }, a4.ZanInfos.Select(z => z.PlayerId));
     }
 
     [Fact]
