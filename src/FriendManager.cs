@@ -241,13 +241,14 @@ public class FriendManager : MonoBehaviour
 	}
 	
 	void SearchHelpBack(object obj){
-		List<Player> list= obj as List<Player>;
+		FriendInfo info=obj as FriendInfo;
+		List<Player> list=info.Players;
 		
 		if(list==null||list.Count<=0){
 			
 			tips.text="未找到任何与 "+name+" 相关的用户~";
 		}else{
-			CreateFrientItem(list,list.Count);
+			CreateFrientItem(list,info.TotalCount);
 		}
 	}
 	

@@ -168,14 +168,15 @@ public class FriendService : MonoBehaviour
 		}
 
 		/// <summary>
-		/// Passes the player list to the callback; the paged count in LinkBody is not read here.
+		/// Passes the page of players and the search's total count (LinkBody) to the callback as a
+		/// FriendInfo, as the friend list's replies come.
 		/// </summary>
 		private static void FriendsAction (string responseJson, List<object> sendparams, HttpHelper.ProcessDelegate2 callBack)
 		{
 				FriendService.FriendsResponse friendsResponse = JsonHelper.DeserializeJsonSingle<FriendService.FriendsResponse> (responseJson);
 				if (friendsResponse.Success) {
 						if (callBack != null) {
-								callBack (friendsResponse.Body);
+								callBack (new FriendInfo { Players = friendsResponse.Body, TotalCount = friendsResponse.LinkBody.Body });
 						}
 				} else if (!string.IsNullOrEmpty (friendsResponse.Message)) {
 						AlertHelper.ShowFloatAlert (friendsResponse.Message);

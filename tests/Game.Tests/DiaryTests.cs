@@ -251,6 +251,16 @@ public class DiaryTests : GameTest
         m.SearchFriends(Typed(m.nameInput, "ANN"));
         Settle();
         Assert.Equal(new[] { "Anna", "joanne" }, Names(m));
+
+        // Thirteen finds make two pages of twelve; the second fills when centred.
+        for (int i = 0; i < 13; i++) Register("p" + i.ToString("00"));
+        m.SearchFriends(Typed(m.nameInput, "p"));
+        Settle();
+        Assert.Equal(2, m.FriendLists.Count);
+        m.grid.transform.localPosition = -m.FriendLists[1].transform.localPosition;
+        m.center.Recenter();
+        Settle();
+        Assert.Equal(new[] { "p12" }, Names(m, 1));
     }
 
     [Fact]
