@@ -202,7 +202,8 @@ public class FriendManager : MonoBehaviour
 		scrollView.ResetPosition()	;
 		grid.enabled=true;
 		
-		// Only page 0 is filled now; others fill when centred.
+		// Only page 0 is filled now, and it is the current page; others fill when centred.
+		currentPage=0;
 		GetFrientItemInfo(0,player,FriendLists[0]);
 		
 	}
@@ -292,8 +293,9 @@ public class FriendManager : MonoBehaviour
 	}
 	
 	void Click(GameObject obj){
-		// Tab clicks return to the normal list mode and hide the search box.
+		// Tab clicks return to the normal list mode, with no search term, and hide the search box.
 		funType=7;
+		name=string.Empty;
 		nameInput.gameObject.SetActive(false);
 		
 		ResetNavagation();

@@ -502,6 +502,16 @@ public class DiaryTests : GameTest
         m.center.Recenter();
         Settle();
         Assert.Equal(new[] { "p12" }, Names(m, 1));
+
+        // After a search and back to the tab, the new list's second page fills again, with no search term.
+        m.SearchFriends(Typed(m.nameInput, "p1"));
+        Settle();
+        UICamera.Click(m.navagations[0].transform.parent.gameObject);
+        Settle();
+        m.grid.transform.localPosition = -m.FriendLists[1].transform.localPosition;
+        m.center.Recenter();
+        Settle();
+        Assert.Equal(new[] { "p12" }, Names(m, 1));
     }
 
     [Fact]
