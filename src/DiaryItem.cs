@@ -615,6 +615,18 @@ public class DiaryItem : MonoBehaviour
         commentID = -1;
         scrollView.Scroll(-13);
     }
+    /// <summary>
+    /// A face of the rebuilt like list gets its player's picture, as ZanFaceInit gives it.
+    /// </summary>
+    private void ZanFace(GameObject target, ZanInfo zan)
+    {
+        if (!string.IsNullOrEmpty(zan.PlayerFace))
+        {
+            SceneSingleInstance.GetInstance().FaceRoundedSquareURL(zan.PlayerFace, target.GetComponent<UITexture>(), false, 0, 0);
+            SceneSingleInstance.GetInstance().SetPictureWh(target.GetComponent<UITexture>(), 80, 76);
+            target.transform.GetChild(0).gameObject.SetActive(true);
+        }
+    }
     //赞总数的点击
     public void ZanSumClick()
     {
@@ -646,6 +658,7 @@ public class DiaryItem : MonoBehaviour
                 }
                 GameObject target = NGUITools.AddChild(t.gameObject, zanItem);
                 target.transform.localPosition = new Vector3(-140 + i * 92, -45, 0);
+                ZanFace(target, diaryInfo_temp.ZanInfos[i]);
             }
             zanOpen = false;
         }
@@ -688,6 +701,7 @@ public class DiaryItem : MonoBehaviour
                 }
                 GameObject target = NGUITools.AddChild(t.gameObject, zanItem);
                 target.transform.localPosition = new Vector3(-140 + i * 92, -45, 0);
+                ZanFace(target, diaryInfo_temp.ZanInfos[i]);
             }
             for (int i = 5; i < diaryInfo_temp.ZanInfos.Count; i++)
             {
@@ -697,6 +711,7 @@ public class DiaryItem : MonoBehaviour
                 }
                 GameObject target = NGUITools.AddChild(t.gameObject, zanItem);
                 target.transform.localPosition = new Vector3(-232 + (i + 1) % 6 * 92, -45 + (i + 1) / 6 * -100, 0);
+                ZanFace(target, diaryInfo_temp.ZanInfos[i]);
             }
             zanOpen = true;
         }

@@ -61,6 +61,21 @@ public class DiaryTests : GameTest
         Settle();
         Assert.Equal("0", page.attentedNum.text);
         Assert.Empty(d.ZanInfos);
+
+        // Seven likers with faces: the count button opens the whole list, and each face in it loads its picture.
+        State.Images[1] = new byte[] { 1 };
+        for (int i = 0; i < 7; i++)
+        {
+            Register("fan" + i);
+            State.FindByCode("fan" + i).Player.SmallFace = Server.BaseUrl + "images/1.jpg";
+            d.ZanInfos.Add(new GameServer.ZanInfo { PlayerId = State.FindByCode("fan" + i).Player.PlayerId });
+        }
+        page = Shelf(page.GetComponentInParent<Diary>(), 4).diaryItems[1];
+        page.ZanSumClick();
+        Settle();
+        UITexture[] faces = page.transform.GetChild(1).GetChild(1).GetComponentsInChildren<UITexture>();
+        Assert.Equal(7, faces.Length);
+        Assert.All(faces, face => Assert.NotNull(face.mainTexture));
     }
 
     [Fact]

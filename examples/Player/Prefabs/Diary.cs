@@ -104,11 +104,13 @@ public static partial class PrefabList
         return book;
     }
 
-    /// <summary>A diary page: its like count sits in its own button (DiaryItem.cs:223, :627), and it has the input its
+    /// <summary>A diary page: its like count sits in its own button (DiaryItem.cs:223, :627), a liker's face is a prefab
+    /// of its own, not a child of the page whose face row it is copied into (:241, :647), and it has the input its
     /// comment button passes (E3, DiaryItem.CommentDiary).</summary>
     private static void Page(DiaryItem page)
     {
         page.diaryType = DiaryItem.DiaryType.Context;
+        page.zanItem = Resources.Load<GameObject>("ZanFace");
         page.zanNum = page.transform.Find("ZanSum/Label").GetComponent<UILabel>();
         page.transform.Find("Input").gameObject.AddComponent<UIInput>();
     }
