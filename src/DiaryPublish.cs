@@ -92,22 +92,24 @@ public class DiaryPublish : MonoBehaviour
 		{
 			WWW www = new WWW("file:///" + filePath);
 			yield return www;
+			// Each read of www.texture makes a new texture: it is read once.
+			Texture2D texture = www.texture;
 			// Landscape or square photos fill this panel; portrait ones open Publish_2 instead and
 			// hide this panel.
-			if(www.texture.width >= www.texture.height)
+			if(texture.width >= texture.height)
 			{
-				SceneSingleInstance.GetInstance().DiaryPhoto(transform.GetChild(0).GetChild(1).GetComponent<UITexture>(), www.texture);
+				SceneSingleInstance.GetInstance().DiaryPhoto(transform.GetChild(0).GetChild(1).GetComponent<UITexture>(), texture);
 			}
 			else
 			{
 				transform.parent.Find("Publish_2").gameObject.SetActive(true);
-				SceneSingleInstance.GetInstance().DiaryPhotoVertical(transform.parent.Find("Publish_2").GetChild(0).GetChild(1).GetComponent<UITexture>(), www.texture);
+				SceneSingleInstance.GetInstance().DiaryPhotoVertical(transform.parent.Find("Publish_2").GetChild(0).GetChild(1).GetComponent<UITexture>(), texture);
 				gameObject.SetActive(false);
 			}
 
             // The upload bytes are re-encoded as JPG from the loaded texture; if the file is
             // missing, the earlier bytes stay in place.
-            GetComponentInParent<DiaryManager>().SetByteImage(www.texture.EncodeToJPG());
+            GetComponentInParent<DiaryManager>().SetByteImage(texture.EncodeToJPG());
 		}
 	}
 }
