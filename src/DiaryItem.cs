@@ -525,12 +525,12 @@ public class DiaryItem : MonoBehaviour
 
     private void ZanDiaryCallBack(object obj)
     {
-        Player p = this.GetComponentInParent<Diary>().friendPlayer;
+        Player p = UserData.Instance().OwnerInfo.Player;
         if (p == null)
         {
             p = UserData.Instance().OwnerInfo.Player;
         }
-            // Toggle: if the looked-up player isn't in the list a like is added, otherwise it is
+            // Toggle: if the owner isn't in the list a like is added, otherwise it is
             // removed. The count label and the face row are then rebuilt from the updated list.
             ZanInfo info = diaryInfo_temp.ZanInfos.Where(c => c.PlayerId == p.PlayerId).FirstOrDefault();
             if (info == null)
@@ -615,6 +615,18 @@ public class DiaryItem : MonoBehaviour
         commentID = -1;
         scrollView.Scroll(-13);
     }
+    /// <summary>
+    /// A face of the rebuilt like list gets its player's picture, as ZanFaceInit gives it.
+    /// </summary>
+    private void ZanFace(GameObject target, ZanInfo zan)
+    {
+        if (!string.IsNullOrEmpty(zan.PlayerFace))
+        {
+            SceneSingleInstance.GetInstance().FaceRoundedSquareURL(zan.PlayerFace, target.GetComponent<UITexture>(), false, 0, 0);
+            SceneSingleInstance.GetInstance().SetPictureWh(target.GetComponent<UITexture>(), 80, 76);
+            target.transform.GetChild(0).gameObject.SetActive(true);
+        }
+    }
     //赞总数的点击
     public void ZanSumClick()
     {
@@ -646,6 +658,7 @@ public class DiaryItem : MonoBehaviour
                 }
                 GameObject target = NGUITools.AddChild(t.gameObject, zanItem);
                 target.transform.localPosition = new Vector3(-140 + i * 92, -45, 0);
+                ZanFace(target, diaryInfo_temp.ZanInfos[i]);
             }
             zanOpen = false;
         }
@@ -688,6 +701,7 @@ public class DiaryItem : MonoBehaviour
                 }
                 GameObject target = NGUITools.AddChild(t.gameObject, zanItem);
                 target.transform.localPosition = new Vector3(-140 + i * 92, -45, 0);
+                ZanFace(target, diaryInfo_temp.ZanInfos[i]);
             }
             for (int i = 5; i < diaryInfo_temp.ZanInfos.Count; i++)
             {
@@ -697,6 +711,7 @@ public class DiaryItem : MonoBehaviour
                 }
                 GameObject target = NGUITools.AddChild(t.gameObject, zanItem);
                 target.transform.localPosition = new Vector3(-232 + (i + 1) % 6 * 92, -45 + (i + 1) / 6 * -100, 0);
+                ZanFace(target, diaryInfo_temp.ZanInfos[i]);
             }
             zanOpen = true;
         }
@@ -704,7 +719,7 @@ public class DiaryItem : MonoBehaviour
     //赞
     public void ZanDiary()
     {
-        Player p = this.GetComponentInParent<Diary>().friendPlayer;
+        Player p = UserData.Instance().OwnerInfo.Player;
         if (p == null)
         {
             p = UserData.Instance().OwnerInfo.Player;
@@ -713,7 +728,7 @@ public class DiaryItem : MonoBehaviour
         if (info == null)
         {
             // Action 7 with mode 1 adds a like and mode 2 removes it. The choice comes from
-            // whether the player is already in the list.
+            // whether the owner is already in the list.
             DiaryService.CtosAction(7, diartID, string.Empty, 1, 0, 0, ZanDiaryCallBack, string.Empty);
         }
         else

@@ -202,7 +202,8 @@ public class FriendManager : MonoBehaviour
 		scrollView.ResetPosition()	;
 		grid.enabled=true;
 		
-		// Only page 0 is filled now; others fill when centred.
+		// Only page 0 is filled now, and it is the current page; others fill when centred.
+		currentPage=0;
 		GetFrientItemInfo(0,player,FriendLists[0]);
 		
 	}
@@ -241,13 +242,14 @@ public class FriendManager : MonoBehaviour
 	}
 	
 	void SearchHelpBack(object obj){
-		List<Player> list= obj as List<Player>;
+		FriendInfo info=obj as FriendInfo;
+		List<Player> list=info.Players;
 		
 		if(list==null||list.Count<=0){
 			
 			tips.text="未找到任何与 "+name+" 相关的用户~";
 		}else{
-			CreateFrientItem(list,list.Count);
+			CreateFrientItem(list,info.TotalCount);
 		}
 	}
 	
@@ -291,8 +293,9 @@ public class FriendManager : MonoBehaviour
 	}
 	
 	void Click(GameObject obj){
-		// Tab clicks return to the normal list mode and hide the search box.
+		// Tab clicks return to the normal list mode, with no search term, and hide the search box.
 		funType=7;
+		name=string.Empty;
 		nameInput.gameObject.SetActive(false);
 		
 		ResetNavagation();

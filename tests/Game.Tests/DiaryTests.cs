@@ -61,6 +61,21 @@ public class DiaryTests : GameTest
         Settle();
         Assert.Equal("0", page.attentedNum.text);
         Assert.Empty(d.ZanInfos);
+
+        // Seven likers with faces: the count button opens the whole list, and each face in it loads its picture.
+        State.Images[1] = new byte[] { 1 };
+        for (int i = 0; i < 7; i++)
+        {
+            Register("fan" + i);
+            State.FindByCode("fan" + i).Player.SmallFace = Server.BaseUrl + "images/1.jpg";
+            d.ZanInfos.Add(new GameServer.ZanInfo { PlayerId = State.FindByCode("fan" + i).Player.PlayerId });
+        }
+        page = Shelf(page.GetComponentInParent<Diary>(), 4).diaryItems[1];
+        page.ZanSumClick();
+        Settle();
+        UITexture[] faces = page.transform.GetChild(1).GetChild(1).GetComponentsInChildren<UITexture>();
+        Assert.Equal(7, faces.Length);
+        Assert.All(faces, face => Assert.NotNull(face.mainTexture));
     }
 
     [Fact]
@@ -251,6 +266,16 @@ public class DiaryTests : GameTest
         m.SearchFriends(Typed(m.nameInput, "ANN"));
         Settle();
         Assert.Equal(new[] { "Anna", "joanne" }, Names(m));
+
+        // Thirteen finds make two pages of twelve; the second fills when centred.
+        for (int i = 0; i < 13; i++) Register("p" + i.ToString("00"));
+        m.SearchFriends(Typed(m.nameInput, "p"));
+        Settle();
+        Assert.Equal(2, m.FriendLists.Count);
+        m.grid.transform.localPosition = -m.FriendLists[1].transform.localPosition;
+        m.center.Recenter();
+        Settle();
+        Assert.Equal(new[] { "p12" }, Names(m, 1));
     }
 
     [Fact]
@@ -333,6 +358,17 @@ public class DiaryTests : GameTest
 
     private static string LastPageText(Diary book) => book.diaryItems.Last().transform.parent.GetComponentInChildren<UILabel>().text;
 
+    /// <summary>Swipes across the book (left: the next page, right: back), one second's slide each.</summary>
+    private static void Swipe(Diary book, params int[] moves)
+    {
+        foreach (int dx in moves)
+        {
+            Program.Drag(book.black.gameObject, new Vector2(dx < 0 ? 900 : 400, 360), new Vector2(dx, 0));
+            Engine.RunFor(1.5f);
+            Settle();
+        }
+    }
+
     [Fact]
     public void E1_TheEndOfAListIsTheLastPage()
     {
@@ -346,6 +382,12 @@ public class DiaryTests : GameTest
         book = Shelf(book, 6);
         Assert.Empty(book.diaryInfo);
         Assert.Equal("你还没有关注任何玩家\n赶快去交朋友吧", LastPageText(book));
+
+        // Back from near the end and on again: the end page, still the book's last page, comes to the middle.
+        foreach (string text in new[] { "two", "three", "four", "five", "six" }) Write("demo1", text);
+        book = Shelf(book, 4);
+        Swipe(book, -300, -300, -300, -300, -300, 300, -300, -300, -300);
+        Assert.Equal(-1, book.currentIndex);
     }
 
     [Fact]
@@ -363,7 +405,9 @@ public class DiaryTests : GameTest
     [Fact]
     public void E9_TheDiaryButtonPagesThatPlayersDiaries()
     {
-        foreach (string text in new[] { "a1", "a2", "a3", "a4" }) Write("ann", text);
+        foreach (string text in new[] { "a1", "a2", "a3" }) Write("ann", text);
+        GameServer.DiaryInfo a4 = Write("ann", "a4");
+        a4.ZanInfos.Add(new GameServer.ZanInfo { PlayerId = a4.PlayerId });
         Write("demo1", "mine");
         SignIn();
         UICamera.Click(Card("ann").Find("Grid/3").gameObject);
@@ -371,6 +415,20 @@ public class DiaryTests : GameTest
         Diary book = Find("UI Root/DiaryView").GetComponentInChildren<Diary>();
         Assert.Equal(new[] { "a4", "a3", "a2" }, book.diaryInfo.Select(d => d.Content));
         Assert.Null(Find("Friend_Dialog(Clone)"));
+        // A swipe past the preloaded pages asks for that player's next diary.
+        Swipe(book, -300);
+        Assert.Equal(new[] { "a4", "a3", "a2", "a1" }, book.diaryInfo.Select(d => d.Content));
+
+        // A like there (E2) is the player's own, beside the author's, and so is the unlike.
+        DiaryItem page = book.diaryItems[1];
+        page.ZanDiary();
+        Settle();
+        Assert.Equal("2", page.attentedNum.text);
+        Assert.Equal(new[] { a4.PlayerId, P.PlayerId }, a4.ZanInfos.Select(z => z.PlayerId));
+        page.ZanDiary();
+        Settle();
+        Assert.Equal("1", page.attentedNum.text);
+        Assert.Equal(new[] { a4.PlayerId }, a4.ZanInfos.Select(z => z.PlayerId));
     }
 
     [Fact]
@@ -455,6 +513,16 @@ public class DiaryTests : GameTest
         Assert.Equal(12, Names(m).Length);
 
         // What a drag of the list does: the second page comes to the centre.
+        m.grid.transform.localPosition = -m.FriendLists[1].transform.localPosition;
+        m.center.Recenter();
+        Settle();
+        Assert.Equal(new[] { "p12" }, Names(m, 1));
+
+        // After a search and back to the tab, the new list's second page fills again, with no search term.
+        m.SearchFriends(Typed(m.nameInput, "p1"));
+        Settle();
+        UICamera.Click(m.navagations[0].transform.parent.gameObject);
+        Settle();
         m.grid.transform.localPosition = -m.FriendLists[1].transform.localPosition;
         m.center.Recenter();
         Settle();
