@@ -243,12 +243,13 @@ public class GameSingleInstance : MonoBehaviour
             tempPoint = tempPoint_loopVariable;
             if (tempPoint.State == 0)
             {
-                // Skips cells that sit too close to the far edge for the footprint to fit.
+                // Skips cells that sit too close to the far Y edge, or to row 0, for the footprint
+                // to fit.
                 if (Mathf.Abs(tempPoint.iPoint.Y - WidthOfWallAndFloor(wall)) < Y)
                 {
                     continue;
                 }
-                if (Mathf.Abs(tempPoint.iPoint.X - WidthOfWallAndFloor(wall)) < X)
+                if (tempPoint.iPoint.X + 1 < X)
                 {
                     continue;
                 }
@@ -325,12 +326,12 @@ public class GameSingleInstance : MonoBehaviour
                     {
                         break;
                     }
-                    if (aposY == Y - 1)
+                    aposY++;
+                    if (aposY == Y)
                     {
                         aposX++;
                         aposY = 0;
                     }
-                    aposY++;
                 }
                 if (emptyPosiCount >= X * Y)
                 {
@@ -378,12 +379,12 @@ public class GameSingleInstance : MonoBehaviour
                     {
                         break;
                     }
-                    if (aposY == Y - 1)
+                    aposY++;
+                    if (aposY == Y)
                     {
                         aposX++;
                         aposY = 0;
                     }
-                    aposY++;
                 }
                 if (emptyPosiCount >= X * Y)
                 {
@@ -485,9 +486,9 @@ public class GameSingleInstance : MonoBehaviour
                 // The footprint runs from StartX down to StartX-X+1 and from StartY up to
                 // StartY+Y-1. With width 16, start (5,2) and i=1, j=1, the index is 4*16+3 = 67.
                 int x = (StartX - i) * (WidthOfWallAndFloor(wall)) + (StartY + j);
-                // Any cell outside the list makes the whole call return false. When save is true,
-                // cells before it may already have been changed.
-                if ((x < GetPointList(wall).Count) && (x >= 0))
+                // Any cell outside the list, or past the last column, makes the whole call return
+                // false. When save is true, cells before it may already have been changed.
+                if ((x < GetPointList(wall).Count) && (x >= 0) && (StartY + j < WidthOfWallAndFloor(wall)))
                 {
                     if (GetPointList(wall)[x].State == star)
                     {

@@ -343,6 +343,16 @@ public class HouseTests : GameTest
         Assert.False(GSI.Calculate(0, 15, 2, 2, 0, 1, false));
         GSI.Calculate(5, 6, 2, 2, 0, 0, true, 0);
         Assert.True(GSI.Calculate(5, 6, 2, 2, 0, 1, false));
+        // Past the last column a footprint is refused, not wrapped into the next row.
+        Assert.False(GSI.Calculate(5, 15, 2, 2, 0, 1, false));
+        // On the walls each cell of a 2x2 is tested: a taken cell in its second row moves it on a column.
+        GSI.Calculate(1, 0, 1, 1, 2, 1, true);
+        GSI.Calculate(1, 0, 1, 1, 1, 1, true);
+        Assert.Equal(new IPoint(0, 1), GSI.SelectEmptyBuildingPos(2, 2, 2, 0));
+        Assert.Equal(new IPoint(1, 1), GSI.SelectEmptyBuildingPos(2, 2, 1, 0));
+        // Rows 0-13 taken: a 2x2 still fits in rows 14-15.
+        GSI.Calculate(13, 0, 14, 16, 0, 1, true, 0);
+        Assert.Equal(new IPoint(15, 0), GSI.SelectEmptyBuildingPos(2, 2, 0, 0));
         GSI.Calculate(15, 0, 16, 16, 0, 1, true, 0);
         Assert.Equal(new IPoint(-1, -1), GSI.SelectEmptyBuildingPos(1, 1, 0, 0));
     }
