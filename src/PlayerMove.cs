@@ -700,6 +700,10 @@ public class PlayerMove : MonoBehaviour
                     lastBuild = build;
                     StartRandomMove(piont, targetBuild);
                 }
+                else
+                {
+                    Invoke("StartAI", 2);
+                }
             }
             else
             {

@@ -469,9 +469,13 @@ public class PlayerMove_New : MonoBehaviour
     void SendHelpBack(System.Object obj)
     {
 
-        // Kills every running HOTween tween, including other characters' walks, and not just this
-        // one's.
-        HOTween.Kill();
+        // Ends only this character's own walk, as a finished walk ends (MoveBack), so its AI goes
+        // on; other characters walk on.
+        if (moving)
+        {
+            HOTween.Kill(tweener);
+            MoveBack(null);
+        }
         ClosePiPao();
         AlertHelper.ShowFloatAlert("获得了一点爱心");
         GameSingleInstance.GetInstance().player.animator_FM.Play("daiji3");
@@ -605,10 +609,11 @@ public class PlayerMove_New : MonoBehaviour
     }
     private void StartRandomMove(IPoint endPoint)
     {
-        // Cell (0,0) is treated as "no idle point found", so no move starts and the AI does not
-        // reschedule itself.
+        // Cell (0,0) is treated as "no idle point found", so no move starts; the AI tries again
+        // 2 s later.
         if (endPoint.X == 0 && endPoint.Y == 0)
         {
+            Invoke("StartAI", 2);
             return;
         }
 
@@ -649,9 +654,8 @@ public class PlayerMove_New : MonoBehaviour
         }
         else
         {
-            // An empty path retries at once in the same frame; if no reachable idle point ever
-            // turns up, this recursion does not end.
-            StartAI();
+            // An empty path tries another idle point 2 s later, as after a walk.
+            Invoke("StartAI", 2);
         }
     }
 

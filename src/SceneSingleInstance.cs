@@ -110,7 +110,7 @@ public class SceneSingleInstance
 		}
 		foreach (Point point4 in source)
 		{
-			if (point4.X - point.X < 0.01f && point4.Y - point.Y < 0.01f)
+			if (Mathf.Abs(point4.X - point.X) < 0.01f && Mathf.Abs(point4.Y - point.Y) < 0.01f)
 			{
 				result = point4.iPoint;
 				break;

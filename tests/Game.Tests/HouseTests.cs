@@ -1,6 +1,7 @@
 // The house jobs D1-D15 (shared/JOBS.md), and the rules and error paths they rest on.
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -287,6 +288,25 @@ public class HouseTests : GameTest
         Assert.Equal("neighbour", Find("Friend_Dialog(Clone)").transform.GetChild(1).GetChild(1).GetChild(0).GetComponent<UILabel>().text);
     }
 
+    private class Highest : System.Random
+    {
+        public override int Next(int min, int max) => max - 1;
+    }
+
+    [Fact]
+    public void D13_AFriendWithNoBuildToUseGoesOnActing()
+    {
+        PlacePlant("neighbour", 4, 4);
+        EnterHouse(RandomHouse);
+        // Every Random.Range gives its top value, so the friend's AI picks a build to use: the plant (MC_7) is none.
+        FieldInfo rng = typeof(UnityEngine.Random).GetField("rng", BindingFlags.NonPublic | BindingFlags.Static);
+        object was = rng.GetValue(null);
+        rng.SetValue(null, new Highest());
+        try { Engine.RunFor(30); }
+        finally { rng.SetValue(null, was); }
+        Assert.True(GSI.friend.IsInvoking("StartAI"));
+    }
+
     [Fact]
     public void D14_RoomPhoto()
     {
@@ -327,6 +347,8 @@ public class HouseTests : GameTest
         Assert.Equal(new Vector3(cell.X, cell.Y, cell.floor * SSI.BuildPositionZ), room.getBuildPosition(9, 3, 0));
         Assert.Equal(new Vector3(9, 3, 0), GSI.GetBuildingPositionIndex(new Vector3(cell.X + 0.005f, cell.Y, -5), 0));
         Assert.Equal(Vector3.zero, GSI.GetBuildingPositionIndex(new Vector3(100, 100, 0), 0));
+        Point wall = room.wallPointList_Right[3 * 8 + 5];
+        Assert.Equal(new IPoint(3, 5), SSI.CalculatedV3(new Vector3(wall.X + 0.005f, wall.Y, 0), room.wallPointList_Right));
         Assert.Equal((2, 0), (GSI.GetWallOrBuildingIndex(5001), GSI.GetWallOrBuildingIndex(1001)));
     }
 

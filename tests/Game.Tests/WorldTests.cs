@@ -33,6 +33,20 @@ public class WorldTests : GameTest
     }
 
     [Fact]
+    public void B1_AFigureWithNoRoadTriesAgainLater()
+    {
+        Register("other0");
+        Enter();
+        PlayerMove_New other = Find("Player_" + State.FindByCode("other0").Player.PlayerId).GetComponent<PlayerMove_New>();
+        // Wandering stopped (the menu's Blocked), the figure put off the land, where no road leads, and let go again.
+        other.Stop();
+        other.play_position = new Vector3(100, 0, 0);
+        other.Recovery();
+        Engine.RunFor(10);
+        Assert.True(other.IsInvoking("StartAI"));
+    }
+
+    [Fact]
     public void B2_TappingTheLandWalksTheOwnerThere()
     {
         Enter();
