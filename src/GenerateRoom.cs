@@ -33,7 +33,7 @@ public class GenerateRoom : MonoBehaviour
     {
         if (instance == null)
         {
-            instance = new GenerateRoom();
+            instance = FindObjectOfType(typeof(GenerateRoom)) as GenerateRoom;
         }
         return instance;
     }
@@ -258,14 +258,14 @@ public class GenerateRoom : MonoBehaviour
                         }
                     }
                 }
-                if (!ws)
-                {
-                    InitWall("QD1017", 1);
-                }
-                if (!fs)
-                {
-                    InitFloor("QD2021", 1);
-                }
+            }
+            if (!ws)
+            {
+                InitWall("QD1017", 1);
+            }
+            if (!fs)
+            {
+                InitFloor("QD2021", 1);
             }
         }
         catch (Exception e)

@@ -347,6 +347,7 @@ public class HouseTests : GameTest
         Assert.Equal(new Vector3(cell.X, cell.Y, cell.floor * SSI.BuildPositionZ), room.getBuildPosition(9, 3, 0));
         Assert.Equal(new Vector3(9, 3, 0), GSI.GetBuildingPositionIndex(new Vector3(cell.X + 0.005f, cell.Y, -5), 0));
         Assert.Equal(Vector3.zero, GSI.GetBuildingPositionIndex(new Vector3(100, 100, 0), 0));
+        Assert.Same(room, GenerateRoom.getInstance());
         Point wall = room.wallPointList_Right[3 * 8 + 5];
         Assert.Equal(new IPoint(3, 5), SSI.CalculatedV3(new Vector3(wall.X + 0.005f, wall.Y, 0), room.wallPointList_Right));
         Assert.Equal((2, 0), (GSI.GetWallOrBuildingIndex(5001), GSI.GetWallOrBuildingIndex(1001)));
@@ -386,7 +387,9 @@ public class HouseTests : GameTest
         State.FindByCode("demo1").Builds.ForEach(b => b.BuildFlag = 0);
         EnterHouse();
         Assert.Empty(GSI.game_Transforms);
-        Assert.Equal(0, GSI.generateRoom.wallsRight.childCount);
+        // The default wall and floor stand in for the missing ones.
+        Assert.Equal(8, GSI.generateRoom.wallsRight.childCount);
+        Assert.NotNull(Find("GenerateRoom/floorFile/floor_7_7"));
         Assert.True(GSI.generateRoom.ownerBtns.activeSelf);
         Find("UI Root").GetComponent<Command>().EditModel();
         UICamera.Click(Find("UI Root/BuildingEditor/Bottom_UI/Buttons/electric/2"));
