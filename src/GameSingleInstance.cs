@@ -980,8 +980,8 @@ public class GameSingleInstance : MonoBehaviour
     public  void DeleteObject(GameObject obj)
     {
         PlayerOP op = obj.GetComponentInParent<PlayerOP>();
-        // An attached item removes only itself. A root build also removes every PlayerOP under it
-        // and frees their floor cells.
+        // An attached item removes only itself, freeing its host's cells if it is an obstacle. A
+        // root build also removes every PlayerOP under it and frees their floor cells.
         if (op.build.AttachmentBuildId != 0)
         {
             GetInstance().IntoBuild(op.build, 2);
@@ -990,11 +990,11 @@ public class GameSingleInstance : MonoBehaviour
             {
                 //小建筑
                 op.CalculateLittlePosition(0);
-                op.RemoveOp();
-                op.DeleteAssistBox();
-                NGUITools.Destroy(op.gameObject);
-                Destroy(op.gameObject);
             }
+            op.RemoveOp();
+            op.DeleteAssistBox();
+            NGUITools.Destroy(op.gameObject);
+            Destroy(op.gameObject);
         }
         else
         {

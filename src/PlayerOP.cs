@@ -188,6 +188,7 @@ public class PlayerOP : MonoBehaviour
                         _pointAttachment.State = 0;
                         _pointAttachment.buildID = build.BuildId;
                         _pointAttachment.floor = floor;
+                        _pointAttachment.active = true;
                         _iPoint.X = floor - 1;
                         _iPoint.Y = 0;
                         _pointAttachment.iPoint = _iPoint;
@@ -956,7 +957,7 @@ public class PlayerOP : MonoBehaviour
             {
                 if (build.AttachmentBuildId == 0)
                 {
-                    GameSingleInstance.GetInstance().Calculate(build.StartX, build.StartY, assistBoxNumberX, assistBoxNumberY, build.Wall, 1, true, 0);
+                    GameSingleInstance.GetInstance().Calculate(build.StartX, build.StartY, assistBoxNumberX, assistBoxNumberY, build.Wall, 1, true, build.BuildId);
                 }
                 else
                 {
@@ -1033,7 +1034,7 @@ public class PlayerOP : MonoBehaviour
             circleName = SceneSingleInstance.GetInstance().UIObject + "circle_1";
             scale = raius + 0.4f;
         }
-        else if (raius < 1.1f && raius>0.5f)
+        else if (raius < 1.1f && raius>=0.5f)
         {
             circleName = SceneSingleInstance.GetInstance().UIObject + "circle_1";
             scale = raius + 0.2f;

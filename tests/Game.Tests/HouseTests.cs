@@ -124,6 +124,37 @@ public class HouseTests : GameTest
     }
 
     [Fact]
+    public void D4_ATurnThatDoesNotFitAndASmallItemOnATable()
+    {
+        Register("demo1");
+        GameServer.PlayerData me = State.FindByCode("demo1");
+        GameServer.Build bed = State.AddBuild(me, "JJ1003");
+        (bed.BuildFlag, bed.StartX, bed.StartY) = (1, 1, 13);
+        GameServer.Build table = State.AddBuild(me, "JJ1001");
+        (table.BuildFlag, table.StartX, table.StartY, table.EnableCoverEd) = (1, 6, 6, 1);
+        GameServer.Build plant = me.Builds.First(b => b.BuildType == 3002);
+        (plant.BuildFlag, plant.AttachmentBuildId, plant.IsObstacles) = (1, table.BuildId, 0);
+        EnterHouse();
+        Find("UI Root").GetComponent<Command>().EditModel();
+
+        // The 2x3 bed in rows 0-1 has no room turned (3x2): it keeps its cells, under its own id.
+        UICamera.Click(Op(bed.BuildId).transform.Find("sprites").gameObject);
+        Settle();
+        UICamera.Click(Find("Circle/circle_turn"));
+        Assert.All(new[] { Cell(1, 13), Cell(0, 15) }, c => Assert.Equal((1, bed.BuildId), (c.State, c.CoverBuildID)));
+
+        // A tap collider of the default radius (0.5) gets the small ring; closing stores the plant and takes it away.
+        GameObject plantSprite = Op(plant.BuildId).transform.Find("sprites").gameObject;
+        plantSprite.GetComponent<CircleCollider2D>().radius = 0.5f;
+        UICamera.Click(plantSprite);
+        Settle();
+        UICamera.Click(Find("Circle/circle_close"));
+        Settle();
+        Assert.Null(Op(plant.BuildId));
+        Assert.True(plantSprite == null);
+    }
+
+    [Fact]
     public void D5_SaveLayoutKeepsItOnTheServer()
     {
         EnterHouse();
