@@ -167,7 +167,7 @@ public class MainView : MonoBehaviour {
         if (PlayerMoveNews != null) {
             foreach (PlayerMove_New playerMove in PlayerMoveNews) {
                 playerMove.Stop();
-                Destroy(playerMove.transform);
+                Destroy(playerMove.gameObject);
             }
         }
 

@@ -60,6 +60,9 @@ public class TouchCamera : MonoBehaviour {
 				// On release the resting size is clamped to 3..10. Once no finger is down, the
 				// camera eases back into that range.
 				orthoEnd = Mathf.Clamp (camera.orthographicSize, 3.0f, 10.0f);
+				// The finger left down pans from here on, as if it had just landed.
+				CameraOri = camera.transform.position;
+				this.pos = Camera.main.ScreenToWorldPoint (Input.GetTouch (Input.GetTouch (0).phase == TouchPhase.Ended ? 1 : 0).position);
 			}
 		} else if (Input.touchCount == 1) {
 			if (Input.GetTouch (0).phase == TouchPhase.Began) {

@@ -78,10 +78,14 @@ public class WorldDrag : MonoBehaviour {
         if (Mathf.Abs(_Camera.position.x - Ori.x) > 0.01f 
             || Mathf.Abs(_Camera.position.y - Ori.y) > 0.01f )
         {
-            // After easing, y and z are reset to their start values, so only x ends up moving.
+            // After easing, z is reset to its start value, and so is y unless Vertical is set, so
+            // only the dragged axes end up moving.
             _Camera.position = Vector3.Slerp(_Camera.position, Ori, Time.deltaTime * 10);
             staticPos = _Camera.position;
-            staticPos.y = cY;
+            if (!Vertical)
+            {
+                staticPos.y = cY;
+            }
             staticPos.z = cZ;
             _Camera.position = staticPos;
         }

@@ -319,6 +319,30 @@ public class HouseTests : GameTest
         Assert.Equal("neighbour", Find("Friend_Dialog(Clone)").transform.GetChild(1).GetChild(1).GetChild(0).GetComponent<UILabel>().text);
     }
 
+    /// <summary>The fingers down for one frame: their screen points and phases.</summary>
+    private static void Fingers(params (float x, TouchPhase phase)[] fingers)
+    {
+        Input.touches = fingers.Select(f => new Touch { position = new Vector2(f.x, 360), phase = f.phase }).ToArray();
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void D13_APinchThenOneFingerPansFromWhereThatFingerIs()
+    {
+        EnterHouse();
+        Camera cam = Find("Main Camera").GetComponent<Camera>();
+        float x = cam.transform.position.x;
+        Fingers((540, TouchPhase.Began), (740, TouchPhase.Began));
+        Fingers((500, TouchPhase.Moved), (780, TouchPhase.Moved));
+        Fingers((500, TouchPhase.Stationary), (780, TouchPhase.Ended));
+        Fingers((400, TouchPhase.Moved));
+        // The world under the finger stays under it: the camera goes 100 pixels' worth the other way.
+        float pixel = cam.ScreenToWorldPoint(new Vector3(1, 0, 0)).x - cam.ScreenToWorldPoint(Vector3.zero).x;
+        Fingers();
+        Engine.RunFor(2);
+        Assert.Equal(x + 100 * pixel, cam.transform.position.x, 1);
+    }
+
     private class Highest : System.Random
     {
         public override int Next(int min, int max) => max - 1;
