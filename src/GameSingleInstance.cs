@@ -243,12 +243,13 @@ public class GameSingleInstance : MonoBehaviour
             tempPoint = tempPoint_loopVariable;
             if (tempPoint.State == 0)
             {
-                // Skips cells that sit too close to the far edge for the footprint to fit.
+                // Skips cells that sit too close to the far Y edge, or to row 0, for the footprint
+                // to fit.
                 if (Mathf.Abs(tempPoint.iPoint.Y - WidthOfWallAndFloor(wall)) < Y)
                 {
                     continue;
                 }
-                if (Mathf.Abs(tempPoint.iPoint.X - WidthOfWallAndFloor(wall)) < X)
+                if (tempPoint.iPoint.X + 1 < X)
                 {
                     continue;
                 }
@@ -325,12 +326,12 @@ public class GameSingleInstance : MonoBehaviour
                     {
                         break;
                     }
-                    if (aposY == Y - 1)
+                    aposY++;
+                    if (aposY == Y)
                     {
                         aposX++;
                         aposY = 0;
                     }
-                    aposY++;
                 }
                 if (emptyPosiCount >= X * Y)
                 {
@@ -378,12 +379,12 @@ public class GameSingleInstance : MonoBehaviour
                     {
                         break;
                     }
-                    if (aposY == Y - 1)
+                    aposY++;
+                    if (aposY == Y)
                     {
                         aposX++;
                         aposY = 0;
                     }
-                    aposY++;
                 }
                 if (emptyPosiCount >= X * Y)
                 {
@@ -485,9 +486,9 @@ public class GameSingleInstance : MonoBehaviour
                 // The footprint runs from StartX down to StartX-X+1 and from StartY up to
                 // StartY+Y-1. With width 16, start (5,2) and i=1, j=1, the index is 4*16+3 = 67.
                 int x = (StartX - i) * (WidthOfWallAndFloor(wall)) + (StartY + j);
-                // Any cell outside the list makes the whole call return false. When save is true,
-                // cells before it may already have been changed.
-                if ((x < GetPointList(wall).Count) && (x >= 0))
+                // Any cell outside the list, or past the last column, makes the whole call return
+                // false. When save is true, cells before it may already have been changed.
+                if ((x < GetPointList(wall).Count) && (x >= 0) && (StartY + j < WidthOfWallAndFloor(wall)))
                 {
                     if (GetPointList(wall)[x].State == star)
                     {
@@ -979,8 +980,8 @@ public class GameSingleInstance : MonoBehaviour
     public  void DeleteObject(GameObject obj)
     {
         PlayerOP op = obj.GetComponentInParent<PlayerOP>();
-        // An attached item removes only itself. A root build also removes every PlayerOP under it
-        // and frees their floor cells.
+        // An attached item removes only itself, freeing its host's cells if it is an obstacle. A
+        // root build also removes every PlayerOP under it and frees their floor cells.
         if (op.build.AttachmentBuildId != 0)
         {
             GetInstance().IntoBuild(op.build, 2);
@@ -989,11 +990,11 @@ public class GameSingleInstance : MonoBehaviour
             {
                 //小建筑
                 op.CalculateLittlePosition(0);
-                op.RemoveOp();
-                op.DeleteAssistBox();
-                NGUITools.Destroy(op.gameObject);
-                Destroy(op.gameObject);
             }
+            op.RemoveOp();
+            op.DeleteAssistBox();
+            NGUITools.Destroy(op.gameObject);
+            Destroy(op.gameObject);
         }
         else
         {

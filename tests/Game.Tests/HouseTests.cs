@@ -1,6 +1,7 @@
 // The house jobs D1-D15 (shared/JOBS.md), and the rules and error paths they rest on.
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -120,6 +121,37 @@ public class HouseTests : GameTest
         Assert.Equal(0, plant.BuildFlag);
         Assert.Equal(3, GSI.buildInfos.Single().Type);
         Assert.Empty(GSI.game_Transforms);
+    }
+
+    [Fact]
+    public void D4_ATurnThatDoesNotFitAndASmallItemOnATable()
+    {
+        Register("demo1");
+        GameServer.PlayerData me = State.FindByCode("demo1");
+        GameServer.Build bed = State.AddBuild(me, "JJ1003");
+        (bed.BuildFlag, bed.StartX, bed.StartY) = (1, 1, 13);
+        GameServer.Build table = State.AddBuild(me, "JJ1001");
+        (table.BuildFlag, table.StartX, table.StartY, table.EnableCoverEd) = (1, 6, 6, 1);
+        GameServer.Build plant = me.Builds.First(b => b.BuildType == 3002);
+        (plant.BuildFlag, plant.AttachmentBuildId, plant.IsObstacles) = (1, table.BuildId, 0);
+        EnterHouse();
+        Find("UI Root").GetComponent<Command>().EditModel();
+
+        // The 2x3 bed in rows 0-1 has no room turned (3x2): it keeps its cells, under its own id.
+        UICamera.Click(Op(bed.BuildId).transform.Find("sprites").gameObject);
+        Settle();
+        UICamera.Click(Find("Circle/circle_turn"));
+        Assert.All(new[] { Cell(1, 13), Cell(0, 15) }, c => Assert.Equal((1, bed.BuildId), (c.State, c.CoverBuildID)));
+
+        // A tap collider of the default radius (0.5) gets the small ring; closing stores the plant and takes it away.
+        GameObject plantSprite = Op(plant.BuildId).transform.Find("sprites").gameObject;
+        plantSprite.GetComponent<CircleCollider2D>().radius = 0.5f;
+        UICamera.Click(plantSprite);
+        Settle();
+        UICamera.Click(Find("Circle/circle_close"));
+        Settle();
+        Assert.Null(Op(plant.BuildId));
+        Assert.True(plantSprite == null);
     }
 
     [Fact]
@@ -288,6 +320,49 @@ public class HouseTests : GameTest
         Assert.Equal("neighbour", Find("Friend_Dialog(Clone)").transform.GetChild(1).GetChild(1).GetChild(0).GetComponent<UILabel>().text);
     }
 
+    /// <summary>The fingers down for one frame: their screen points and phases.</summary>
+    private static void Fingers(params (float x, TouchPhase phase)[] fingers)
+    {
+        Input.touches = fingers.Select(f => new Touch { position = new Vector2(f.x, 360), phase = f.phase }).ToArray();
+        Engine.Frame();
+    }
+
+    [Fact]
+    public void D13_APinchThenOneFingerPansFromWhereThatFingerIs()
+    {
+        EnterHouse();
+        Camera cam = Find("Main Camera").GetComponent<Camera>();
+        float x = cam.transform.position.x;
+        Fingers((540, TouchPhase.Began), (740, TouchPhase.Began));
+        Fingers((500, TouchPhase.Moved), (780, TouchPhase.Moved));
+        Fingers((500, TouchPhase.Stationary), (780, TouchPhase.Ended));
+        Fingers((400, TouchPhase.Moved));
+        // The world under the finger stays under it: the camera goes 100 pixels' worth the other way.
+        float pixel = cam.ScreenToWorldPoint(new Vector3(1, 0, 0)).x - cam.ScreenToWorldPoint(Vector3.zero).x;
+        Fingers();
+        Engine.RunFor(2);
+        Assert.Equal(x + 100 * pixel, cam.transform.position.x, 1);
+    }
+
+    private class Highest : System.Random
+    {
+        public override int Next(int min, int max) => max - 1;
+    }
+
+    [Fact]
+    public void D13_AFriendWithNoBuildToUseGoesOnActing()
+    {
+        PlacePlant("neighbour", 4, 4);
+        EnterHouse(RandomHouse);
+        // Every Random.Range gives its top value, so the friend's AI picks a build to use: the plant (MC_7) is none.
+        FieldInfo rng = typeof(UnityEngine.Random).GetField("rng", BindingFlags.NonPublic | BindingFlags.Static);
+        object was = rng.GetValue(null);
+        rng.SetValue(null, new Highest());
+        try { Engine.RunFor(30); }
+        finally { rng.SetValue(null, was); }
+        Assert.True(GSI.friend.IsInvoking("StartAI"));
+    }
+
     [Fact]
     public void D14_RoomPhoto()
     {
@@ -339,6 +414,9 @@ public class HouseTests : GameTest
         Assert.Equal(new Vector3(cell.X, cell.Y, cell.floor * SSI.BuildPositionZ), room.getBuildPosition(9, 3, 0));
         Assert.Equal(new Vector3(9, 3, 0), GSI.GetBuildingPositionIndex(new Vector3(cell.X + 0.005f, cell.Y, -5), 0));
         Assert.Equal(Vector3.zero, GSI.GetBuildingPositionIndex(new Vector3(100, 100, 0), 0));
+        Assert.Same(room, GenerateRoom.getInstance());
+        Point wall = room.wallPointList_Right[3 * 8 + 5];
+        Assert.Equal(new IPoint(3, 5), SSI.CalculatedV3(new Vector3(wall.X + 0.005f, wall.Y, 0), room.wallPointList_Right));
         Assert.Equal((2, 0), (GSI.GetWallOrBuildingIndex(5001), GSI.GetWallOrBuildingIndex(1001)));
     }
 
@@ -355,6 +433,16 @@ public class HouseTests : GameTest
         Assert.False(GSI.Calculate(0, 15, 2, 2, 0, 1, false));
         GSI.Calculate(5, 6, 2, 2, 0, 0, true, 0);
         Assert.True(GSI.Calculate(5, 6, 2, 2, 0, 1, false));
+        // Past the last column a footprint is refused, not wrapped into the next row.
+        Assert.False(GSI.Calculate(5, 15, 2, 2, 0, 1, false));
+        // On the walls each cell of a 2x2 is tested: a taken cell in its second row moves it on a column.
+        GSI.Calculate(1, 0, 1, 1, 2, 1, true);
+        GSI.Calculate(1, 0, 1, 1, 1, 1, true);
+        Assert.Equal(new IPoint(0, 1), GSI.SelectEmptyBuildingPos(2, 2, 2, 0));
+        Assert.Equal(new IPoint(1, 1), GSI.SelectEmptyBuildingPos(2, 2, 1, 0));
+        // Rows 0-13 taken: a 2x2 still fits in rows 14-15.
+        GSI.Calculate(13, 0, 14, 16, 0, 1, true, 0);
+        Assert.Equal(new IPoint(15, 0), GSI.SelectEmptyBuildingPos(2, 2, 0, 0));
         GSI.Calculate(15, 0, 16, 16, 0, 1, true, 0);
         Assert.Equal(new IPoint(-1, -1), GSI.SelectEmptyBuildingPos(1, 1, 0, 0));
     }
@@ -366,7 +454,9 @@ public class HouseTests : GameTest
         State.FindByCode("demo1").Builds.ForEach(b => b.BuildFlag = 0);
         EnterHouse();
         Assert.Empty(GSI.game_Transforms);
-        Assert.Equal(0, GSI.generateRoom.wallsRight.childCount);
+        // The default wall and floor stand in for the missing ones.
+        Assert.Equal(8, GSI.generateRoom.wallsRight.childCount);
+        Assert.NotNull(Find("GenerateRoom/floorFile/floor_7_7"));
         Assert.True(GSI.generateRoom.ownerBtns.activeSelf);
         Find("UI Root").GetComponent<Command>().EditModel();
         UICamera.Click(Find("UI Root/BuildingEditor/Bottom_UI/Buttons/electric/2"));
