@@ -99,13 +99,13 @@ public class ChooseSiteView : MonoBehaviour
                 UIEventListener.Get(go.gameObject).onClick = ChooseSite;
             }
             siteGameobjects.Add(go);
-            // The first site is preselected when none is saved. If it is locked, ChooseSite would
-            // read a missing Param.
-            if (string.IsNullOrEmpty(ownerInfo.SiteCode) && i == 0)
+            // The first site is preselected when none is saved, else the saved one; a locked site
+            // has no Param and is not preselected.
+            if (canUse && string.IsNullOrEmpty(ownerInfo.SiteCode) && i == 0)
             {
                 ChooseSite(go);
             }
-            else if (ownerInfo.SiteCode == sites[i].SiteCode)
+            else if (canUse && ownerInfo.SiteCode == sites[i].SiteCode)
             {
                 ChooseSite(go);
             }
@@ -114,8 +114,11 @@ public class ChooseSiteView : MonoBehaviour
 
     private void Submit(GameObject obj)
     {
-        // Submit relies on a site having already been chosen; lastChooseSite is null until
-        // ChooseSite has run.
+        // lastChooseSite is null until ChooseSite has run: with no site chosen Submit does nothing.
+        if (lastChooseSite == null)
+        {
+            return;
+        }
         Param param = lastChooseSite.GetComponent<Param>();
         string siteCode = (param.data as string);
         ownerInfo.SiteCode = siteCode;

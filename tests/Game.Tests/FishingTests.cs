@@ -258,6 +258,20 @@ public class FishingTests : GameTest
     }
 
     [Fact]
+    public void H4_ALockedFirstSiteIsNotPreselected()
+    {
+        Join();
+        // The first site needs fishing skill 1: locked for the new player, whose site is the first (ChooseBaitView.Init).
+        RuleData.GetInstance().GetFishSites()[0].ActiveValue = 1;
+        UICamera.Click(Find("FishingWorld/sites/site_2"));
+        Assert.True(RunUntil(() => Find("FishPanel") != null));
+        Settle();
+        UICamera.Click(Find("UI Root/FishPanel/Down/change_Button"));
+        Settle();
+        Assert.Equal(3, Find("UI Root/FishingLevel/Container/Scroll View/Grid/Container").transform.childCount);
+    }
+
+    [Fact]
     public void H5_CastAndReelInAPerfectCatch()
     {
         Join();
