@@ -225,6 +225,10 @@ public class FishingView : MonoBehaviour {
 					if(s.name =="site_"+fish.SiteNum){
 						IPoint p = this.WorldPathFinding.GetPoint(s.transform.position);
 						pos = this.WorldPathFinding.GetPointPos(p);
+						// Seated from the server's data: the platform's cell is where OutSiteBack steps off.
+						if (fish == ownerInfo) {
+							ownerEnd = p;
+						}
 					}
 				}
 			}
@@ -470,6 +474,10 @@ public class FishingView : MonoBehaviour {
 		OwnerPlayer.ShowMc ("daiji1");
 		// 停止钓鱼的计时
 		CancelInvoke ("ShangGouTime");
+		// The bite count and the reel bar of the cast left behind end here, as ShiBai ends them.
+		curTime = 0;
+		StopCoroutine ("ArrowStartMove");
+		ClosePerfect ();
 	}
 	/// <summary>
 	/// Maps the click.

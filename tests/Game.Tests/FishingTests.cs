@@ -63,16 +63,22 @@ public class FishingTests : GameTest
         Settle();
     }
 
-    /// <summary>Casts, answers the bite when its warning shows, and reels in with the arrow in the perfect zone or
-    /// in the good one before it (the zone is centred where the bar's left part ends).</summary>
-    private static void Cast(bool perfect)
+    /// <summary>Casts and answers the bite when its warning shows: the reel bar runs.</summary>
+    private static Transform Bite()
     {
         UICamera.Click(Find("FishingWorld/OperBtns/Start"));
         Settle();
         GameObject cue = Find("FishingWorld/OperBtns/Cue");
         Assert.True(RunUntil(() => cue.transform.Find("Warning").gameObject.activeSelf, 15));
         UICamera.Click(cue);
-        Transform bar = Find("FishingWorld/ProgressBar").transform;
+        return Find("FishingWorld/ProgressBar").transform;
+    }
+
+    /// <summary>Casts, answers the bite, and reels in with the arrow in the perfect zone or in the good one before it
+    /// (the zone is centred where the bar's left part ends).</summary>
+    private static void Cast(bool perfect)
+    {
+        Transform bar = Bite();
         int centre = (int)bar.Find("Left").localPosition.x + bar.Find("Left").GetComponent<UISprite>().width / 2;
         Assert.True(RunUntil(() =>
         {
@@ -80,6 +86,14 @@ public class FishingTests : GameTest
             return perfect ? Math.Abs(x - centre) <= 20 : x >= centre - 73 && x < centre - 20;
         }));
         UICamera.Click(Find("FishingWorld/OperBtns/shougan"));
+        Settle();
+    }
+
+    /// <summary>Back, and OK to the question: off the platform.</summary>
+    private static void Leave()
+    {
+        UICamera.Click(Find("FishingWorld/Back"));
+        UICamera.Click(Find("UI Root/AlertView/AlertConfirm/okBtn"));
         Settle();
     }
 
@@ -365,6 +379,31 @@ public class FishingTests : GameTest
         Assert.Equal((6, "YE001"), (Fisher("demo1").SiteNum, Fisher("demo1").BaitCode));
         // On the cell of site_6 (column 18).
         Assert.Equal(0, Find("Player_" + P.PlayerId).transform.position.x, 3);
+    }
+
+    [Fact]
+    public void H6_LeavingMidCastEndsItAndTheNextCastBites()
+    {
+        Join();
+        Sit(3);
+        // Left while the reel bar runs: the bar goes, its arrow stops.
+        Transform bar = Bite();
+        Leave();
+        Vector3 arrow = bar.Find("arrow").localPosition;
+        Engine.RunFor(1);
+        Assert.Equal((false, arrow), (bar.gameObject.activeSelf, bar.Find("arrow").localPosition));
+
+        // Left 14 s into the wait for a bite: back on the platform, the next cast counts from 0 and bites.
+        UICamera.Click(Find("FishingWorld/sites/site_3"));
+        Assert.True(RunUntil(() => Owner.SiteNum == 3));
+        UICamera.Click(Find("FishingWorld/OperBtns/Start"));
+        Settle();
+        Engine.RunFor(13.5f);
+        Leave();
+        UICamera.Click(Find("FishingWorld/sites/site_3"));
+        Assert.True(RunUntil(() => Owner.SiteNum == 3));
+        Cast(perfect: true);
+        Assert.NotNull(Find("UI Root/FishReport"));
     }
 
     [Fact]
