@@ -787,8 +787,9 @@ public class TravelManager : MonoBehaviour
             tempTime += Time.deltaTime;
             tValue -= Time.deltaTime;
             // missionTime is updated every frame, not once a second, so the speed-up price stays
-            // current.
+            // current; TaskRemain with it, so a panel rebuilt locally goes on from the time left.
             missionTime = (int)tValue;
+            mapDetailInfo.TaskRemain = missionTime;
             if (tempTime >= 1f)
             {
                 label.text = GetTime((int)tValue);

@@ -102,6 +102,9 @@ public class TravelTests : GameTest
         Register("demo1");
         Me.Maps["MAP001"] = new GameServer.MapState { Prestige = 99 };
         OpenMap();
+        // The map's mission runs meanwhile, 100 of its 600 s gone.
+        Click(Panel + "/Right/Sliders");
+        Engine.RunFor(100);
         int gold = P.PlayerGold, diamonds = P.PlayerMoney;
         int price = HandInFirstOrder();
         Assert.Equal(diamonds - price, P.PlayerMoney);
@@ -113,6 +116,8 @@ public class TravelTests : GameTest
         Assert.Equal(gold + reward, P.PlayerGold);
         Assert.Equal(2, Find(Panel + "/TopContainer/Stars").transform.childCount);
         Assert.Equal((P.PlayerGold, P.PlayerMoney), (Me.Player.PlayerGold, Me.Player.PlayerMoney));
+        // The panel rebuilt by the reward goes on with the mission's time left.
+        Assert.StartsWith("8 分钟", Text(Panel + "/Right/Sliders/CountDown/Label"));
     }
 
     [Fact]
