@@ -450,6 +450,8 @@ public class TravelManager : MonoBehaviour
                 TravelService.CtosAction(11, mapDetailInfo.MapCode, string.Empty, 0, 0, 2, string.Empty, (dressResponse) =>
                 {
                     Destroy(shopPanel);
+                    // A new outfit panel shows no cell selected, so no code stays selected either.
+                    sellCodes.Clear();
 
                     GameObject dressPanel = NGUITools.AddChild(widget.root.gameObject, Resources.Load<GameObject>(SceneSingleInstance.GetInstance().UIObject + "Travel/DressPanel"));
                     dressPanel.transform.Find("Build").GetComponent<UIButton>().onClick.Add(new EventDelegate(() =>

@@ -173,6 +173,15 @@ public class TravelTests : GameTest
         Assert.Contains(Me.Dresses, d => d.DressCode == cell.name);
         Assert.Equal(P.PlayerGold, Me.Player.PlayerGold);
         Assert.True(P.PlayerGold < gold - price);
+
+        // Back to the outfits through the buildings: only the dress chosen now is bought.
+        int left = P.PlayerGold;
+        Click("UI Root/DressPanel(Clone)/Build");
+        Click("UI Root/Furniture(Clone)/Dress");
+        GameObject other = Find("UI Root/DressPanel(Clone)/Items/Scroll View/Grid").transform.GetChild(0).GetChild(1).gameObject;
+        Click(other);
+        Click("UI Root/DressPanel(Clone)/Items/Button");
+        Assert.Equal(left - int.Parse(other.transform.Find("img1/icon/Label").GetComponent<UILabel>().text), Me.Player.PlayerGold);
     }
 
     [Fact]
