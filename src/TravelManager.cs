@@ -561,6 +561,7 @@ public class TravelManager : MonoBehaviour
                 shopItemObj.name = shopInfos[i].ItemCode;
                 shopItemObj.transform.Find("statusImg").gameObject.SetActive(false);
                 var icon = shopItemObj.transform.Find("Sprite/img").GetComponent<UI2DSprite>();
+                icon.sprite2D = BuildResource.getInstance().GetBuildingSprite(shopInfos[i].ItemCode);
                 SceneSingleInstance.GetInstance().SetTexturePerfect(icon, 200, 200);
 
                 if (shopInfos[i].BuyType == 1)

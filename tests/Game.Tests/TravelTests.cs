@@ -160,6 +160,7 @@ public class TravelTests : GameTest
         int gold = P.PlayerGold;
         Click(Panel + "/Shop");
         int price = int.Parse(Text("UI Root/Furniture(Clone)/JJ1002/Sprite/priceLab"));
+        Assert.Equal("JJ1002", Find("UI Root/Furniture(Clone)/JJ1002/Sprite/img").GetComponent<UI2DSprite>().sprite2D.name);
         Click("UI Root/Furniture(Clone)/JJ1002");
         Click("UI Root/Furniture(Clone)/Display/Button");
         Assert.Equal("购买成功！", FloatAlert);
