@@ -82,8 +82,8 @@ public class FarmRoom : GenerateRoom
 			UIRoot.Find("Main_Button").gameObject.SetActive(false);
 			UIRoot.Find("SubView").gameObject.SetActive(true);
 			Player player = SceneSingleInstance.GetInstance().friendPlayerInfo;
-			print("visitor:"+player.NickName);
 			if(player != null){
+				print("visitor:"+player.NickName);
 				UITexture texture = UIRoot.Find("SubView/Player/Texture").GetComponent<UITexture>();
 				SceneSingleInstance.GetInstance().FaceRoundedSquare(player,texture,false,148,140,false);
 				Transform obj = UIRoot.Find("SubView/Player");
