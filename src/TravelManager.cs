@@ -450,6 +450,8 @@ public class TravelManager : MonoBehaviour
                 TravelService.CtosAction(11, mapDetailInfo.MapCode, string.Empty, 0, 0, 2, string.Empty, (dressResponse) =>
                 {
                     Destroy(shopPanel);
+                    // A new outfit panel shows no cell selected, so no code stays selected either.
+                    sellCodes.Clear();
 
                     GameObject dressPanel = NGUITools.AddChild(widget.root.gameObject, Resources.Load<GameObject>(SceneSingleInstance.GetInstance().UIObject + "Travel/DressPanel"));
                     dressPanel.transform.Find("Build").GetComponent<UIButton>().onClick.Add(new EventDelegate(() =>
@@ -559,6 +561,7 @@ public class TravelManager : MonoBehaviour
                 shopItemObj.name = shopInfos[i].ItemCode;
                 shopItemObj.transform.Find("statusImg").gameObject.SetActive(false);
                 var icon = shopItemObj.transform.Find("Sprite/img").GetComponent<UI2DSprite>();
+                icon.sprite2D = BuildResource.getInstance().GetBuildingSprite(shopInfos[i].ItemCode);
                 SceneSingleInstance.GetInstance().SetTexturePerfect(icon, 200, 200);
 
                 if (shopInfos[i].BuyType == 1)
@@ -787,8 +790,9 @@ public class TravelManager : MonoBehaviour
             tempTime += Time.deltaTime;
             tValue -= Time.deltaTime;
             // missionTime is updated every frame, not once a second, so the speed-up price stays
-            // current.
+            // current; TaskRemain with it, so a panel rebuilt locally goes on from the time left.
             missionTime = (int)tValue;
+            mapDetailInfo.TaskRemain = missionTime;
             if (tempTime >= 1f)
             {
                 label.text = GetTime((int)tValue);

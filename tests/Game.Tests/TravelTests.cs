@@ -102,6 +102,9 @@ public class TravelTests : GameTest
         Register("demo1");
         Me.Maps["MAP001"] = new GameServer.MapState { Prestige = 99 };
         OpenMap();
+        // The map's mission runs meanwhile, 100 of its 600 s gone.
+        Click(Panel + "/Right/Sliders");
+        Engine.RunFor(100);
         int gold = P.PlayerGold, diamonds = P.PlayerMoney;
         int price = HandInFirstOrder();
         Assert.Equal(diamonds - price, P.PlayerMoney);
@@ -113,6 +116,8 @@ public class TravelTests : GameTest
         Assert.Equal(gold + reward, P.PlayerGold);
         Assert.Equal(2, Find(Panel + "/TopContainer/Stars").transform.childCount);
         Assert.Equal((P.PlayerGold, P.PlayerMoney), (Me.Player.PlayerGold, Me.Player.PlayerMoney));
+        // The panel rebuilt by the reward goes on with the mission's time left.
+        Assert.StartsWith("8 分钟", Text(Panel + "/Right/Sliders/CountDown/Label"));
     }
 
     [Fact]
@@ -155,6 +160,7 @@ public class TravelTests : GameTest
         int gold = P.PlayerGold;
         Click(Panel + "/Shop");
         int price = int.Parse(Text("UI Root/Furniture(Clone)/JJ1002/Sprite/priceLab"));
+        Assert.Equal("JJ1002", Find("UI Root/Furniture(Clone)/JJ1002/Sprite/img").GetComponent<UI2DSprite>().sprite2D.name);
         Click("UI Root/Furniture(Clone)/JJ1002");
         Click("UI Root/Furniture(Clone)/Display/Button");
         Assert.Equal("购买成功！", FloatAlert);
@@ -168,6 +174,15 @@ public class TravelTests : GameTest
         Assert.Contains(Me.Dresses, d => d.DressCode == cell.name);
         Assert.Equal(P.PlayerGold, Me.Player.PlayerGold);
         Assert.True(P.PlayerGold < gold - price);
+
+        // Back to the outfits through the buildings: only the dress chosen now is bought.
+        int left = P.PlayerGold;
+        Click("UI Root/DressPanel(Clone)/Build");
+        Click("UI Root/Furniture(Clone)/Dress");
+        GameObject other = Find("UI Root/DressPanel(Clone)/Items/Scroll View/Grid").transform.GetChild(0).GetChild(1).gameObject;
+        Click(other);
+        Click("UI Root/DressPanel(Clone)/Items/Button");
+        Assert.Equal(left - int.Parse(other.transform.Find("img1/icon/Label").GetComponent<UILabel>().text), Me.Player.PlayerGold);
     }
 
     [Fact]
