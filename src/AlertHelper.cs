@@ -15,8 +15,8 @@ public class AlertHelper : MonoBehaviour
     /// Only one confirm and one cancel callback are kept; opening a second confirm dialog replaces
     /// the first one's handlers.
     /// </summary>
-    private static ProcessDelegate p;
-    private static ProcessDelegate p2;
+    private static ProcessDelegate confirmCallback;
+    private static ProcessDelegate cancelCallback;
     /// <summary>
     /// Keeps ShowLoading and CloseLoading balanced, so repeated calls create at most one indicator
     /// and closing twice does nothing.
@@ -58,9 +58,10 @@ public class AlertHelper : MonoBehaviour
         {
             // 为确定按钮添加委托
             Transform btnTrans = alert.transform.FindChild("AlertConfirm").FindChild("okBtn");
-            // The confirm button closes the dialog before p runs, so p can itself open a new alert.
+            // The confirm button closes the dialog before confirmCallback runs, so it can itself
+            // open a new alert.
             UIEventListener.Get(btnTrans.gameObject).onClick = Confirm;
-            p = process;
+            confirmCallback = process;
         }
 
         if (cancelFunc != null)
@@ -68,7 +69,7 @@ public class AlertHelper : MonoBehaviour
             // 为取消按钮添加委托
             Transform btnTrans = alert.transform.FindChild("AlertConfirm").FindChild("cancelBtn");
             UIEventListener.Get(btnTrans.gameObject).onClick = Cancel;
-            p2 = cancelFunc;
+            cancelCallback = cancelFunc;
         }
 
     }
@@ -93,9 +94,9 @@ public class AlertHelper : MonoBehaviour
     private static void Confirm(GameObject obj)
     {
         CloseAlert();
-        if (p != null)
+        if (confirmCallback != null)
         {
-            p();
+            confirmCallback();
         }
 
     }
@@ -107,9 +108,9 @@ public class AlertHelper : MonoBehaviour
     private static void Cancel(GameObject obj)
     {
         CloseAlert();
-        if (p2 != null)
+        if (cancelCallback != null)
         {
-            p2();
+            cancelCallback();
         }
     }
 
