@@ -34,8 +34,8 @@ public class HttpHelper : MonoBehaviour
     public static HttpHelper Instance;
     public static int PlayerId; // 全局玩家ID
     public static string GameCode = string.Empty;
-    private ProcessDelegate p1;
-    private ProcessDelegate2 p2;
+    private ProcessDelegate lastProcess;
+    private ProcessDelegate2 lastCallBack;
 
     /// <summary>
     /// 创建HttpHelper单例
@@ -101,8 +101,8 @@ public class HttpHelper : MonoBehaviour
     /// <param name="process"></param>
     public void Send(ProcessDelegate process, ProcessDelegate2 callBack = null)
     {
-        p1 = process;
-        p2 = callBack;
+        lastProcess = process;
+        lastCallBack = callBack;
         // The delegates are stored so SendAlign can repeat the last request with the same
         // handlers.
         StartCoroutine(Say(process, callBack));
@@ -116,7 +116,7 @@ public class HttpHelper : MonoBehaviour
         AlertHelper.CloseAlert();
         // The retry reuses _actionName and _parameters as they are now; calling CreateHttp in
         // between changes what gets resent.
-        StartCoroutine(Say(p1,p2));
+        StartCoroutine(Say(lastProcess,lastCallBack));
     }
     
     private IEnumerator Say(ProcessDelegate process, ProcessDelegate2 callBack)
@@ -130,12 +130,12 @@ public class HttpHelper : MonoBehaviour
         // Kept for the reply: a later CreateHttp replaces the fields while this request is out.
         string actionName = _actionName;
         List<object> parameters = _parameters;
-        List<object> p = new List<object>();
-        List<object> h = new List<object>();
+        List<object> paramList = new List<object>();
+        List<object> headerList = new List<object>();
         string enStr = _actionName;
         // The action name goes first in the parameter list, followed by each parameter Base64
         // encoded in the order it was added.
-        p.Add(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(_actionName)));
+        paramList.Add(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(_actionName)));
         string imageStr = string.Empty;
         foreach (object param in _parameters)
         {
@@ -144,17 +144,17 @@ public class HttpHelper : MonoBehaviour
                 // A byte array is sent both inside parameters and in the image field. With several
                 // arrays, only the last one ends up in image.
                 imageStr = Convert.ToBase64String(param as byte[]);
-                p.Add(imageStr);
+                paramList.Add(imageStr);
             }
             else if (param == null)
             {
                 // A null parameter still takes its place as an empty string, so the positions the
                 // server sees stay the same.
-                p.Add(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(string.Empty)));
+                paramList.Add(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(string.Empty)));
             }
             else
             {
-                p.Add(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(param.ToString())));
+                paramList.Add(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(param.ToString())));
             }
             if (param != null)
             {
@@ -170,12 +170,12 @@ public class HttpHelper : MonoBehaviour
         {
             // Headers are flattened into one list that alternates key and value, each Base64
             // encoded.
-            h.Add(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(header.Key)));
-            h.Add(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(header.Value)));
+            headerList.Add(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(header.Key)));
+            headerList.Add(Convert.ToBase64String(System.Text.Encoding.UTF8.GetBytes(header.Value)));
         }
 
-        string ps = JsonHelper.ToJson(p);
-        string hs = JsonHelper.ToJson(h);
+        string ps = JsonHelper.ToJson(paramList);
+        string hs = JsonHelper.ToJson(headerList);
         WWWForm form = new WWWForm();
         form.AddField("header", hs);
         form.AddField("parameters", ps);
@@ -212,7 +212,7 @@ public class HttpHelper : MonoBehaviour
     public static string Decompress(string input)
     {
         Debug.Log(input);
-        string dictionary = string.Empty;
+        string decompressed = string.Empty;
         byte[] inputbuffer = Convert.FromBase64String(input);
         using (Stream inputStream = new MemoryStream(inputbuffer))
         {
@@ -240,10 +240,10 @@ public class HttpHelper : MonoBehaviour
                     break;
                 }
             }
-            dictionary = System.Text.Encoding.UTF8.GetString(outputBuffer);
+            decompressed = System.Text.Encoding.UTF8.GetString(outputBuffer);
 
         }
-        return dictionary;
+        return decompressed;
     }
 
     /// <summary>
