@@ -30,7 +30,7 @@ public class ActiveCodeService : MonoBehaviour
             {
                 // The callback gets the reward body before the money and gold totals are refreshed
                 // from it.
-                callBack((object)o.Body);
+                callBack(o.Body);
             }
 
             SyncRewardInfo.UpdateMoneyGold(o.Body);

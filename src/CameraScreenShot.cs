@@ -38,8 +38,7 @@ public class CameraScreenShot : MonoBehaviour
         RenderTexture.active = null;
         Destroy(renderTexture);
 
-        byte[] bytes = savePicture.EncodeToJPG();
-        return bytes;
+        return savePicture.EncodeToJPG();
 
     }
 }

@@ -10,8 +10,7 @@ public class JsonHelper
     **/
     public static string ToJson(object o)
     {
-        string str = SimpleJson.SimpleJson.SerializeObject(o);
-        return str;
+        return SimpleJson.SimpleJson.SerializeObject(o);
     }
 
     /// <summary>
@@ -23,8 +22,7 @@ public class JsonHelper
     public static List<T> DeserializeJson<T>(string jsonStr)
     {
         // The JSON text must be an array at the top level, because it is read as a List of T.
-        List<T> dataList = SimpleJson.SimpleJson.DeserializeObject<List<T>>(jsonStr);
-        return dataList;
+        return SimpleJson.SimpleJson.DeserializeObject<List<T>>(jsonStr);
     }
 
     /// <summary>
