@@ -57,10 +57,10 @@ public class RoleScreenShot : MonoBehaviour
         }
         //穿戴
         GameObject obj = GameObject.Find("Player");
-        string playSex = UserData.Instance().OwnerInfo.Player.PlayerFs;
+        string playerFs = UserData.Instance().OwnerInfo.Player.PlayerFs;
         // Only the last two characters of PlayerFs are passed as the skin key; PlayerFs must be at
         // least two characters long.
-        CharaterHelper.ChangePlayerSkin(obj, playSex.Substring(playSex.Length - 2), true, false);
+        CharaterHelper.ChangePlayerSkin(obj, playerFs.Substring(playerFs.Length - 2), true, false);
         //更换服装
         List<Dress> t_list = UserData.Instance().OwnerInfo.DresseList.Where(c => c.DressFlag == 1).ToList();
         foreach (Dress dress in t_list)
@@ -267,8 +267,7 @@ public class RoleScreenShot : MonoBehaviour
         tweenAlpha.duration = 1;
         tweenAlpha.style = UITweener.Style.Once;
         tweenAlpha.method = UITweener.Method.EaseOut; 
-        EventDelegate Finished = new EventDelegate(TweenAlphaCallBack);
-        tweenAlpha.AddOnFinished(Finished);
+        tweenAlpha.AddOnFinished(new EventDelegate(TweenAlphaCallBack));
     }
 
     private void TweenAlphaCallBack()
@@ -294,10 +293,9 @@ public class RoleScreenShot : MonoBehaviour
         if (tabWidth < 880)
             tabWidth = 880;
         tempDialog.transform.GetChild(0).GetComponent<UISprite>().width = tabWidth;
-        EventDelegate obk = new EventDelegate(SavePhoto);
         // The second child of the frame is wired to SavePhoto, which passes the file base name to
         // the Android activity.
-        tempDialog.transform.GetChild(0).GetChild(1).GetComponent<UIButton>().onClick.Add(obk);
+        tempDialog.transform.GetChild(0).GetChild(1).GetComponent<UIButton>().onClick.Add(new EventDelegate(SavePhoto));
     }
     public void TurnScene()
     {
