@@ -35,9 +35,9 @@ public class SettingsManager : MonoBehaviour {
         ButtonChange(obj);
     }
 
-    void ButtonInit(Transform button,int index)
+    void ButtonInit(Transform button,int state)
     {
-        if (index == 0)
+        if (state == 0)
         {
             button.GetChild(1).localPosition = new Vector3(-115f, 0, 0);
             button.GetChild(0).GetComponent<UISprite>().enabled = false;
@@ -64,8 +64,7 @@ public class SettingsManager : MonoBehaviour {
             pos.style = UITweener.Style.Once;
             pos.method = UITweener.Method.BounceIn;
 
-            EventDelegate ed = new EventDelegate(PosFinished);
-            pos.AddOnFinished(ed);
+            pos.AddOnFinished(new EventDelegate(PosFinished));
         }
         else
         {
@@ -78,8 +77,7 @@ public class SettingsManager : MonoBehaviour {
             pos.style = UITweener.Style.Once;
             pos.method = UITweener.Method.BounceIn;
 
-            EventDelegate ed = new EventDelegate(PosFinished2);
-            pos.AddOnFinished(ed);
+            pos.AddOnFinished(new EventDelegate(PosFinished2));
         }
         
     }
