@@ -51,33 +51,33 @@ public class ItemController : MonoBehaviour
         System.Collections.Generic.List<RuleInitDress> result = RuleData.GetInstance().GetInitDress(type, roleId);
 		if (result != null && result.Count != 0)
 		{
-		    GameObject gameObject = Resources.Load("Prefab/UI/CreatePlayer_Line", typeof(GameObject)) as GameObject;
+		    GameObject linePrefab = Resources.Load("Prefab/UI/CreatePlayer_Line", typeof(GameObject)) as GameObject;
 		    // Rows of four items, with at least four rows. For example, 9 items gives ceil(2.25) =
 		    // 3, which is raised to 4 rows.
-		    float num = Mathf.Ceil((float)result.Count / 4f);
-		    if (num < 4f)
+		    float rowCount = Mathf.Ceil((float)result.Count / 4f);
+		    if (rowCount < 4f)
 		    {
-		        num = 4f;
+		        rowCount = 4f;
 		    }
-		    for (int i = 0; i < (int)num; i++)
+		    for (int i = 0; i < (int)rowCount; i++)
 		    {
-		        GameObject gameObject2 = global::NGUITools.AddChild(base.gameObject, gameObject);
+		        GameObject line = global::NGUITools.AddChild(base.gameObject, linePrefab);
 		        // Each row sits 235 units below the previous one.
-		        gameObject2.transform.localPosition = new Vector3(0f, (float)(-(float)i * 235));
+		        line.transform.localPosition = new Vector3(0f, -(float)i * 235);
 		        for (int j = 0; j < 4; j++)
 		        {
 		            // Index into result for row i and slot j. Slots past the end of result are
 		            // left empty.
-		            int num2 = i * 4 + j;
-		            if (num2 < result.Count)
+		            int index = i * 4 + j;
+		            if (index < result.Count)
 		            {
-		                RuleInitDress ruleInitDress = result[num2];
-		                Transform transform = gameObject2.transform.FindChild("Item_" + (j + 1));
+		                RuleInitDress ruleInitDress = result[index];
+		                Transform transform = line.transform.FindChild("Item_" + (j + 1));
 		                if (transform != null)
 		                {
-		                    UI2DSprite componentInChildren = transform.GetComponentInChildren<UI2DSprite>();
-		                    componentInChildren.sprite2D = SceneSingleInstance.GetInstance().GetDressIconSprite(ruleInitDress.DressCode);
-		                    componentInChildren.MakePixelPerfect();
+		                    UI2DSprite icon = transform.GetComponentInChildren<UI2DSprite>();
+		                    icon.sprite2D = SceneSingleInstance.GetInstance().GetDressIconSprite(ruleInitDress.DressCode);
+		                    icon.MakePixelPerfect();
 		                    RuleDressBase dressBase = RuleData.GetInstance().GetDressBase(ruleInitDress.DressCode);
 		                    Param param = transform.gameObject.GetComponent<Param>();
 		                    if (param == null)
@@ -114,10 +114,10 @@ public class ItemController : MonoBehaviour
 		    }
 		}
         // Resets the scroll position after the grid is rebuilt, even when result was empty.
-        UIScrollView component = base.transform.parent.GetComponent<UIScrollView>();
-        if (component != null)
+        UIScrollView scrollView = base.transform.parent.GetComponent<UIScrollView>();
+        if (scrollView != null)
         {
-            component.ResetPosition();
+            scrollView.ResetPosition();
         }
     }
 
@@ -134,33 +134,33 @@ public class ItemController : MonoBehaviour
         {
             return;
         }
-        RuleDressBase ruleDressBase2 = this.ChooseDressList.FirstOrDefault((RuleDressBase c) => c.DressCode == ruleDressBase.DressCode);
+        RuleDressBase chosenDress = this.ChooseDressList.FirstOrDefault((RuleDressBase c) => c.DressCode == ruleDressBase.DressCode);
         // Clicking an outfit that is already chosen deselects it, except for must types.
-        if (ruleDressBase2 != null)
+        if (chosenDress != null)
         {
             if (this.mustTypes.Contains(ruleDressBase.DressType))
             {
                 return;
             }
             obj.transform.FindChild("Selected").gameObject.SetActive(false);
-            CharaterHelper.ChangeDress(this.player, ruleDressBase2.DressCode, false, true, false);
-            this.ChooseDressList.Remove(ruleDressBase2);
+            CharaterHelper.ChangeDress(this.player, chosenDress.DressCode, false, true, false);
+            this.ChooseDressList.Remove(chosenDress);
             return;
         }
         else
         {
             // An outfit of the same type is already worn, so it is taken off and its cell is
             // unmarked before the new one is added.
-            ruleDressBase2 = this.ChooseDressList.FirstOrDefault((RuleDressBase c) => c.DressType == ruleDressBase.DressType);
-            if (ruleDressBase2 != null)
+            chosenDress = this.ChooseDressList.FirstOrDefault((RuleDressBase c) => c.DressType == ruleDressBase.DressType);
+            if (chosenDress != null)
             {
-                CharaterHelper.ChangeDress(this.player, ruleDressBase2.DressCode, false, true, false);
+                CharaterHelper.ChangeDress(this.player, chosenDress.DressCode, false, true, false);
                 // This indexer throws if the replaced outfit's code was never added to cells.
-                if (this.cells[ruleDressBase2.DressCode].FindChild("Selected") != null)
+                if (this.cells[chosenDress.DressCode].FindChild("Selected") != null)
                 {
-                    this.cells[ruleDressBase2.DressCode].FindChild("Selected").gameObject.SetActive(false);
+                    this.cells[chosenDress.DressCode].FindChild("Selected").gameObject.SetActive(false);
                 }
-                this.ChooseDressList.Remove(ruleDressBase2);
+                this.ChooseDressList.Remove(chosenDress);
             }
             CharaterHelper.ChangeDress(this.player, ruleDressBase.DressCode, true, true, false);
             obj.transform.FindChild("Selected").gameObject.SetActive(true);
