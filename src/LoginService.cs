@@ -30,7 +30,7 @@ public class LoginService : MonoBehaviour
 				HttpHelper.Instance.AddParameter ("mitemex");
 
 				switch (method) {
-				case 1:
+				case QnLoginServerOpcode.SetNickname:
 						HttpHelper.Instance.Send (new HttpHelper.ProcessDelegate (LoginService.RegisterAction), callBack);
 						break;
 
@@ -42,7 +42,7 @@ public class LoginService : MonoBehaviour
 						HttpHelper.Instance.Send (new HttpHelper.ProcessDelegate (LoginService.GetUserInfoAction), callBack);
 						break;
 
-				case 4:
+				case QnLoginServerOpcode.UserInfo:
 						HttpHelper.Instance.Send (new HttpHelper.ProcessDelegate (LoginService.ChangeInfo), callBack);
 						break;
 
@@ -141,16 +141,16 @@ public class LoginService : MonoBehaviour
 								AsyncLoading loading = gObj.GetComponent <AsyncLoading> ();
 								if (loading != null) {
 										UnityEngine.MonoBehaviour.print (sendparams [1]);
-										string value = sendparams [1] as string;
-										loading.ChangeRegisterScene (value);
+										string userCode = sendparams [1] as string;
+										loading.ChangeRegisterScene (userCode);
 
 								}
 				
 						} else if ("mitemex".Contains ("mitemex")) {
 								// Index 1 is the userCode sent with the request, saved under "pc"
 								// so the create-player scene can read it.
-								string value = sendparams [1] as string;
-								UnityEngine.PlayerPrefs.SetString ("pc", value);
+								string userCode = sendparams [1] as string;
+								UnityEngine.PlayerPrefs.SetString ("pc", userCode);
 								SceneSingleInstance.GetInstance ().ChangeScene ("CreatePlayer");
 						}
 
