@@ -23,7 +23,7 @@ public class Login : MonoBehaviour
         HttpHelper.CreateSingleton();
         VersionService.CtosAction("mitemex", new HttpHelper.ProcessDelegate2(this.CheckVersion));
         GameObject.Find("UI Root/Version/Ver").GetComponent<UILabel>().text = "VER " + Application.version;
-		GameObject gameObject = new GameObject("SceneAdapter", new Type[]
+		new GameObject("SceneAdapter", new Type[]
 		{
 			typeof(SceneAdapter)
 		});
@@ -150,18 +150,18 @@ public class Login : MonoBehaviour
 	{
 		this.codeInput = userCode;
 		this.pwdInput = pwd;
-		string value = userCode.value;
-		string value2 = pwd.value;
-		if (string.IsNullOrEmpty(value) || string.IsNullOrEmpty(value2))
+		string userName = userCode.value;
+		string password = pwd.value;
+		if (string.IsNullOrEmpty(userName) || string.IsNullOrEmpty(password))
 		{
 			return;
 		}
-		string mD = CommandFunc.GetMD5(value2).ToLower();
-		string mD2 = CommandFunc.GetMD5(value + mD + "YOUR_LOGIN_SIGN_KEY");
+		string pwdMd5 = CommandFunc.GetMD5(password).ToLower();
+		string sign = CommandFunc.GetMD5(userName + pwdMd5 + "YOUR_LOGIN_SIGN_KEY");
 		WWWForm form = new WWWForm();
-		form.AddField("username", value);
-		form.AddField("pwd", mD);
-		form.AddField("sign", mD2);
+		form.AddField("username", userName);
+		form.AddField("pwd", pwdMd5);
+		form.AddField("sign", sign);
 		form.AddField("opendev", string.Empty);
 		WWW w = new WWW("https://login.example/login.aspx", form);
 		base.StartCoroutine(this.WaitForLogin(w));
@@ -170,29 +170,29 @@ public class Login : MonoBehaviour
 	public void Register(UIInput userCode, UIInput pwd, UIInput pwd2)
 	{
 		this.codeInput = userCode;
-		string value = userCode.value;
-		string value2 = pwd.value;
-		string value3 = pwd2.value;
-		if (string.IsNullOrEmpty(value) || string.IsNullOrEmpty(value2) || string.IsNullOrEmpty(value3))
+		string userName = userCode.value;
+		string password = pwd.value;
+		string password2 = pwd2.value;
+		if (string.IsNullOrEmpty(userName) || string.IsNullOrEmpty(password) || string.IsNullOrEmpty(password2))
 		{
 			return;
 		}
-		if (value2 != value3)
+		if (password != password2)
 		{
 			AlertHelper.ShowFloatAlert("两次密码不一致");
 			return;
 		}
-		if (value2.Length < 6)
+		if (password.Length < 6)
 		{
 			AlertHelper.ShowFloatAlert("密码长度6个字符以上");
 			return;
 		}
-		string mD = CommandFunc.GetMD5(value2).ToLower();
-		string mD2 = CommandFunc.GetMD5(value + mD + "YOUR_LOGIN_SIGN_KEY");
+		string pwdMd5 = CommandFunc.GetMD5(password).ToLower();
+		string sign = CommandFunc.GetMD5(userName + pwdMd5 + "YOUR_LOGIN_SIGN_KEY");
 		WWWForm form = new WWWForm();
-		form.AddField("username", value);
-		form.AddField("pwd", mD);
-		form.AddField("sign", mD2);
+		form.AddField("username", userName);
+		form.AddField("pwd", pwdMd5);
+		form.AddField("sign", sign);
 		WWW w = new WWW("https://login.example/register.aspx", form);
 		base.StartCoroutine(this.WaitRegister(w));
 	}
@@ -271,10 +271,10 @@ public class Login : MonoBehaviour
 					AsyncImageDownload.CreateSingleton();
                     LoginService.CtosAction(2, this.codeInput.value, "melbera", 1, "01-01", "FS001", string.Empty, string.Empty, false, null, string.Empty);
 					this.codeInput.GetComponentInParent<UIPanel>().gameObject.SetActive(false);
-					Animator componentInChildren = GameObject.Find("Player").GetComponentInChildren<Animator>();
-					if (componentInChildren != null)
+					Animator animator = GameObject.Find("Player").GetComponentInChildren<Animator>();
+					if (animator != null)
 					{
-						componentInChildren.SetTrigger("Move");
+						animator.SetTrigger("Move");
 					}
 				}
 				else if (w.text == "-1")
@@ -301,8 +301,7 @@ public class Login : MonoBehaviour
 			}
 			else
 			{
-				string text = w.text;
-				ServerModel serverModel = JsonHelper.DeserializeJsonSingle<ServerModel>(text);
+				ServerModel serverModel = JsonHelper.DeserializeJsonSingle<ServerModel>(w.text);
 				if (serverModel.BanshuServer != null)
 				{
 					GlobalVariable.ApiUrl = string.Concat(new object[]

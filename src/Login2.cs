@@ -79,14 +79,14 @@ public class Login2 : MonoBehaviour
 			{
 				','
 			});
-			string text = string.Empty;
+			string userCode = string.Empty;
 			if (array.Length > 2)
 			{
-				text = array[2];
+				userCode = array[2];
 			}
-			PlayerPrefs.SetString("PlayerCode", text);
+			PlayerPrefs.SetString("PlayerCode", userCode);
 			AsyncImageDownload.CreateSingleton();
-			LoginService.CtosAction(2, text, "melbera", 1, "01-01", "FS001", string.Empty, string.Empty, false, null, string.Empty);
+			LoginService.CtosAction(2, userCode, "melbera", 1, "01-01", "FS001", string.Empty, string.Empty, false, null, string.Empty);
 			Transform transform = GameObject.Find("UI Root").transform.FindChild("LoginSlider");
 			if (transform != null)
 			{
@@ -95,9 +95,9 @@ public class Login2 : MonoBehaviour
 			GameObject.Find("UI Root").transform.GetChild(4).gameObject.SetActive(false);
 			return;
 		}
-		string text2 = string.Empty;
-		MonoBehaviour.print("loginUrl:" + text2);
-        WWW w = new WWW(text2);
+		string loginUrl = string.Empty;
+		MonoBehaviour.print("loginUrl:" + loginUrl);
+        WWW w = new WWW(loginUrl);
 		base.StartCoroutine(this.WaitForLogin(w));
 	}
 }
