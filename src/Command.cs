@@ -66,8 +66,8 @@ public class Command : MonoBehaviour {
 		button1.gameObject.SetActive(false);
 		main_buttons.gameObject.SetActive(false);
 		
-		GameObject startGameButton = NGUITools.AddChild(transform.root.gameObject, Resources.Load<GameObject>(SceneSingleInstance.GetInstance().UIObject+"PhotoShot/PhotoShot"));
-		startGameButton.name="PhotoShot";
+		GameObject photoShot = NGUITools.AddChild(transform.root.gameObject, Resources.Load<GameObject>(SceneSingleInstance.GetInstance().UIObject+"PhotoShot/PhotoShot"));
+		photoShot.name="PhotoShot";
 	}
 	
 	public void FarmEditModel()
@@ -147,11 +147,11 @@ public class Command : MonoBehaviour {
 	}
 	
 	//用于生成建筑的代码
-	public void TestNewBuilding(string sss)
+	public void TestNewBuilding(string buildCode)
 	{
 		Build modelB=new Build();
 		modelB.BuildId=64;
-		modelB.BuildCode=sss;
+		modelB.BuildCode=buildCode;
 		modelB.BuildFlag=1;
 		modelB.Wall=0;
 		modelB.BuildType=5003;

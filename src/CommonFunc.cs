@@ -22,16 +22,16 @@ using System;
 				return list;
 			}
 			Random random = new Random(Guid.NewGuid().GetHashCode());
-			List<T> list2 = new List<T>();
+			List<T> picked = new List<T>();
 			for (int i = 0; i < count; i++)
 			{
 				// This is a partial Fisher–Yates shuffle: each pick comes from the indices not yet
 				// used. It reorders the caller's list.
 				int index = random.Next(i, num);
-				list2.Add(list[index]);
+				picked.Add(list[index]);
 				list[index] = list[i];
-				list[i] = list2[i];
+				list[i] = picked[i];
 			}
-			return list2;
+			return picked;
 		}
 	}

@@ -34,12 +34,12 @@ public class CreatUI : MonoBehaviour
     {
         if (null != obj)
         {
-            GameObject _cloth = NGUITools.AddChild(parent, obj);
-            if (null != _cloth)
+            GameObject child = NGUITools.AddChild(parent, obj);
+            if (null != child)
             {
-                _cloth.name = obj.name;
+                child.name = obj.name;
                 // The given position is set as the child's local position.
-                _cloth.transform.localPosition = pos;
+                child.transform.localPosition = pos;
             }
         }
     }

@@ -147,23 +147,23 @@ public class TeachManager : MonoBehaviour
 			dialog.gameObject.SetActive(false);
 			black.gameObject.SetActive(true);
 			Transform button = GameObject.Find("UI Root").transform.Find("main_buttons/bottom_buttons/edit_button").transform;
-			GameObject _temp = NGUITools.AddChild(teachClone.gameObject, button.gameObject);
+			GameObject editCopy = NGUITools.AddChild(teachClone.gameObject, button.gameObject);
 			SetHandPosition(button.transform.position);
-			_temp.GetComponent<UIButton>().onClick.Add(new EventDelegate(() =>
+			editCopy.GetComponent<UIButton>().onClick.Add(new EventDelegate(() =>
 			{
 				SetHandActive(false);
 				Transform Grid = GameObject.Find("UI Root").transform.Find("BuildingEditor/Bottom_UI/Buttons").transform;
 				Transform button2 = GameObject.Find("UI Root").transform.Find("BuildingEditor/Bottom_UI/Buttons/decoration").transform;
-				GameObject _temp2 = NGUITools.AddChild(teachClone.gameObject, button2.gameObject);
+				GameObject decorationCopy = NGUITools.AddChild(teachClone.gameObject, button2.gameObject);
 				// The button grid animates into place; the copy and the hand follow each layout
 				// change until the decoration tab is tapped and the handler is cleared.
 				Grid.GetComponent<UIWidget>().onChange = delegate()
 				{
-					_temp2.transform.position = button2.position;
-					SetHandPosition(_temp2.transform.GetChild(0).position);
+					decorationCopy.transform.position = button2.position;
+					SetHandPosition(decorationCopy.transform.GetChild(0).position);
 				};
-				NGUITools.AddWidgetCollider(_temp2.transform.GetChild(0).gameObject);
-				_temp2.transform.GetChild(0).gameObject.AddComponent<UIEventListener>().onClick += delegate(GameObject oo)
+				NGUITools.AddWidgetCollider(decorationCopy.transform.GetChild(0).gameObject);
+				decorationCopy.transform.GetChild(0).gameObject.AddComponent<UIEventListener>().onClick += delegate(GameObject oo)
 				{
 					Grid.GetComponent<UIWidget>().onChange = null;
 					Transform tog = GameObject.Find("UI Root").transform.Find("BuildingEditor/Bottom_UI/Buttons/decoration").transform.GetChild(0);
@@ -245,9 +245,9 @@ public class TeachManager : MonoBehaviour
 						};
 						Destroy(plant_temp);
 					};
-					Destroy(_temp2);
+					Destroy(decorationCopy);
 				};
-				Destroy(_temp);
+				Destroy(editCopy);
 			}));
 		};
 		dialog.gameObject.SetActive(true);
@@ -267,12 +267,12 @@ public class TeachManager : MonoBehaviour
 				black.gameObject.SetActive(true);
 				dialog.gameObject.SetActive(false);
 				Transform clothesButton = GameObject.Find("UI Root").transform.Find("main_buttons/bottom_buttons/clothes_button").transform;
-				GameObject _temp = NGUITools.AddChild(teachClone.gameObject, clothesButton.gameObject);
+				GameObject clothesCopy = NGUITools.AddChild(teachClone.gameObject, clothesButton.gameObject);
 				SetHandPosition(clothesButton.transform.position);
-				_temp.GetComponent<UIButton>().onClick.Add(new EventDelegate(() =>
+				clothesCopy.GetComponent<UIButton>().onClick.Add(new EventDelegate(() =>
 				{
 					SetHandActive(false);
-					Destroy(_temp);
+					Destroy(clothesCopy);
 					black.gameObject.SetActive(false);
 				}));
 			};

@@ -149,12 +149,12 @@ public class UserData
 	/// <summary>
 	/// 地板和墙壁目前只能切换
 	/// </summary>
-	/// <param name="num">Number.</param>
-	public void UpdateFloorAndWall(int num)
+	/// <param name="buildType">Build type.</param>
+	public void UpdateFloorAndWall(int buildType)
 	{
 		// Throws if OwnerInfo or its BuildList is null. Every build of the given type is cleared,
 		// and placed ones are first handed to IntoBuild with mode 2.
-		List<Build> builds = OwnerInfo.BuildList.Where (c => c.BuildType == num).ToList ();
+		List<Build> builds = OwnerInfo.BuildList.Where (c => c.BuildType == buildType).ToList ();
 		foreach (Build preBuild in builds) 
 		{
 			if (preBuild.BuildFlag == 1) 
@@ -195,14 +195,14 @@ public class UserData
 			}
 			// Only one outfit per DressType is kept; a new one replaces the old one of the same
 			// type.
-			Dress clone = OwnerInfo.DresseList.FirstOrDefault (c => c.DressType == dress.DressType);
-			if (clone == null) 
+			Dress existing = OwnerInfo.DresseList.FirstOrDefault (c => c.DressType == dress.DressType);
+			if (existing == null) 
 			{
 				OwnerInfo.DresseList.Add (dress);
 			}
 			else 
 			{
-				OwnerInfo.DresseList.Remove (clone);
+				OwnerInfo.DresseList.Remove (existing);
 				OwnerInfo.DresseList.Add (dress);
 			}
 		}

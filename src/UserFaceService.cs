@@ -9,13 +9,13 @@ public class UserFaceService : MonoBehaviour
     /// </summary>
     public static void CtosAction(int type)  //type 1 马里奥 0 普通玩家
     {
-        string parentPath = "Player/tou/yan/banzhengyan_0/CameraShot/cameraShot";
+        string cameraPath = "Player/tou/yan/banzhengyan_0/CameraShot/cameraShot";
         if (type == 1)
         {
-            parentPath = "Player/DR/tou/yan/banzhengyan_0/CameraShot/cameraShot";  //马里奥大头
+            cameraPath = "Player/DR/tou/yan/banzhengyan_0/CameraShot/cameraShot";  //马里奥大头
         }
         // GameObject.Find returns null when the path is missing; then no face is taken.
-        GameObject shot = GameObject.Find(parentPath);
+        GameObject shot = GameObject.Find(cameraPath);
         CameraScreenShot cameraScreenShot = shot == null ? null : shot.GetComponent<CameraScreenShot>();  //截图
         if (cameraScreenShot == null)
         {

@@ -342,10 +342,10 @@ public class UserInfoView : MonoBehaviour
     /// </summary>
     void CloseView(GameObject obj)
     {
-        GameObject _tmp_user = GameObject.Find("UserInfoView");
-        if (_tmp_user != null)
+        GameObject userInfoView = GameObject.Find("UserInfoView");
+        if (userInfoView != null)
         {
-            UnityEngine.Object.Destroy(_tmp_user);
+            UnityEngine.Object.Destroy(userInfoView);
         }
 
         GameObject UiRoot = GameObject.Find("UI Root");
@@ -365,10 +365,10 @@ public class UserInfoView : MonoBehaviour
         GameObject editPrefab = Resources.Load("Prefab/UI/User/EditInformation") as GameObject;
         GameObject UiRoot = GameObject.Find("UI Root");
 
-        GameObject _canvas = NGUITools.AddChild(UiRoot, editPrefab);
+        GameObject editView = NGUITools.AddChild(UiRoot, editPrefab);
         // The name must be "UserInfoEditView", because EditInfoView.CloseView finds the panel by
         // it.
-        _canvas.name = "UserInfoEditView";
+        editView.name = "UserInfoEditView";
     }
 
 }

@@ -40,10 +40,10 @@ public class test : MonoBehaviour {
             }
             if (check != null)
             {
-                GameObject tem =  NGUITools.AddChild(pos.gameObject, check);
+                GameObject marker =  NGUITools.AddChild(pos.gameObject, check);
                 // The else branch finds the marker by this exact name, so renaming it breaks the
                 // removal.
-                tem.name = "Yescheck";
+                marker.name = "Yescheck";
             }
         }
         else 
@@ -96,8 +96,8 @@ public class test : MonoBehaviour {
                 GameObject check = Resources.Load("Prefab/UI/Yescheck", typeof(GameObject)) as GameObject;
                 if (check != null)
                 {
-                    GameObject tem = NGUITools.AddChild(pos.gameObject, check);
-                    tem.name = "Yescheck_shoes";
+                    GameObject marker = NGUITools.AddChild(pos.gameObject, check);
+                    marker.name = "Yescheck_shoes";
                 }
 
             }
@@ -119,8 +119,8 @@ public class test : MonoBehaviour {
                 GameObject check = Resources.Load("Prefab/UI/Yescheck", typeof(GameObject)) as GameObject;
                 if (check != null)
                 {
-                    GameObject tem = NGUITools.AddChild(pos.gameObject, check);
-                    tem.name = "Yescheck_clothes";
+                    GameObject marker = NGUITools.AddChild(pos.gameObject, check);
+                    marker.name = "Yescheck_clothes";
                 }
             }
             else 
@@ -153,8 +153,8 @@ public class test : MonoBehaviour {
                 GameObject check = Resources.Load("Prefab/UI/Yescheck", typeof(GameObject)) as GameObject;
                 if (check != null)
                 {
-                    GameObject tem = NGUITools.AddChild(pos.gameObject, check);
-                    tem.name = "Yescheck_head";
+                    GameObject marker = NGUITools.AddChild(pos.gameObject, check);
+                    marker.name = "Yescheck_head";
                 }
             }
             else
