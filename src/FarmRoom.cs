@@ -809,7 +809,7 @@ public class FarmRoom : GenerateRoom
 		//记得等于空 .
 		SceneSingleInstance.GetInstance().friendInfo = null;
 		//当前Player的最新FriendInfo被更何成最初的Player信息
-		FriendService.CtosAction(5,SceneSingleInstance.GetInstance().friendPlayerInfo.PlayerId, string.Empty ,0,0,0,0,(makeFriend)=>{
+		FriendService.CtosAction((int)FriendType.ATT,SceneSingleInstance.GetInstance().friendPlayerInfo.PlayerId, string.Empty ,0,0,0,0,(makeFriend)=>{
 			UIRoot.Find("SubView/MakeFriends").gameObject.SetActive(false);
 		});
 	}

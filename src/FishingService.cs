@@ -50,7 +50,7 @@ public class FishingService : MonoBehaviour
         HttpHelper.Instance.AddParameter(completetype);
         switch (method)
         {
-            case 1:
+            case (int)FishingType.JOIN:
                 HttpHelper.Instance.Send(JoinBack, callBack);
                 break;
             case 2:
