@@ -153,7 +153,7 @@ public class FarmRoom : GenerateRoom
 			SceneSingleInstance.GetInstance().farmInfo.ObstacleCodes.Contains(c.OCode)).ToList();
 
 		for (int i = 0; i < obstacles.Count; i++) {
-			GameObject obstacle = Instantiate(farmObstacle) as GameObject;
+			GameObject obstacle = Instantiate(farmObstacle);
 			// OType is 1-based. Type 1 uses obstacleSprites[0].
 			obstacle.transform.GetChild(0).GetChild(0).GetComponent<SpriteRenderer>().sprite = this.obstacleSprites[obstacles[i].OType - 1];
 
@@ -190,7 +190,7 @@ public class FarmRoom : GenerateRoom
 		//铲除操作
 		if(UIStatus.FriendId != 0){return;}
 		if(paopaoRemove != null){Destroy(paopaoRemove.gameObject);}
-		GameObject pao = Instantiate(paopao) as GameObject;
+		GameObject pao = Instantiate(paopao);
 		pao.name = "paopao";
 		pao.transform.parent = obj.transform;
 		pao.transform.localPosition = new Vector3(0,1,-1);
@@ -249,7 +249,7 @@ public class FarmRoom : GenerateRoom
 								}else if(obs.OType == 6 || obs.OType == 12){
 									RemoveObstacle(obj,"Animation/Farm/NC_DaShuA");
 									GameObject particle = Resources.Load<GameObject>("Animation/Farm/LeavesParticle");
-									GameObject particleObj = Instantiate(particle) as GameObject;
+									GameObject particleObj = Instantiate(particle);
 									particleObj.transform.parent = obj.transform;
 									particleObj.transform.localPosition = new Vector3(0,1,-5);
 								}
@@ -521,7 +521,7 @@ public class FarmRoom : GenerateRoom
 
 			seedObj.GetComponent<SpriteRenderer>().sprite = farmSprite.Where(c=>c.name == seed.SeedCode + "_3").FirstOrDefault();
 
-			GameObject pick = Instantiate(paopao) as GameObject;
+			GameObject pick = Instantiate(paopao);
 			pick.name = seed.SId + "_Pick";
 			pick.transform.parent = seedObj.transform;
 			pick.transform.localPosition = new Vector3(0,1,-1);
@@ -544,7 +544,7 @@ public class FarmRoom : GenerateRoom
 		if(seed.Growing == 0 || seed.RemainWater <= 0){
 			if(seed.Remain > 0){
 			if(seedObj.transform.childCount == 0){
-				GameObject pao = Instantiate(paopao) as GameObject;
+				GameObject pao = Instantiate(paopao);
 				pao.name = seed.SId + "_Water";
 				pao.transform.parent = seedObj.transform;
 				pao.transform.localPosition = new Vector3(0,1,-1);

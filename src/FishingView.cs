@@ -773,7 +773,7 @@ public class FishingView : MonoBehaviour {
 
 	public void TeachFishButton()
 	{
-		GameObject teach = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/Teach/TeachFish") as GameObject);
+		GameObject teach = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/Teach/TeachFish"));
 		teach.transform.Find("BackGround_Right/Content_1_Parent/Content_1/Label").gameObject.AddComponent<UIEventListener>().onClick=delegate(GameObject obj) {
 			Animator teachAnimator = teach.GetComponent<Animator> ();
 			// A click replays the tutorial animation only after its current state has finished.
