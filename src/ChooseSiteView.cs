@@ -120,8 +120,7 @@ public class ChooseSiteView : MonoBehaviour
             return;
         }
         Param param = lastChooseSite.GetComponent<Param>();
-        string siteCode = (param.data as string);
-        ownerInfo.SiteCode = siteCode;
+        ownerInfo.SiteCode = param.data as string;
         CloseView();
     }
 

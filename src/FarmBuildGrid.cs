@@ -233,9 +233,7 @@ public class FarmBuildGrid : MonoBehaviour
 				// in farmInfo.
 				FarmService.CtosAction(10, UIStatus.FriendId, string.Empty, string.Empty, 0, 0, 0, string.Empty, delegate(object farmObj)
 				{
-					List<Build> builds = farmObj as List<Build>;
-					
-					SceneSingleInstance.GetInstance().farmInfo.Builds = builds;
+					SceneSingleInstance.GetInstance().farmInfo.Builds = farmObj as List<Build>;
 				});
 			}));
 		shopMenu.name = "BuildShop";

@@ -51,8 +51,7 @@ public class FarmRoom : GenerateRoom
 		// friend's, or the player's own when FriendId is 0.
 		FarmService.CtosAction (10, UIStatus.FriendId, string.Empty,string.Empty, 0,0,0,string.Empty, (obj) =>
 			{
-				List<Build> builds = obj as List<Build>;
-				SceneSingleInstance.GetInstance().farmInfo.Builds = builds;
+				SceneSingleInstance.GetInstance().farmInfo.Builds = obj as List<Build>;
 			});
 	}
 	/// <summary>
@@ -329,7 +328,7 @@ public class FarmRoom : GenerateRoom
 							c.LandId == build.BuildId).FirstOrDefault();
 						SeedInit(seed,buildTemp);
 					}else{
-						GameObject buildTemp = GameSingleInstance.GetInstance().playerOption.
+						GameSingleInstance.GetInstance().playerOption.
 							CreateStuff(buildingSprites,
 								buildClone, build, 0);
 					}

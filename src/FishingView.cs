@@ -805,7 +805,6 @@ public class FishingView : MonoBehaviour {
 		GameObject sucViewObj = NGUITools.AddChild (uiRoot, successPfb);
 		sucViewObj.name = "SuccessView";
 		SuccessView sView = sucViewObj.GetComponent<SuccessView> ();
-		List<Success> successList = obj as List<Success>;
-		sView.LoadInfo (successList);
+		sView.LoadInfo (obj as List<Success>);
 	}
 }

@@ -188,8 +188,7 @@ public class TravelManager : MonoBehaviour
         {
             TravelService.CtosAction(8, mapDetailInfo.MapCode, string.Empty, mapOrderInfo.Id, 0, 0, string.Empty, (response) =>
             {
-                var mapOrderInfos = response as List<MapOrderInfo>;
-                mapDetailInfo.MapOrderInfos = mapOrderInfos;
+                mapDetailInfo.MapOrderInfos = response as List<MapOrderInfo>;
                 OrderInit(_map.transform.Find("left/Scroll View/Grid"), mapDetailInfo.MapOrderInfos);
                 Destroy(itemObj);
             });
