@@ -186,10 +186,10 @@ public class FishingView : MonoBehaviour {
 	private void BuyActionBack(object obj){		
 		string body = obj.ToString ();
 		// The reply is expected as "stamina_gold_money". Fewer parts or non-numeric text throws.
-		string[] r = body.Split ('_');
-		int action = Convert.ToInt32(r [0]);
-		int gold = Convert.ToInt32(r [1]);
-		int money = Convert.ToInt32(r [2]);
+		string[] parts = body.Split ('_');
+		int action = Convert.ToInt32(parts [0]);
+		int gold = Convert.ToInt32(parts [1]);
+		int money = Convert.ToInt32(parts [2]);
 		ownerInfo.PlayerAction = action;
 		UserData.Instance ().OwnerInfo.Player.PlayerGold = gold;
 		UserData.Instance ().OwnerInfo.Player.PlayerMoney = money;
