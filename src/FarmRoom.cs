@@ -569,20 +569,20 @@ public class FarmRoom : GenerateRoom
 			}
 		}
 	}
-	void SetSeedSets(GameObject _obj , SeedInfo _seedInfo , int _value ){
+	void SetSeedSets(GameObject _obj , SeedInfo _seedInfo , int _needTime ){
 		//声明一个SeedSet变量,赋值后加入列表 .
 		SeedSet set;
 		set.obj = _obj;
 		set.seedPoint = _seedInfo;
-		set.needTime = _value;
+		set.needTime = _needTime;
 		this.seedSets.Add(set);
 	}
 
 	/// <summary>
 	/// Returns the fraction already grown. Example: total 600 and remaining 150 gives 0.75.
 	/// </summary>
-	float GetSeedSliderValue(int total , int real){
-		return (float)(total - real) / total;
+	float GetSeedSliderValue(int total , int remain){
+		return (float)(total - remain) / total;
 	}
 	/// <summary>
 	/// With hours, seconds are dropped. Examples: 4800 gives 1 hour 20 min, and 90 gives 1 minute
@@ -794,8 +794,8 @@ public class FarmRoom : GenerateRoom
 				UIEventListener.Get(friend).onClick = (click)=>{ //RequestItem
 					// Item names hold the player id and are parsed back here.
 					UIStatus.FriendId = int.Parse(click.name);//拜访的ItemCode
-					FarmService.CtosAction(1,UIStatus.FriendId,  string.Empty , string.Empty,0,0,0,string.Empty, (itemClick)=>{
-						SceneSingleInstance.GetInstance().farmInfo = itemClick as FarmInfo;
+					FarmService.CtosAction(1,UIStatus.FriendId,  string.Empty , string.Empty,0,0,0,string.Empty, (farmObj)=>{
+						SceneSingleInstance.GetInstance().farmInfo = farmObj as FarmInfo;
 						SceneSingleInstance.GetInstance().ChangeScene("Farm");
 						SceneSingleInstance.GetInstance().friendPlayerInfo = click.GetComponent<Param>().data as Player;
 					});
@@ -820,8 +820,8 @@ public class FarmRoom : GenerateRoom
 	public void GoHomeButton() {//自身庄园里的回家按钮
 		// FriendId must be 0 before the request so the player's own farm is loaded.
 		UIStatus.FriendId = 0;
-		FarmService.CtosAction(1,UIStatus.FriendId,  string.Empty , string.Empty,0,0,0,string.Empty, (itemClick)=>{
-			SceneSingleInstance.GetInstance().farmInfo = itemClick as FarmInfo;
+		FarmService.CtosAction(1,UIStatus.FriendId,  string.Empty , string.Empty,0,0,0,string.Empty, (farmObj)=>{
+			SceneSingleInstance.GetInstance().farmInfo = farmObj as FarmInfo;
 			SceneSingleInstance.GetInstance().friendPlayerInfo = null;
 			SceneSingleInstance.GetInstance().ChangeScene("Farm");
 		});
@@ -894,8 +894,8 @@ public class FarmRoom : GenerateRoom
 		Application.LoadLevelAsync (Application.loadedLevel);
 	}
 	public void FarmDiaryButton(){
-		FarmService.CtosAction(9,0,string.Empty , string.Empty,0,0,0,string.Empty,  (diaryClick) =>{
-			List<MessageInfo> infos = diaryClick as List<MessageInfo>;
+		FarmService.CtosAction(9,0,string.Empty , string.Empty,0,0,0,string.Empty,  (diaryObj) =>{
+			List<MessageInfo> infos = diaryObj as List<MessageInfo>;
 			Transform content = UIRoot.Find("ComContent");
 			content.gameObject.SetActive(true);
 			UITextList textList = content.GetChild(0).GetComponent<UITextList>();
