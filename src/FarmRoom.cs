@@ -51,8 +51,7 @@ public class FarmRoom : GenerateRoom
 		// friend's, or the player's own when FriendId is 0.
 		FarmService.CtosAction (10, UIStatus.FriendId, string.Empty,string.Empty, 0,0,0,string.Empty, (obj) =>
 			{
-				List<Build> builds = obj as List<Build>;
-				SceneSingleInstance.GetInstance().farmInfo.Builds = builds;
+				SceneSingleInstance.GetInstance().farmInfo.Builds = obj as List<Build>;
 			});
 	}
 	/// <summary>
@@ -153,7 +152,7 @@ public class FarmRoom : GenerateRoom
 			SceneSingleInstance.GetInstance().farmInfo.ObstacleCodes.Contains(c.OCode)).ToList();
 
 		for (int i = 0; i < obstacles.Count; i++) {
-			GameObject obstacle = Instantiate(farmObstacle) as GameObject;
+			GameObject obstacle = Instantiate(farmObstacle);
 			// OType is 1-based. Type 1 uses obstacleSprites[0].
 			obstacle.transform.GetChild(0).GetChild(0).GetComponent<SpriteRenderer>().sprite = this.obstacleSprites[obstacles[i].OType - 1];
 
@@ -190,7 +189,7 @@ public class FarmRoom : GenerateRoom
 		//铲除操作
 		if(UIStatus.FriendId != 0){return;}
 		if(paopaoRemove != null){Destroy(paopaoRemove.gameObject);}
-		GameObject pao = Instantiate(paopao) as GameObject;
+		GameObject pao = Instantiate(paopao);
 		pao.name = "paopao";
 		pao.transform.parent = obj.transform;
 		pao.transform.localPosition = new Vector3(0,1,-1);
@@ -249,7 +248,7 @@ public class FarmRoom : GenerateRoom
 								}else if(obs.OType == 6 || obs.OType == 12){
 									RemoveObstacle(obj,"Animation/Farm/NC_DaShuA");
 									GameObject particle = Resources.Load<GameObject>("Animation/Farm/LeavesParticle");
-									GameObject particleObj = Instantiate(particle) as GameObject;
+									GameObject particleObj = Instantiate(particle);
 									particleObj.transform.parent = obj.transform;
 									particleObj.transform.localPosition = new Vector3(0,1,-5);
 								}
@@ -329,7 +328,7 @@ public class FarmRoom : GenerateRoom
 							c.LandId == build.BuildId).FirstOrDefault();
 						SeedInit(seed,buildTemp);
 					}else{
-						GameObject buildTemp = GameSingleInstance.GetInstance().playerOption.
+						GameSingleInstance.GetInstance().playerOption.
 							CreateStuff(buildingSprites,
 								buildClone, build, 0);
 					}
@@ -521,7 +520,7 @@ public class FarmRoom : GenerateRoom
 
 			seedObj.GetComponent<SpriteRenderer>().sprite = farmSprite.Where(c=>c.name == seed.SeedCode + "_3").FirstOrDefault();
 
-			GameObject pick = Instantiate(paopao) as GameObject;
+			GameObject pick = Instantiate(paopao);
 			pick.name = seed.SId + "_Pick";
 			pick.transform.parent = seedObj.transform;
 			pick.transform.localPosition = new Vector3(0,1,-1);
@@ -544,7 +543,7 @@ public class FarmRoom : GenerateRoom
 		if(seed.Growing == 0 || seed.RemainWater <= 0){
 			if(seed.Remain > 0){
 			if(seedObj.transform.childCount == 0){
-				GameObject pao = Instantiate(paopao) as GameObject;
+				GameObject pao = Instantiate(paopao);
 				pao.name = seed.SId + "_Water";
 				pao.transform.parent = seedObj.transform;
 				pao.transform.localPosition = new Vector3(0,1,-1);
@@ -570,20 +569,20 @@ public class FarmRoom : GenerateRoom
 			}
 		}
 	}
-	void SetSeedSets(GameObject _obj , SeedInfo _seedInfo , int _value ){
+	void SetSeedSets(GameObject _obj , SeedInfo _seedInfo , int _needTime ){
 		//声明一个SeedSet变量,赋值后加入列表 .
 		SeedSet set;
 		set.obj = _obj;
 		set.seedPoint = _seedInfo;
-		set.needTime = _value;
+		set.needTime = _needTime;
 		this.seedSets.Add(set);
 	}
 
 	/// <summary>
 	/// Returns the fraction already grown. Example: total 600 and remaining 150 gives 0.75.
 	/// </summary>
-	float GetSeedSliderValue(int total , int real){
-		return (float)(total - real) / total;
+	float GetSeedSliderValue(int total , int remain){
+		return (float)(total - remain) / total;
 	}
 	/// <summary>
 	/// With hours, seconds are dropped. Examples: 4800 gives 1 hour 20 min, and 90 gives 1 minute
@@ -795,8 +794,8 @@ public class FarmRoom : GenerateRoom
 				UIEventListener.Get(friend).onClick = (click)=>{ //RequestItem
 					// Item names hold the player id and are parsed back here.
 					UIStatus.FriendId = int.Parse(click.name);//拜访的ItemCode
-					FarmService.CtosAction(1,UIStatus.FriendId,  string.Empty , string.Empty,0,0,0,string.Empty, (itemClick)=>{
-						SceneSingleInstance.GetInstance().farmInfo = itemClick as FarmInfo;
+					FarmService.CtosAction(1,UIStatus.FriendId,  string.Empty , string.Empty,0,0,0,string.Empty, (farmObj)=>{
+						SceneSingleInstance.GetInstance().farmInfo = farmObj as FarmInfo;
 						SceneSingleInstance.GetInstance().ChangeScene("Farm");
 						SceneSingleInstance.GetInstance().friendPlayerInfo = click.GetComponent<Param>().data as Player;
 					});
@@ -809,7 +808,7 @@ public class FarmRoom : GenerateRoom
 		//记得等于空 .
 		SceneSingleInstance.GetInstance().friendInfo = null;
 		//当前Player的最新FriendInfo被更何成最初的Player信息
-		FriendService.CtosAction(5,SceneSingleInstance.GetInstance().friendPlayerInfo.PlayerId, string.Empty ,0,0,0,0,(makeFriend)=>{
+		FriendService.CtosAction((int)FriendType.ATT,SceneSingleInstance.GetInstance().friendPlayerInfo.PlayerId, string.Empty ,0,0,0,0,(makeFriend)=>{
 			UIRoot.Find("SubView/MakeFriends").gameObject.SetActive(false);
 		});
 	}
@@ -821,8 +820,8 @@ public class FarmRoom : GenerateRoom
 	public void GoHomeButton() {//自身庄园里的回家按钮
 		// FriendId must be 0 before the request so the player's own farm is loaded.
 		UIStatus.FriendId = 0;
-		FarmService.CtosAction(1,UIStatus.FriendId,  string.Empty , string.Empty,0,0,0,string.Empty, (itemClick)=>{
-			SceneSingleInstance.GetInstance().farmInfo = itemClick as FarmInfo;
+		FarmService.CtosAction(1,UIStatus.FriendId,  string.Empty , string.Empty,0,0,0,string.Empty, (farmObj)=>{
+			SceneSingleInstance.GetInstance().farmInfo = farmObj as FarmInfo;
 			SceneSingleInstance.GetInstance().friendPlayerInfo = null;
 			SceneSingleInstance.GetInstance().ChangeScene("Farm");
 		});
@@ -895,8 +894,8 @@ public class FarmRoom : GenerateRoom
 		Application.LoadLevelAsync (Application.loadedLevel);
 	}
 	public void FarmDiaryButton(){
-		FarmService.CtosAction(9,0,string.Empty , string.Empty,0,0,0,string.Empty,  (diaryClick) =>{
-			List<MessageInfo> infos = diaryClick as List<MessageInfo>;
+		FarmService.CtosAction(9,0,string.Empty , string.Empty,0,0,0,string.Empty,  (diaryObj) =>{
+			List<MessageInfo> infos = diaryObj as List<MessageInfo>;
 			Transform content = UIRoot.Find("ComContent");
 			content.gameObject.SetActive(true);
 			UITextList textList = content.GetChild(0).GetComponent<UITextList>();

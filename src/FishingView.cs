@@ -186,10 +186,10 @@ public class FishingView : MonoBehaviour {
 	private void BuyActionBack(object obj){		
 		string body = obj.ToString ();
 		// The reply is expected as "stamina_gold_money". Fewer parts or non-numeric text throws.
-		string[] r = body.Split ('_');
-		int action = Convert.ToInt32(r [0]);
-		int gold = Convert.ToInt32(r [1]);
-		int money = Convert.ToInt32(r [2]);
+		string[] parts = body.Split ('_');
+		int action = Convert.ToInt32(parts [0]);
+		int gold = Convert.ToInt32(parts [1]);
+		int money = Convert.ToInt32(parts [2]);
 		ownerInfo.PlayerAction = action;
 		UserData.Instance ().OwnerInfo.Player.PlayerGold = gold;
 		UserData.Instance ().OwnerInfo.Player.PlayerMoney = money;
@@ -773,7 +773,7 @@ public class FishingView : MonoBehaviour {
 
 	public void TeachFishButton()
 	{
-		GameObject teach = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/Teach/TeachFish") as GameObject);
+		GameObject teach = NGUITools.AddChild(GameObject.Find("UI Root"), Resources.Load<GameObject>("Prefab/UI/Teach/TeachFish"));
 		teach.transform.Find("BackGround_Right/Content_1_Parent/Content_1/Label").gameObject.AddComponent<UIEventListener>().onClick=delegate(GameObject obj) {
 			Animator teachAnimator = teach.GetComponent<Animator> ();
 			// A click replays the tutorial animation only after its current state has finished.
@@ -805,7 +805,6 @@ public class FishingView : MonoBehaviour {
 		GameObject sucViewObj = NGUITools.AddChild (uiRoot, successPfb);
 		sucViewObj.name = "SuccessView";
 		SuccessView sView = sucViewObj.GetComponent<SuccessView> ();
-		List<Success> successList = obj as List<Success>;
-		sView.LoadInfo (successList);
+		sView.LoadInfo (obj as List<Success>);
 	}
 }
