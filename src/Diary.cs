@@ -56,7 +56,7 @@ public class Diary : MonoBehaviour {
     /// </summary>
     void Start()
     {
-        if (method == 6)
+        if (method == (int)DiaryMethodType.GetFriendDiary)
         {
             DeleteAttentCover();
         }
@@ -67,13 +67,13 @@ public class Diary : MonoBehaviour {
             {
                 dressInfo = o as List<Dress>;
                 // For method 4, page 0 is filled with no diary before the first diary request.
-                if(method == 4)
+                if(method == (int)DiaryMethodType.GetNextDiaryDetial)
                 {
                     diaryItems[0].DiaryItemInit(null);
                 }
-                if (method == 10)
+                if (method == DiaryType.Friend)
                 {
-                    DiaryService.CtosAction(10, 0, string.Empty, friendPlayer.PlayerId, 0, 0, GetDiartCallBack);
+                    DiaryService.CtosAction((int)DiaryMethodType.GetNextFriendDiaryDetial, 0, string.Empty, friendPlayer.PlayerId, 0, 0, GetDiartCallBack);
                 }
                 else
                 {
@@ -83,13 +83,13 @@ public class Diary : MonoBehaviour {
         }
         else
         {
-            if (method == 4)
+            if (method == (int)DiaryMethodType.GetNextDiaryDetial)
             {
                 diaryItems[0].DiaryItemInit(null);
             }
-            if (method == 10)
+            if (method == DiaryType.Friend)
             {
-                DiaryService.CtosAction(10, 0, string.Empty, friendPlayer.PlayerId, 0, 0, GetDiartCallBack);
+                DiaryService.CtosAction((int)DiaryMethodType.GetNextFriendDiaryDetial, 0, string.Empty, friendPlayer.PlayerId, 0, 0, GetDiartCallBack);
             }
             else
             {
@@ -122,7 +122,7 @@ public class Diary : MonoBehaviour {
                 {
                     canMoveLeft = true;
                     barrier.gameObject.SetActive(false);
-                    if (method == 6 && currentIndex != -1)
+                    if (method == (int)DiaryMethodType.GetFriendDiary && currentIndex != -1)
                     {
                         if (canMoveLeft || !canCreate)
                         {
@@ -141,9 +141,9 @@ public class Diary : MonoBehaviour {
                         }
                     }
                 }
-                if (method == 10)
+                if (method == DiaryType.Friend)
                 {
-                    DiaryService.CtosAction(10, 0, string.Empty, friendPlayer.PlayerId, 0, 0, GetDiartCallBack);
+                    DiaryService.CtosAction((int)DiaryMethodType.GetNextFriendDiaryDetial, 0, string.Empty, friendPlayer.PlayerId, 0, 0, GetDiartCallBack);
                 }
                 else
                 {
@@ -169,7 +169,7 @@ public class Diary : MonoBehaviour {
             
             // For followed players the end page says why it is empty, based on the player's
             // FriendCount, when not a single diary came back.
-            if(method == 6 && CallIndex == 1)
+            if(method == (int)DiaryMethodType.GetFriendDiary && CallIndex == 1)
             {
                 if(UserData.Instance().OwnerInfo.Player.FriendCount <= 0)
                 {
@@ -347,7 +347,7 @@ public class Diary : MonoBehaviour {
             diaryItems.Insert(0, item);
 
             //不显示关注玩家的封面
-            if (method == 6)
+            if (method == (int)DiaryMethodType.GetFriendDiary)
             {
                DeleteAttentCover(go.transform);
             }
@@ -375,7 +375,7 @@ public class Diary : MonoBehaviour {
         }
         else if (diaryItems[diaryItems.Count - 1].indexNum + 1 > diaryInfo.Count)
         {
-            DiaryService.CtosAction(method, rightDiaryID, string.Empty, method == 10 ? friendPlayer.PlayerId : 0, 0, 0, GetDiaryCallBack);
+            DiaryService.CtosAction(method, rightDiaryID, string.Empty, method == DiaryType.Friend ? friendPlayer.PlayerId : 0, 0, 0, GetDiaryCallBack);
         }
         else
         {

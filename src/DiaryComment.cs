@@ -23,7 +23,7 @@ public class DiaryComment : MonoBehaviour {
     /// </summary>
     public void PostComments()
     {
-        DiaryService.CtosAction(5, 0, string.Empty, 0, 1, 7, GetCommentFirCallBack);
+        DiaryService.CtosAction((int)DiaryMethodType.GetComment, 0, string.Empty, 0, 1, 7, GetCommentFirCallBack);
     }
 
     /// <summary>
@@ -50,7 +50,7 @@ public class DiaryComment : MonoBehaviour {
             if (list.Count >= 7)
             {
                 currentPage++;
-                DiaryService.CtosAction(5, 0, string.Empty, 0, currentPage, 7, GetCommentFirCallBack);
+                DiaryService.CtosAction((int)DiaryMethodType.GetComment, 0, string.Empty, 0, currentPage, 7, GetCommentFirCallBack);
             }
         }
     }
@@ -65,7 +65,7 @@ public class DiaryComment : MonoBehaviour {
         singleDiary.gameObject.SetActive(true);
         gameObject.SetActive(false);
         CommentInfo www = obj.GetComponent<Param>().data as CommentInfo;
-        DiaryService.CtosAction(3, www.DiaryId, string.Empty, 0, 0, 0, diaryItem.CommentSigleDiaryCallBack);
+        DiaryService.CtosAction((int)DiaryMethodType.GetDiaryDetial, www.DiaryId, string.Empty, 0, 0, 0, diaryItem.CommentSigleDiaryCallBack);
     }
 
     #region Pulbic Logic 关闭评论界面

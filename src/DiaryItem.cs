@@ -144,7 +144,7 @@ public class DiaryItem : MonoBehaviour
                 context.text = info.Content;
                 date.text = info.CreateTime;
                 // The delete button is kept only when the Diary was opened with method 4.
-                if (this.GetComponentInParent<Diary>().method != 4)
+                if (this.GetComponentInParent<Diary>().method != (int)DiaryMethodType.GetNextDiaryDetial)
                 {
                     transform.GetChild(0).Find("delete").gameObject.SetActive(false);
                 }
@@ -351,7 +351,7 @@ public class DiaryItem : MonoBehaviour
         // The child named "1" is the confirm button. Both buttons end up closing the dialog.
         if (obj.name == "1")
         {
-            DiaryService.CtosAction(9, _diaryCommentItemSave.commentInfo.CommentId, string.Empty, 0, 0, 0, null, string.Empty);
+            DiaryService.CtosAction((int)DiaryMethodType.DeleteComment, _diaryCommentItemSave.commentInfo.CommentId, string.Empty, 0, 0, 0, null, string.Empty);
             Vector3 pos = Vector3.zero;
             // Every comment after the deleted one moves up by its height plus the 5 gap, which
             // undoes the spacing used when the comments were stacked.
@@ -729,11 +729,11 @@ public class DiaryItem : MonoBehaviour
         {
             // Action 7 with mode 1 adds a like and mode 2 removes it. The choice comes from
             // whether the owner is already in the list.
-            DiaryService.CtosAction(7, diartID, string.Empty, 1, 0, 0, ZanDiaryCallBack, string.Empty);
+            DiaryService.CtosAction((int)DiaryMethodType.Zab, diartID, string.Empty, 1, 0, 0, ZanDiaryCallBack, string.Empty);
         }
         else
         {
-            DiaryService.CtosAction(7, diartID, string.Empty, 2, 0, 0, ZanDiaryCallBack, string.Empty);
+            DiaryService.CtosAction((int)DiaryMethodType.Zab, diartID, string.Empty, 2, 0, 0, ZanDiaryCallBack, string.Empty);
         }
     }
     //评论
@@ -744,11 +744,11 @@ public class DiaryItem : MonoBehaviour
         // target comment's id with mode 2.
         if (commentID == -1)
         {
-            DiaryService.CtosAction(2, diartID, input.value, 1, 0, 0, CommentDiaryCallBack, string.Empty);
+            DiaryService.CtosAction((int)DiaryMethodType.CommentPublish, diartID, input.value, 1, 0, 0, CommentDiaryCallBack, string.Empty);
         }
         else
         {
-            DiaryService.CtosAction(2, commentID, input.value, 2, 0, 0, CommentDiaryCallBack, string.Empty);
+            DiaryService.CtosAction((int)DiaryMethodType.CommentPublish, commentID, input.value, 2, 0, 0, CommentDiaryCallBack, string.Empty);
         }
         input.value = string.Empty;
     }
@@ -770,7 +770,7 @@ public class DiaryItem : MonoBehaviour
             }
             else
             {
-                DiaryService.CtosAction(8, diartID, string.Empty, 0, 0, 0, DiaryDeleteResponse, string.Empty); 
+                DiaryService.CtosAction((int)DiaryMethodType.DeleteDiary, diartID, string.Empty, 0, 0, 0, DiaryDeleteResponse, string.Empty); 
             }
         } 
     }

@@ -127,7 +127,7 @@ public class DiaryManager : MonoBehaviour
 		if (texture.mainTexture == null && !string.IsNullOrEmpty(input.value))
 		{
 			//发送文字请求
-			DiaryService.CtosAction(1,
+			DiaryService.CtosAction((int)DiaryMethodType.DiaryPublish,
 				0,
 				input.value,
 				0,
@@ -157,7 +157,7 @@ public class DiaryManager : MonoBehaviour
 	private void CreateDiray(object obj)
 	{
 		DiaryService.CtosAction(
-			1,
+			(int)DiaryMethodType.DiaryPublish,
 			0,
 			inputValue,
 			0,
