@@ -107,11 +107,11 @@ public class FriendService : MonoBehaviour
 					HttpHelper.Instance.Send(new HttpHelper.ProcessDelegate(FriendService.FriendsAction), callBack);
 					return;
 
-				case 5:
+				case (int)FriendType.ATT:
 						HttpHelper.Instance.Send (new HttpHelper.ProcessDelegate (FriendService.AttentionAction), callBack);
 						return;
 
-				case 6:
+				case (int)FriendType.CANCEL:
 						HttpHelper.Instance.Send (new HttpHelper.ProcessDelegate (FriendService.DelAttentionAction), callBack);
 						return;
 
