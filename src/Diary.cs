@@ -28,12 +28,12 @@ public class Diary : MonoBehaviour {
     public int currentIndex; //当前显示的日记的序号
     public int rightDiaryID;  //右边日记的ID
     public bool canMoveLeft;  //是否可以向左移动日记
-    private Vector3 vec_1 = new Vector3(540, 0, 0);
-    private Vector3 vec_2 = new Vector3(1220, 0, 0);
-    private Vector3 vec_3 = new Vector3(1900, 0, 0);
-    private Vector3 vec_4 = new Vector3(-450, 0, 0);
-    private Vector3 vec_5 = new Vector3(-1140, 0, 0);
-    private Vector3 vec_6 = new Vector3(-1850, 0, 0);
+    private Vector3 rightPos = new Vector3(540, 0, 0);
+    private Vector3 rightOutPos = new Vector3(1220, 0, 0);
+    private Vector3 rightDesPos = new Vector3(1900, 0, 0);
+    private Vector3 leftPos = new Vector3(-450, 0, 0);
+    private Vector3 leftOutPos = new Vector3(-1140, 0, 0);
+    private Vector3 leftDesPos = new Vector3(-1850, 0, 0);
     /// <summary>
     /// Starts at 1 and counts diaries fetched at startup; the preload chain stops once it reaches
     /// 4, so at most three diaries load before the player swipes.
@@ -259,7 +259,7 @@ public class Diary : MonoBehaviour {
     }
 
     /// <summary>
-    /// Index 4 is the far-left slot and maps to vec_6. Any index above 4 falls back to the centre.
+    /// Index 4 is the far-left slot and maps to leftDesPos. Any index above 4 falls back to the centre.
     /// </summary>
     private Vector3 DiaryItemPosInit(int index)
     {
@@ -269,19 +269,19 @@ public class Diary : MonoBehaviour {
         }
         else if(index == 1)
         {
-            return vec_1;
+            return rightPos;
         }
         else if(index == 2)
         {
-            return vec_2;
+            return rightOutPos;
         }
         else if(index == 3)
         {
-            return vec_3;
+            return rightDesPos;
         }
         else if(index == 4)
         {
-            return vec_6;
+            return leftDesPos;
         }
         return Vector3.zero;
     }
@@ -394,7 +394,7 @@ public class Diary : MonoBehaviour {
     /// <summary>
     /// 创建日记(包括日记和封面)
     /// </summary>
-    private void CreateDiaryItem(int direct, bool Cover = false)
+    private void CreateDiaryItem(int direct, bool isCover = false)
     {
         if (direct == 1) //向右滑
         {
@@ -402,7 +402,7 @@ public class Diary : MonoBehaviour {
         }
         else if (direct == 2) //向左滑
         {
-            CreateLeftDiaryItem(Cover);
+            CreateLeftDiaryItem(isCover);
         }
     }
 
