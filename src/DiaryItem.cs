@@ -87,17 +87,17 @@ public class DiaryItem : MonoBehaviour
         Destroy(GetComponent<TweenScale>());
     }
 
-    public void LoadDress(List<Dress> playerInfo, Player diary, Transform playerGameObject)
+    public void LoadDress(List<Dress> dresses, Player player, Transform playerGameObject)
     {
         // Only dresses with DressFlag 1 are applied. The skin code is the last two characters of
         // PlayerFs, so PlayerFs needs at least two characters.
-        List<Dress> effective_Dress = playerInfo.Where(c => c.DressFlag == 1).ToList();
+        List<Dress> effective_Dress = dresses.Where(c => c.DressFlag == 1).ToList();
 
         foreach (Dress d in effective_Dress)
         {
             CharaterHelper.ChangeDress(playerGameObject.gameObject, d.DressCode, d.DressFlag == 1, true, true);
         }
-        CharaterHelper.ChangePlayerSkin(playerGameObject.gameObject, diary.PlayerFs.Substring(diary.PlayerFs.Length - 2), true, true);
+        CharaterHelper.ChangePlayerSkin(playerGameObject.gameObject, player.PlayerFs.Substring(player.PlayerFs.Length - 2), true, true);
     }
 
     public void DiaryItemInit(DiaryInfo info = null)
@@ -111,10 +111,10 @@ public class DiaryItem : MonoBehaviour
             {
                 p = UserData.Instance().OwnerInfo.Player;
             }
-            List<Dress> playerInfo = this.GetComponentInParent<Diary>().dressInfo;
-            if (playerInfo != null && playerInfo.Count != 0)
+            List<Dress> dresses = this.GetComponentInParent<Diary>().dressInfo;
+            if (dresses != null && dresses.Count != 0)
             {
-                LoadDress(playerInfo, p, this.transform.Find("UIMeiXing").GetChild(0).GetChild(0));
+                LoadDress(dresses, p, this.transform.Find("UIMeiXing").GetChild(0).GetChild(0));
             }
 
 
@@ -168,31 +168,31 @@ public class DiaryItem : MonoBehaviour
                 {
                     foreach (CommentInfo item in info.CommentInfos)
                     {
-                        GameObject ggobject = NGUITools.AddChild(CommentTrans.gameObject, diary_Item);
-                        ggobject.GetComponent<DiaryCommentItem>().commentInfo = item;
+                        GameObject commentItem = NGUITools.AddChild(CommentTrans.gameObject, diary_Item);
+                        commentItem.GetComponent<DiaryCommentItem>().commentInfo = item;
 
                         if (string.IsNullOrEmpty(item.DNickName))
                         {
-                            ggobject.transform.GetChild(1).GetComponent<UILabel>().text = item.NickName;
+                            commentItem.transform.GetChild(1).GetComponent<UILabel>().text = item.NickName;
                         }
                         else
                         {
-                            ggobject.transform.GetChild(1).GetComponent<UILabel>().text = item.NickName + " 回复 " + item.DNickName+":";
+                            commentItem.transform.GetChild(1).GetComponent<UILabel>().text = item.NickName + " 回复 " + item.DNickName+":";
                         }
-                        ggobject.transform.GetChild(2).GetComponent<UILabel>().text = item.Content;
-                        UIEventListener.Get(ggobject).onClick = DiaryCommentItemClick;
+                        commentItem.transform.GetChild(2).GetComponent<UILabel>().text = item.Content;
+                        UIEventListener.Get(commentItem).onClick = DiaryCommentItemClick;
                         // Comments stack downward. The first sits at y = -5, and each later one
                         // sits 5 below the previous one minus its own sprite height. Example with
                         // 40-high items: -5, then -50, then -95.
                         if (v3_pos.y == 0)
                         {
                             v3_pos.y = -5;
-                            ggobject.transform.localPosition = v3_pos;
+                            commentItem.transform.localPosition = v3_pos;
                         }
                         else
                         {
-                            v3_pos.y = -ggobject.GetComponent<UISprite>().height + v3_pos.y - 5;
-                            ggobject.transform.localPosition = v3_pos;
+                            v3_pos.y = -commentItem.GetComponent<UISprite>().height + v3_pos.y - 5;
+                            commentItem.transform.localPosition = v3_pos;
                         }
                     }
                 }
@@ -334,10 +334,10 @@ public class DiaryItem : MonoBehaviour
         if (ditem.commentInfo.NickName == UserData.Instance().OwnerInfo.Player.NickName)
         {
             _diaryCommentItemSave = ditem;
-            GameObject loading = NGUITools.AddChild(this.transform.root.gameObject, Resources.Load<GameObject>("Prefab/UI/ResetDialog"));
-            loading.GetComponentInChildren<UILabel>().text ="确定删除这条评论吗？";
-            UIEventListener.Get(loading.transform.GetChild(0).GetChild(1).gameObject).onClick = DeleteCommendDialogClick;
-            UIEventListener.Get(loading.transform.GetChild(0).GetChild(2).gameObject).onClick = DeleteCommendDialogClick;
+            GameObject dialog = NGUITools.AddChild(this.transform.root.gameObject, Resources.Load<GameObject>("Prefab/UI/ResetDialog"));
+            dialog.GetComponentInChildren<UILabel>().text ="确定删除这条评论吗？";
+            UIEventListener.Get(dialog.transform.GetChild(0).GetChild(1).gameObject).onClick = DeleteCommendDialogClick;
+            UIEventListener.Get(dialog.transform.GetChild(0).GetChild(2).gameObject).onClick = DeleteCommendDialogClick;
         }
         else
         {
@@ -368,18 +368,17 @@ public class DiaryItem : MonoBehaviour
         Destroy(obj.GetComponentInParent<UIPanel>().gameObject);
     }
 
-    private void TweenScale(float num)
+    private void TweenScale(float scale)
     {
         TweenScale ts = gameObject.AddComponent<TweenScale>();
         ts.from = transform.localScale;
-        ts.to = new Vector3(num, num, 0);
+        ts.to = new Vector3(scale, scale, 0);
         ts.duration = 1;
         ts.style = UITweener.Style.Once;
         ts.method = UITweener.Method.EaseOut;
         // Removes the tween when it ends, like PosFinished does, so repeated flips don't stack
         // tweens.
-        EventDelegate ed = new EventDelegate(new EventDelegate.Callback(ScaleFinished));
-        ts.AddOnFinished(ed);
+        ts.AddOnFinished(new EventDelegate(new EventDelegate.Callback(ScaleFinished)));
     }
 
     private void TweemPos(float posX)
@@ -390,8 +389,7 @@ public class DiaryItem : MonoBehaviour
         tp.duration = 1;
         tp.style = UITweener.Style.Once;
         tp.method = UITweener.Method.EaseOut;
-        EventDelegate ed = new EventDelegate(new EventDelegate.Callback(PosFinished));
-        tp.AddOnFinished(ed);
+        tp.AddOnFinished(new EventDelegate(new EventDelegate.Callback(PosFinished)));
     }
 
     //index=1表示前翻  index=2表示后翻
@@ -504,22 +502,22 @@ public class DiaryItem : MonoBehaviour
         }
     }
 
-    private void ChangePanel(int index)
+    private void ChangePanel(int depth)
     {
-        panel.depth = index;
+        panel.depth = depth;
         if (scrollView != null)
         {
             // Nested panels go one above the page panel, so scroll lists and the model view draw
             // over their own page.
-            scrollView.panel.depth = index + 1;
+            scrollView.panel.depth = depth + 1;
         }
         if (inputScrollView != null)
         {
-            inputScrollView.panel.depth = index + 1;
+            inputScrollView.panel.depth = depth + 1;
         }
         if (UIMeixing != null)
         {
-            UIMeixing.depth = index + 1;
+            UIMeixing.depth = depth + 1;
         }
     }
 
@@ -568,7 +566,7 @@ public class DiaryItem : MonoBehaviour
 
     private void CommentDiaryCallBack(object obj)
     {
-        CommentInfo temp = obj as CommentInfo;
+        CommentInfo comment = obj as CommentInfo;
         Vector3 pos = Vector3.zero;
         // A new comment goes 5 below the last child minus its own height, or at -5 when it is the
         // first. This matches the layout in DiaryItemInit.
@@ -576,40 +574,40 @@ public class DiaryItem : MonoBehaviour
         {
             pos = CommentTrans.GetChild(CommentTrans.childCount - 1).localPosition;
             attentionNum.text = (int.Parse(attentionNum.text) + 1).ToString();
-            GameObject ggobject = NGUITools.AddChild(CommentTrans.gameObject, diary_Item);
-            if (string.IsNullOrEmpty(temp.DNickName))
+            GameObject commentItem = NGUITools.AddChild(CommentTrans.gameObject, diary_Item);
+            if (string.IsNullOrEmpty(comment.DNickName))
             {
-                ggobject.transform.GetChild(1).GetComponent<UILabel>().text = temp.NickName;
+                commentItem.transform.GetChild(1).GetComponent<UILabel>().text = comment.NickName;
             }
             else
             {
-                ggobject.transform.GetChild(1).GetComponent<UILabel>().text = temp.NickName + " 回复 " + temp.DNickName + ":";
+                commentItem.transform.GetChild(1).GetComponent<UILabel>().text = comment.NickName + " 回复 " + comment.DNickName + ":";
             }
-            ggobject.transform.GetChild(2).GetComponent<UILabel>().text = temp.Content;
-            ggobject.GetComponent<DiaryCommentItem>().commentInfo = temp;
-            UIEventListener.Get(ggobject).onClick = DiaryCommentItemClick;
+            commentItem.transform.GetChild(2).GetComponent<UILabel>().text = comment.Content;
+            commentItem.GetComponent<DiaryCommentItem>().commentInfo = comment;
+            UIEventListener.Get(commentItem).onClick = DiaryCommentItemClick;
             commentValue = string.Empty;
-            pos.y = pos.y - 5 - ggobject.GetComponent<UISprite>().height;
-            ggobject.transform.localPosition = pos;
+            pos.y = pos.y - 5 - commentItem.GetComponent<UISprite>().height;
+            commentItem.transform.localPosition = pos;
         }
         else
         {
             attentionNum.text = (int.Parse(attentionNum.text) + 1).ToString();
-            GameObject ggobject = NGUITools.AddChild(CommentTrans.gameObject, diary_Item);
-            if (string.IsNullOrEmpty(temp.DNickName))
+            GameObject commentItem = NGUITools.AddChild(CommentTrans.gameObject, diary_Item);
+            if (string.IsNullOrEmpty(comment.DNickName))
             {
-                ggobject.transform.GetChild(1).GetComponent<UILabel>().text = temp.NickName;
+                commentItem.transform.GetChild(1).GetComponent<UILabel>().text = comment.NickName;
             }
             else
             {
-                ggobject.transform.GetChild(1).GetComponent<UILabel>().text = temp.NickName + " 回复 " + temp.DNickName+":";
+                commentItem.transform.GetChild(1).GetComponent<UILabel>().text = comment.NickName + " 回复 " + comment.DNickName+":";
             }
-            ggobject.transform.GetChild(2).GetComponent<UILabel>().text = temp.Content;
-            ggobject.GetComponent<DiaryCommentItem>().commentInfo = temp;
-            UIEventListener.Get(ggobject).onClick = DiaryCommentItemClick;
+            commentItem.transform.GetChild(2).GetComponent<UILabel>().text = comment.Content;
+            commentItem.GetComponent<DiaryCommentItem>().commentInfo = comment;
+            UIEventListener.Get(commentItem).onClick = DiaryCommentItemClick;
             commentValue = string.Empty;
             pos.y = -5;
-            ggobject.transform.localPosition = pos;
+            commentItem.transform.localPosition = pos;
         }
         // Clears any reply target, so the next send comments on the diary itself.
         commentID = -1;
@@ -785,8 +783,7 @@ public class DiaryItem : MonoBehaviour
         ts.duration = 0.3f;
         ts.style = UITweener.Style.Once;
         ts.method = UITweener.Method.EaseOut;
-        EventDelegate ed = new EventDelegate(DeleteScaleCallBack);
-        ts.AddOnFinished(ed);
+        ts.AddOnFinished(new EventDelegate(DeleteScaleCallBack));
     }
 
     private void DeleteScaleCallBack()
@@ -827,9 +824,8 @@ public class DiaryItem : MonoBehaviour
     public void CommentSigleDiaryCallBack(object obj)
     {
         DeleteCommentTrans();
-        DiaryInfo temp =obj as DiaryInfo;
         //填充日记信息
-        DiaryItemInit(temp);
+        DiaryItemInit(obj as DiaryInfo);
     }
 
 
