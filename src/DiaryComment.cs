@@ -64,8 +64,8 @@ public class DiaryComment : MonoBehaviour {
         bottomButtons.gameObject.SetActive(false);
         singleDiary.gameObject.SetActive(true);
         gameObject.SetActive(false);
-        CommentInfo www = obj.GetComponent<Param>().data as CommentInfo;
-        DiaryService.CtosAction((int)DiaryMethodType.GetDiaryDetial, www.DiaryId, string.Empty, 0, 0, 0, diaryItem.CommentSigleDiaryCallBack);
+        CommentInfo comment = obj.GetComponent<Param>().data as CommentInfo;
+        DiaryService.CtosAction((int)DiaryMethodType.GetDiaryDetial, comment.DiaryId, string.Empty, 0, 0, 0, diaryItem.CommentSigleDiaryCallBack);
     }
 
     #region Pulbic Logic 关闭评论界面
