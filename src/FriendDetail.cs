@@ -27,10 +27,10 @@ public class FriendDetail : MonoBehaviour
     {
         _player = player;
         itemObj = obj;
-        UISprite[] sp = GetComponentInChildren<UIGrid>().GetComponentsInChildren<UISprite>();
-        foreach (UISprite text in sp)
+        UISprite[] sprites = GetComponentInChildren<UIGrid>().GetComponentsInChildren<UISprite>();
+        foreach (UISprite sprite in sprites)
         {
-            UIEventListener.Get(text.gameObject).onClick = FriendButtonClick;
+            UIEventListener.Get(sprite.gameObject).onClick = FriendButtonClick;
         }
 
         // Children are reached by index, so reordering the prefab's children breaks these lookups.
@@ -60,10 +60,10 @@ public class FriendDetail : MonoBehaviour
         _player.Player = player;
 
         itemObj = obj;
-        UISprite[] sp = GetComponentInChildren<UIGrid>().GetComponentsInChildren<UISprite>();
-        foreach (UISprite text in sp)
+        UISprite[] sprites = GetComponentInChildren<UIGrid>().GetComponentsInChildren<UISprite>();
+        foreach (UISprite sprite in sprites)
         {
-            UIEventListener.Get(text.gameObject).onClick = FriendButtonClick;
+            UIEventListener.Get(sprite.gameObject).onClick = FriendButtonClick;
         }
 
         transform.GetChild(1).GetChild(1).GetChild(0).GetComponent<UILabel>().text = player.NickName;
@@ -182,15 +182,15 @@ public class FriendDetail : MonoBehaviour
                     GameObject diary = NGUITools.AddChild(win, diaryView);
                     diary.name = "DiaryView";
 
-                    Diary diaryManager = diary.GetComponentInChildren<Diary>();
-                    diaryManager.method = DiaryType.Friend;
-                    diaryManager.friendPlayer = _player.Player;
+                    Diary friendDiary = diary.GetComponentInChildren<Diary>();
+                    friendDiary.method = DiaryType.Friend;
+                    friendDiary.friendPlayer = _player.Player;
                     // The player's own dress list is used first, then the one passed to LoadDress,
                     // if it is not empty.
                     if (_player.DresseList != null)
-                        diaryManager.dressInfo = _player.DresseList;
+                        friendDiary.dressInfo = _player.DresseList;
                     else if (dressesTemp != null && dressesTemp.Count != 0)
-                        diaryManager.dressInfo = dressesTemp;
+                        friendDiary.dressInfo = dressesTemp;
                    
                 }
                 // The card is destroyed even when no diary was opened.
