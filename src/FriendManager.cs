@@ -100,39 +100,39 @@ public class FriendManager : MonoBehaviour
 		}
 	}
 	
-	void GetFrientItemInfo(int num,List<Player> player,GameObject item){
+	void GetFrientItemInfo(int pageIndex,List<Player> players,GameObject page){
 		// Empty or null lists leave the page untouched.
-		if(player==null||player.Count==0)return;
-		UITexture[] portraitTexture=item.GetComponentsInChildren<UITexture>();
+		if(players==null||players.Count==0)return;
+		UITexture[] portraitTexture=page.GetComponentsInChildren<UITexture>();
 		
-		for(int i=0;i<player.Count;i++){
+		for(int i=0;i<players.Count;i++){
 			
 			// Assumes the page prefab has at least as many UITextures as players returned, at most
 			// 12.
-			portraitTexture[i].parent.GetComponentInChildren<UILabel>().text=player[i].PlayerName;
+			portraitTexture[i].parent.GetComponentInChildren<UILabel>().text=players[i].PlayerName;
 			if(portraitTexture[i].parent.GetComponent<UIEventListener>()==null){
 				UIEventListener.Get(portraitTexture[i].parent.gameObject).onClick=FriendClick;
 			}
 			// Reuses an existing Param so each card holds only the latest player.
 			if(portraitTexture[i].parent.GetComponent<Param>()==null){
 				Param pm= portraitTexture[i].parent.gameObject.AddComponent<Param>();
-				pm.data=player[i];
+				pm.data=players[i];
 			}else{
-				portraitTexture[i].parent.GetComponent<Param>().data=player[i];
+				portraitTexture[i].parent.GetComponent<Param>().data=players[i];
 			}
 				
 
 			int index=UnityEngine.Random.Range(1,3);
 
-			SceneSingleInstance.GetInstance().FaceRoundedSquare(player[i],portraitTexture[i],true,256,216,true);
+			SceneSingleInstance.GetInstance().FaceRoundedSquare(players[i],portraitTexture[i],true,256,216,true);
 			// Third child is the new-follower badge, shown only when IsNew is 1.
-			if(player[i].IsNew==1){
+			if(players[i].IsNew==1){
 				portraitTexture[i].parent.transform.GetChild(2).gameObject.SetActive(true);
 			}else{
 				portraitTexture[i].parent.transform.GetChild(2).gameObject.SetActive(false);
 			}
 			
-			if(player[i].IsAttention==1){
+			if(players[i].IsAttention==1){
 				UISprite attend=portraitTexture[i].parent.transform.GetChild(0).GetChild(0).GetComponent<UISprite>();
 				attend.gameObject.SetActive(true);
 				attend.spriteName="Fishing_Selected";
@@ -141,7 +141,7 @@ public class FriendManager : MonoBehaviour
 			
 			// Runs after the attention check, so a mutual friend ends up showing
 			// Friend_Connection.
-			if(player[i].BothAttention==1){
+			if(players[i].BothAttention==1){
 				UISprite bothAttend=portraitTexture[i].parent.transform.GetChild(0).GetChild(0).GetComponent<UISprite>();
 				bothAttend.gameObject.SetActive(true);
 				bothAttend.spriteName="Friend_Connection";
@@ -165,12 +165,12 @@ public class FriendManager : MonoBehaviour
 		// Function 9 fetches the clicked player's dress list before the detail window opens.
 		FriendService.CtosAction(9,player.PlayerId,string.Empty,0,0,0,0,(o)=>{
 			
-			List<Dress> Dress=o as List<Dress>;
+			List<Dress> dresses=o as List<Dress>;
 			GameObject go= NGUITools.AddChild(transform.parent.gameObject,friendInfo);
 			FriendDetail fd=go.GetComponent<FriendDetail>();
 			
 			fd.LoadPlayer(player,obj);
-			fd.LoadDress(Dress,player);
+			fd.LoadDress(dresses,player);
 			
 		});
 		
@@ -178,20 +178,20 @@ public class FriendManager : MonoBehaviour
 		
 	}
 	
-	void CreateFrientItem(List<Player> player,int sum){
+	void CreateFrientItem(List<Player> players,int sum){
 
 			
-		int n=0;
+		int pageCount=0;
 		// Rounds up to whole pages of 12: 25 players give 3 pages.
 		if(sum%12==0){
-			n=sum/12;
+			pageCount=sum/12;
 		}else{
-			n=sum/12+1;
+			pageCount=sum/12+1;
 		}
 			
 
 		
-		for(int i=0;i<n;i++){
+		for(int i=0;i<pageCount;i++){
 			GameObject obj=NGUITools.AddChild(grid.gameObject,item);
 			
 			FriendLists.Add(obj);
@@ -204,7 +204,7 @@ public class FriendManager : MonoBehaviour
 		
 		// Only page 0 is filled now, and it is the current page; others fill when centred.
 		currentPage=0;
-		GetFrientItemInfo(0,player,FriendLists[0]);
+		GetFrientItemInfo(0,players,FriendLists[0]);
 		
 	}
 	
