@@ -25,7 +25,7 @@ public class EggService : MonoBehaviour
         HttpHelper.Instance.AddParameter(eggCode);
         switch(method)
         {
-            case 1:
+            case (int)EggType.Play:
                 HttpHelper.Instance.Send(GetRewardAction,callBack);
                 break;
             case 2:

@@ -179,7 +179,7 @@ public class GashaponManager : MonoBehaviour {
 			return;
 		}
 
-		EggService.CtosAction(1, ruleEgg.ECode,EggResponse);
+		EggService.CtosAction((int)EggType.Play, ruleEgg.ECode,EggResponse);
 	} 
 	
 	/// <summary>
