@@ -31,10 +31,9 @@ public class GashaponMachines : MonoBehaviour
         while (gashaponManager == null || gashaponManager.rewardInfo == null)
             yield return 0;
 
-        GameObject lv = gashaponManager.singleDialog;
         // The dialog is added beside the machine, under its parent, so both are removed together
         // in CancelClick.
-        GameObject alert = NGUITools.AddChild(transform.parent.gameObject, lv);
+        GameObject alert = NGUITools.AddChild(transform.parent.gameObject, gashaponManager.singleDialog);
 
         AsyncImageDownload.Instance.SetDownloadImage(
             ImageRes.GetEgg(gashaponManager.rewardInfo.ItemCode, gashaponManager.rewardInfo.ItemType),

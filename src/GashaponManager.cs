@@ -124,7 +124,7 @@ public class GashaponManager : MonoBehaviour {
 			
 			for (int i = 0; i < list.Count; i++) {
 				AsyncImageDownload.Instance.SetAsyncImageFromWidth(ImageRes.GetEgg(list[i].RewardCode, list[i].ItemType), uites[i], 166,140);
-                UIGrid grid = grids[i] as UIGrid;
+                UIGrid grid = grids[i];
                 sbyte num = list[i].Good;
                 // Star children 0..Good are shown, so Good = 2 lights three stars; a grid needs at
                 // least Good+1 children.
@@ -217,17 +217,17 @@ public class GashaponManager : MonoBehaviour {
 	
 	public void BuyMoney()
     {
-        GameObject temp = Resources.Load("Prefab/Charge/Charge_Diamond") as GameObject;
+        GameObject prefab = Resources.Load("Prefab/Charge/Charge_Diamond") as GameObject;
         GameObject uiRoot = GameObject.Find("UI Root");
-		GameObject buyDiamondView = NGUITools.AddChild(uiRoot, temp);
+		GameObject buyDiamondView = NGUITools.AddChild(uiRoot, prefab);
         buyDiamondView.name = "BuyDiamondView";
 	}
 	
 	public void BuyGold()
     {
-        GameObject temp = Resources.Load("Prefab/Charge/Charge_Coin") as GameObject;
+        GameObject prefab = Resources.Load("Prefab/Charge/Charge_Coin") as GameObject;
         GameObject uiRoot = GameObject.Find("UI Root");
-		GameObject buyGoldView = NGUITools.AddChild(uiRoot, temp);
+		GameObject buyGoldView = NGUITools.AddChild(uiRoot, prefab);
         buyGoldView.name = "BuyGoldView";
 	}
 
@@ -237,8 +237,8 @@ public class GashaponManager : MonoBehaviour {
 	public void EggResponse(object obj)
     {
 		// Only the first reward of the reply is kept.
-		List<RewardInfo> rewardI = obj as List<RewardInfo>;
-		rewardInfo = rewardI[0];
+		List<RewardInfo> rewards = obj as List<RewardInfo>;
+		rewardInfo = rewards[0];
 
 		int eggNum = ruleEgg.NeedCount;
 		if(ruleEgg.IsSpecial == 1 && DateTime.Parse(ruleEgg.SpecialStart) < DateTime.Now && DateTime.Parse(ruleEgg.SpecialEnd) > DateTime.Now){
@@ -270,8 +270,8 @@ public class GashaponManager : MonoBehaviour {
         if (_gashaponRight != null)
         {
             Destroy(_gashaponRight.gameObject);
-            GameObject obj2 = NGUITools.AddChild(this.gameObject, GashaponMachines);
-            obj2.transform.GetChild(0).GetComponent<GashaponMachines>().SetGashaponManager(this);
+            GameObject machines = NGUITools.AddChild(this.gameObject, GashaponMachines);
+            machines.transform.GetChild(0).GetComponent<GashaponMachines>().SetGashaponManager(this);
         }
 	}
 	
@@ -319,16 +319,16 @@ public class GashaponManager : MonoBehaviour {
         _grid.transform.localPosition = new Vector3(900, 0, 0);
 
 		//第一次创建 如果大于5个 则创建多余个
-		int tempNum = 0;
+		int addCount = 0;
 		// With more than 5 machines, list.Count - 5 items are added, assuming the grid prefab
 		// already holds 5; with 5 or fewer, list.Count items are added on top of those.
 		if(list.Count > 5){
-			tempNum = list.Count-5;
+			addCount = list.Count-5;
 		}else{
-			tempNum = list.Count;
+			addCount = list.Count;
 		}
 			
-		for (int i = 0; i < tempNum; i++) {
+		for (int i = 0; i < addCount; i++) {
             NGUITools.AddChild(_grid, gashaponItems);			
 		}
 		
