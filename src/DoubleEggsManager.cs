@@ -18,8 +18,7 @@ public class DoubleEggsManager : MonoBehaviour
         DoubleEggsService.CtosAction(1, 0,
             (obj) =>
             {
-                bool isEgg = (bool)obj;
-                hasEgg = isEgg;
+                hasEgg = (bool)obj;
                 if(hasEgg)
                 {
                     GetComponent<UISprite>().enabled = true;
@@ -123,11 +122,11 @@ public class DoubleEggsManager : MonoBehaviour
             {
                 YdInfo info = obj as YdInfo;
 
-                GameObject christmas = NGUITools.AddChild(transform.root.gameObject,
+                GameObject newYear = NGUITools.AddChild(transform.root.gameObject,
                 Resources.Load<GameObject>(SceneSingleInstance.GetInstance().UIObject + "DoubleEggs/SpringBuy"));
                 GameObject child = Resources.Load<GameObject>(SceneSingleInstance.GetInstance().UIObject + "DoubleEggs/YearSprite");
-                Transform grid = christmas.GetComponentInChildren<UIGrid>().transform;
-                christmas.transform.Find("Main/Girl/Circle/num").GetComponent<UILabel>().text = info.TotalMoney.ToString();
+                Transform grid = newYear.GetComponentInChildren<UIGrid>().transform;
+                newYear.transform.Find("Main/Girl/Circle/num").GetComponent<UILabel>().text = info.TotalMoney.ToString();
 
                 for (int i = 0; i < grid.childCount; i++)
                 {
