@@ -44,9 +44,9 @@ public class RotaryManager : MonoBehaviour {
 		turntableInfo = obj as TurntableInfoResponse;
 		// Body is expected as "restNum_restSum"; missing part or non-numeric text makes int.Parse
 		// throw and the buttons stay unset.
-		string[] temp = turntableInfo.Body.Split(new char[]{'_'});
-		restNum = int.Parse(temp[0]);
-		restSum = int.Parse(temp[1]);
+		string[] counts = turntableInfo.Body.Split(new char[]{'_'});
+		restNum = int.Parse(counts[0]);
+		restSum = int.Parse(counts[1]);
 		RotartButtonInit();
 	}
 
@@ -134,8 +134,7 @@ public class RotaryManager : MonoBehaviour {
 			// Label comes from targetSprite, which ResetMiddle sets; if it has not run yet this
 			// throws.
 			icon.transform.GetChild(0).GetComponent<UILabel>().text = targetSprite.transform.GetChild(0).GetComponent<UILabel>().text;
-			EventDelegate ed = new EventDelegate(ResetMiddle);
-			dialog.transform.GetChild(2).GetChild(1).GetComponent<UIEventTrigger>().onClick.Add(ed);
+			dialog.transform.GetChild(2).GetChild(1).GetComponent<UIEventTrigger>().onClick.Add(new EventDelegate(ResetMiddle));
 		}
 	}
 
@@ -169,16 +168,16 @@ public class RotaryManager : MonoBehaviour {
 	{
 		if (turnRewardResponse != null) {
 			// change position label
-			UISprite t = middle.GetChild(0).GetComponent<UISprite>();
-			UISprite u = middle.Find(turnRewardResponse.LinkBody.Body).GetComponent<UISprite>();
-			string tl = u.spriteName;
-			u.spriteName = t.spriteName;
-			t.spriteName = tl;
+			UISprite first = middle.GetChild(0).GetComponent<UISprite>();
+			UISprite won = middle.Find(turnRewardResponse.LinkBody.Body).GetComponent<UISprite>();
+			string swap = won.spriteName;
+			won.spriteName = first.spriteName;
+			first.spriteName = swap;
 
-			tl = u.transform.GetChild(0).GetComponent<UILabel>().text;
-			u.transform.GetChild(0).GetComponent<UILabel>().text  = t.transform.GetChild(0).GetComponent<UILabel>().text;
-			t.transform.GetChild(0).GetComponent<UILabel>().text = tl;
-			targetSprite = t;
+			swap = won.transform.GetChild(0).GetComponent<UILabel>().text;
+			won.transform.GetChild(0).GetComponent<UILabel>().text  = first.transform.GetChild(0).GetComponent<UILabel>().text;
+			first.transform.GetChild(0).GetComponent<UILabel>().text = swap;
+			targetSprite = first;
 		}
 	}
 

@@ -12,22 +12,22 @@ public class RotaryProps : MonoBehaviour {
 
 	// Use this for initialization
 	void Start () {
-		List<RuleTurntableChest> l = RuleData.GetInstance().GetTurntableChest();
+		List<RuleTurntableChest> chests = RuleData.GetInstance().GetTurntableChest();
 		List<UITexture> list = new List<UITexture>();
 		// One page per 15 prizes, rounded up: 16 prizes give (16-1)/15 = 1, so 2 pages.
-		int t = (l.Count - 1) / 15;
-		for (int i = 0; i < t + 1; i++) {
-			GameObject o = NGUITools.AddChild(rootGrid.gameObject,propsCell);
+		int lastPage = (chests.Count - 1) / 15;
+		for (int i = 0; i < lastPage + 1; i++) {
+			GameObject page = NGUITools.AddChild(rootGrid.gameObject,propsCell);
 			GameObject toogle = NGUITools.AddChild(toggleGrid.gameObject,toggle);
-			list.AddRange(o.GetComponentsInChildren<UITexture>());
+			list.AddRange(page.GetComponentsInChildren<UITexture>());
 			if (i == 0) {
 				toogle.transform.GetChild(0).GetComponent<UISprite>().enabled = true;
 			}
-			o.name = i.ToString();
+			page.name = i.ToString();
 		}
 		// Assumes each page prefab holds 15 textures; fewer would make list[i] go out of range.
-		for (int i = 0; i < l.Count; i++) {
-			AsyncImageDownload.Instance.SetAsyncImageFromWidth(ImageRes.GetGoodsIcon(l[i].RewardCode,l[i].ItemType),list[i],180,0);
+		for (int i = 0; i < chests.Count; i++) {
+			AsyncImageDownload.Instance.SetAsyncImageFromWidth(ImageRes.GetGoodsIcon(chests[i].RewardCode,chests[i].ItemType),list[i],180,0);
 		}
 		rootCenter.onFinished = DragFinished;
 	}
