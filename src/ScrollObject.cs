@@ -29,7 +29,7 @@ public class ScrollObject : MonoBehaviour {
     private Vector2 bigBackSprite = new Vector3(816, 180);
     private Vector3 bigBackPos = new Vector3(-426, 2, 0);
     //目标位置
-    private float value_1;
+    private float slideRate;
     private Vector3 pos;
     public Transform container;
     public Transform costContainer;
@@ -82,7 +82,7 @@ public class ScrollObject : MonoBehaviour {
 		 // Pixels of x shift per unit of vertical travel: 70 spread over the gap between the first
 		 // two reference heights, so an item slides 70 left as it moves one slot. Requires
 		 // SetGashaponManager before Start and distinct positions 1 and 2.
-		 value_1 = (70/(gashaponManager.itemPosition_1 - gashaponManager.itemPosition_2));
+		 slideRate = (70/(gashaponManager.itemPosition_1 - gashaponManager.itemPosition_2));
 		
 		// The first item starts in the small style with its cost hidden.
 		if(firstItem == true){
@@ -138,7 +138,7 @@ public class ScrollObject : MonoBehaviour {
              {
 
 
-				pos.x = -750 - ((gashaponManager.itemPosition_1-container.position.y)* value_1);
+				pos.x = -750 - ((gashaponManager.itemPosition_1-container.position.y)* slideRate);
 				transform.localPosition = pos;
 				
 				
@@ -217,7 +217,7 @@ public class ScrollObject : MonoBehaviour {
 					
 			}else if(container.position.y>gashaponManager.itemPosition_5 && container.position.y<((gashaponManager.itemPosition_3+gashaponManager.itemPosition_4)/2)){
 						
-						pos.x = -750 - ((container.position.y - gashaponManager.itemPosition_5)* value_1);
+						pos.x = -750 - ((container.position.y - gashaponManager.itemPosition_5)* slideRate);
 						transform.localPosition = pos;
 						
 						
