@@ -118,12 +118,12 @@ public class CharaterHelper : MonoBehaviour
             LoadDirDress _dress = fore ? _loadBase.loadForeDress : _loadBase.loadHindDress;
             foreach (var load in _dress.loadDress)
             {
-                string fd = load.Path;
+                string path = load.Path;
                 if (!fore)
                 {
-                    fd += "_BM";
+                    path += "_BM";
                 }
-                Transform _tf = player.transform.FindChild(fd);
+                Transform _tf = player.transform.FindChild(path);
                 if (_tf != null)
                 {
                     if (isUI)

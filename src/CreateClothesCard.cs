@@ -5,16 +5,16 @@ public class CreateClothesCard:MonoBehaviour
 {
 		void Start ()
 		{
-				Dictionary<string, Object> trans = new Dictionary<string, Object> ();
+				Dictionary<string, Object> assetsByName = new Dictionary<string, Object> ();
 				GameObject clothesCard = Resources.Load ("Prefab/UI/ClothesCard", typeof(GameObject)) as GameObject;
-				Object[] bj = Resources.LoadAll ("charater/wuguan");
-				List<string> str = new List<string> ();
-				foreach (Object o in bj) {
+				Object[] assets = Resources.LoadAll ("charater/wuguan");
+				List<string> names = new List<string> ();
+				foreach (Object o in assets) {
 						// Duplicate asset names are skipped, so each name is kept once.
-						if (!trans.ContainsKey (o.name)) {
-								trans.Add (o.name, o);
+						if (!assetsByName.ContainsKey (o.name)) {
+								assetsByName.Add (o.name, o);
 								if (o.name != null) {
-										str.Add (o.name);
+										names.Add (o.name);
 								}
 						}
 				}
@@ -25,7 +25,7 @@ public class CreateClothesCard:MonoBehaviour
 						// Random.Range on ints leaves out the upper bound, so this picks any name
 						// from 0 to Count-1. The sprite is set on the prefab itself, before each
 						// child is made from it.
-						clothesCard.GetComponent<UI2DSprite> ().sprite2D = trans [str [Random.Range (0, str.Count)]] as Sprite;
+						clothesCard.GetComponent<UI2DSprite> ().sprite2D = assetsByName [names [Random.Range (0, names.Count)]] as Sprite;
 						GameObject child = NGUITools.AddChild (container [i].gameObject, clothesCard); 
 						child.GetComponent<UI2DSprite> ().MakePixelPerfect (); 
 						child.name = "banzhengyan_" + i;

@@ -17,12 +17,12 @@ public class RuleDress
     {
         // The resource's text is parsed as XML. An empty string leaves ruleLoadDress null, so
         // GetInstance tries to load again on its next call.
-        string dirpath = Resources.Load("Dress").ToString();
-        if (!string.IsNullOrEmpty(dirpath))
+        string xmlText = Resources.Load("Dress").ToString();
+        if (!string.IsNullOrEmpty(xmlText))
         {
             ruleLoadDress = new List<RuleLoadDress>();
             System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-            doc.LoadXml(dirpath);
+            doc.LoadXml(xmlText);
 
             // Each child of the DressRule root is one outfit, keyed by its code attribute, with
             // its path attribute as the root folder.
