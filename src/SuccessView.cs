@@ -72,10 +72,10 @@ public class SuccessView : MonoBehaviour
         else
         {
             // The view is found by the object name "SuccessView", not through this component.
-            GameObject obj1 = GameObject.Find("SuccessView");
-            if (obj1 != null)
+            GameObject view = GameObject.Find("SuccessView");
+            if (view != null)
             {
-                Destroy(obj1);
+                Destroy(view);
             }
 
             GameObject root = GameObject.Find("UI Root");

@@ -31,9 +31,9 @@ public class TaskView : MonoBehaviour
     }
     private void CloseView(GameObject obj)
     {
-        GameObject mapViewObj = GameObject.Find("TaskView");
-        if (mapViewObj != null)
-            Destroy(mapViewObj);
+        GameObject taskViewObj = GameObject.Find("TaskView");
+        if (taskViewObj != null)
+            Destroy(taskViewObj);
 
         GameObject ugui = GameObject.Find("UI Root");
         if(ugui != null)
@@ -69,7 +69,7 @@ public class TaskView : MonoBehaviour
             // Task cells are laid out horizontally, 490 units apart.
             cell.transform.localPosition = new Vector3(490 * i, 0);
 
-            UITexture texture = cell.GetComponentInChildren<UITexture>() as UITexture;
+            UITexture texture = cell.GetComponentInChildren<UITexture>();
             AsyncImageDownload.Instance.SetAsyncImage(ImageRes.GetTaskIcon(taskBases[i].TaskCode),texture, true);
 
 
@@ -227,7 +227,7 @@ public class TaskView : MonoBehaviour
         {
             Transform grid = dialog.transform.FindChild("Container").FindChild("Item").FindChild("Back");
             GameObject cell = NGUITools.AddChild(grid.gameObject, goodCellPrefab);
-            UITexture texture = cell.GetComponentInChildren<UITexture>() as UITexture;
+            UITexture texture = cell.GetComponentInChildren<UITexture>();
             AsyncImageDownload.Instance.SetAsyncImage(ImageRes.GetGoodsIcon(info.ItemCode,info.ItemType), texture, true);
             cell.GetComponentInChildren<UILabel>().text = CommandFunc.GetItemName(info.ItemCode, info.ItemType) + " X" + info.ItemCount;
         }
