@@ -240,8 +240,7 @@ public class DressShopView : MonoBehaviour
         // tap. ChooseButton(1) updates the button bar to match.
         Transform tItem = transform.FindChild("AttireShopPlayer/Container/Buttons/2");
         List<EventDelegate> onClicks = new List<EventDelegate>();
-        EventDelegate dd = new EventDelegate(tItem.GetComponent<UIEventListener>(), "OnClick");
-        onClicks.Add(dd);
+        onClicks.Add(new EventDelegate(tItem.GetComponent<UIEventListener>(), "OnClick"));
         EventDelegate.Execute(onClicks);
         AttireShopButtons obj = transform.FindChild("AttireShopPlayer/Container/Buttons").GetComponent<AttireShopButtons>();
         if (obj != null) {
@@ -551,39 +550,39 @@ public class DressShopView : MonoBehaviour
     }
 
     /// <summary>
-    /// n1 is the total at list prices and n2 is the amount payable. For example, one good at 100
-    /// with a special price of 80 plus one at 50 gives n1 = 150 and n2 = 130. The original total is
+    /// listTotal is the total at list prices and payTotal is the amount payable. For example, one good at 100
+    /// with a special price of 80 plus one at 50 gives listTotal = 150 and payTotal = 130. The original total is
     /// shown struck through (NGUI [s] tags) only when the two differ.
     /// </summary>
     private void ChangeCartNum()
     {
-        int n1 = 0; int n2 = 0;
+        int listTotal = 0; int payTotal = 0;
         foreach (ShopInfo shopInfo in buyGoods) {
             if (shopInfo.IsSpecial == 1)
             {
-                n1 += shopInfo.BuySprice;
-                n2 += shopInfo.SpeciaPrice;
+                listTotal += shopInfo.BuySprice;
+                payTotal += shopInfo.SpeciaPrice;
             }
             else {
-                n1 += shopInfo.BuySprice;
-                n2 += shopInfo.BuySprice;
+                listTotal += shopInfo.BuySprice;
+                payTotal += shopInfo.BuySprice;
             }
         }
         UILabel sum = transform.FindChild("Cart/downDialog/Sum").GetComponentInChildren<UILabel>();
-        sum.text = n2 + "";
+        sum.text = payTotal + "";
         Transform sumOri = transform.FindChild("Cart/downDialog/Sum_Ori");
-        if (n2 != n1)
+        if (payTotal != listTotal)
         {
-            sumOri.GetComponentInChildren<UILabel>().text = "[s]" + n1 + "[/s]";
+            sumOri.GetComponentInChildren<UILabel>().text = "[s]" + listTotal + "[/s]";
         }
-        sumOri.gameObject.SetActive(n1 != n2);
+        sumOri.gameObject.SetActive(listTotal != payTotal);
         Transform buyGood = transform.FindChild("Cart/downDialog/Buy/circle");
         buyGood.GetComponentInChildren<UILabel>().text = buyGoods.Count + "";
     }
 
     /// <summary>
-    /// Totals the cart separately per currency before asking for confirmation. n1 is diamonds
-    /// (BuyType 2) and n2 is gold, each at the special price where there is one. For example, a
+    /// Totals the cart separately per currency before asking for confirmation: diamonds
+    /// (BuyType 2) and gold, each at the special price where there is one. For example, a
     /// diamond good at 30 plus a gold good at 200 produces "30 钻石,200 金币".
     /// </summary>
     private void BuyDress(GameObject obj)
@@ -593,26 +592,26 @@ public class DressShopView : MonoBehaviour
             AlertHelper.ShowAlert("请选择要购买的服饰");
             return;
         }
-        int n1 = 0, n2 = 0;
+        int diamonds = 0, gold = 0;
         foreach (ShopInfo shopInfo in buyGoods) {
             if (shopInfo.BuyType == 2)
             {
-                n1 += shopInfo.IsSpecial == 1 ? shopInfo.SpeciaPrice : shopInfo.BuySprice;
+                diamonds += shopInfo.IsSpecial == 1 ? shopInfo.SpeciaPrice : shopInfo.BuySprice;
             }
             else {
-                n2 += shopInfo.IsSpecial == 1 ? shopInfo.SpeciaPrice : shopInfo.BuySprice;
+                gold += shopInfo.IsSpecial == 1 ? shopInfo.SpeciaPrice : shopInfo.BuySprice;
             }
         }
         string content = "您确定要用 ";
-        if (n1 > 0) {
-            content = content + n1 + " 钻石";
+        if (diamonds > 0) {
+            content = content + diamonds + " 钻石";
         }
-        if (n2 > 0)
+        if (gold > 0)
         {
-            if (n1 > 0) {
+            if (diamonds > 0) {
                 content += ",";
             }
-            content = content + n2 + " 金币";
+            content = content + gold + " 金币";
         }
         content += "\n购买选取的道具吗？";
         AlertHelper.ShowAlert(content, ConfirmBuy);
@@ -750,8 +749,7 @@ public class DressShopView : MonoBehaviour
         }
         Transform tItem = transform.FindChild("FaceShopPlayer/Container/Buttons/2");
         List<EventDelegate> onClicks = new List<EventDelegate>();
-        EventDelegate dd = new EventDelegate(tItem.GetComponent<UIEventListener>(), "OnClick");
-        onClicks.Add(dd);
+        onClicks.Add(new EventDelegate(tItem.GetComponent<UIEventListener>(), "OnClick"));
         EventDelegate.Execute(onClicks);
         AttireShopButtons obj = transform.FindChild("FaceShopPlayer/Container/Buttons").GetComponent<AttireShopButtons>();
         if (obj != null)
@@ -872,20 +870,20 @@ public class DressShopView : MonoBehaviour
         Transform submit = alert.transform.FindChild("AlertConfirm/submitBtn");
         UIEventListener.Get(submit.gameObject).onClick = ConfirmBuyFace;
         if (buyGoods != null && buyGoods.Count > 0) {
-            int n1 = 0, n2 = 0;
+            int diamonds = 0, gold = 0;
             foreach (ShopInfo shopInfo in buyGoods)
             {
                 if (shopInfo.BuyType == 2)
                 {
-                    n1 += shopInfo.IsSpecial == 1 ? shopInfo.SpeciaPrice : shopInfo.BuySprice;
+                    diamonds += shopInfo.IsSpecial == 1 ? shopInfo.SpeciaPrice : shopInfo.BuySprice;
                 }
                 else
                 {
-                    n2 += shopInfo.IsSpecial == 1 ? shopInfo.SpeciaPrice : shopInfo.BuySprice;
+                    gold += shopInfo.IsSpecial == 1 ? shopInfo.SpeciaPrice : shopInfo.BuySprice;
                 }
             }
-            alert.transform.FindChild("AlertConfirm/submitBtn/numlText").GetComponent<UILabel>().text = (n1>0?n1:n2)+"";
-            if (n1 > 0)
+            alert.transform.FindChild("AlertConfirm/submitBtn/numlText").GetComponent<UILabel>().text = (diamonds>0?diamonds:gold)+"";
+            if (diamonds > 0)
             {
                 alert.transform.FindChild("AlertConfirm/submitBtn/priceimg").GetComponent<UISprite>().spriteName = "ClothesShop_diamondIcon";
             }
@@ -962,8 +960,7 @@ public class DressShopView : MonoBehaviour
         }
         Transform tItem = transform.FindChild("AttirePlayer/Container/Buttons/1");
         List<EventDelegate> onClicks = new List<EventDelegate>();
-        EventDelegate dd = new EventDelegate(tItem.GetComponent<UIEventListener>(), "OnClick");
-        onClicks.Add(dd);
+        onClicks.Add(new EventDelegate(tItem.GetComponent<UIEventListener>(), "OnClick"));
         EventDelegate.Execute(onClicks);
         AttireShopButtons obj = transform.FindChild("AttirePlayer/Container/Buttons").GetComponent<AttireShopButtons>();
         if (obj != null)
@@ -1530,43 +1527,43 @@ public class DressShopView : MonoBehaviour
 
             if (data.DressType == "2002") {
                 //裙子跟上衣不共存
-                Dress dress1 = UserData.Instance().DressCloneData.FirstOrDefault(c => c.DressType == "2003" && c.DressFlag == 1);
-                if (dress1 != null) {
-                    dress1.DressFlag = 0;
-                    if (cells.ContainsKey(dress1.EquipId + "") && cells[dress1.EquipId + ""].FindChild("Selected") != null)
+                Dress wornTop = UserData.Instance().DressCloneData.FirstOrDefault(c => c.DressType == "2003" && c.DressFlag == 1);
+                if (wornTop != null) {
+                    wornTop.DressFlag = 0;
+                    if (cells.ContainsKey(wornTop.EquipId + "") && cells[wornTop.EquipId + ""].FindChild("Selected") != null)
                     {
-                        cells[dress1.EquipId + ""].FindChild("Selected").gameObject.SetActive(false);
+                        cells[wornTop.EquipId + ""].FindChild("Selected").gameObject.SetActive(false);
                     }
-                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("DR").gameObject, dress1.DressCode, false, true);
-                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("UL").gameObject, dress1.DressCode, false, false);
-                    AddWearInfo(dress1.EquipId, 0);
+                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("DR").gameObject, wornTop.DressCode, false, true);
+                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("UL").gameObject, wornTop.DressCode, false, false);
+                    AddWearInfo(wornTop.EquipId, 0);
                 }
-                Dress dress2 = UserData.Instance().DressCloneData.FirstOrDefault(c => c.DressType == "2004" && c.DressFlag == 1);
-                if (dress2 != null)
+                Dress wornBottom = UserData.Instance().DressCloneData.FirstOrDefault(c => c.DressType == "2004" && c.DressFlag == 1);
+                if (wornBottom != null)
                 {
-                    dress2.DressFlag = 0;
-                    if (cells.ContainsKey(dress2.EquipId + "") && cells[dress2.EquipId + ""].FindChild("Selected") != null)
+                    wornBottom.DressFlag = 0;
+                    if (cells.ContainsKey(wornBottom.EquipId + "") && cells[wornBottom.EquipId + ""].FindChild("Selected") != null)
                     {
-                        cells[dress2.EquipId + ""].FindChild("Selected").gameObject.SetActive(false);
+                        cells[wornBottom.EquipId + ""].FindChild("Selected").gameObject.SetActive(false);
                     }
-                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("DR").gameObject, dress2.DressCode, false, true);
-                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("UL").gameObject, dress2.DressCode, false, false);
-                    AddWearInfo(dress2.EquipId, 0);
+                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("DR").gameObject, wornBottom.DressCode, false, true);
+                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("UL").gameObject, wornBottom.DressCode, false, false);
+                    AddWearInfo(wornBottom.EquipId, 0);
                 }
             }
             if (data.DressType == "2003" || data.DressType == "2004") {
                 //裙子跟上衣不共存
-                Dress dress3 = UserData.Instance().DressCloneData.FirstOrDefault(c => c.DressType == "2002" && c.DressFlag == 1);
-                if (dress3 != null)
+                Dress wornDress = UserData.Instance().DressCloneData.FirstOrDefault(c => c.DressType == "2002" && c.DressFlag == 1);
+                if (wornDress != null)
                 {
-                    dress3.DressFlag = 0;
-                    if (cells.ContainsKey(dress3.EquipId + "") && cells[dress3.EquipId + ""].FindChild("Selected") != null)
+                    wornDress.DressFlag = 0;
+                    if (cells.ContainsKey(wornDress.EquipId + "") && cells[wornDress.EquipId + ""].FindChild("Selected") != null)
                     {
-                        cells[dress3.EquipId + ""].FindChild("Selected").gameObject.SetActive(false);
+                        cells[wornDress.EquipId + ""].FindChild("Selected").gameObject.SetActive(false);
                     }
-                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("DR").gameObject, dress3.DressCode, false, true);
-                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("UL").gameObject, dress3.DressCode, false, false);
-                    AddWearInfo(dress3.EquipId, 0);
+                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("DR").gameObject, wornDress.DressCode, false, true);
+                    CharaterHelper.ChangeDress(playerGameOjbect.transform.FindChild("UL").gameObject, wornDress.DressCode, false, false);
+                    AddWearInfo(wornDress.EquipId, 0);
                 }
             }
 
