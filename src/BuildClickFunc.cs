@@ -21,9 +21,9 @@ public class BuildClickFunc : MonoBehaviour {
 		//还原Slider的值
 		(obj.transform.GetChild(0).GetComponent<UISlider>()).value=0;
 		
-		Transform transform = obj.transform.root.transform.Find ((UIStatus.InBuildingShop?"BuildShop":"BuildingEditor")+"/Bottom_UI/Buttons");
-		if(transform!=null){
-			((Transform)transform).gameObject.SetActive(true);
+		Transform buttons = obj.transform.root.transform.Find ((UIStatus.InBuildingShop?"BuildShop":"BuildingEditor")+"/Bottom_UI/Buttons");
+		if(buttons!=null){
+			buttons.gameObject.SetActive(true);
 		}
 		
 		

@@ -62,7 +62,7 @@ public class BuildGrid : MonoBehaviour {
 		if(buildTran!=null){
 			// Invokes the bar's button onClick handlers before the new build is created and
 			// selected.
-			EventDelegate.Execute(((Transform)buildTran).GetComponent<UIButton>().onClick);
+			EventDelegate.Execute(buildTran.GetComponent<UIButton>().onClick);
 		}
 		GameSingleInstance singleInstance = GameSingleInstance.GetInstance ();
 		singleInstance.playerOption.SelectedBuild (singleInstance.generateRoom.CreateUserBuild (build,1));
