@@ -254,7 +254,7 @@ public class BuildClickFunc : MonoBehaviour {
 			AlertHelper.ShowFloatAlert("请输入激活码");
 			return;
 		}
-		ActiveCodeService.CtosAction(1,input.value,this.ActiveCallBack);
+		ActiveCodeService.CtosAction((int)ActiveCodeMethodType.Reward,input.value,this.ActiveCallBack);
 	}
 
     /// <summary>

@@ -164,7 +164,7 @@ public class BuildRecover : MonoBehaviour
             AlertHelper.ShowAlert("您确定要回收家具吗？",()=> {
                 // Local data changes only in the success callback, after the server accepts the
                 // list of ids.
-                BuildService.CtosAction(3, JsonHelper.ToJson(buildIDs), (o =>
+                BuildService.CtosAction((int)BuildMethodType.Recovery, JsonHelper.ToJson(buildIDs), (o =>
                 {
                     UserData.Instance().OwnerInfo.BuildList.RemoveAll(c=>buildIDs.Contains(c.BuildId));
                     buildIDs.Clear();

@@ -484,7 +484,7 @@ public class MainView : MonoBehaviour {
                 EntryHouse();
             }
             else {
-                BuildService.CtosAction(1, string.Empty, EntryHouse);
+                BuildService.CtosAction((int)BuildMethodType.Stoc, string.Empty, EntryHouse);
             }
         }
     }
@@ -547,7 +547,7 @@ public class MainView : MonoBehaviour {
                 EntryHouse();
             }
             else {
-                BuildService.CtosAction(1, string.Empty, EntryHouse);
+                BuildService.CtosAction((int)BuildMethodType.Stoc, string.Empty, EntryHouse);
             }
         }
     }
