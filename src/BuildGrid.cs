@@ -33,13 +33,13 @@ public class BuildGrid : MonoBehaviour {
 			Transform used = buildCellObj.transform.FindChild("using");
 			// Builds with BuildFlag 1 show the "using" mark and get no click handler, so they
 			// cannot be placed again.
-			used.gameObject.SetActive( build.BuildFlag == 1);
+			used.gameObject.SetActive( build.BuildFlag == (int)BuildFlag.EditorBuild);
 			UITexture tex = buildCellObj.GetComponentInChildren<UITexture>();
 			AsyncImageDownload.Instance.SetAsyncImage(ImageRes.GetBuildIcon (build.BuildCode), tex, true);
 
 			Param param = buildCellObj.AddComponent<Param>();
 			param.data = build;
-			if(build.BuildFlag != 1){
+			if(build.BuildFlag != (int)BuildFlag.EditorBuild){
 				UIEventListener.Get(buildCellObj).onClick = BuildPress;
 			}
 			i++;
@@ -57,7 +57,7 @@ public class BuildGrid : MonoBehaviour {
 		Build build = param.data as Build;
 		// The build is marked as in use at once, on the shared Build object held by the cell's
 		// Param.
-		build.BuildFlag=1;
+		build.BuildFlag=(int)BuildFlag.EditorBuild;
 		Transform buildTran = obj.transform.root.transform.Find ("BuildingEditor/Bottom_UI/Button_Tec/Sprite");
 		if(buildTran!=null){
 			// Invokes the bar's button onClick handlers before the new build is created and
@@ -65,7 +65,7 @@ public class BuildGrid : MonoBehaviour {
 			EventDelegate.Execute(buildTran.GetComponent<UIButton>().onClick);
 		}
 		GameSingleInstance singleInstance = GameSingleInstance.GetInstance ();
-		singleInstance.playerOption.SelectedBuild (singleInstance.generateRoom.CreateUserBuild (build,1));
+		singleInstance.playerOption.SelectedBuild (singleInstance.generateRoom.CreateUserBuild (build,(int)BuildFlag.EditorBuild));
 	}
 	
 	private void OpenBuildShop(GameObject obj){

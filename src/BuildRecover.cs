@@ -105,7 +105,7 @@ public class BuildRecover : MonoBehaviour
             // index counts only shown items, so slots stay packed even when codes are skipped.
             AsyncImageDownload.Instance.SetAsyncImageFromWidth(ImageRes.GetBuildIcon(builds[i].BuildCode), shoppingGoodTextures[index], 180, 180);
             // BuildFlag 1 shows the status marker, and BuildClick ignores items that have it.
-            if(builds[i].BuildFlag==1)
+            if(builds[i].BuildFlag==(int)BuildFlag.EditorBuild)
             {
                 shoppingGoodTextures[index].transform.parent.Find("statuImg").gameObject.SetActive(true);
             }

@@ -907,7 +907,7 @@ public class GameSingleInstance : MonoBehaviour
             PlayerOP op = obj.transform.root.gameObject.GetComponent<PlayerOP>();
             op.DeleteAssistBox();
             Build b = op.build;
-            if (b.BuildFlag == 1)
+            if (b.BuildFlag == (int)BuildFlag.EditorBuild)
             {
                 Destroy( obj);
             }
@@ -1358,7 +1358,7 @@ public class GameSingleInstance : MonoBehaviour
             if (operType == 1)
             {
 
-                build.Type = b.BuildFlag == 1 ? 2 : 1;
+                build.Type = b.BuildFlag == (int)BuildFlag.EditorBuild ? 2 : 1;
                 if (b.BuildFlag == 2)
                 {
                     build.Type = 2;
@@ -1380,7 +1380,7 @@ public class GameSingleInstance : MonoBehaviour
             if (operType == 1)
             {
 
-                build.Type = b.BuildFlag == 1 ? 2 : 1;
+                build.Type = b.BuildFlag == (int)BuildFlag.EditorBuild ? 2 : 1;
                 if (b.BuildFlag == 2)
                 {
                     build.Type = 2;

@@ -778,7 +778,7 @@ public class GenerateRoom : MonoBehaviour
         if (!start)
         {
             UserData.Instance().UpdateFloorAndWall(build.BuildType);
-            build.BuildFlag = 1;
+            build.BuildFlag = (int)BuildFlag.EditorBuild;
             GameSingleInstance.GetInstance().IntoBuild(build,1);
         }
         InitWall(build.BuildCode, RuleData.GetInstance().GetBuild(build.BuildCode).BuildSizeX);//改变墙壁和地板的图片
@@ -799,7 +799,7 @@ public class GenerateRoom : MonoBehaviour
         if (!start)
         {
             UserData.Instance().UpdateFloorAndWall(build.BuildType);
-            build.BuildFlag = 1;
+            build.BuildFlag = (int)BuildFlag.EditorBuild;
             GameSingleInstance.GetInstance().IntoBuild(build, 1);
         }
         InitFloor(build.BuildCode, RuleData.GetInstance().GetBuild(build.BuildCode).BuildSizeX);
