@@ -241,7 +241,7 @@ public class GameSingleInstance : MonoBehaviour
         foreach (Point tempPoint_loopVariable in GetPointList(wall))
         {
             tempPoint = tempPoint_loopVariable;
-            if (tempPoint.State == 0)
+            if (tempPoint.State == PointState.PlayerFlag)
             {
                 // Skips cells that sit too close to the far Y edge, or to row 0, for the footprint
                 // to fit.
@@ -267,7 +267,7 @@ public class GameSingleInstance : MonoBehaviour
                             continue;
                         }
                         Point tempPoints = GetPointList(wall)[(tempPoint.iPoint.X - i) * (WidthOfWallAndFloor(wall)) + (tempPoint.iPoint.Y + j)];
-                        if (tempPoints.State == 0)
+                        if (tempPoints.State == PointState.PlayerFlag)
                         {
                             emptyPosiCount++;
                         }
@@ -299,7 +299,7 @@ public class GameSingleInstance : MonoBehaviour
         foreach (Point tempPoint_loopVariable in GetPointList(wall))
         {
             tempPoint = tempPoint_loopVariable;
-            if (tempPoint.State == 0)
+            if (tempPoint.State == PointState.PlayerFlag)
             {
                 if (Mathf.Abs(tempPoint.iPoint.Y - WidthOfWallAndFloor(wall)) < Y)
                 {
@@ -318,7 +318,7 @@ public class GameSingleInstance : MonoBehaviour
                 for (int k = 0; k < X * Y; k++)
                 {
                     Point tempPoints = GetPointList(wall)[(tempPoint.iPoint.X + aposX) * (WidthOfWallAndFloor(wall)) + (tempPoint.iPoint.Y + aposY)];
-                    if (tempPoints.State == 0)
+                    if (tempPoints.State == PointState.PlayerFlag)
                     {
                         emptyPosiCount++;
                     }
@@ -353,7 +353,7 @@ public class GameSingleInstance : MonoBehaviour
         foreach (Point tempPoint_loopVariable in GetPointList(wall))
         {
             tempPoint = tempPoint_loopVariable;
-            if (tempPoint.State == 0)
+            if (tempPoint.State == PointState.PlayerFlag)
             {
                 if (Mathf.Abs(tempPoint.iPoint.Y - WidthOfWallAndFloor(wall)) < Y)
                 {
@@ -371,7 +371,7 @@ public class GameSingleInstance : MonoBehaviour
                 for (int k = 0; k < X * Y; k++)
                 {
                     Point tempPoints = GetPointList(wall)[(tempPoint.iPoint.X + aposX) * (WidthOfWallAndFloor(wall)) + (tempPoint.iPoint.Y + aposY)];
-                    if (tempPoints.State == 0)
+                    if (tempPoints.State == PointState.PlayerFlag)
                     {
                         emptyPosiCount++;
                     }
@@ -619,7 +619,7 @@ public class GameSingleInstance : MonoBehaviour
         }
 
         // A cell counts as idle only if it is free and also has no buildID.
-        List<Point> temp = generateRoom.floorPointList.Where(c => { return c.State == 0 && c.buildID == 0; }).ToList();
+        List<Point> temp = generateRoom.floorPointList.Where(c => { return c.State == PointState.PlayerFlag && c.buildID == 0; }).ToList();
         if (temp.Count == 0)
         {
             return new Point { X = -1, Y = -1 };
@@ -805,7 +805,7 @@ public class GameSingleInstance : MonoBehaviour
                 {
                     Point cell = generateRoom.floorPointList.FirstOrDefault(c => { return c.iPoint.X == s.X && c.iPoint.Y == i; });
 
-                    if (cell.State == 0)
+                    if (cell.State == PointState.PlayerFlag)
                     {
                         emptyCells.Add(new IPoint { X = s.X, Y = i });
                     }
@@ -817,7 +817,7 @@ public class GameSingleInstance : MonoBehaviour
                 {
                     Point cell = generateRoom.floorPointList.FirstOrDefault(c => { return c.iPoint.X == i && c.iPoint.Y == s.Y; });
 
-                    if (cell.State == 0)
+                    if (cell.State == PointState.PlayerFlag)
                     {
                         emptyCells.Add(new IPoint { X = i, Y = s.Y });
                     }

@@ -74,7 +74,7 @@ public class GenerateRoom : MonoBehaviour
             {
                 tempWall.X = i * 0.64f;
                 tempWall.Y = j * 0.64f + (-0.32f) * i + 0.16f;
-                tempWall.State = 0;
+                tempWall.State = PointState.PlayerFlag;
                 tempWall.floor = 1;
                 tempWall.active = true;
                 temptp.X = i;
@@ -84,7 +84,7 @@ public class GenerateRoom : MonoBehaviour
 
                 tempWall2.X = i * (-0.64f) - 0.64f;
                 tempWall2.Y = j * 0.64f + (-0.32f) * i + 0.16f;
-                tempWall2.State = 0;
+                tempWall2.State = PointState.PlayerFlag;
                 tempWall2.floor = 1;
                 tempWall2.active = true;
                 temptp.X = i;
@@ -102,7 +102,7 @@ public class GenerateRoom : MonoBehaviour
             {
                 tempFloor.X = (-0.64f * i) + (0.64f * j) + (-0.32f);
                 tempFloor.Y = (-0.32f * i) + (-0.32f) * j + (-0.32f);
-                tempFloor.State = 0;
+                tempFloor.State = PointState.PlayerFlag;
                 tempFloor.floor = floor + 1;
                 temptp.X = i;//x坐标
                 temptp.Y = j;//Y坐标
@@ -336,7 +336,7 @@ public class GenerateRoom : MonoBehaviour
         for (int i = 0; i < floorPointList.Count; i++)
         {
             temp = floorPointList[i];
-            temp.State = 0;
+            temp.State = PointState.PlayerFlag;
             temp.Cover = false;
             temp.buildID = 0;
             temp.CoverBuildID = 0;

@@ -98,7 +98,7 @@ public class PlayerMove : MonoBehaviour
         {
             // Only points with State 1 that are not covered are passed as the unwalkable set.
             // Every point still goes into map.
-            if (point.State == 1 && !point.Cover)
+            if (point.State == PointState.HaveHousesFalg && !point.Cover)
                 values.Add(new IPoint(point.iPoint.X, point.iPoint.Y));
             map.Add(point.iPoint);
         }
@@ -513,8 +513,8 @@ public class PlayerMove : MonoBehaviour
     //找出当前移动到的点。
     private IPoint CalculatedV3(Vector3 po, List<Point> pointOld)
     {
-        var newPoint = pointOld.Where(c => c.State == 0 && c.buildID == 0).ToList();
-        newPoint.AddRange(pointOld.Where(c => c.buildID > 0 && c.State == 1));
+        var newPoint = pointOld.Where(c => c.State == PointState.PlayerFlag && c.buildID == 0).ToList();
+        newPoint.AddRange(pointOld.Where(c => c.buildID > 0 && c.State == PointState.HaveHousesFalg));
         // Throws if the filtered list is empty.
         float minX = Mathf.Abs(po.x - newPoint[0].X);
         float minY = Mathf.Abs(po.y - newPoint[0].Y);

@@ -541,7 +541,7 @@ public class PlayerMove_New : MonoBehaviour
         map = new List<IPoint>();
         foreach (var p in _floorPointList)
         {
-            if (p.State == 1)
+            if (p.State == PointState.HaveHousesFalg)
             {
                 walksPointList.Add(new IPoint(p.iPoint.X, p.iPoint.Y));
             }

@@ -128,7 +128,7 @@ public class PlayerOP : MonoBehaviour
                         // (1.28, 0) relative to the item, before the AttachmentBuildV3.y lift.
                         _pointAttachment.X = 0.64f * i + 0.64f * j + transform.position.x;
                         _pointAttachment.Y = 0.32f * i + (-0.32f) * j + transform.position.y + AttachmentBuildV3.y;
-                        _pointAttachment.State = 0;
+                        _pointAttachment.State = PointState.PlayerFlag;
                         _pointAttachment.buildID = build.BuildId;
                         // This is the depth value for the cell. With assistBoxNumberX = 3, cell
                         // (0,2) gets 3*10+3 = 33 and cell (2,0) gets 1*10+1 = 11. Lower i and
@@ -164,7 +164,7 @@ public class PlayerOP : MonoBehaviour
                     {
                         _pointAttachment.X = transform.position.x + position.x;
                         _pointAttachment.Y = transform.position.y + position.y;
-                        _pointAttachment.State = 0;
+                        _pointAttachment.State = PointState.PlayerFlag;
                         _pointAttachment.buildID = build.BuildId;
                         _pointAttachment.floor = floor;
                         _pointAttachment.active = true;
@@ -185,7 +185,7 @@ public class PlayerOP : MonoBehaviour
                     {
                         _pointAttachment.X = transform.position.x + position.x;
                         _pointAttachment.Y = transform.position.y + position.y;
-                        _pointAttachment.State = 0;
+                        _pointAttachment.State = PointState.PlayerFlag;
                         _pointAttachment.buildID = build.BuildId;
                         _pointAttachment.floor = floor;
                         _pointAttachment.active = true;

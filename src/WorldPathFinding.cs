@@ -39,7 +39,7 @@ public class WorldPathFinding : MonoBehaviour
         // target, and all tiles form the map passed to Plan.
         foreach (var p in floorPointList)
         {
-            if (p.State == 1)
+            if (p.State == PointState.HaveHousesFalg)
             {
                 r.Add(p.iPoint);
             }
@@ -59,7 +59,7 @@ public class WorldPathFinding : MonoBehaviour
         int indexs = 0;
         foreach (var p in floorPointList)
         {
-            if (p.State == 0)
+            if (p.State == PointState.PlayerFlag)
             {
                 GameObject tt = (GameObject)Object.Instantiate(ttt, new Vector3(p.X, p.Y, p.floor * -0.0001f), Quaternion.identity);
                 tt.name = p.iPoint.X + "," + p.iPoint.Y + ",index:" + indexs;
@@ -88,7 +88,7 @@ public class WorldPathFinding : MonoBehaviour
 
                 GameObject tt = (GameObject)Object.Instantiate(ttt, new Vector3(floorPoint.X, floorPoint.Y, flo * -0.0001f), Quaternion.identity);
                 tt.name = x + "," + y + ",index" + indexs;
-                floorPoint.State = 0;
+                floorPoint.State = PointState.PlayerFlag;
                 floorPoint.floor = flo;
                 iPoint.X = x;
                 iPoint.Y = y;
