@@ -205,9 +205,9 @@ public class GenerateRoom : MonoBehaviour
     {
         try
         {
-            bool ws = false;
-            bool fs = false;
-            List<Build> temp=new List<Build>();
+            bool hasWall = false;
+            bool hasFloor = false;
+            List<Build> attachedBuilds=new List<Build>();
             if (builds != null && builds.Count != 0)
             {
                 foreach (Build build in builds)
@@ -221,7 +221,7 @@ public class GenerateRoom : MonoBehaviour
                             {
                                 GameObject obj = GameObjecter.GetInstance().ResourcesFind<GameObject>(SceneSingleInstance.GetInstance().RoomObject + build.BuildCode);
                                 ChangeWall(build, true);
-                                ws = true;
+                                hasWall = true;
 
                                             
 
@@ -230,7 +230,7 @@ public class GenerateRoom : MonoBehaviour
                             {
                                 GameObject obj = GameObjecter.GetInstance().ResourcesFind<GameObject>(SceneSingleInstance.GetInstance().RoomObject + build.BuildCode);
                                 ChangeFloor(build, true);
-                                fs = true;
+                                hasFloor = true;
                             }
                             else
                             {
@@ -242,12 +242,12 @@ public class GenerateRoom : MonoBehaviour
                     }
                     else if (build.AttachmentBuildId != 0)
                     {
-                        temp.Add(build);
+                        attachedBuilds.Add(build);
                     }
                 }
-                if (temp!=null&&temp.Count!=0)
+                if (attachedBuilds!=null&&attachedBuilds.Count!=0)
                 {
-                    foreach (Build build in temp)
+                    foreach (Build build in attachedBuilds)
                     {
                         foreach (PlayerOP player in GameSingleInstance.GetInstance().game_Transforms)
                         {
@@ -259,11 +259,11 @@ public class GenerateRoom : MonoBehaviour
                     }
                 }
             }
-            if (!ws)
+            if (!hasWall)
             {
                 InitWall("QD1017", 1);
             }
-            if (!fs)
+            if (!hasFloor)
             {
                 InitFloor("QD2021", 1);
             }
@@ -351,19 +351,19 @@ public class GenerateRoom : MonoBehaviour
     {
         try
         {
-            List<Sprite> ss = new List<Sprite>();
-            List<Sprite> ss2 = new List<Sprite>();
+            List<Sprite> rightWallSprites = new List<Sprite>();
+            List<Sprite> leftWallSprites = new List<Sprite>();
             if (buildCount == 1)
             {
-                ss.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_2"));
-                ss2.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_1"));
+                rightWallSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_2"));
+                leftWallSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_1"));
             }
             else if (buildCount > 1)
             {
                 for (int i = 1; i < buildCount + 1; i++)
                 {
-                    ss.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_2_" + i));
-                    ss2.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_1_" + i));
+                    rightWallSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_2_" + i));
+                    leftWallSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_1_" + i));
                 }
             }
             int i2 = 0;
@@ -378,7 +378,7 @@ public class GenerateRoom : MonoBehaviour
                 wall_Right.transform.localScale = v3Pos;
                 if (buildCount == 1)
                 {
-                    wall_Right.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[0];
+                    wall_Right.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = rightWallSprites[0];
                 }
                 else if (buildCount >= 1)
                 {
@@ -386,7 +386,7 @@ public class GenerateRoom : MonoBehaviour
                     {
                         i2 = 0;
                     }
-                    wall_Right.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[i2];
+                    wall_Right.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = rightWallSprites[i2];
                     i2++;
                 }
             }
@@ -403,7 +403,7 @@ public class GenerateRoom : MonoBehaviour
                 wall_Left.transform.localScale = v3Pos;
                 if (buildCount == 1)
                 {
-                    wall_Left.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss2[0];
+                    wall_Left.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = leftWallSprites[0];
                 }
                 else if (buildCount >= 1)
                 {
@@ -411,7 +411,7 @@ public class GenerateRoom : MonoBehaviour
                     {
                         i2 = 0;
                     }
-                    wall_Left.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss2[i2];
+                    wall_Left.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = leftWallSprites[i2];
                     i2++;
                 }
             }
@@ -430,16 +430,16 @@ public class GenerateRoom : MonoBehaviour
     {
         try
         {
-            List<Sprite> ss = new List<Sprite>();
+            List<Sprite> floorSprites = new List<Sprite>();
             if (buildCount == 1)
             {
-                ss.Add(BuildResource.getInstance().GetBuildingSprite(buildCode));
+                floorSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode));
             }
             else if (buildCount > 1)
             {
                 for (int i = 1; i < buildCount + 1; i++)
                 {
-                    ss.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_" + i));
+                    floorSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_" + i));
                 }
             }
 
@@ -528,7 +528,7 @@ public class GenerateRoom : MonoBehaviour
 
                     if (buildCount == 1)
                     {
-                        floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[0];
+                        floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[0];
                     }
                     else if (buildCount >= 1 && buildCount != 8)
                     {
@@ -536,7 +536,7 @@ public class GenerateRoom : MonoBehaviour
                         {
                             i2 = 0;
                         }
-                        floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[i2];
+                        floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[i2];
                         i2++;
                     }
                     else if (buildCount == 8)
@@ -545,11 +545,11 @@ public class GenerateRoom : MonoBehaviour
                         {
                             if (!igt4)
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[0];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[0];
                             }
                             else
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[1];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[1];
                             }
                             igt4 = !igt4;
                         }
@@ -557,11 +557,11 @@ public class GenerateRoom : MonoBehaviour
                         {
                             if (!igt4)
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[2];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[2];
                             }
                             else
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[3];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[3];
                             }
                             igt4 = !igt4;
                         }
@@ -569,11 +569,11 @@ public class GenerateRoom : MonoBehaviour
                         {
                             if (!igt4)
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[4];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[4];
                             }
                             else
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[5];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[5];
                             }
                             igt4 = !igt4;
                         }
@@ -581,11 +581,11 @@ public class GenerateRoom : MonoBehaviour
                         {
                             if (!igt4)
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[6];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[6];
                             }
                             else
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[7];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[7];
                             }
                             igt4 = !igt4;
                         }
@@ -763,14 +763,14 @@ public class GenerateRoom : MonoBehaviour
     /// </summary>
     private void ChangeWall(Build build, bool start = false)
     {
-        SpriteRenderer[] ss = wallsRight.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer g in ss)
+        SpriteRenderer[] rightWallRenderers = wallsRight.GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer g in rightWallRenderers)
         {
             Destroy(g.transform.parent.gameObject);
         }
 
-        SpriteRenderer[] ss2 = wallsLeft.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer g in ss2)
+        SpriteRenderer[] leftWallRenderers = wallsLeft.GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer g in leftWallRenderers)
         {
             Destroy(g.transform.parent.gameObject);
         }
@@ -786,8 +786,8 @@ public class GenerateRoom : MonoBehaviour
 
     private void ChangeFloor(Build build, bool start = false)
     {
-        SpriteRenderer[] ss = floorFile.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer g in ss)
+        SpriteRenderer[] floorRenderers = floorFile.GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer g in floorRenderers)
         {
             Destroy(g.transform.parent.gameObject);
         }
