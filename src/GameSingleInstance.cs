@@ -236,11 +236,8 @@ public class GameSingleInstance : MonoBehaviour
     /// </summary>
     public  IPoint CalculateEmptyFloorPos(int X, int Y, int wall, int rotationType)
     {
-        Point tempPoint;
-
-        foreach (Point tempPoint_loopVariable in GetPointList(wall))
+        foreach (Point tempPoint in GetPointList(wall))
         {
-            tempPoint = tempPoint_loopVariable;
             if (tempPoint.State == PointState.PlayerFlag)
             {
                 // Skips cells that sit too close to the far Y edge, or to row 0, for the footprint
@@ -294,11 +291,8 @@ public class GameSingleInstance : MonoBehaviour
     /// </summary>
     public  IPoint CalculateEmptyRightWallPos(int X, int Y, int wall, int rotationType)
     {
-        Point tempPoint;
-
-        foreach (Point tempPoint_loopVariable in GetPointList(wall))
+        foreach (Point tempPoint in GetPointList(wall))
         {
-            tempPoint = tempPoint_loopVariable;
             if (tempPoint.State == PointState.PlayerFlag)
             {
                 if (Mathf.Abs(tempPoint.iPoint.Y - WidthOfWallAndFloor(wall)) < Y)
@@ -348,11 +342,8 @@ public class GameSingleInstance : MonoBehaviour
     /// </summary>
     public  IPoint CalculateEmptyLeftWallPos(int X, int Y, int wall, int rotationType)
     {
-        Point tempPoint;
-
-        foreach (Point tempPoint_loopVariable in GetPointList(wall))
+        foreach (Point tempPoint in GetPointList(wall))
         {
-            tempPoint = tempPoint_loopVariable;
             if (tempPoint.State == PointState.PlayerFlag)
             {
                 if (Mathf.Abs(tempPoint.iPoint.Y - WidthOfWallAndFloor(wall)) < Y)
