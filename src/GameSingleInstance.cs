@@ -872,17 +872,17 @@ public class GameSingleInstance : MonoBehaviour
     public Vector3 GetBuildingPositionIndex(Vector3 pos,int index)
     {
         IPoint tempPoint = new IPoint();
-        int index1 = 0;
+        int buildID = 0;
         foreach (Point item in GetInstance().GetPointList(index))
         {
             if (Mathf.Abs(pos.x - item.X) < 0.01f && Mathf.Abs(pos.y - item.Y) < 0.01f)
             {
                 tempPoint = item.iPoint;
-                index1 = item.buildID;
+                buildID = item.buildID;
                 break;
             }
         }
-        return new Vector3(tempPoint.X, tempPoint.Y, index1);
+        return new Vector3(tempPoint.X, tempPoint.Y, buildID);
     }
     /// <summary>
     /// 删除错误的建筑物
@@ -990,30 +990,30 @@ public class GameSingleInstance : MonoBehaviour
         else
         {
             //把子物体全部移除
-            PlayerOP[] ops1 = obj.transform.root.GetComponentsInChildren<PlayerOP>();
-            foreach (var op1 in ops1)
+            PlayerOP[] opsUnderRoot = obj.transform.root.GetComponentsInChildren<PlayerOP>();
+            foreach (var opUnderRoot in opsUnderRoot)
             {
-                op1.build.BuildFlag = 0;
-                UserData.Instance().UpdateBuild(op1.build);
-                GetInstance().IntoBuild(op1.build, 2);
-                if (op1.build.AttachmentBuildId == 0)
+                opUnderRoot.build.BuildFlag = 0;
+                UserData.Instance().UpdateBuild(opUnderRoot.build);
+                GetInstance().IntoBuild(opUnderRoot.build, 2);
+                if (opUnderRoot.build.AttachmentBuildId == 0)
                 {
-                    if (op1.build.IsObstacles == 1)
+                    if (opUnderRoot.build.IsObstacles == 1)
                     {
                         // Type 0 with save frees the footprint, and a cover ID of 0 clears the
                         // owner.
-                        GetInstance().Calculate(op1.build.StartX, op1.build.StartY, op1.assistBoxNumberX, op1.assistBoxNumberY, op1.build.Wall, 0, true, 0);
+                        GetInstance().Calculate(opUnderRoot.build.StartX, opUnderRoot.build.StartY, opUnderRoot.assistBoxNumberX, opUnderRoot.assistBoxNumberY, opUnderRoot.build.Wall, 0, true, 0);
                     }
-                    op1.DeleteAttachmentPointList();
+                    opUnderRoot.DeleteAttachmentPointList();
                 }
                 else
                 {
-                    op1.CalculateLittlePosition(0);
+                    opUnderRoot.CalculateLittlePosition(0);
                 }
-                op1.RemoveOp();
-                op1.DeleteAssistBox();
-                NGUITools.Destroy(op1.gameObject);
-                Destroy(op1.gameObject);
+                opUnderRoot.RemoveOp();
+                opUnderRoot.DeleteAssistBox();
+                NGUITools.Destroy(opUnderRoot.gameObject);
+                Destroy(opUnderRoot.gameObject);
             }
             // The root's delete record is written last, after all its children.
             GetInstance().IntoBuild(obj.transform.root.GetComponent<PlayerOP>().build, 2);
