@@ -92,17 +92,17 @@ public class PlayerMove : MonoBehaviour
         _floorPointList = floorPointList;
         // The 16 by 16 grid size must match the 16 used to index the floor list in FindPath.
         aStarRoutePlanner = new AStarRoutePlanner(16, 16);          //a星初始化路径节点矩阵等长
-        List<IPoint> values = new List<IPoint>();
+        List<IPoint> obstacles = new List<IPoint>();
         map = new List<IPoint>();
         foreach (var point in _floorPointList)        //建筑可以点击。
         {
             // Only points with State 1 that are not covered are passed as the unwalkable set.
             // Every point still goes into map.
             if (point.State == PointState.HaveHousesFalg && !point.Cover)
-                values.Add(new IPoint(point.iPoint.X, point.iPoint.Y));
+                obstacles.Add(new IPoint(point.iPoint.X, point.iPoint.Y));
             map.Add(point.iPoint);
         }
-        aStarRoutePlanner.Initialize(values); //初始化不可走节点。
+        aStarRoutePlanner.Initialize(obstacles); //初始化不可走节点。
     }
 
     public void SetPlayerInitPos(Vector3 pos) 

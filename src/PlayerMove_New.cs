@@ -537,18 +537,18 @@ public class PlayerMove_New : MonoBehaviour
         _floorPointList = floorPointList;
 
         aStarRoutePlanner = new AStarRoutePlanner(row, column);
-        var walksPointList = new List<IPoint>();
+        var obstacles = new List<IPoint>();
         map = new List<IPoint>();
         foreach (var p in _floorPointList)
         {
             if (p.State == PointState.HaveHousesFalg)
             {
-                walksPointList.Add(new IPoint(p.iPoint.X, p.iPoint.Y));
+                obstacles.Add(new IPoint(p.iPoint.X, p.iPoint.Y));
             }
             map.Add(p.iPoint);
         }
-        // Only cells with State 1 are walkable, but the full map is passed to Plan.
-        aStarRoutePlanner.Initialize(walksPointList);
+        // Cells with State 1 are the obstacles; the full map is passed to Plan.
+        aStarRoutePlanner.Initialize(obstacles);
         Invoke("StartAI", 2);
     }
 

@@ -29,7 +29,7 @@ public class WorldPathFinding : MonoBehaviour
 
         IPoint iPoint = new IPoint();
       
-        List<IPoint> r = new List<IPoint>();
+        List<IPoint> obstacles = new List<IPoint>();
 
 
         map = new List<IPoint>();
@@ -41,7 +41,7 @@ public class WorldPathFinding : MonoBehaviour
         {
             if (p.State == PointState.HaveHousesFalg)
             {
-                r.Add(p.iPoint);
+                obstacles.Add(p.iPoint);
             }
             else 
             {
@@ -49,7 +49,7 @@ public class WorldPathFinding : MonoBehaviour
             }
             map.Add(p.iPoint);
         }
-        aStarRoutePlanner.Initialize(r);
+        aStarRoutePlanner.Initialize(obstacles);
     }
 
    
