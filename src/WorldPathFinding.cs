@@ -116,9 +116,9 @@ public class WorldPathFinding : MonoBehaviour
         // (2, 2).
         float tempj = (pos.x + posX) / posWidth;
         float tempi = (pos.y + posY) / posHeight;
-        int aj = System.Math.Abs((int)((pos.x + posX) / posWidth));
-        int ai = System.Math.Abs((int)((pos.y + posY) / posHeight));
-        return new IPoint(aj, ai);
+        int column = System.Math.Abs((int)((pos.x + posX) / posWidth));
+        int row = System.Math.Abs((int)((pos.y + posY) / posHeight));
+        return new IPoint(column, row);
     }
 
     public IPoint GetPointFromIdle(Vector3 pos)
@@ -128,10 +128,9 @@ public class WorldPathFinding : MonoBehaviour
         float tempi = (pos.y + posY) / posHeight;
         // Shifting by half a tile makes truncation pick the nearest tile; returns the default
         // IPoint when no idle tile matches.
-        int aj = System.Math.Abs((int)((pos.x + 0.5f + posX) / posWidth));
-        int ai = System.Math.Abs((int)((pos.y - 0.35f + posY) / posHeight));
-        IPoint point = idleMap.FirstOrDefault(c => c.X == aj && c.Y == ai);
-        return point;
+        int column = System.Math.Abs((int)((pos.x + 0.5f + posX) / posWidth));
+        int row = System.Math.Abs((int)((pos.y - 0.35f + posY) / posHeight));
+        return idleMap.FirstOrDefault(c => c.X == column && c.Y == row);
     }
 
     public Vector3 GetPointPos(IPoint point)      //根据地砖数组坐标获取世界坐标
