@@ -392,14 +392,14 @@ public class PlayerMove : MonoBehaviour
                     return;
                 }
             }
-            Transform gobj = null;
+            Transform buildTransform = null;
             if (targetBuild.AttachmentBuildId > 0)
             {
-                gobj = GameSingleInstance.GetInstance().GetAttachmentBuild(targetBuild.AttachmentBuildId);
+                buildTransform = GameSingleInstance.GetInstance().GetAttachmentBuild(targetBuild.AttachmentBuildId);
             }
             else
             {
-                gobj = GameSingleInstance.GetInstance().GetAttachmentBuild(targetBuild.BuildId);
+                buildTransform = GameSingleInstance.GetInstance().GetAttachmentBuild(targetBuild.BuildId);
             }
             var spine_fm = transform.GetChild(0).gameObject;
             var spine_bm = transform.GetChild(1).gameObject;
@@ -408,7 +408,7 @@ public class PlayerMove : MonoBehaviour
             if (build.McCode == "MC_1" || build.McCode == "MC_2" || build.McCode == "MC_3")
             {
                 stopAtBuild = targetBuild.BuildId;
-                transform.parent = gobj.FindChild((targetBuild.RotationType == 0 || targetBuild.RotationType == 2) ? "sprites/mc" : "sprites_BM/mc");   //MC_1
+                transform.parent = buildTransform.FindChild((targetBuild.RotationType == 0 || targetBuild.RotationType == 2) ? "sprites/mc" : "sprites_BM/mc");   //MC_1
                 transform.localScale = Vector3.one;
                 transform.localPosition = Vector3.zero;
                 if (targetBuild.RotationType == 0)
@@ -780,13 +780,13 @@ public class PlayerMove : MonoBehaviour
             }
             return true;
         }
-        bool iscollider = false;
+        bool routeFound = false;
         // A null result means there is no route. The character then plays "shouzu" and the method
         // returns false.
         var result = aStarRoutePlanner.Plan(startPoint, endPoint, map);
         if (result != null)
         {
-            iscollider = true;
+            routeFound = true;
             targetBuild = build;
             List<Vector3> roads = new List<Vector3>();
             // Starts at 1 because the first route point is the tile the character already stands
@@ -808,7 +808,7 @@ public class PlayerMove : MonoBehaviour
         {
             animator_FM.Play("shouzu");
         }
-        return iscollider;
+        return routeFound;
     }
 
     public class Road
