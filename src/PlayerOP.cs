@@ -133,8 +133,7 @@ public class PlayerOP : MonoBehaviour
                         // This is the depth value for the cell. With assistBoxNumberX = 3, cell
                         // (0,2) gets 3*10+3 = 33 and cell (2,0) gets 1*10+1 = 11. Lower i and
                         // higher j give larger values, and floor restarts at 1 for each i.
-                        int fno = Mathf.Abs(i - assistBoxNumberX) * 10 + floor;
-                        _pointAttachment.floor = fno;
+                        _pointAttachment.floor = Mathf.Abs(i - assistBoxNumberX) * 10 + floor;
                         _pointAttachment.active = true;
                         floor++;
                         _iPoint.X = i;
@@ -323,13 +322,11 @@ public class PlayerOP : MonoBehaviour
         }
         if (arrayMax.Length > 0)
         {
-            var comp1 = Min_Array(arrayMax, true);
-            pLeft = comp1.X;
+            pLeft = Min_Array(arrayMax, true).X;
         }
         if (arrayMin.Length > 0)
         {
-            var comp2 = Max_Array(arrayMin, true);
-            pRight = comp2.X;
+            pRight = Max_Array(arrayMin, true).X;
         }
         if (arrayMax.Length>0 && arrayMin.Length>0)
         {
@@ -367,13 +364,11 @@ public class PlayerOP : MonoBehaviour
         }
         if (arrayMax2.Length > 0)
         {
-            var comp12 = Min_Array(arrayMax2, false);
-            pLeft = comp12.Y;
+            pLeft = Min_Array(arrayMax2, false).Y;
         }
         if (arrayMin2.Length > 0)
         {
-            var comp22 = Max_Array(arrayMin2, false);
-            pRight = comp22.Y;
+            pRight = Max_Array(arrayMin2, false).Y;
         }
         if (arrayMax2.Length > 0 && arrayMin2.Length > 0)
         {
