@@ -637,14 +637,14 @@ public class PlayerOP : MonoBehaviour
                 // floor value of the host point at its start cell, using the row-major index for
                 // normal hosts and StartX alone for special hosts.
                 transform.parent = GameSingleInstance.GetInstance().GetAttachmentBuild(build.AttachmentBuildId);
-                PlayerOP tPo = transform.root.GetComponent<PlayerOP>();
-                if (!tPo.specialBuild)
+                PlayerOP hostOp = transform.root.GetComponent<PlayerOP>();
+                if (!hostOp.specialBuild)
                 {
-                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, SceneSingleInstance.GetInstance().LittleBuildPosZ * (tPo.AttachmentPointList[tPo.assistBoxNumberY * build.StartX + build.StartY].floor));
+                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, SceneSingleInstance.GetInstance().LittleBuildPosZ * (hostOp.AttachmentPointList[hostOp.assistBoxNumberY * build.StartX + build.StartY].floor));
                 }
                 else
                 {
-                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, SceneSingleInstance.GetInstance().LittleBuildPosZ * (tPo.AttachmentPointList[build.StartX].floor));
+                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, SceneSingleInstance.GetInstance().LittleBuildPosZ * (hostOp.AttachmentPointList[build.StartX].floor));
                 }
                 CalculateLittlePosition(1);
             }
@@ -1093,14 +1093,14 @@ public class PlayerOP : MonoBehaviour
     /// <param name="state">state=0删除，1增加</param>
     public void CalculateLittlePosition(int state=0)
     {
-        PlayerOP tPo = transform.root.GetComponent<PlayerOP>();
-        if (!tPo.specialBuild)
+        PlayerOP hostOp = transform.root.GetComponent<PlayerOP>();
+        if (!hostOp.specialBuild)
         {
-            GameSingleInstance.GetInstance().CalcluateLittle(build.StartX, build.StartY, assistBoxNumberX, assistBoxNumberY, tPo.assistBoxNumberY, tPo.AttachmentPointList, state);
+            GameSingleInstance.GetInstance().CalcluateLittle(build.StartX, build.StartY, assistBoxNumberX, assistBoxNumberY, hostOp.assistBoxNumberY, hostOp.AttachmentPointList, state);
         }
         else
         {
-            GameSingleInstance.GetInstance().CalcluateLittleSpecial(build.StartX, build.StartY, assistBoxNumberX, assistBoxNumberY, tPo.assistBoxNumberY, tPo.AttachmentPointList, state);
+            GameSingleInstance.GetInstance().CalcluateLittleSpecial(build.StartX, build.StartY, assistBoxNumberX, assistBoxNumberY, hostOp.assistBoxNumberY, hostOp.AttachmentPointList, state);
         }
     }
 
