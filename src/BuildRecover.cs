@@ -81,12 +81,12 @@ public class BuildRecover : MonoBehaviour
         {
             builds = UserData.Instance().OwnerInfo.BuildList.Where(c => buildType.Contains(c.BuildType)).ToList();
         }
-        int temp = builds.Count;
-        if (temp > 1)
+        int buildCount = builds.Count;
+        if (buildCount > 1)
         {
             // Five slots per row, rounded up: 11 items give (11-1)/5+1 = 3 rows. Zero or one item
             // still gives one row.
-            lineCount = (temp - 1) / 5 + 1;
+            lineCount = (buildCount - 1) / 5 + 1;
         }
         List<UITexture> shoppingGoodTextures = new List<UITexture>();
         for (int i = 0; i < lineCount; i++)

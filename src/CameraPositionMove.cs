@@ -11,7 +11,7 @@ public class CameraPositionMove : MonoBehaviour {
     public MainPosition middle = MainPosition.middle;
     public MainPosition right = MainPosition.right;
 
-    private float OriginalV3 = 0f;
+    private float leftX = 0f;
 
     public bool turnLeft = false;
 	// Use this for initialization
@@ -20,7 +20,7 @@ public class CameraPositionMove : MonoBehaviour {
         // position, and right is its mirror.
         this.transform.position = new Vector3(-this.calulate(),
             this.transform.position.y,this.transform.position.z);
-        OriginalV3 = transform.position.x;
+        leftX = transform.position.x;
         // Player's start x, used as the reference when returning to middle.
         realPlayerMove = this.playerPosition.transform.position.x;
 	}
@@ -48,13 +48,13 @@ public class CameraPositionMove : MonoBehaviour {
         switch (po)
         {
             case MainPosition.left:
-                StartCoroutine(ChangePositonMainCamera(OriginalV3));
+                StartCoroutine(ChangePositonMainCamera(leftX));
                 break;
             case MainPosition.middle:
                 StartCoroutine(ChangePositonMainCamera(0));
                 break;
             case MainPosition.right:
-                StartCoroutine(ChangePositonMainCamera(-OriginalV3));
+                StartCoroutine(ChangePositonMainCamera(-leftX));
                 break;            
         }
     }
@@ -78,15 +78,15 @@ public class CameraPositionMove : MonoBehaviour {
         // The player's target depends on the sign of v. Middle (v 0) uses the recorded start x.
         if(v>0)
         {
-            playerMove = playerPosition.position.x - OriginalV3;
+            playerMove = playerPosition.position.x - leftX;
         }
         else if (v < 0)
         {
-            playerMove = playerPosition.position.x + OriginalV3;
+            playerMove = playerPosition.position.x + leftX;
         }
         else if (v == 0)
         {
-            playerMove = realPlayerMove - OriginalV3;
+            playerMove = realPlayerMove - leftX;
         }
         float time = 0;
         Vector3 targetPosition = new Vector3(v,this.transform.position.y,this.transform.position.z);

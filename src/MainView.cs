@@ -21,7 +21,7 @@ public class MainView : MonoBehaviour {
         Resources.UnloadUnusedAssets();
 
         //Find Bottom Button
-        Transform masktransform = transform.FindChild("Main/Task");
+        Transform taskTransform = transform.FindChild("Main/Task");
         Transform clothesTransform = transform.FindChild("Main/Clothes");
         Transform houseTransform = transform.FindChild("Main/House");
         Transform friendTransform = transform.FindChild("Main/Friend");
@@ -55,7 +55,7 @@ public class MainView : MonoBehaviour {
 
         //Bind Click
         UIEventListener.Get(Menus.gameObject).onClick = ShowUserView;//Menus
-        UIEventListener.Get(masktransform.gameObject).onClick = OpenTaskWin;
+        UIEventListener.Get(taskTransform.gameObject).onClick = OpenTaskWin;
         UIEventListener.Get(Shop.gameObject).onClick = OpenShopWin;
         UIEventListener.Get(clothesTransform.gameObject).onClick = OpenClothesWin;
         UIEventListener.Get(Success.gameObject).onClick = OpenSuccessWin;
