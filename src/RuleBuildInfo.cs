@@ -17,12 +17,12 @@ public class RuleBuildInfo
     }
     public void loadRule()
     {
-        string dirpath = Resources.Load("Build").ToString();
-        if (!string.IsNullOrEmpty(dirpath))
+        string xml = Resources.Load("Build").ToString();
+        if (!string.IsNullOrEmpty(xml))
         {
             ruleBuildDataBase = new List<RuleBuildDataBase>();
             System.Xml.XmlDocument doc = new System.Xml.XmlDocument();
-            doc.LoadXml(dirpath);
+            doc.LoadXml(xml);
 
             // Each build element of the BuildRule root is one entry, keyed by its name attribute.
             foreach (System.Xml.XmlNode node in doc.SelectSingleNode("BuildRule").ChildNodes)

@@ -88,23 +88,23 @@ public class SceneSingleInstance
 	public IPoint CalculatedV3(Vector3 po, List<Point> pointOld)
 	{
 		List<Point> source = pointOld.Where((Point c) => c.buildID == 0).ToList<Point>();
-		float num = Mathf.Abs(po.x - source[0].X);
-		float num2 = Mathf.Abs(po.y - source[0].Y);
+		float minX = Mathf.Abs(po.x - source[0].X);
+		float minY = Mathf.Abs(po.y - source[0].Y);
 		IPoint result = source[0].iPoint;
 		Point point = source[0];
 		foreach (Point point2 in source)
 		{
-			if (Mathf.Abs(po.x - point2.X) < num)
+			if (Mathf.Abs(po.x - point2.X) < minX)
 			{
-				num = Mathf.Abs(po.x - point2.X);
+				minX = Mathf.Abs(po.x - point2.X);
 				point.X = point2.X;
 			}
 		}
 		foreach (Point point3 in source)
 		{
-			if (Mathf.Abs(po.y - point3.Y) < num2)
+			if (Mathf.Abs(po.y - point3.Y) < minY)
 			{
-				num2 = Mathf.Abs(po.y - point3.Y);
+				minY = Mathf.Abs(po.y - point3.Y);
 				point.Y = point3.Y;
 			}
 		}

@@ -12,8 +12,8 @@ public class ShopView : MonoBehaviour
 
     ShopInfo shopInfo;
 
-    int bt;
-    int st;
+    int chosenBigType;
+    int chosenSubType;
 
     // Use this for initialization
     void Start()
@@ -140,8 +140,8 @@ public class ShopView : MonoBehaviour
 
     public void ChooseType(int bigType, int subType)
     {
-        bt = bigType;
-        st = subType;
+        chosenBigType = bigType;
+        chosenSubType = subType;
     }
     private void ShowType(object obj)
     {
@@ -155,13 +155,13 @@ public class ShopView : MonoBehaviour
 
     private void Show()
     {
-        // bt arrives one-based and is made zero-based for BottomButtons, clamped at 0.
-        bt = bt - 1;
-        if (bt < 0)
+        // chosenBigType arrives one-based and is made zero-based for BottomButtons, clamped at 0.
+        chosenBigType = chosenBigType - 1;
+        if (chosenBigType < 0)
         {
-            bt = 0;
+            chosenBigType = 0;
         }
-        BottomButtons.ShowType(bt);
-        SliderController.ShowSub(st);
+        BottomButtons.ShowType(chosenBigType);
+        SliderController.ShowSub(chosenSubType);
     }
 }
