@@ -202,10 +202,8 @@ public class MainView : MonoBehaviour {
 
             PlayerMove_New playerMove = obj.AddComponent<PlayerMove_New>();
             playerMove.SetPosition(vector3);
-            Animator FM = obj.transform.FindChild("GameObject/DR").GetComponent<Animator>();
-            Animator BM = obj.transform.FindChild("GameObject/UL").GetComponent<Animator>();
-            playerMove.animator_FM = FM;
-            playerMove.animator_BM = BM;
+            playerMove.animator_FM = obj.transform.FindChild("GameObject/DR").GetComponent<Animator>();
+            playerMove.animator_BM = obj.transform.FindChild("GameObject/UL").GetComponent<Animator>();
             playerMove.Scene = SceneEnum.World;
             playerMove.Scale = 0.4f;
             playerMove.Fs = info.Player.PlayerFs;

@@ -111,8 +111,7 @@ public class RoomScreenShot : MonoBehaviour
         if (tabWidth < 880)
             tabWidth = 880;
         tempDialog.transform.GetChild(0).GetComponent<UISprite>().width = tabWidth;
-        EventDelegate obk = new EventDelegate(SavePhoto);
-        tempDialog.transform.GetChild(0).GetChild(1).GetComponent<UIButton>().onClick.Add(obk);
+        tempDialog.transform.GetChild(0).GetChild(1).GetComponent<UIButton>().onClick.Add(new EventDelegate(SavePhoto));
     }
     private void SavePhoto()
     {
