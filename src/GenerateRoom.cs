@@ -171,12 +171,12 @@ public class GenerateRoom : MonoBehaviour
                 ownerBtns.SetActive(true);
             }
 
-            PlayerMove script = GameSingleInstance.GetInstance().player;
-            script.InitAStar(floorPointList);
+            PlayerMove player = GameSingleInstance.GetInstance().player;
+            player.InitAStar(floorPointList);
 
             Point point = GameSingleInstance.GetInstance().GetIdleFloorPoint();
             Vector3 v = new Vector3(point.X, point.Y, SceneSingleInstance.GetInstance().BuildPositionZ * point.floor);
-            script.SetPlayerInitPos(v);
+            player.SetPlayerInitPos(v);
             //自动触发走动记录
             EventService.CtosAction(1, UIStatus.LoadOwner ? UserData.Instance().OwnerInfo.Player.PlayerId : UserData.Instance().FriendInfo.Player.PlayerId, 0, null);
             SoundManager.GetInstance().SetMusic(SoundManager.GetInstance().houseMusic, true);
@@ -249,11 +249,11 @@ public class GenerateRoom : MonoBehaviour
                 {
                     foreach (Build build in attachedBuilds)
                     {
-                        foreach (PlayerOP player in GameSingleInstance.GetInstance().game_Transforms)
+                        foreach (PlayerOP hostOp in GameSingleInstance.GetInstance().game_Transforms)
                         {
-                            if (player.build.BuildId == build.AttachmentBuildId)
+                            if (hostOp.build.BuildId == build.AttachmentBuildId)
                             {
-                                GameSingleInstance.GetInstance().playerOption.CreateStuff(BuildResource.getInstance().GetBuildingSprites(), buildClone, build, build.AttachmentBuildId, player);
+                                GameSingleInstance.GetInstance().playerOption.CreateStuff(BuildResource.getInstance().GetBuildingSprites(), buildClone, build, build.AttachmentBuildId, hostOp);
                             }
                         }
                     }
@@ -366,7 +366,7 @@ public class GenerateRoom : MonoBehaviour
                     leftWallSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_1_" + i));
                 }
             }
-            int i2 = 0;
+            int spriteIndex = 0;
             for (int i = 0; i < wallWidth / 2; i++)//循环墙的宽度
             {
                 GameObject obj = Instantiate(wallGuides_RightPrefab, new Vector3(0.32f + i * 1.28f, 2.24f + (-0.64f) * i, -0.01f), Quaternion.identity) as GameObject;
@@ -382,16 +382,16 @@ public class GenerateRoom : MonoBehaviour
                 }
                 else if (buildCount >= 1)
                 {
-                    if (i2 > buildCount - 1)
+                    if (spriteIndex > buildCount - 1)
                     {
-                        i2 = 0;
+                        spriteIndex = 0;
                     }
-                    wall_Right.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = rightWallSprites[i2];
-                    i2++;
+                    wall_Right.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = rightWallSprites[spriteIndex];
+                    spriteIndex++;
                 }
             }
 
-            i2 = 0;
+            spriteIndex = 0;
             for (int i = 0; i < wallWidth / 2; i++)//循环墙的宽度
             {
                 GameObject obj = Instantiate(wallGuides_LeftPrefab, new Vector3(i * -1.28f - 0.96f, -0.64f * i + 2.24f, -0.01f), Quaternion.identity) as GameObject;
@@ -407,12 +407,12 @@ public class GenerateRoom : MonoBehaviour
                 }
                 else if (buildCount >= 1)
                 {
-                    if (i2 > buildCount - 1)
+                    if (spriteIndex > buildCount - 1)
                     {
-                        i2 = 0;
+                        spriteIndex = 0;
                     }
-                    wall_Left.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = leftWallSprites[i2];
-                    i2++;
+                    wall_Left.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = leftWallSprites[spriteIndex];
+                    spriteIndex++;
                 }
             }
 
@@ -443,7 +443,7 @@ public class GenerateRoom : MonoBehaviour
                 }
             }
 
-            int i2 = 0;
+            int spriteIndex = 0;
             int count = 1;
             int count2 = 5;
             int count3 = 9;
@@ -532,12 +532,12 @@ public class GenerateRoom : MonoBehaviour
                     }
                     else if (buildCount >= 1 && buildCount != 8)
                     {
-                        if (i2 > buildCount - 1)
+                        if (spriteIndex > buildCount - 1)
                         {
-                            i2 = 0;
+                            spriteIndex = 0;
                         }
-                        floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[i2];
-                        i2++;
+                        floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[spriteIndex];
+                        spriteIndex++;
                     }
                     else if (buildCount == 8)
                     {
@@ -638,12 +638,12 @@ public class GenerateRoom : MonoBehaviour
     public void ExtendButtonInit()
     {
         Transform spreadFloor = floorFile.Find("RoomFloors");
-        List<string> temp = UserData.Instance().OwnerInfo.Player.RoomArea.Split(',').ToList();
-        if (temp.Count <= 8)
+        List<string> openAreas = UserData.Instance().OwnerInfo.Player.RoomArea.Split(',').ToList();
+        if (openAreas.Count <= 8)
         {
             string[] roomClose = new string[9] { "1", "2", "3", "4", "9", "10", "11", "12", "13" };
             ExtendTipsInit(roomClose);
-            if (!temp.Contains("4") && !temp.Contains("12"))
+            if (!openAreas.Contains("4") && !openAreas.Contains("12"))
             {
                 Transform tipsParentFloor = spreadFloor.Find("13").Find("ExtendTips");
                 if (tipsParentFloor != null)
@@ -659,7 +659,7 @@ public class GenerateRoom : MonoBehaviour
 
             string[] roomClose = new string[11] { "5", "6", "7", "8", "14", "15", "16", "17", "18", "19", "20" };
             ExtendTipsInit(roomClose);
-            if (!temp.Contains("14") && !temp.Contains("19"))
+            if (!openAreas.Contains("14") && !openAreas.Contains("19"))
             {
                 Transform tipsParentFloor = spreadFloor.Find("20").Find("ExtendTips");
                 if (tipsParentFloor != null)
