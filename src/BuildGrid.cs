@@ -92,14 +92,14 @@ public class BuildGrid : MonoBehaviour {
 			GameObject buildCellObj = NGUITools.AddChild(this.transform.gameObject, goodsObj);
 			buildCellObj.transform.localPosition =new Vector3(i*388,0);
 			UILabel[] labels = buildCellObj.GetComponentsInChildren<UILabel>();
-			foreach(UILabel name in labels){
-				if(name.name == "nameLab"){
-					name.text = baseBuild.BuildName;
+			foreach(UILabel label in labels){
+				if(label.name == "nameLab"){
+					label.text = baseBuild.BuildName;
 				}
-				if(name.name == "priceLab"){
+				if(label.name == "priceLab"){
 					// IsSpecial 1 shows the special price, otherwise the normal buy price; BuyType
 					// 2 picks the diamond icon below.
-					name.text = shopInfo.IsSpecial == 1?shopInfo.SpeciaPrice+"":shopInfo.BuySprice+"";
+					label.text = shopInfo.IsSpecial == 1?shopInfo.SpeciaPrice+"":shopInfo.BuySprice+"";
 				}
 			}
 			Transform newTran = buildCellObj.transform.FindChild("statusImg");

@@ -610,13 +610,13 @@ public class GameSingleInstance : MonoBehaviour
         }
 
         // A cell counts as idle only if it is free and also has no buildID.
-        List<Point> temp = generateRoom.floorPointList.Where(c => { return c.State == PointState.PlayerFlag && c.buildID == 0; }).ToList();
-        if (temp.Count == 0)
+        List<Point> idleCells = generateRoom.floorPointList.Where(c => { return c.State == PointState.PlayerFlag && c.buildID == 0; }).ToList();
+        if (idleCells.Count == 0)
         {
             return new Point { X = -1, Y = -1 };
         }
-        int index = UnityEngine.Random.Range(0, temp.Count);
-        return temp[index];
+        int index = UnityEngine.Random.Range(0, idleCells.Count);
+        return idleCells[index];
     }
 
     public List<ShopInfo> ShopInfos;

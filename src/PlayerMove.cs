@@ -643,10 +643,10 @@ public class PlayerMove : MonoBehaviour
         if (r < 60)
         {
             lastStatus = 0;
-            int dl = UnityEngine.Random.Range(1, 8);
+            int idleClip = UnityEngine.Random.Range(1, 8);
             // lastDaiji is never assigned here, so it keeps its default.
-            if (dl != lastDaiji)
-                animator_FM.Play("daiji" + dl);
+            if (idleClip != lastDaiji)
+                animator_FM.Play("daiji" + idleClip);
             Invoke("StartAI", 4);
         }
         else if (r < 80)

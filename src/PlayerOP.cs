@@ -969,8 +969,8 @@ public class PlayerOP : MonoBehaviour
     {
         if (build.IsObstacles == 1 && build.EnableCover == 0 && build.EnableCoverEd == 1)
         {
-            PlayerOP[] pos = GetComponentsInChildren<PlayerOP>();
-            foreach (PlayerOP po in pos)
+            PlayerOP[] childOps = GetComponentsInChildren<PlayerOP>();
+            foreach (PlayerOP po in childOps)
             {
                 if (po.build.AttachmentBuildId == build.BuildId)
                 {
