@@ -21,9 +21,9 @@ public class BuildClickFunc : MonoBehaviour {
 		//还原Slider的值
 		(obj.transform.GetChild(0).GetComponent<UISlider>()).value=0;
 		
-		Transform transform = obj.transform.root.transform.Find ((UIStatus.InBuildingShop?"BuildShop":"BuildingEditor")+"/Bottom_UI/Buttons");
-		if(transform!=null){
-			((Transform)transform).gameObject.SetActive(true);
+		Transform buttons = obj.transform.root.transform.Find ((UIStatus.InBuildingShop?"BuildShop":"BuildingEditor")+"/Bottom_UI/Buttons");
+		if(buttons!=null){
+			buttons.gameObject.SetActive(true);
 		}
 		
 		
@@ -254,7 +254,7 @@ public class BuildClickFunc : MonoBehaviour {
 			AlertHelper.ShowFloatAlert("请输入激活码");
 			return;
 		}
-		ActiveCodeService.CtosAction(1,input.value,this.ActiveCallBack);
+		ActiveCodeService.CtosAction((int)ActiveCodeMethodType.Reward,input.value,this.ActiveCallBack);
 	}
 
     /// <summary>

@@ -33,13 +33,13 @@ public class BuildGrid : MonoBehaviour {
 			Transform used = buildCellObj.transform.FindChild("using");
 			// Builds with BuildFlag 1 show the "using" mark and get no click handler, so they
 			// cannot be placed again.
-			used.gameObject.SetActive( build.BuildFlag == 1);
+			used.gameObject.SetActive( build.BuildFlag == (int)BuildFlag.EditorBuild);
 			UITexture tex = buildCellObj.GetComponentInChildren<UITexture>();
 			AsyncImageDownload.Instance.SetAsyncImage(ImageRes.GetBuildIcon (build.BuildCode), tex, true);
 
 			Param param = buildCellObj.AddComponent<Param>();
 			param.data = build;
-			if(build.BuildFlag != 1){
+			if(build.BuildFlag != (int)BuildFlag.EditorBuild){
 				UIEventListener.Get(buildCellObj).onClick = BuildPress;
 			}
 			i++;
@@ -57,15 +57,15 @@ public class BuildGrid : MonoBehaviour {
 		Build build = param.data as Build;
 		// The build is marked as in use at once, on the shared Build object held by the cell's
 		// Param.
-		build.BuildFlag=1;
+		build.BuildFlag=(int)BuildFlag.EditorBuild;
 		Transform buildTran = obj.transform.root.transform.Find ("BuildingEditor/Bottom_UI/Button_Tec/Sprite");
 		if(buildTran!=null){
 			// Invokes the bar's button onClick handlers before the new build is created and
 			// selected.
-			EventDelegate.Execute(((Transform)buildTran).GetComponent<UIButton>().onClick);
+			EventDelegate.Execute(buildTran.GetComponent<UIButton>().onClick);
 		}
 		GameSingleInstance singleInstance = GameSingleInstance.GetInstance ();
-		singleInstance.playerOption.SelectedBuild (singleInstance.generateRoom.CreateUserBuild (build,1));
+		singleInstance.playerOption.SelectedBuild (singleInstance.generateRoom.CreateUserBuild (build,(int)BuildFlag.EditorBuild));
 	}
 	
 	private void OpenBuildShop(GameObject obj){
@@ -92,14 +92,14 @@ public class BuildGrid : MonoBehaviour {
 			GameObject buildCellObj = NGUITools.AddChild(this.transform.gameObject, goodsObj);
 			buildCellObj.transform.localPosition =new Vector3(i*388,0);
 			UILabel[] labels = buildCellObj.GetComponentsInChildren<UILabel>();
-			foreach(UILabel name in labels){
-				if(name.name == "nameLab"){
-					name.text = baseBuild.BuildName;
+			foreach(UILabel label in labels){
+				if(label.name == "nameLab"){
+					label.text = baseBuild.BuildName;
 				}
-				if(name.name == "priceLab"){
+				if(label.name == "priceLab"){
 					// IsSpecial 1 shows the special price, otherwise the normal buy price; BuyType
 					// 2 picks the diamond icon below.
-					name.text = shopInfo.IsSpecial == 1?shopInfo.SpeciaPrice+"":shopInfo.BuySprice+"";
+					label.text = shopInfo.IsSpecial == 1?shopInfo.SpeciaPrice+"":shopInfo.BuySprice+"";
 				}
 			}
 			Transform newTran = buildCellObj.transform.FindChild("statusImg");

@@ -81,12 +81,12 @@ public class BuildRecover : MonoBehaviour
         {
             builds = UserData.Instance().OwnerInfo.BuildList.Where(c => buildType.Contains(c.BuildType)).ToList();
         }
-        int temp = builds.Count;
-        if (temp > 1)
+        int buildCount = builds.Count;
+        if (buildCount > 1)
         {
             // Five slots per row, rounded up: 11 items give (11-1)/5+1 = 3 rows. Zero or one item
             // still gives one row.
-            lineCount = (temp - 1) / 5 + 1;
+            lineCount = (buildCount - 1) / 5 + 1;
         }
         List<UITexture> shoppingGoodTextures = new List<UITexture>();
         for (int i = 0; i < lineCount; i++)
@@ -105,7 +105,7 @@ public class BuildRecover : MonoBehaviour
             // index counts only shown items, so slots stay packed even when codes are skipped.
             AsyncImageDownload.Instance.SetAsyncImageFromWidth(ImageRes.GetBuildIcon(builds[i].BuildCode), shoppingGoodTextures[index], 180, 180);
             // BuildFlag 1 shows the status marker, and BuildClick ignores items that have it.
-            if(builds[i].BuildFlag==1)
+            if(builds[i].BuildFlag==(int)BuildFlag.EditorBuild)
             {
                 shoppingGoodTextures[index].transform.parent.Find("statuImg").gameObject.SetActive(true);
             }
@@ -164,7 +164,7 @@ public class BuildRecover : MonoBehaviour
             AlertHelper.ShowAlert("您确定要回收家具吗？",()=> {
                 // Local data changes only in the success callback, after the server accepts the
                 // list of ids.
-                BuildService.CtosAction(3, JsonHelper.ToJson(buildIDs), (o =>
+                BuildService.CtosAction((int)BuildMethodType.Recovery, JsonHelper.ToJson(buildIDs), (o =>
                 {
                     UserData.Instance().OwnerInfo.BuildList.RemoveAll(c=>buildIDs.Contains(c.BuildId));
                     buildIDs.Clear();

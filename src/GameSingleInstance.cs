@@ -236,12 +236,9 @@ public class GameSingleInstance : MonoBehaviour
     /// </summary>
     public  IPoint CalculateEmptyFloorPos(int X, int Y, int wall, int rotationType)
     {
-        Point tempPoint;
-
-        foreach (Point tempPoint_loopVariable in GetPointList(wall))
+        foreach (Point tempPoint in GetPointList(wall))
         {
-            tempPoint = tempPoint_loopVariable;
-            if (tempPoint.State == 0)
+            if (tempPoint.State == PointState.PlayerFlag)
             {
                 // Skips cells that sit too close to the far Y edge, or to row 0, for the footprint
                 // to fit.
@@ -267,7 +264,7 @@ public class GameSingleInstance : MonoBehaviour
                             continue;
                         }
                         Point tempPoints = GetPointList(wall)[(tempPoint.iPoint.X - i) * (WidthOfWallAndFloor(wall)) + (tempPoint.iPoint.Y + j)];
-                        if (tempPoints.State == 0)
+                        if (tempPoints.State == PointState.PlayerFlag)
                         {
                             emptyPosiCount++;
                         }
@@ -294,12 +291,9 @@ public class GameSingleInstance : MonoBehaviour
     /// </summary>
     public  IPoint CalculateEmptyRightWallPos(int X, int Y, int wall, int rotationType)
     {
-        Point tempPoint;
-
-        foreach (Point tempPoint_loopVariable in GetPointList(wall))
+        foreach (Point tempPoint in GetPointList(wall))
         {
-            tempPoint = tempPoint_loopVariable;
-            if (tempPoint.State == 0)
+            if (tempPoint.State == PointState.PlayerFlag)
             {
                 if (Mathf.Abs(tempPoint.iPoint.Y - WidthOfWallAndFloor(wall)) < Y)
                 {
@@ -318,7 +312,7 @@ public class GameSingleInstance : MonoBehaviour
                 for (int k = 0; k < X * Y; k++)
                 {
                     Point tempPoints = GetPointList(wall)[(tempPoint.iPoint.X + aposX) * (WidthOfWallAndFloor(wall)) + (tempPoint.iPoint.Y + aposY)];
-                    if (tempPoints.State == 0)
+                    if (tempPoints.State == PointState.PlayerFlag)
                     {
                         emptyPosiCount++;
                     }
@@ -348,12 +342,9 @@ public class GameSingleInstance : MonoBehaviour
     /// </summary>
     public  IPoint CalculateEmptyLeftWallPos(int X, int Y, int wall, int rotationType)
     {
-        Point tempPoint;
-
-        foreach (Point tempPoint_loopVariable in GetPointList(wall))
+        foreach (Point tempPoint in GetPointList(wall))
         {
-            tempPoint = tempPoint_loopVariable;
-            if (tempPoint.State == 0)
+            if (tempPoint.State == PointState.PlayerFlag)
             {
                 if (Mathf.Abs(tempPoint.iPoint.Y - WidthOfWallAndFloor(wall)) < Y)
                 {
@@ -371,7 +362,7 @@ public class GameSingleInstance : MonoBehaviour
                 for (int k = 0; k < X * Y; k++)
                 {
                     Point tempPoints = GetPointList(wall)[(tempPoint.iPoint.X + aposX) * (WidthOfWallAndFloor(wall)) + (tempPoint.iPoint.Y + aposY)];
-                    if (tempPoints.State == 0)
+                    if (tempPoints.State == PointState.PlayerFlag)
                     {
                         emptyPosiCount++;
                     }
@@ -619,13 +610,13 @@ public class GameSingleInstance : MonoBehaviour
         }
 
         // A cell counts as idle only if it is free and also has no buildID.
-        List<Point> temp = generateRoom.floorPointList.Where(c => { return c.State == 0 && c.buildID == 0; }).ToList();
-        if (temp.Count == 0)
+        List<Point> idleCells = generateRoom.floorPointList.Where(c => { return c.State == PointState.PlayerFlag && c.buildID == 0; }).ToList();
+        if (idleCells.Count == 0)
         {
             return new Point { X = -1, Y = -1 };
         }
-        int index = UnityEngine.Random.Range(0, temp.Count);
-        return temp[index];
+        int index = UnityEngine.Random.Range(0, idleCells.Count);
+        return idleCells[index];
     }
 
     public List<ShopInfo> ShopInfos;
@@ -805,7 +796,7 @@ public class GameSingleInstance : MonoBehaviour
                 {
                     Point cell = generateRoom.floorPointList.FirstOrDefault(c => { return c.iPoint.X == s.X && c.iPoint.Y == i; });
 
-                    if (cell.State == 0)
+                    if (cell.State == PointState.PlayerFlag)
                     {
                         emptyCells.Add(new IPoint { X = s.X, Y = i });
                     }
@@ -817,7 +808,7 @@ public class GameSingleInstance : MonoBehaviour
                 {
                     Point cell = generateRoom.floorPointList.FirstOrDefault(c => { return c.iPoint.X == i && c.iPoint.Y == s.Y; });
 
-                    if (cell.State == 0)
+                    if (cell.State == PointState.PlayerFlag)
                     {
                         emptyCells.Add(new IPoint { X = i, Y = s.Y });
                     }
@@ -881,17 +872,17 @@ public class GameSingleInstance : MonoBehaviour
     public Vector3 GetBuildingPositionIndex(Vector3 pos,int index)
     {
         IPoint tempPoint = new IPoint();
-        int index1 = 0;
+        int buildID = 0;
         foreach (Point item in GetInstance().GetPointList(index))
         {
             if (Mathf.Abs(pos.x - item.X) < 0.01f && Mathf.Abs(pos.y - item.Y) < 0.01f)
             {
                 tempPoint = item.iPoint;
-                index1 = item.buildID;
+                buildID = item.buildID;
                 break;
             }
         }
-        return new Vector3(tempPoint.X, tempPoint.Y, index1);
+        return new Vector3(tempPoint.X, tempPoint.Y, buildID);
     }
     /// <summary>
     /// 删除错误的建筑物
@@ -907,7 +898,7 @@ public class GameSingleInstance : MonoBehaviour
             PlayerOP op = obj.transform.root.gameObject.GetComponent<PlayerOP>();
             op.DeleteAssistBox();
             Build b = op.build;
-            if (b.BuildFlag == 1)
+            if (b.BuildFlag == (int)BuildFlag.EditorBuild)
             {
                 Destroy( obj);
             }
@@ -999,30 +990,30 @@ public class GameSingleInstance : MonoBehaviour
         else
         {
             //把子物体全部移除
-            PlayerOP[] ops1 = obj.transform.root.GetComponentsInChildren<PlayerOP>();
-            foreach (var op1 in ops1)
+            PlayerOP[] opsUnderRoot = obj.transform.root.GetComponentsInChildren<PlayerOP>();
+            foreach (var opUnderRoot in opsUnderRoot)
             {
-                op1.build.BuildFlag = 0;
-                UserData.Instance().UpdateBuild(op1.build);
-                GetInstance().IntoBuild(op1.build, 2);
-                if (op1.build.AttachmentBuildId == 0)
+                opUnderRoot.build.BuildFlag = 0;
+                UserData.Instance().UpdateBuild(opUnderRoot.build);
+                GetInstance().IntoBuild(opUnderRoot.build, 2);
+                if (opUnderRoot.build.AttachmentBuildId == 0)
                 {
-                    if (op1.build.IsObstacles == 1)
+                    if (opUnderRoot.build.IsObstacles == 1)
                     {
                         // Type 0 with save frees the footprint, and a cover ID of 0 clears the
                         // owner.
-                        GetInstance().Calculate(op1.build.StartX, op1.build.StartY, op1.assistBoxNumberX, op1.assistBoxNumberY, op1.build.Wall, 0, true, 0);
+                        GetInstance().Calculate(opUnderRoot.build.StartX, opUnderRoot.build.StartY, opUnderRoot.assistBoxNumberX, opUnderRoot.assistBoxNumberY, opUnderRoot.build.Wall, 0, true, 0);
                     }
-                    op1.DeleteAttachmentPointList();
+                    opUnderRoot.DeleteAttachmentPointList();
                 }
                 else
                 {
-                    op1.CalculateLittlePosition(0);
+                    opUnderRoot.CalculateLittlePosition(0);
                 }
-                op1.RemoveOp();
-                op1.DeleteAssistBox();
-                NGUITools.Destroy(op1.gameObject);
-                Destroy(op1.gameObject);
+                opUnderRoot.RemoveOp();
+                opUnderRoot.DeleteAssistBox();
+                NGUITools.Destroy(opUnderRoot.gameObject);
+                Destroy(opUnderRoot.gameObject);
             }
             // The root's delete record is written last, after all its children.
             GetInstance().IntoBuild(obj.transform.root.GetComponent<PlayerOP>().build, 2);
@@ -1358,7 +1349,7 @@ public class GameSingleInstance : MonoBehaviour
             if (operType == 1)
             {
 
-                build.Type = b.BuildFlag == 1 ? 2 : 1;
+                build.Type = b.BuildFlag == (int)BuildFlag.EditorBuild ? 2 : 1;
                 if (b.BuildFlag == 2)
                 {
                     build.Type = 2;
@@ -1380,7 +1371,7 @@ public class GameSingleInstance : MonoBehaviour
             if (operType == 1)
             {
 
-                build.Type = b.BuildFlag == 1 ? 2 : 1;
+                build.Type = b.BuildFlag == (int)BuildFlag.EditorBuild ? 2 : 1;
                 if (b.BuildFlag == 2)
                 {
                     build.Type = 2;

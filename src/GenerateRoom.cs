@@ -74,7 +74,7 @@ public class GenerateRoom : MonoBehaviour
             {
                 tempWall.X = i * 0.64f;
                 tempWall.Y = j * 0.64f + (-0.32f) * i + 0.16f;
-                tempWall.State = 0;
+                tempWall.State = PointState.PlayerFlag;
                 tempWall.floor = 1;
                 tempWall.active = true;
                 temptp.X = i;
@@ -84,7 +84,7 @@ public class GenerateRoom : MonoBehaviour
 
                 tempWall2.X = i * (-0.64f) - 0.64f;
                 tempWall2.Y = j * 0.64f + (-0.32f) * i + 0.16f;
-                tempWall2.State = 0;
+                tempWall2.State = PointState.PlayerFlag;
                 tempWall2.floor = 1;
                 tempWall2.active = true;
                 temptp.X = i;
@@ -102,7 +102,7 @@ public class GenerateRoom : MonoBehaviour
             {
                 tempFloor.X = (-0.64f * i) + (0.64f * j) + (-0.32f);
                 tempFloor.Y = (-0.32f * i) + (-0.32f) * j + (-0.32f);
-                tempFloor.State = 0;
+                tempFloor.State = PointState.PlayerFlag;
                 tempFloor.floor = floor + 1;
                 temptp.X = i;//x坐标
                 temptp.Y = j;//Y坐标
@@ -171,12 +171,12 @@ public class GenerateRoom : MonoBehaviour
                 ownerBtns.SetActive(true);
             }
 
-            PlayerMove script = GameSingleInstance.GetInstance().player;
-            script.InitAStar(floorPointList);
+            PlayerMove player = GameSingleInstance.GetInstance().player;
+            player.InitAStar(floorPointList);
 
             Point point = GameSingleInstance.GetInstance().GetIdleFloorPoint();
             Vector3 v = new Vector3(point.X, point.Y, SceneSingleInstance.GetInstance().BuildPositionZ * point.floor);
-            script.SetPlayerInitPos(v);
+            player.SetPlayerInitPos(v);
             //自动触发走动记录
             EventService.CtosAction(1, UIStatus.LoadOwner ? UserData.Instance().OwnerInfo.Player.PlayerId : UserData.Instance().FriendInfo.Player.PlayerId, 0, null);
             SoundManager.GetInstance().SetMusic(SoundManager.GetInstance().houseMusic, true);
@@ -205,9 +205,9 @@ public class GenerateRoom : MonoBehaviour
     {
         try
         {
-            bool ws = false;
-            bool fs = false;
-            List<Build> temp=new List<Build>();
+            bool hasWall = false;
+            bool hasFloor = false;
+            List<Build> attachedBuilds=new List<Build>();
             if (builds != null && builds.Count != 0)
             {
                 foreach (Build build in builds)
@@ -221,7 +221,7 @@ public class GenerateRoom : MonoBehaviour
                             {
                                 GameObject obj = GameObjecter.GetInstance().ResourcesFind<GameObject>(SceneSingleInstance.GetInstance().RoomObject + build.BuildCode);
                                 ChangeWall(build, true);
-                                ws = true;
+                                hasWall = true;
 
                                             
 
@@ -230,7 +230,7 @@ public class GenerateRoom : MonoBehaviour
                             {
                                 GameObject obj = GameObjecter.GetInstance().ResourcesFind<GameObject>(SceneSingleInstance.GetInstance().RoomObject + build.BuildCode);
                                 ChangeFloor(build, true);
-                                fs = true;
+                                hasFloor = true;
                             }
                             else
                             {
@@ -242,28 +242,28 @@ public class GenerateRoom : MonoBehaviour
                     }
                     else if (build.AttachmentBuildId != 0)
                     {
-                        temp.Add(build);
+                        attachedBuilds.Add(build);
                     }
                 }
-                if (temp!=null&&temp.Count!=0)
+                if (attachedBuilds!=null&&attachedBuilds.Count!=0)
                 {
-                    foreach (Build build in temp)
+                    foreach (Build build in attachedBuilds)
                     {
-                        foreach (PlayerOP player in GameSingleInstance.GetInstance().game_Transforms)
+                        foreach (PlayerOP hostOp in GameSingleInstance.GetInstance().game_Transforms)
                         {
-                            if (player.build.BuildId == build.AttachmentBuildId)
+                            if (hostOp.build.BuildId == build.AttachmentBuildId)
                             {
-                                GameSingleInstance.GetInstance().playerOption.CreateStuff(BuildResource.getInstance().GetBuildingSprites(), buildClone, build, build.AttachmentBuildId, player);
+                                GameSingleInstance.GetInstance().playerOption.CreateStuff(BuildResource.getInstance().GetBuildingSprites(), buildClone, build, build.AttachmentBuildId, hostOp);
                             }
                         }
                     }
                 }
             }
-            if (!ws)
+            if (!hasWall)
             {
                 InitWall("QD1017", 1);
             }
-            if (!fs)
+            if (!hasFloor)
             {
                 InitFloor("QD2021", 1);
             }
@@ -336,7 +336,7 @@ public class GenerateRoom : MonoBehaviour
         for (int i = 0; i < floorPointList.Count; i++)
         {
             temp = floorPointList[i];
-            temp.State = 0;
+            temp.State = PointState.PlayerFlag;
             temp.Cover = false;
             temp.buildID = 0;
             temp.CoverBuildID = 0;
@@ -351,22 +351,22 @@ public class GenerateRoom : MonoBehaviour
     {
         try
         {
-            List<Sprite> ss = new List<Sprite>();
-            List<Sprite> ss2 = new List<Sprite>();
+            List<Sprite> rightWallSprites = new List<Sprite>();
+            List<Sprite> leftWallSprites = new List<Sprite>();
             if (buildCount == 1)
             {
-                ss.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_2"));
-                ss2.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_1"));
+                rightWallSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_2"));
+                leftWallSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_1"));
             }
             else if (buildCount > 1)
             {
                 for (int i = 1; i < buildCount + 1; i++)
                 {
-                    ss.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_2_" + i));
-                    ss2.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_1_" + i));
+                    rightWallSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_2_" + i));
+                    leftWallSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_1_" + i));
                 }
             }
-            int i2 = 0;
+            int spriteIndex = 0;
             for (int i = 0; i < wallWidth / 2; i++)//循环墙的宽度
             {
                 GameObject obj = Instantiate(wallGuides_RightPrefab, new Vector3(0.32f + i * 1.28f, 2.24f + (-0.64f) * i, -0.01f), Quaternion.identity) as GameObject;
@@ -378,20 +378,20 @@ public class GenerateRoom : MonoBehaviour
                 wall_Right.transform.localScale = v3Pos;
                 if (buildCount == 1)
                 {
-                    wall_Right.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[0];
+                    wall_Right.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = rightWallSprites[0];
                 }
                 else if (buildCount >= 1)
                 {
-                    if (i2 > buildCount - 1)
+                    if (spriteIndex > buildCount - 1)
                     {
-                        i2 = 0;
+                        spriteIndex = 0;
                     }
-                    wall_Right.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[i2];
-                    i2++;
+                    wall_Right.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = rightWallSprites[spriteIndex];
+                    spriteIndex++;
                 }
             }
 
-            i2 = 0;
+            spriteIndex = 0;
             for (int i = 0; i < wallWidth / 2; i++)//循环墙的宽度
             {
                 GameObject obj = Instantiate(wallGuides_LeftPrefab, new Vector3(i * -1.28f - 0.96f, -0.64f * i + 2.24f, -0.01f), Quaternion.identity) as GameObject;
@@ -403,16 +403,16 @@ public class GenerateRoom : MonoBehaviour
                 wall_Left.transform.localScale = v3Pos;
                 if (buildCount == 1)
                 {
-                    wall_Left.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss2[0];
+                    wall_Left.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = leftWallSprites[0];
                 }
                 else if (buildCount >= 1)
                 {
-                    if (i2 > buildCount - 1)
+                    if (spriteIndex > buildCount - 1)
                     {
-                        i2 = 0;
+                        spriteIndex = 0;
                     }
-                    wall_Left.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss2[i2];
-                    i2++;
+                    wall_Left.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = leftWallSprites[spriteIndex];
+                    spriteIndex++;
                 }
             }
 
@@ -430,20 +430,20 @@ public class GenerateRoom : MonoBehaviour
     {
         try
         {
-            List<Sprite> ss = new List<Sprite>();
+            List<Sprite> floorSprites = new List<Sprite>();
             if (buildCount == 1)
             {
-                ss.Add(BuildResource.getInstance().GetBuildingSprite(buildCode));
+                floorSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode));
             }
             else if (buildCount > 1)
             {
                 for (int i = 1; i < buildCount + 1; i++)
                 {
-                    ss.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_" + i));
+                    floorSprites.Add(BuildResource.getInstance().GetBuildingSprite(buildCode + "_" + i));
                 }
             }
 
-            int i2 = 0;
+            int spriteIndex = 0;
             int count = 1;
             int count2 = 5;
             int count3 = 9;
@@ -528,16 +528,16 @@ public class GenerateRoom : MonoBehaviour
 
                     if (buildCount == 1)
                     {
-                        floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[0];
+                        floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[0];
                     }
                     else if (buildCount >= 1 && buildCount != 8)
                     {
-                        if (i2 > buildCount - 1)
+                        if (spriteIndex > buildCount - 1)
                         {
-                            i2 = 0;
+                            spriteIndex = 0;
                         }
-                        floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[i2];
-                        i2++;
+                        floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[spriteIndex];
+                        spriteIndex++;
                     }
                     else if (buildCount == 8)
                     {
@@ -545,11 +545,11 @@ public class GenerateRoom : MonoBehaviour
                         {
                             if (!igt4)
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[0];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[0];
                             }
                             else
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[1];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[1];
                             }
                             igt4 = !igt4;
                         }
@@ -557,11 +557,11 @@ public class GenerateRoom : MonoBehaviour
                         {
                             if (!igt4)
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[2];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[2];
                             }
                             else
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[3];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[3];
                             }
                             igt4 = !igt4;
                         }
@@ -569,11 +569,11 @@ public class GenerateRoom : MonoBehaviour
                         {
                             if (!igt4)
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[4];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[4];
                             }
                             else
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[5];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[5];
                             }
                             igt4 = !igt4;
                         }
@@ -581,11 +581,11 @@ public class GenerateRoom : MonoBehaviour
                         {
                             if (!igt4)
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[6];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[6];
                             }
                             else
                             {
-                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = ss[7];
+                                floor.transform.GetChild(0).GetComponent<SpriteRenderer>().sprite = floorSprites[7];
                             }
                             igt4 = !igt4;
                         }
@@ -638,12 +638,12 @@ public class GenerateRoom : MonoBehaviour
     public void ExtendButtonInit()
     {
         Transform spreadFloor = floorFile.Find("RoomFloors");
-        List<string> temp = UserData.Instance().OwnerInfo.Player.RoomArea.Split(',').ToList();
-        if (temp.Count <= 8)
+        List<string> openAreas = UserData.Instance().OwnerInfo.Player.RoomArea.Split(',').ToList();
+        if (openAreas.Count <= 8)
         {
             string[] roomClose = new string[9] { "1", "2", "3", "4", "9", "10", "11", "12", "13" };
             ExtendTipsInit(roomClose);
-            if (!temp.Contains("4") && !temp.Contains("12"))
+            if (!openAreas.Contains("4") && !openAreas.Contains("12"))
             {
                 Transform tipsParentFloor = spreadFloor.Find("13").Find("ExtendTips");
                 if (tipsParentFloor != null)
@@ -659,7 +659,7 @@ public class GenerateRoom : MonoBehaviour
 
             string[] roomClose = new string[11] { "5", "6", "7", "8", "14", "15", "16", "17", "18", "19", "20" };
             ExtendTipsInit(roomClose);
-            if (!temp.Contains("14") && !temp.Contains("19"))
+            if (!openAreas.Contains("14") && !openAreas.Contains("19"))
             {
                 Transform tipsParentFloor = spreadFloor.Find("20").Find("ExtendTips");
                 if (tipsParentFloor != null)
@@ -763,14 +763,14 @@ public class GenerateRoom : MonoBehaviour
     /// </summary>
     private void ChangeWall(Build build, bool start = false)
     {
-        SpriteRenderer[] ss = wallsRight.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer g in ss)
+        SpriteRenderer[] rightWallRenderers = wallsRight.GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer g in rightWallRenderers)
         {
             Destroy(g.transform.parent.gameObject);
         }
 
-        SpriteRenderer[] ss2 = wallsLeft.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer g in ss2)
+        SpriteRenderer[] leftWallRenderers = wallsLeft.GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer g in leftWallRenderers)
         {
             Destroy(g.transform.parent.gameObject);
         }
@@ -778,7 +778,7 @@ public class GenerateRoom : MonoBehaviour
         if (!start)
         {
             UserData.Instance().UpdateFloorAndWall(build.BuildType);
-            build.BuildFlag = 1;
+            build.BuildFlag = (int)BuildFlag.EditorBuild;
             GameSingleInstance.GetInstance().IntoBuild(build,1);
         }
         InitWall(build.BuildCode, RuleData.GetInstance().GetBuild(build.BuildCode).BuildSizeX);//改变墙壁和地板的图片
@@ -786,8 +786,8 @@ public class GenerateRoom : MonoBehaviour
 
     private void ChangeFloor(Build build, bool start = false)
     {
-        SpriteRenderer[] ss = floorFile.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer g in ss)
+        SpriteRenderer[] floorRenderers = floorFile.GetComponentsInChildren<SpriteRenderer>();
+        foreach (SpriteRenderer g in floorRenderers)
         {
             Destroy(g.transform.parent.gameObject);
         }
@@ -799,7 +799,7 @@ public class GenerateRoom : MonoBehaviour
         if (!start)
         {
             UserData.Instance().UpdateFloorAndWall(build.BuildType);
-            build.BuildFlag = 1;
+            build.BuildFlag = (int)BuildFlag.EditorBuild;
             GameSingleInstance.GetInstance().IntoBuild(build, 1);
         }
         InitFloor(build.BuildCode, RuleData.GetInstance().GetBuild(build.BuildCode).BuildSizeX);

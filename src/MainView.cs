@@ -21,7 +21,7 @@ public class MainView : MonoBehaviour {
         Resources.UnloadUnusedAssets();
 
         //Find Bottom Button
-        Transform masktransform = transform.FindChild("Main/Task");
+        Transform taskTransform = transform.FindChild("Main/Task");
         Transform clothesTransform = transform.FindChild("Main/Clothes");
         Transform houseTransform = transform.FindChild("Main/House");
         Transform friendTransform = transform.FindChild("Main/Friend");
@@ -55,7 +55,7 @@ public class MainView : MonoBehaviour {
 
         //Bind Click
         UIEventListener.Get(Menus.gameObject).onClick = ShowUserView;//Menus
-        UIEventListener.Get(masktransform.gameObject).onClick = OpenTaskWin;
+        UIEventListener.Get(taskTransform.gameObject).onClick = OpenTaskWin;
         UIEventListener.Get(Shop.gameObject).onClick = OpenShopWin;
         UIEventListener.Get(clothesTransform.gameObject).onClick = OpenClothesWin;
         UIEventListener.Get(Success.gameObject).onClick = OpenSuccessWin;
@@ -202,10 +202,8 @@ public class MainView : MonoBehaviour {
 
             PlayerMove_New playerMove = obj.AddComponent<PlayerMove_New>();
             playerMove.SetPosition(vector3);
-            Animator FM = obj.transform.FindChild("GameObject/DR").GetComponent<Animator>();
-            Animator BM = obj.transform.FindChild("GameObject/UL").GetComponent<Animator>();
-            playerMove.animator_FM = FM;
-            playerMove.animator_BM = BM;
+            playerMove.animator_FM = obj.transform.FindChild("GameObject/DR").GetComponent<Animator>();
+            playerMove.animator_BM = obj.transform.FindChild("GameObject/UL").GetComponent<Animator>();
             playerMove.Scene = SceneEnum.World;
             playerMove.Scale = 0.4f;
             playerMove.Fs = info.Player.PlayerFs;
@@ -484,7 +482,7 @@ public class MainView : MonoBehaviour {
                 EntryHouse();
             }
             else {
-                BuildService.CtosAction(1, string.Empty, EntryHouse);
+                BuildService.CtosAction((int)BuildMethodType.Stoc, string.Empty, EntryHouse);
             }
         }
     }
@@ -547,7 +545,7 @@ public class MainView : MonoBehaviour {
                 EntryHouse();
             }
             else {
-                BuildService.CtosAction(1, string.Empty, EntryHouse);
+                BuildService.CtosAction((int)BuildMethodType.Stoc, string.Empty, EntryHouse);
             }
         }
     }

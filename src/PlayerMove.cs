@@ -92,17 +92,17 @@ public class PlayerMove : MonoBehaviour
         _floorPointList = floorPointList;
         // The 16 by 16 grid size must match the 16 used to index the floor list in FindPath.
         aStarRoutePlanner = new AStarRoutePlanner(16, 16);          //a星初始化路径节点矩阵等长
-        List<IPoint> values = new List<IPoint>();
+        List<IPoint> obstacles = new List<IPoint>();
         map = new List<IPoint>();
         foreach (var point in _floorPointList)        //建筑可以点击。
         {
             // Only points with State 1 that are not covered are passed as the unwalkable set.
             // Every point still goes into map.
-            if (point.State == 1 && !point.Cover)
-                values.Add(new IPoint(point.iPoint.X, point.iPoint.Y));
+            if (point.State == PointState.HaveHousesFalg && !point.Cover)
+                obstacles.Add(new IPoint(point.iPoint.X, point.iPoint.Y));
             map.Add(point.iPoint);
         }
-        aStarRoutePlanner.Initialize(values); //初始化不可走节点。
+        aStarRoutePlanner.Initialize(obstacles); //初始化不可走节点。
     }
 
     public void SetPlayerInitPos(Vector3 pos) 
@@ -392,14 +392,14 @@ public class PlayerMove : MonoBehaviour
                     return;
                 }
             }
-            Transform gobj = null;
+            Transform buildTransform = null;
             if (targetBuild.AttachmentBuildId > 0)
             {
-                gobj = GameSingleInstance.GetInstance().GetAttachmentBuild(targetBuild.AttachmentBuildId);
+                buildTransform = GameSingleInstance.GetInstance().GetAttachmentBuild(targetBuild.AttachmentBuildId);
             }
             else
             {
-                gobj = GameSingleInstance.GetInstance().GetAttachmentBuild(targetBuild.BuildId);
+                buildTransform = GameSingleInstance.GetInstance().GetAttachmentBuild(targetBuild.BuildId);
             }
             var spine_fm = transform.GetChild(0).gameObject;
             var spine_bm = transform.GetChild(1).gameObject;
@@ -408,7 +408,7 @@ public class PlayerMove : MonoBehaviour
             if (build.McCode == "MC_1" || build.McCode == "MC_2" || build.McCode == "MC_3")
             {
                 stopAtBuild = targetBuild.BuildId;
-                transform.parent = gobj.FindChild((targetBuild.RotationType == 0 || targetBuild.RotationType == 2) ? "sprites/mc" : "sprites_BM/mc");   //MC_1
+                transform.parent = buildTransform.FindChild((targetBuild.RotationType == 0 || targetBuild.RotationType == 2) ? "sprites/mc" : "sprites_BM/mc");   //MC_1
                 transform.localScale = Vector3.one;
                 transform.localPosition = Vector3.zero;
                 if (targetBuild.RotationType == 0)
@@ -513,8 +513,8 @@ public class PlayerMove : MonoBehaviour
     //找出当前移动到的点。
     private IPoint CalculatedV3(Vector3 po, List<Point> pointOld)
     {
-        var newPoint = pointOld.Where(c => c.State == 0 && c.buildID == 0).ToList();
-        newPoint.AddRange(pointOld.Where(c => c.buildID > 0 && c.State == 1));
+        var newPoint = pointOld.Where(c => c.State == PointState.PlayerFlag && c.buildID == 0).ToList();
+        newPoint.AddRange(pointOld.Where(c => c.buildID > 0 && c.State == PointState.HaveHousesFalg));
         // Throws if the filtered list is empty.
         float minX = Mathf.Abs(po.x - newPoint[0].X);
         float minY = Mathf.Abs(po.y - newPoint[0].Y);
@@ -643,10 +643,10 @@ public class PlayerMove : MonoBehaviour
         if (r < 60)
         {
             lastStatus = 0;
-            int dl = UnityEngine.Random.Range(1, 8);
+            int idleClip = UnityEngine.Random.Range(1, 8);
             // lastDaiji is never assigned here, so it keeps its default.
-            if (dl != lastDaiji)
-                animator_FM.Play("daiji" + dl);
+            if (idleClip != lastDaiji)
+                animator_FM.Play("daiji" + idleClip);
             Invoke("StartAI", 4);
         }
         else if (r < 80)
@@ -780,13 +780,13 @@ public class PlayerMove : MonoBehaviour
             }
             return true;
         }
-        bool iscollider = false;
+        bool routeFound = false;
         // A null result means there is no route. The character then plays "shouzu" and the method
         // returns false.
         var result = aStarRoutePlanner.Plan(startPoint, endPoint, map);
         if (result != null)
         {
-            iscollider = true;
+            routeFound = true;
             targetBuild = build;
             List<Vector3> roads = new List<Vector3>();
             // Starts at 1 because the first route point is the tile the character already stands
@@ -808,7 +808,7 @@ public class PlayerMove : MonoBehaviour
         {
             animator_FM.Play("shouzu");
         }
-        return iscollider;
+        return routeFound;
     }
 
     public class Road

@@ -128,13 +128,12 @@ public class PlayerOP : MonoBehaviour
                         // (1.28, 0) relative to the item, before the AttachmentBuildV3.y lift.
                         _pointAttachment.X = 0.64f * i + 0.64f * j + transform.position.x;
                         _pointAttachment.Y = 0.32f * i + (-0.32f) * j + transform.position.y + AttachmentBuildV3.y;
-                        _pointAttachment.State = 0;
+                        _pointAttachment.State = PointState.PlayerFlag;
                         _pointAttachment.buildID = build.BuildId;
                         // This is the depth value for the cell. With assistBoxNumberX = 3, cell
                         // (0,2) gets 3*10+3 = 33 and cell (2,0) gets 1*10+1 = 11. Lower i and
                         // higher j give larger values, and floor restarts at 1 for each i.
-                        int fno = Mathf.Abs(i - assistBoxNumberX) * 10 + floor;
-                        _pointAttachment.floor = fno;
+                        _pointAttachment.floor = Mathf.Abs(i - assistBoxNumberX) * 10 + floor;
                         _pointAttachment.active = true;
                         floor++;
                         _iPoint.X = i;
@@ -164,7 +163,7 @@ public class PlayerOP : MonoBehaviour
                     {
                         _pointAttachment.X = transform.position.x + position.x;
                         _pointAttachment.Y = transform.position.y + position.y;
-                        _pointAttachment.State = 0;
+                        _pointAttachment.State = PointState.PlayerFlag;
                         _pointAttachment.buildID = build.BuildId;
                         _pointAttachment.floor = floor;
                         _pointAttachment.active = true;
@@ -185,7 +184,7 @@ public class PlayerOP : MonoBehaviour
                     {
                         _pointAttachment.X = transform.position.x + position.x;
                         _pointAttachment.Y = transform.position.y + position.y;
-                        _pointAttachment.State = 0;
+                        _pointAttachment.State = PointState.PlayerFlag;
                         _pointAttachment.buildID = build.BuildId;
                         _pointAttachment.floor = floor;
                         _pointAttachment.active = true;
@@ -323,13 +322,11 @@ public class PlayerOP : MonoBehaviour
         }
         if (arrayMax.Length > 0)
         {
-            var comp1 = Min_Array(arrayMax, true);
-            pLeft = comp1.X;
+            pLeft = Min_Array(arrayMax, true).X;
         }
         if (arrayMin.Length > 0)
         {
-            var comp2 = Max_Array(arrayMin, true);
-            pRight = comp2.X;
+            pRight = Max_Array(arrayMin, true).X;
         }
         if (arrayMax.Length>0 && arrayMin.Length>0)
         {
@@ -367,13 +364,11 @@ public class PlayerOP : MonoBehaviour
         }
         if (arrayMax2.Length > 0)
         {
-            var comp12 = Min_Array(arrayMax2, false);
-            pLeft = comp12.Y;
+            pLeft = Min_Array(arrayMax2, false).Y;
         }
         if (arrayMin2.Length > 0)
         {
-            var comp22 = Max_Array(arrayMin2, false);
-            pRight = comp22.Y;
+            pRight = Max_Array(arrayMin2, false).Y;
         }
         if (arrayMax2.Length > 0 && arrayMin2.Length > 0)
         {
@@ -642,14 +637,14 @@ public class PlayerOP : MonoBehaviour
                 // floor value of the host point at its start cell, using the row-major index for
                 // normal hosts and StartX alone for special hosts.
                 transform.parent = GameSingleInstance.GetInstance().GetAttachmentBuild(build.AttachmentBuildId);
-                PlayerOP tPo = transform.root.GetComponent<PlayerOP>();
-                if (!tPo.specialBuild)
+                PlayerOP hostOp = transform.root.GetComponent<PlayerOP>();
+                if (!hostOp.specialBuild)
                 {
-                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, SceneSingleInstance.GetInstance().LittleBuildPosZ * (tPo.AttachmentPointList[tPo.assistBoxNumberY * build.StartX + build.StartY].floor));
+                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, SceneSingleInstance.GetInstance().LittleBuildPosZ * (hostOp.AttachmentPointList[hostOp.assistBoxNumberY * build.StartX + build.StartY].floor));
                 }
                 else
                 {
-                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, SceneSingleInstance.GetInstance().LittleBuildPosZ * (tPo.AttachmentPointList[build.StartX].floor));
+                    transform.localPosition = new Vector3(transform.localPosition.x, transform.localPosition.y, SceneSingleInstance.GetInstance().LittleBuildPosZ * (hostOp.AttachmentPointList[build.StartX].floor));
                 }
                 CalculateLittlePosition(1);
             }
@@ -974,8 +969,8 @@ public class PlayerOP : MonoBehaviour
     {
         if (build.IsObstacles == 1 && build.EnableCover == 0 && build.EnableCoverEd == 1)
         {
-            PlayerOP[] pos = GetComponentsInChildren<PlayerOP>();
-            foreach (PlayerOP po in pos)
+            PlayerOP[] childOps = GetComponentsInChildren<PlayerOP>();
+            foreach (PlayerOP po in childOps)
             {
                 if (po.build.AttachmentBuildId == build.BuildId)
                 {
@@ -1098,14 +1093,14 @@ public class PlayerOP : MonoBehaviour
     /// <param name="state">state=0删除，1增加</param>
     public void CalculateLittlePosition(int state=0)
     {
-        PlayerOP tPo = transform.root.GetComponent<PlayerOP>();
-        if (!tPo.specialBuild)
+        PlayerOP hostOp = transform.root.GetComponent<PlayerOP>();
+        if (!hostOp.specialBuild)
         {
-            GameSingleInstance.GetInstance().CalcluateLittle(build.StartX, build.StartY, assistBoxNumberX, assistBoxNumberY, tPo.assistBoxNumberY, tPo.AttachmentPointList, state);
+            GameSingleInstance.GetInstance().CalcluateLittle(build.StartX, build.StartY, assistBoxNumberX, assistBoxNumberY, hostOp.assistBoxNumberY, hostOp.AttachmentPointList, state);
         }
         else
         {
-            GameSingleInstance.GetInstance().CalcluateLittleSpecial(build.StartX, build.StartY, assistBoxNumberX, assistBoxNumberY, tPo.assistBoxNumberY, tPo.AttachmentPointList, state);
+            GameSingleInstance.GetInstance().CalcluateLittleSpecial(build.StartX, build.StartY, assistBoxNumberX, assistBoxNumberY, hostOp.assistBoxNumberY, hostOp.AttachmentPointList, state);
         }
     }
 

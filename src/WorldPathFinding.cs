@@ -29,7 +29,7 @@ public class WorldPathFinding : MonoBehaviour
 
         IPoint iPoint = new IPoint();
       
-        List<IPoint> r = new List<IPoint>();
+        List<IPoint> obstacles = new List<IPoint>();
 
 
         map = new List<IPoint>();
@@ -39,9 +39,9 @@ public class WorldPathFinding : MonoBehaviour
         // target, and all tiles form the map passed to Plan.
         foreach (var p in floorPointList)
         {
-            if (p.State == 1)
+            if (p.State == PointState.HaveHousesFalg)
             {
-                r.Add(p.iPoint);
+                obstacles.Add(p.iPoint);
             }
             else 
             {
@@ -49,7 +49,7 @@ public class WorldPathFinding : MonoBehaviour
             }
             map.Add(p.iPoint);
         }
-        aStarRoutePlanner.Initialize(r);
+        aStarRoutePlanner.Initialize(obstacles);
     }
 
    
@@ -59,7 +59,7 @@ public class WorldPathFinding : MonoBehaviour
         int indexs = 0;
         foreach (var p in floorPointList)
         {
-            if (p.State == 0)
+            if (p.State == PointState.PlayerFlag)
             {
                 GameObject tt = (GameObject)Object.Instantiate(ttt, new Vector3(p.X, p.Y, p.floor * -0.0001f), Quaternion.identity);
                 tt.name = p.iPoint.X + "," + p.iPoint.Y + ",index:" + indexs;
@@ -88,7 +88,7 @@ public class WorldPathFinding : MonoBehaviour
 
                 GameObject tt = (GameObject)Object.Instantiate(ttt, new Vector3(floorPoint.X, floorPoint.Y, flo * -0.0001f), Quaternion.identity);
                 tt.name = x + "," + y + ",index" + indexs;
-                floorPoint.State = 0;
+                floorPoint.State = PointState.PlayerFlag;
                 floorPoint.floor = flo;
                 iPoint.X = x;
                 iPoint.Y = y;
@@ -116,9 +116,9 @@ public class WorldPathFinding : MonoBehaviour
         // (2, 2).
         float tempj = (pos.x + posX) / posWidth;
         float tempi = (pos.y + posY) / posHeight;
-        int aj = System.Math.Abs((int)((pos.x + posX) / posWidth));
-        int ai = System.Math.Abs((int)((pos.y + posY) / posHeight));
-        return new IPoint(aj, ai);
+        int column = System.Math.Abs((int)((pos.x + posX) / posWidth));
+        int row = System.Math.Abs((int)((pos.y + posY) / posHeight));
+        return new IPoint(column, row);
     }
 
     public IPoint GetPointFromIdle(Vector3 pos)
@@ -128,10 +128,9 @@ public class WorldPathFinding : MonoBehaviour
         float tempi = (pos.y + posY) / posHeight;
         // Shifting by half a tile makes truncation pick the nearest tile; returns the default
         // IPoint when no idle tile matches.
-        int aj = System.Math.Abs((int)((pos.x + 0.5f + posX) / posWidth));
-        int ai = System.Math.Abs((int)((pos.y - 0.35f + posY) / posHeight));
-        IPoint point = idleMap.FirstOrDefault(c => c.X == aj && c.Y == ai);
-        return point;
+        int column = System.Math.Abs((int)((pos.x + 0.5f + posX) / posWidth));
+        int row = System.Math.Abs((int)((pos.y - 0.35f + posY) / posHeight));
+        return idleMap.FirstOrDefault(c => c.X == column && c.Y == row);
     }
 
     public Vector3 GetPointPos(IPoint point)      //根据地砖数组坐标获取世界坐标
