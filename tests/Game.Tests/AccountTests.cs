@@ -1,4 +1,4 @@
-// The start and account jobs A1-A16 (shared/JOBS.md), and the error paths they rest on.
+// The start and account jobs, and the error paths they rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -6,7 +6,7 @@ using Xunit;
 public class AccountTests : GameTest
 {
     /// <summary>Boots with the server's version newer than the game's: Start waits at the update question, before the
-    /// channel sign-in, with the login panels of UI Root (the (I) login methods' inputs) at hand.</summary>
+    /// channel sign-in, with the login panels of UI Root (the inputs of the login methods bound in the inspector) at hand.</summary>
     private void AtUpdateQuestion()
     {
         State.Platform.IsUpdate = 1;
@@ -48,14 +48,14 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A1_BootSceneForwardsToStart()
+    public void BootSceneForwardsToStart()
     {
         Boot();
         Assert.True(RunUntil(() => Application.loadedLevelName == "Start"));
     }
 
     [Fact]
-    public void A2_VersionCheckKeepsThePlatformAndShowsTheVersion()
+    public void VersionCheckKeepsThePlatformAndShowsTheVersion()
     {
         Boot();
         Assert.True(RunUntil(() => UserData.Instance().PlatformInfo != null));
@@ -65,7 +65,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A2_AnOutdatedVersionAsksBeforeSigningIn()
+    public void AnOutdatedVersionAsksBeforeSigningIn()
     {
         AtUpdateQuestion();
         Assert.Equal("Start", Application.loadedLevelName);
@@ -77,7 +77,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A3_ChannelSignInOfAKnownAccountGoesToWorld()
+    public void ChannelSignInOfAKnownAccountGoesToWorld()
     {
         SignIn("demo1");
         int id = State.FindByCode("demo1").Player.PlayerId;
@@ -87,7 +87,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A3_AFailedLoginReplyLeadsToCreatePlayerWithTheCode()
+    public void AFailedLoginReplyLeadsToCreatePlayerWithTheCode()
     {
         BootToCreatePlayer("newbie");
         Assert.Equal("newbie", PlayerPrefs.GetString("pc", ""));
@@ -95,7 +95,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A4_LoginByCode()
+    public void LoginByCode()
     {
         Register("code7");
         AtUpdateQuestion();
@@ -105,7 +105,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A5_LoginWithPassword()
+    public void LoginWithPassword()
     {
         State.Accounts["ann"] = CommandFunc.GetMD5("secret1").ToLower();
         Register("ann");
@@ -121,7 +121,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A5_Login360TheSignNamesTheAccount()
+    public void Login360TheSignNamesTheAccount()
     {
         Register("qihoo_s1");
         AtUpdateQuestion();
@@ -131,7 +131,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A6_RegisterAnAccount()
+    public void RegisterAnAccount()
     {
         State.Accounts["taken"] = CommandFunc.GetMD5("secret1").ToLower();
         AtUpdateQuestion();
@@ -147,7 +147,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A7_ServerSwitchTakesTheServerTheLoginSiteNames()
+    public void ServerSwitchTakesTheServerTheLoginSiteNames()
     {
         Register("demo1");
         AtUpdateQuestion();
@@ -158,7 +158,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A8_CreatePlayer()
+    public void CreatePlayer()
     {
         BootToCreatePlayer("newbie");
         UICamera.Click(Find("CreatePlayerInfo/Container/Circle_2"));
@@ -180,7 +180,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A8_ARefusedRegistrationShowsItsMessage()
+    public void ARefusedRegistrationShowsItsMessage()
     {
         BootToCreatePlayer("newbie");
         Register("newbie");
@@ -191,7 +191,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A9_FaceUpload()
+    public void FaceUpload()
     {
         SignIn();
         Engine.Root("Player");
@@ -210,7 +210,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A10_ProfileView()
+    public void ProfileView()
     {
         SignIn();
         Transform view = Profile();
@@ -219,7 +219,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A11_ProfileEdit()
+    public void ProfileEdit()
     {
         SignIn();
         UICamera.Click(Profile().Find("Items/Information/singLabel").gameObject);
@@ -245,7 +245,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A12_MusicAndSoundSwitches()
+    public void MusicAndSoundSwitches()
     {
         SignIn();
         UICamera.Click(Find("UI Root/Right/Sprite/Container/Grid/line4/SysConfig"));
@@ -265,7 +265,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A13_LogOutReturnsToStart()
+    public void LogOutReturnsToStart()
     {
         SignIn();
         new GameObject("Menu").AddComponent<BuildClickFunc>().LoginOut();
@@ -278,7 +278,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A14_QuitTellsTheServer()
+    public void QuitTellsTheServer()
     {
         SignIn();
         SoundManager.GetInstance().OnKeyDown(null);
@@ -288,7 +288,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A15_HeartbeatEvery180Seconds()
+    public void HeartbeatEvery180Seconds()
     {
         SignIn();
         Engine.RunFor(180);
@@ -297,7 +297,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A16_TutorialStartsOnTheServersWord()
+    public void TutorialStartsOnTheServersWord()
     {
         SignIn();
         Assert.Equal(1, PlayerPrefs.GetInt("Teach", 0));
@@ -305,7 +305,7 @@ public class AccountTests : GameTest
     }
 
     [Fact]
-    public void A16_TheTutorialsWardrobeStepChoosesPS1004AndSaves()
+    public void TheTutorialsWardrobeStepChoosesPS1004AndSaves()
     {
         SignIn();
         UICamera.Click(Find("UI Root/Main/Clothes"));

@@ -1,4 +1,4 @@
-// The clothes jobs C1-C9 (shared/JOBS.md): the clothes shop, the face shop and the wardrobe, and the rules and error
+// The clothes jobs: the clothes shop, the face shop and the wardrobe, and the rules and error
 // paths they rest on. The player demo1 is role 1 (a boy) in the starting outfit, with 1000 gold; the server sells a
 // dress for twice its DressSellPrice in gold.
 using System.Linq;
@@ -69,7 +69,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C1_TheClothesShopOpensWithTheServersList()
+    public void TheClothesShopOpensWithTheServersList()
     {
         Enter();
         ChooseShop("DressShop");
@@ -84,7 +84,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C1_TheWardrobesShopAfterTheFaceShopListsTheClothes()
+    public void TheWardrobesShopAfterTheFaceShopListsTheClothes()
     {
         OpenFaceShop();
         Click("UI Root/FaceShopPlayer/Navigation_Buttons/Back");
@@ -97,7 +97,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C2_ATappedDressGoesInTheCartAndOutAgain()
+    public void ATappedDressGoesInTheCartAndOutAgain()
     {
         OpenShop();
         CartSocks();
@@ -108,7 +108,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C3_BuyClothes()
+    public void BuyClothes()
     {
         OpenShop();
         CartSocks();
@@ -125,7 +125,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C3_EveryTopAndShoeIsListedUnderItsTabAndBought()
+    public void EveryTopAndShoeIsListedUnderItsTabAndBought()
     {
         OpenShop();
         Click("UI Root/AttireShopPlayer/Container/Buttons/3");
@@ -142,7 +142,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C3_APurchaseShortOfGoldIsRefused()
+    public void APurchaseShortOfGoldIsRefused()
     {
         OpenShop();
         Me.Player.PlayerGold = 20;
@@ -156,7 +156,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C3_AnEmptyCartBuysNothing()
+    public void AnEmptyCartBuysNothing()
     {
         OpenShop();
         Click("UI Root/AttireShopPlayer/Container/Panel/ShoppingCart");
@@ -166,7 +166,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C4_TheFaceShopOpensOnItsStartPage()
+    public void TheFaceShopOpensOnItsStartPage()
     {
         Enter();
         ChooseShop("FaceShop");
@@ -180,7 +180,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C5_BuyAFacePartAndASkinColour()
+    public void BuyAFacePartAndASkinColour()
     {
         OpenFaceShop();
         // The face tab (3_2_1): the oval face, 60 gold.
@@ -197,7 +197,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C5_ASkinColourAloneNeedsNoFacePart()
+    public void ASkinColourAloneNeedsNoFacePart()
     {
         OpenFaceShop();
         Click("UI Root/FaceShopPlayer/SelectColor/Items/02");
@@ -209,7 +209,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C6_TheWardrobeOpensWithTheServersDresses()
+    public void TheWardrobeOpensWithTheServersDresses()
     {
         Enter("SZ1003");
         UserData.Instance().OwnerInfo.DresseList.Clear();
@@ -226,7 +226,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C7_DressUpAndSave()
+    public void DressUpAndSave()
     {
         OpenWardrobe("SZ1003");
         // The striped jumper replaces the boy's checked shirt.
@@ -238,7 +238,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C7_GoingToTheShopWithUnsavedChangesAsksAndUndoesThem()
+    public void GoingToTheShopWithUnsavedChangesAsksAndUndoesThem()
     {
         OpenWardrobe("SZ1003");
         Click(Cell("AttirePlayer", "SZ1003"));
@@ -251,7 +251,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C7_WornHairCannotBeTakenOff()
+    public void WornHairCannotBeTakenOff()
     {
         OpenWardrobe();
         Click("UI Root/AttirePlayer/Container/Buttons/2");
@@ -261,7 +261,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C8_SellClothes()
+    public void SellClothes()
     {
         OpenWardrobe("SZ1003");
         Click("UI Root/AttirePlayer/Navigation_Buttons/Recovery");
@@ -279,7 +279,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C9_LeavingTheWardrobeClearsItsMode()
+    public void LeavingTheWardrobeClearsItsMode()
     {
         OpenWardrobe();
         Click("UI Root/AttirePlayer/Navigation_Buttons/Back");
@@ -294,7 +294,7 @@ public class ClothesTests : GameTest
     }
 
     [Fact]
-    public void C9_LeavingTheShopWithAFullCartAsksFirst()
+    public void LeavingTheShopWithAFullCartAsksFirst()
     {
         OpenShop();
         CartSocks();

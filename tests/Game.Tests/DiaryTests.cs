@@ -1,4 +1,4 @@
-// The diary and friend jobs E1-E11 (shared/JOBS.md), and the rules and error paths they rest on.
+// The diary and friend jobs, and the rules and error paths they rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -37,7 +37,7 @@ public class DiaryTests : GameTest
         page.CommentTrans.Cast<Transform>().Select(r => r.GetChild(1).GetComponent<UILabel>().text + r.GetChild(2).GetComponent<UILabel>().text).ToArray();
 
     [Fact]
-    public void E1_ReadOwnDiaries()
+    public void ReadOwnDiaries()
     {
         foreach (string text in new[] { "one", "two", "three", "four" }) Write("demo1", text);
         SignIn();
@@ -47,7 +47,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E2_LikeAndUnlike()
+    public void LikeAndUnlike()
     {
         GameServer.DiaryInfo d = Write("demo1", "one");
         SignIn();
@@ -79,7 +79,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E3_CommentReplyAndDeleteOwnComment()
+    public void CommentReplyAndDeleteOwnComment()
     {
         GameServer.DiaryInfo d = Write("demo1", "one");
         Register("ann");
@@ -104,7 +104,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E4_DeleteOwnDiaryBringsTheNextOne()
+    public void DeleteOwnDiaryBringsTheNextOne()
     {
         foreach (string text in new[] { "one", "two", "three", "four" }) Write("demo1", text);
         SignIn();
@@ -117,7 +117,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E5_CommentInboxOpensTheDiary()
+    public void CommentInboxOpensTheDiary()
     {
         GameServer.DiaryInfo d = Write("demo1", "mine");
         Write("demo1", "newer");
@@ -138,7 +138,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E1_TheCoverShowsTheOwnerAndTheInboxOpensADiaryOnItsOwnPage()
+    public void TheCoverShowsTheOwnerAndTheInboxOpensADiaryOnItsOwnPage()
     {
         GameServer.DiaryInfo d = Write("demo1", "mine");
         Follow("demo1", "ann");
@@ -170,7 +170,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E6_PublishTheBoothPhotoWithText()
+    public void PublishTheBoothPhotoWithText()
     {
         SignIn();
         OpenDiary().transform.parent.Find("Publish").GetComponent<DiaryPublish>().TurnRoleScene();
@@ -193,7 +193,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E6_TheRoomPhotoButtonOpensThePhotoPanelInMain()
+    public void TheRoomPhotoButtonOpensThePhotoPanelInMain()
     {
         SignIn();
         OpenDiary().transform.parent.Find("Publish").GetComponent<DiaryPublish>().TurnRoomScene();
@@ -207,7 +207,7 @@ public class DiaryTests : GameTest
 
     private static readonly string[] Tabs = { "MyAttention", "AttentionBoth", "AttentMe" };
 
-    /// <summary>The player card of the account, opened from the friend window's search (E8, E9).</summary>
+    /// <summary>The player card of the account, opened from the friend window's search.</summary>
     private static Transform Card(string account)
     {
         FriendManager m = OpenFriends();
@@ -239,7 +239,7 @@ public class DiaryTests : GameTest
     private static string[] Counts(FriendManager m) => m.navagations.Select(l => l.text).ToArray();
 
     [Fact]
-    public void E7_FriendListTabsAndCounts()
+    public void FriendListTabsAndCounts()
     {
         Follow("demo1", "ann");
         Follow("demo1", "bob");
@@ -256,7 +256,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E8_SearchFindsPlayersByNickname()
+    public void SearchFindsPlayersByNickname()
     {
         Register("Anna");
         Register("joanne");
@@ -279,7 +279,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E9_CardShowsThePlayer()
+    public void CardShowsThePlayer()
     {
         Follow("demo1", "ann");
         State.FindByCode("ann").Player.Motto = "hello";
@@ -294,7 +294,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E10_FollowAndUnfollowFromTheCard()
+    public void FollowAndUnfollowFromTheCard()
     {
         Register("ann");
         SignIn();
@@ -313,7 +313,7 @@ public class DiaryTests : GameTest
         Assert.Empty(State.Follows);
     }
 
-    /// <summary>A visit to the friend's house from the card of their figure in World (D11): the friend's figure there.</summary>
+    /// <summary>A visit to the friend's house from the card of their figure in World: the friend's figure there.</summary>
     private PlayerMove House(string friend)
     {
         UICamera.Click(Find("Player_" + State.FindByCode(friend).Player.PlayerId));
@@ -330,7 +330,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E11_HelpBubbleInAFriendsHouse()
+    public void HelpBubbleInAFriendsHouse()
     {
         Register("ann");
         SignIn();
@@ -370,7 +370,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E1_TheEndOfAListIsTheLastPage()
+    public void TheEndOfAListIsTheLastPage()
     {
         Write("demo1", "one");
         SignIn();
@@ -391,7 +391,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E1_FollowedPlayersDiaries()
+    public void FollowedPlayersDiaries()
     {
         Write("ann", "from ann");
         Write("bob", "from bob");
@@ -403,7 +403,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E9_TheDiaryButtonPagesThatPlayersDiaries()
+    public void TheDiaryButtonPagesThatPlayersDiaries()
     {
         foreach (string text in new[] { "a1", "a2", "a3" }) Write("ann", text);
         GameServer.DiaryInfo a4 = Write("ann", "a4");
@@ -419,7 +419,7 @@ public class DiaryTests : GameTest
         Swipe(book, -300);
         Assert.Equal(new[] { "a4", "a3", "a2", "a1" }, book.diaryInfo.Select(d => d.Content));
 
-        // A like there (E2) is the player's own, beside the author's, and so is the unlike.
+        // A like there is the player's own, beside the author's, and so is the unlike.
         DiaryItem page = book.diaryItems[1];
         page.ZanDiary();
         Settle();
@@ -432,7 +432,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E2_ALikeOnADeletedDiaryFails()
+    public void ALikeOnADeletedDiaryFails()
     {
         GameServer.DiaryInfo d = Write("demo1", "one");
         SignIn();
@@ -445,7 +445,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E5_TheInboxPagesBySevenOthersCommentsOnMyDiaries()
+    public void TheInboxPagesBySevenOthersCommentsOnMyDiaries()
     {
         GameServer.DiaryInfo mine = Write("demo1", "mine");
         GameServer.DiaryInfo bobs = Write("bob", "bob's");
@@ -466,7 +466,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E6_NothingToPublishAndAFailedUpload()
+    public void NothingToPublishAndAFailedUpload()
     {
         SignIn();
         DiaryManager window = OpenDiary().GetComponentInParent<DiaryManager>();
@@ -486,7 +486,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E7_NewFollowersAreMarkedUntilSeen()
+    public void NewFollowersAreMarkedUntilSeen()
     {
         Follow("bob", "demo1");
         Follow("carl", "demo1");
@@ -504,7 +504,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E7_PagesOfTwelveFillWhenCentred()
+    public void PagesOfTwelveFillWhenCentred()
     {
         for (int i = 0; i < 13; i++) Follow("demo1", "p" + i.ToString("00"));
         SignIn();
@@ -530,7 +530,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E8_ASearchThatFindsNobody()
+    public void ASearchThatFindsNobody()
     {
         Register("ann");
         SignIn();
@@ -542,7 +542,7 @@ public class DiaryTests : GameTest
     }
 
     [Fact]
-    public void E11_HelpOncePerDay()
+    public void HelpOncePerDay()
     {
         Register("ann");
         SignIn();

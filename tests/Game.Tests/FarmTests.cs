@@ -1,4 +1,4 @@
-// The farm jobs G1-G13 (shared/JOBS.md), and the rules and error paths they rest on.
+// The farm jobs, and the rules and error paths they rest on.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -57,7 +57,7 @@ public class FarmTests : GameTest
     private static SeedInfo Shown(GameServer.Seed seed) => SSI.farmInfo.SeedInfos.Single(s => s.SId == seed.SId);
 
     [Fact]
-    public void G1_EnterFarmShowsTheObstaclesNotYetCleared()
+    public void EnterFarmShowsTheObstaclesNotYetCleared()
     {
         Register("demo1");
         State.FindByCode("demo1").ClearedObstacles.Add("OB002");
@@ -69,7 +69,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void G2_ClearAnObstacle()
+    public void ClearAnObstacle()
     {
         EnterFarm();
         Click("FarmRoom/obstacles/OB001/Child0/Child0");
@@ -83,7 +83,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void G3_PlantASeed()
+    public void PlantASeed()
     {
         GameServer.Build plot = Plot();
         EnterFarm();
@@ -99,7 +99,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void G4_WaterTakesOffTheSecondsTheServerSays()
+    public void WaterTakesOffTheSecondsTheServerSays()
     {
         GameServer.Seed seed = Sow("ZZ1001", null);
         EnterFarm();
@@ -110,7 +110,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void G5_Fertilise()
+    public void Fertilise()
     {
         GameServer.Seed seed = Sow("ZZ1002", 0);
         EnterFarm();
@@ -124,7 +124,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void G6_FinishNow()
+    public void FinishNow()
     {
         GameServer.Seed seed = Sow("ZZ1002", 0);
         EnterFarm();
@@ -136,7 +136,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void G7_HarvestFillsTheBarn()
+    public void HarvestFillsTheBarn()
     {
         GameServer.Seed seed = Sow("ZZ1001", 120);
         EnterFarm();
@@ -147,7 +147,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void G8_SellFromTheBarn()
+    public void SellFromTheBarn()
     {
         Register("demo1");
         State.FindByCode("demo1").Barn["NC1002"] = 4;
@@ -165,7 +165,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void G9_VisitAFriendsFarm()
+    public void VisitAFriendsFarm()
     {
         GameServer.Seed seed = Sow("ZZ1001", 0, "demo2");
         Register("demo1");
@@ -195,7 +195,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void G10_BefriendTheOwner()
+    public void BefriendTheOwner()
     {
         VisitAtRandom();
         Assert.Equal(State.FindByCode("demo2").Player.PlayerId, UIStatus.FriendId);
@@ -207,7 +207,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void G11_LeaveTheFarm()
+    public void LeaveTheFarm()
     {
         VisitAtRandom();
         Room.GoHomeButton();
@@ -226,7 +226,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void G12_FarmLogListsTheVisits()
+    public void FarmLogListsTheVisits()
     {
         Register("demo1");
         State.FindByCode("demo1").FarmLog.Add(new GameServer.MessageInfo { MessageType = 1, CreateTime = "05-01 10:00", Name = "Bob" });
@@ -246,7 +246,7 @@ public class FarmTests : GameTest
     }
 
     [Fact]
-    public void G13_PlaceTheLandAndSave()
+    public void PlaceTheLandAndSave()
     {
         EnterFarm();
         Find("UI Root/Edit").AddComponent<Command>().FarmEditModel();

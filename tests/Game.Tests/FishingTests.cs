@@ -1,4 +1,4 @@
-// The fishing jobs H1-H9 (shared/JOBS.md), and the rules and error paths they rest on.
+// The fishing jobs, and the rules and error paths they rest on.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -116,7 +116,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H1_QuickJoinListsThePlayerAndGoesFishing()
+    public void QuickJoinListsThePlayerAndGoesFishing()
     {
         OpenLobby();
         UICamera.Click(Find("UI Root/FishingView/JoinFastly"));
@@ -131,7 +131,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H1_JoinByTheSceneCode()
+    public void JoinByTheSceneCode()
     {
         Act("ann", 1);
         string code = State.FishScenes.Single().Code;
@@ -145,7 +145,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H1_AnUnknownOrShortCodeJoinsNothingAndTheRightOneThenJoins()
+    public void AnUnknownOrShortCodeJoinsNothingAndTheRightOneThenJoins()
     {
         OpenLobby();
         Transform pad = OpenPad();
@@ -170,7 +170,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H2_TheSceneShowsEveryFisherAndTheFirstTimeTutorial()
+    public void TheSceneShowsEveryFisherAndTheFirstTimeTutorial()
     {
         Act("ann", 1);
         Act("ann", 2, "DY001", "YE001", 4);
@@ -188,7 +188,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H3_TakeAPlatform()
+    public void TakeAPlatform()
     {
         Join();
         Sit(3);
@@ -201,7 +201,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H3_ATakenPlatformIsRefused()
+    public void ATakenPlatformIsRefused()
     {
         Act("ann", 1);
         Act("ann", 2, "DY001", "YE001", 4);
@@ -220,7 +220,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H4_ChooseBaitAndSite()
+    public void ChooseBaitAndSite()
     {
         Register("demo1");
         Data("demo1").FishSkill = 5;
@@ -244,7 +244,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H4_LockedBaitsAndSitesCannotBeChosen()
+    public void LockedBaitsAndSitesCannotBeChosen()
     {
         Join();
         UICamera.Click(Find("FishingWorld/sites/site_2"));
@@ -272,7 +272,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H4_ALockedFirstSiteIsNotPreselected()
+    public void ALockedFirstSiteIsNotPreselected()
     {
         Join();
         // The first site needs fishing skill 1: locked for the new player, whose site is the first (ChooseBaitView.Init).
@@ -286,7 +286,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H5_CastAndReelInAPerfectCatch()
+    public void CastAndReelInAPerfectCatch()
     {
         Join();
         Sit(1);
@@ -305,7 +305,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H5_TheCatchFollowsBaitSiteAndReelIn()
+    public void TheCatchFollowsBaitSiteAndReelIn()
     {
         Join();
         Sit(1);
@@ -326,7 +326,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H5_AMissedBiteOrNoStaminaLandsNothing()
+    public void AMissedBiteOrNoStaminaLandsNothing()
     {
         Register("demo1");
         Data("demo1").Stamina = 1;
@@ -348,7 +348,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H6_LeaveThePlatformThenTheScene()
+    public void LeaveThePlatformThenTheScene()
     {
         Join();
         Sit(3);
@@ -366,7 +366,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H6_AfterLeavingThePlatformTheNextOneIsTakenWithTheSameBait()
+    public void AfterLeavingThePlatformTheNextOneIsTakenWithTheSameBait()
     {
         Join();
         Sit(3);
@@ -382,7 +382,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H6_LeavingMidCastEndsItAndTheNextCastBites()
+    public void LeavingMidCastEndsItAndTheNextCastBites()
     {
         Join();
         Sit(3);
@@ -407,7 +407,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H7_SyncShowsTheOthersMessagesAndDepartures()
+    public void SyncShowsTheOthersMessagesAndDepartures()
     {
         Act("ann", 1);
         Act("ann", 2, "DY001", "YE001", 4);
@@ -429,7 +429,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H7_AnIdlePlayerIsTakenOffThePlatformThenSentBackToWorld()
+    public void AnIdlePlayerIsTakenOffThePlatformThenSentBackToWorld()
     {
         Join();
         Sit(3);
@@ -460,7 +460,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H8_BuyStamina()
+    public void BuyStaminaWithGold()
     {
         BuyStamina(10, 1000, 100);
         Assert.Equal("50/50", Label("FishingWorld/Energy/tl_lab"));
@@ -469,7 +469,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H8_ShortOfGoldDiamondsPayAndShortOfBothNothing()
+    public void ShortOfGoldDiamondsPayAndShortOfBothNothing()
     {
         BuyStamina(10, 50, 15);
         Assert.Equal("50/50", Label("FishingWorld/Energy/tl_lab"));
@@ -483,7 +483,7 @@ public class FishingTests : GameTest
     }
 
     [Fact]
-    public void H9_TheCameraEasesToItsRestingZoomAndGgggLoadsGuochang()
+    public void TheCameraEasesToItsRestingZoomAndGgggLoadsGuochang()
     {
         Join();
         // No touches: the zoom eases to its resting size.

@@ -1,4 +1,4 @@
-// The house jobs D1-D15 (shared/JOBS.md), and the rules and error paths they rest on.
+// The house jobs, and the rules and error paths they rest on.
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -31,7 +31,7 @@ public class HouseTests : GameTest
 
     private const string RandomHouse = "Right/Sprite/Container/Grid/line3/Friend";
 
-    /// <summary>Edit mode (the edit button, (I) Command.EditModel), then the editor's tab, sub-tab and first furniture cell.</summary>
+    /// <summary>Edit mode (the edit button, the inspector-bound Command.EditModel), then the editor's tab, sub-tab and first furniture cell.</summary>
     private static void PlaceFromEditor(string tab, string label)
     {
         Find("UI Root").GetComponent<Command>().EditModel();
@@ -46,7 +46,7 @@ public class HouseTests : GameTest
     private static PlayerOP Op(int buildId) => GSI.GetBuildOp(buildId);
 
     [Fact]
-    public void D1_EnterOwnHouseFetchesChangedBuilds()
+    public void EnterOwnHouseFetchesChangedBuilds()
     {
         Enter();
         GameServer.Build plant = PlacePlant("demo1", 5, 6);
@@ -62,7 +62,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D2_LoadHouseDrawsThePlacedBuilds()
+    public void LoadHouseDrawsThePlacedBuilds()
     {
         GameServer.Build plant = PlacePlant("demo1", 5, 6);
         EnterHouse();
@@ -76,7 +76,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D3_EditModeLetsATapSelectABuild()
+    public void EditModeLetsATapSelectABuild()
     {
         GameServer.Build plant = PlacePlant("demo1", 5, 6);
         EnterHouse();
@@ -99,7 +99,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D4_PlaceMoveTurnAndStoreFurniture()
+    public void PlaceMoveTurnAndStoreFurniture()
     {
         EnterHouse();
         Build plant = UserData.Instance().OwnerInfo.BuildList.First(b => b.BuildType == 3002);
@@ -124,7 +124,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D4_ATurnThatDoesNotFitAndASmallItemOnATable()
+    public void ATurnThatDoesNotFitAndASmallItemOnATable()
     {
         Register("demo1");
         GameServer.PlayerData me = State.FindByCode("demo1");
@@ -155,7 +155,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D5_SaveLayoutKeepsItOnTheServer()
+    public void SaveLayoutKeepsItOnTheServer()
     {
         EnterHouse();
         PlaceFromEditor("decoration/3", "Label_2");
@@ -170,7 +170,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D6_ClearThenResetTheLayout()
+    public void ClearThenResetTheLayout()
     {
         GameServer.Build plant = PlacePlant("demo1", 5, 6);
         EnterHouse();
@@ -188,7 +188,7 @@ public class HouseTests : GameTest
         Assert.NotNull(Op(plant.BuildId));
     }
 
-    /// <summary>The building shop ((I) BuildClickFunc.OpenBuildShop), open on its first tab and sub-tab (tables), the
+    /// <summary>The building shop (the inspector-bound BuildClickFunc.OpenBuildShop), open on its first tab and sub-tab (tables), the
     /// item's goods cell (BuildGrid.ChooseGoods → ShopView.Preview), Purchase, and the confirmation.</summary>
     private static void Buy(string code)
     {
@@ -202,7 +202,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D7_BuyFurnitureInTheBuildingShop()
+    public void BuyFurnitureInTheBuildingShop()
     {
         EnterHouse();
         Buy("JJ1001");
@@ -214,11 +214,11 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D8_SellFurniture()
+    public void SellFurniture()
     {
         EnterHouse();
         int plant = UserData.Instance().OwnerInfo.BuildList.First(b => b.BuildType == 3002).BuildId;
-        // The panel's button ((I) CreatUI.CreateUIObj with the panel's prefab).
+        // The panel's button (the inspector-bound CreatUI.CreateUIObj with the panel's prefab).
         Find("UI Root").GetComponent<CreatUI>().CreateUIObj(Resources.Load<GameObject>("Prefab/UI/BuildRecover"), Find("UI Root"), new Vector3(0, 40, 0));
         Settle();
         BuildRecover recover = GameObject.FindObjectOfType<BuildRecover>();
@@ -233,7 +233,7 @@ public class HouseTests : GameTest
         Assert.DoesNotContain(State.FindByCode("demo1").Builds, b => b.BuildId == plant);
     }
 
-    /// <summary>The extension tips ((I) GenerateRoom.ExtendButtonInit), the first one's tip and its dialog's Sure.</summary>
+    /// <summary>The extension tips (the inspector-bound GenerateRoom.ExtendButtonInit), the first one's tip and its dialog's Sure.</summary>
     private static void BuyExtension()
     {
         GSI.generateRoom.ExtendButtonInit();
@@ -243,7 +243,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D9_BuyARoomExtension()
+    public void BuyARoomExtension()
     {
         EnterHouse();
         BuyExtension();
@@ -254,7 +254,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D10_VisitARandomHouse()
+    public void VisitARandomHouse()
     {
         GameServer.Build plant = PlacePlant("neighbour", 4, 4);
         EnterHouse(RandomHouse);
@@ -265,7 +265,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D10_AVisitedHouseShowsItsOwnersExtensions()
+    public void AVisitedHouseShowsItsOwnersExtensions()
     {
         Register("neighbour");
         State.FindByCode("neighbour").Player.RoomArea = "2";
@@ -278,7 +278,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D11_VisitAFriendsHouseFromTheirCard()
+    public void VisitAFriendsHouseFromTheirCard()
     {
         Register("friend");
         Enter();
@@ -294,7 +294,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D12_CollectARoomEvent()
+    public void CollectARoomEvent()
     {
         GameServer.Build plant = PlacePlant("demo1", 5, 6);
         EnterHouse();
@@ -311,7 +311,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D13_TheFiguresIdleWanderAndShowTheirCard()
+    public void TheFiguresIdleWanderAndShowTheirCard()
     {
         PlacePlant("neighbour", 4, 4);
         EnterHouse(RandomHouse);
@@ -328,7 +328,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D13_APinchThenOneFingerPansFromWhereThatFingerIs()
+    public void APinchThenOneFingerPansFromWhereThatFingerIs()
     {
         EnterHouse();
         Camera cam = Find("Main Camera").GetComponent<Camera>();
@@ -350,7 +350,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D13_AFriendWithNoBuildToUseGoesOnActing()
+    public void AFriendWithNoBuildToUseGoesOnActing()
     {
         PlacePlant("neighbour", 4, 4);
         EnterHouse(RandomHouse);
@@ -364,7 +364,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D14_RoomPhoto()
+    public void RoomPhoto()
     {
         EnterHouse();
         Find("UI Root").GetComponent<Command>().ChangeSceneToRoomShot(Find("UI Root/button1").transform, Find("UI Root/main_buttons").transform);
@@ -390,7 +390,7 @@ public class HouseTests : GameTest
     }
 
     [Fact]
-    public void D15_LeaveTheHouse()
+    public void LeaveTheHouse()
     {
         EnterHouse();
         Find("UI Root").GetComponent<BuildClickFunc>().EntryWorld();

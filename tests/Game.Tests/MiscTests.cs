@@ -1,4 +1,4 @@
-// The photo booth and the other jobs K1-K8 (shared/JOBS.md; K3 is in ScratchClassTests), and the rules they rest on.
+// The photo booth and the other jobs (the scratch classes are in ScratchClassTests), and the rules they rest on.
 using System;
 using System.IO;
 using System.Linq;
@@ -48,7 +48,7 @@ public class MiscTests : GameTest
     }
 
     [Fact]
-    public void K1_PhotoBoothPhotoIsKeptAndShown()
+    public void PhotoBoothPhotoIsKeptAndShown()
     {
         OpenPhotoBooth();
         Assert.Equal("RoleScreenShot", Application.loadedLevelName);
@@ -100,7 +100,7 @@ public class MiscTests : GameTest
     }
 
     [Fact]
-    public void K2_BirthdayPickerShowsTheDateAndItsStarSign()
+    public void BirthdayPickerShowsTheDateAndItsStarSign()
     {
         Boot("newplayer");
         Assert.True(RunUntil(() => Application.loadedLevelName == "CreatePlayer"));
@@ -133,15 +133,15 @@ public class MiscTests : GameTest
     }
 
     [Fact]
-    public void K4_yyyyPrintsItsMarker()
+    public void yyyyPrintsItsMarker()
     {
         Assert.Contains("!!!yyyy", Printed(() => new GameObject("yyyy").AddComponent<yyyy>().oowo()));
     }
 
     [Fact]
-    public void K5_TestToggleSetsTheSpriteWithItsMarkerAndClearsBoth()
+    public void TestToggleSetsTheSpriteWithItsMarkerAndClearsBoth()
     {
-        // The outfit prototype's scene held the sprite "mozhang" (test.cs:29).
+        // The outfit prototype's scene held the sprite "mozhang" (test.test_test finds it).
         SpriteRenderer mozhang = new GameObject("mozhang").AddComponent<SpriteRenderer>();
         Transform pos = new GameObject("pos").transform;
         test toggles = new GameObject("test").AddComponent<test>();
@@ -155,7 +155,7 @@ public class MiscTests : GameTest
     }
 
     [Fact]
-    public void K6_testtPrintsTheFirstBuildsAssistBoxes()
+    public void testtPrintsTheFirstBuildsAssistBoxes()
     {
         string printed = Printed(() =>
         {
@@ -166,7 +166,7 @@ public class MiscTests : GameTest
     }
 
     [Fact]
-    public void K7_CubeHitOnTheTargetAlertsTheWebViewOnce()
+    public void CubeHitOnTheTargetAlertsTheWebViewOnce()
     {
         UniWebViewCube cube = Engine.Root("Cube").transform.Find("Child").gameObject.AddComponent<UniWebViewCube>();
         Engine.RunFor(2);
@@ -179,7 +179,7 @@ public class MiscTests : GameTest
     }
 
     [Fact]
-    public void K8_PrototypeHandlersPrintAndToggleTheRoomFlags()
+    public void PrototypeHandlersPrintAndToggleTheRoomFlags()
     {
         Engine.Root("UI Root").transform.Find("Events").gameObject.AddComponent<AddUiEvent>();
         Engine.Frame();
@@ -193,9 +193,9 @@ public class MiscTests : GameTest
     }
 
     [Fact]
-    public void K8_CreatUIPosesThePlayerInTheDressingRoomAndBack()
+    public void CreatUIPosesThePlayerInTheDressingRoomAndBack()
     {
-        // The dressing-room prototype held "player_Container" (CreatUI.cs:66).
+        // The dressing-room prototype held "player_Container" (CreatUI.ChangePlayerPosition finds it).
         Transform container = new GameObject("player_Container").transform;
         GameObject player = new GameObject("Player");
         new GameObject("hair").transform.parent = player.transform;

@@ -1,4 +1,4 @@
-// The shop and pay jobs F1-F3 (shared/JOBS.md), and the rules and error paths they rest on.
+// The shop and pay jobs, and the rules and error paths they rest on.
 using UnityEngine;
 using Xunit;
 
@@ -42,7 +42,7 @@ public class PayTests : GameTest
     }
 
     [Fact]
-    public void F1_APaidTopUpCreditsTheDiamondsOfRuleMoneyMitemex()
+    public void APaidTopUpCreditsTheDiamondsOfRuleMoneyMitemex()
     {
         Enter();
         GameObject view = DiamondShop();
@@ -56,7 +56,7 @@ public class PayTests : GameTest
     }
 
     [Fact]
-    public void F1_AnUnpaidTopUpCreditsNothing()
+    public void AnUnpaidTopUpCreditsNothing()
     {
         Enter();
         UICamera.Click(Pack(DiamondShop(), 0));
@@ -66,7 +66,7 @@ public class PayTests : GameTest
     }
 
     [Fact]
-    public void F1_AnUnlimitedPackIsBoughtInTheAmountPicked()
+    public void AnUnlimitedPackIsBoughtInTheAmountPicked()
     {
         Enter();
         UICamera.Click(Pack(DiamondShop(), 1));
@@ -86,7 +86,7 @@ public class PayTests : GameTest
     }
 
     [Fact]
-    public void F2_GoldBoughtWithDiamondsTakesTheServersTotals()
+    public void GoldBoughtWithDiamondsTakesTheServersTotals()
     {
         Enter();
         GameObject view = GoldShop();
@@ -99,7 +99,7 @@ public class PayTests : GameTest
     }
 
     [Fact]
-    public void F2_AGoldPackAsksItsPriceFirst()
+    public void AGoldPackAsksItsPriceFirst()
     {
         Enter();
         UICamera.Click(Pack(GoldShop(), 1));
@@ -107,7 +107,7 @@ public class PayTests : GameTest
     }
 
     [Fact]
-    public void F2_ALimitedPackIsSoldOnce()
+    public void ALimitedPackIsSoldOnce()
     {
         Enter();
         GameObject view = GoldShop();
@@ -125,7 +125,7 @@ public class PayTests : GameTest
     }
 
     [Fact]
-    public void F2_ShortOfDiamondsOffersTheDiamondShop()
+    public void ShortOfDiamondsOffersTheDiamondShop()
     {
         Register("demo1");
         State.FindByCode("demo1").Player.PlayerMoney = 5;
@@ -137,7 +137,7 @@ public class PayTests : GameTest
     }
 
     [Fact]
-    public void F3_AnActivationCodePaysItsRewards()
+    public void AnActivationCodePaysItsRewards()
     {
         Enter();
         Redeem("GIFT2015");
@@ -151,7 +151,7 @@ public class PayTests : GameTest
     [InlineData("WELCOME", "激活码已被使用")]
     [InlineData("NOSUCHCODE", "激活码无效")]
     [InlineData("", "请输入激活码")]
-    public void F3_AUsedUnknownOrEmptyCodePaysNothing(string code, string alert)
+    public void AUsedUnknownOrEmptyCodePaysNothing(string code, string alert)
     {
         State.UsedCodes.Add("WELCOME");
         Enter();

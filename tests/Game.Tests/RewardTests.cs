@@ -1,4 +1,4 @@
-// The events and rewards jobs J1-J7 (shared/JOBS.md), and the rules and error paths they rest on.
+// The events and rewards jobs, and the rules and error paths they rest on.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -85,7 +85,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J1_TheGoldenEggGiftIsClaimed()
+    public void TheGoldenEggGiftIsClaimed()
     {
         Enter();
         DoubleEggsManager festival = Festival;
@@ -99,7 +99,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J1_AClaimedGoldenEggStaysClaimed()
+    public void AClaimedGoldenEggStaysClaimed()
     {
         Enter(m => m.GoldenEgg = true);
         Festival.OpenJinDanPanel();
@@ -113,7 +113,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J2_SigningTodayInTheFestivalCalendar()
+    public void SigningTodayInTheFestivalCalendar()
     {
         Enter();
         Festival.OpenChristmasPanel();
@@ -129,7 +129,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J2_AMissedDayIsSignedForDiamondsAndASignedDayStaysSigned()
+    public void AMissedDayIsSignedForDiamondsAndASignedDayStaysSigned()
     {
         Enter();
         Festival.OpenChristmasPanel();
@@ -159,7 +159,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J3_AReachedTopUpTierIsClaimedOnce()
+    public void AReachedTopUpTierIsClaimedOnce()
     {
         Enter(m => m.ToppedUp = 300);
         Festival.OpenNewYearPanel();
@@ -183,7 +183,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J4_ADrawPaysAPrizeOfTheMachineAndChargesItsPrice()
+    public void ADrawPaysAPrizeOfTheMachineAndChargesItsPrice()
     {
         State.Random = new FirstRow();
         Enter();
@@ -205,7 +205,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J4_ADrawAgainOnOfferPaysTheOfferPriceTheButtonShows()
+    public void ADrawAgainOnOfferPaysTheOfferPriceTheButtonShows()
     {
         State.Random = new FirstRow();
         Enter(m => m.Player.PlayerGold = 200);
@@ -230,7 +230,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J4_TheTenthDiamondDrawGivesAThreeStarPrize()
+    public void TheTenthDiamondDrawGivesAThreeStarPrize()
     {
         State.Random = new FirstRow();
         Enter(m => m.EggDraws["EGG002"] = 9);
@@ -244,7 +244,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J4_ShortOfTheMachinesCurrencyOffersTheShop()
+    public void ShortOfTheMachinesCurrencyOffersTheShop()
     {
         Enter(m => m.Player.PlayerGold = 100);
         Transform panel = Machine(Gashapon(), 1);
@@ -257,7 +257,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J4_C6_RuleRowsForEitherSexLoad()
+    public void RuleRowsForEitherSexLoad()
     {
         // Sex 255 marks a prize or a dress for either sex.
         Assert.Equal(255, RuleData.GetInstance().DeserializeJson<RuleEggReward>("[{\"Code\":\"EGG001\",\"Sex\":255}]")[0].Sex);
@@ -265,7 +265,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J5_ASpinPaysTheSlotTheWheelStopsAt()
+    public void ASpinPaysTheSlotTheWheelStopsAt()
     {
         State.Random = new FirstRow();
         Enter();
@@ -286,7 +286,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J5_J2_APaidSpinAndAMakeUpDayTakeTheirDiamondsOffTheLabel()
+    public void APaidSpinAndAMakeUpDayTakeTheirDiamondsOffTheLabel()
     {
         State.Random = new FirstRow();
         Enter(m => (m.SpinDay, m.Spins) = (System.DateTime.UtcNow.Date, 1));
@@ -303,7 +303,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J5_TheDaysSpinsRunOutAndComeBackTheNextDay()
+    public void TheDaysSpinsRunOutAndComeBackTheNextDay()
     {
         Enter(m =>
         {
@@ -328,7 +328,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J6_ClaimingAnAchievementLevelRaisesThePoints()
+    public void ClaimingAnAchievementLevelRaisesThePoints()
     {
         Enter(m => m.Counts["friendhandler_3"] = 1);
         Transform levels = AchievementLevels(1);
@@ -343,7 +343,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J6_OnlyTheNextReachedLevelIsClaimed()
+    public void OnlyTheNextReachedLevelIsClaimed()
     {
         Enter(m => m.Counts["friendhandler_3"] = 5);
         Transform levels = AchievementLevels(1);
@@ -360,7 +360,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J7_ClaimingATaskLevelAddsAStar()
+    public void ClaimingATaskLevelAddsAStar()
     {
         Enter(m => m.Counts["eventhandler_2_mc_1"] = 1);
         Transform view = Tasks();
@@ -375,7 +375,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J7_AStarChestOpensOnceWhenTheStarsReachIt()
+    public void AStarChestOpensOnceWhenTheStarsReachIt()
     {
         Enter(m => m.TaskLevels["RW001"] = 3);
         Transform chests = Tasks().Find("Top/TopBack/GiftSlider");
@@ -400,7 +400,7 @@ public class RewardTests : GameTest
     }
 
     [Fact]
-    public void J7_WhatThePlayerDoesAtHomeAndForFriendsMakesItsTasksClaimable()
+    public void WhatThePlayerDoesAtHomeAndForFriendsMakesItsTasksClaimable()
     {
         Register("friend");
         // Today's events of the house: sitting down (MC_1) and watering (MC_7).

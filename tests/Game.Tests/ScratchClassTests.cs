@@ -1,6 +1,6 @@
 using Xunit;
 
-// K3: the scratch name chain ber/con/moka/aaa/Espress, through the classes as they are.
+// The scratch name chain ber/con/moka/aaa/Espress, through the classes as they are.
 public class ScratchClassTests
 {
     [Fact]

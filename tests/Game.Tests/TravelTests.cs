@@ -1,4 +1,4 @@
-// The travel jobs I1-I6 (shared/JOBS.md), and the rules and error paths they rest on.
+// The travel jobs, and the rules and error paths they rest on.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -58,7 +58,7 @@ public class TravelTests : GameTest
     }
 
     [Fact]
-    public void I1_TravelButtonKeepsTheMapsAndOpensTravel()
+    public void TravelButtonKeepsTheMapsAndOpensTravel()
     {
         OpenTravel();
         Assert.Equal("Travel", Application.loadedLevelName);
@@ -67,7 +67,7 @@ public class TravelTests : GameTest
     }
 
     [Fact]
-    public void I2_MapPressShowsItsDetailWithAStarALevel()
+    public void MapPressShowsItsDetailWithAStarALevel()
     {
         Register("demo1");
         Me.Maps["MAP001"] = new GameServer.MapState { Prestige = 100 };
@@ -78,7 +78,7 @@ public class TravelTests : GameTest
     }
 
     [Fact]
-    public void I3_MissionRunsIsSpedUpAndPaysItsGold()
+    public void MissionRunsIsSpedUpAndPaysItsGold()
     {
         OpenMap();
         int gold = P.PlayerGold, diamonds = P.PlayerMoney;
@@ -97,7 +97,7 @@ public class TravelTests : GameTest
     }
 
     [Fact]
-    public void I4_AnOrderHandedInIsRewardedAndRaisesTheMapLevel()
+    public void AnOrderHandedInIsRewardedAndRaisesTheMapLevel()
     {
         Register("demo1");
         Me.Maps["MAP001"] = new GameServer.MapState { Prestige = 99 };
@@ -121,11 +121,11 @@ public class TravelTests : GameTest
     }
 
     [Fact]
-    public void I4_AHandedInOrderDeletedWaitsAndPayingRefreshesIt()
+    public void AHandedInOrderDeletedWaitsAndPayingRefreshesIt()
     {
         OpenMap();
         HandInFirstOrder();
-        // The grid rebuilt after the delete comes from the list the hand-in replied (GAPS 3, TravelManager.cs:313).
+        // The grid rebuilt after the delete comes from the list the hand-in replied (OrderItemClick keeps it in mapDetailInfo).
         Click(FirstOrder);
         Click("UI Root/OrderReward/main/Delete");
         Assert.Equal("订单已删除！", FloatAlert);
@@ -141,7 +141,7 @@ public class TravelTests : GameTest
     }
 
     [Fact]
-    public void I5_AGiftOfTheReachedLevelIsClaimed()
+    public void AGiftOfTheReachedLevelIsClaimed()
     {
         OpenMap();
         int gold = P.PlayerGold;
@@ -154,7 +154,7 @@ public class TravelTests : GameTest
     }
 
     [Fact]
-    public void I6_MapShopSellsABuildAndADressIntoTheServersLists()
+    public void MapShopSellsABuildAndADressIntoTheServersLists()
     {
         OpenMap();
         int gold = P.PlayerGold;

@@ -1,4 +1,4 @@
-// The World main screen jobs B1-B7 (shared/JOBS.md), and the rules and error paths they rest on.
+// The World main screen jobs, and the rules and error paths they rest on.
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -15,7 +15,7 @@ public class WorldTests : GameTest
     private static PlayerMove_New Owner => Find("Player_" + P.PlayerId).GetComponent<PlayerMove_New>();
 
     [Fact]
-    public void B1_AtMostFiveOthersAndTheOwnerAreInTheWorld()
+    public void AtMostFiveOthersAndTheOwnerAreInTheWorld()
     {
         for (int i = 0; i < 6; i++) Register("other" + i);
         Enter();
@@ -26,14 +26,14 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void B1_AloneTheOwnerStillWalksTheWorld()
+    public void AloneTheOwnerStillWalksTheWorld()
     {
         Enter();
         Assert.Equal(new[] { "Player_" + P.PlayerId }, Object.FindObjectsOfType<PlayerMove_New>().Select(m => m.name).Where(n => n.StartsWith("Player_")));
     }
 
     [Fact]
-    public void B1_AFigureWithNoRoadTriesAgainLater()
+    public void AFigureWithNoRoadTriesAgainLater()
     {
         Register("other0");
         Enter();
@@ -47,7 +47,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void B2_TappingTheLandWalksTheOwnerThere()
+    public void TappingTheLandWalksTheOwnerThere()
     {
         Enter();
         UICamera.Click(Find("UI Root/land"));
@@ -57,7 +57,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void B3_TheAchievementRedDotFollowsTheServer()
+    public void TheAchievementRedDotFollowsTheServer()
     {
         Enter();
         Assert.False(UI(RedDot).activeSelf);
@@ -70,7 +70,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void B4_TheShopChooserOffersTheThreeShops()
+    public void TheShopChooserOffersTheThreeShops()
     {
         Enter();
         UICamera.Click(Find("Houses/_ShopHouse"));
@@ -82,7 +82,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void B5_MenuButtonsOpenTheirPanels()
+    public void MenuButtonsOpenTheirPanels()
     {
         Enter();
         foreach ((string button, string panel) in new[]
@@ -100,7 +100,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void B5_ThePropertyBarBringsTheMenuBack()
+    public void ThePropertyBarBringsTheMenuBack()
     {
         Enter();
         UICamera.Click(Find(Menu + "line1/UserInfo"));
@@ -112,7 +112,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void B5_AFailedReplyLeavesItsButtonLocked()
+    public void AFailedReplyLeavesItsButtonLocked()
     {
         Enter();
         GameServer.PlayerData me = State.FindByCode("demo1");
@@ -128,7 +128,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void B6_TheGameHouseIsClosed()
+    public void TheGameHouseIsClosed()
     {
         Enter();
         UICamera.Click(Find("Houses/_GameHouse"));
@@ -136,7 +136,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void B7_ASwipeBackPansTheWorldToItsOtherLimit()
+    public void ASwipeBackPansTheWorldToItsOtherLimit()
     {
         Enter();
         Program.Drag(null, new Vector2(640, 360), new Vector2(-200, 0));
@@ -147,7 +147,7 @@ public class WorldTests : GameTest
     }
 
     [Fact]
-    public void B7_AFingerPansTheWorldTillAMenuStopsItAndTheGroundFollows()
+    public void AFingerPansTheWorldTillAMenuStopsItAndTheGroundFollows()
     {
         Enter();
         Transform camera = Find("Main Camera").transform;
