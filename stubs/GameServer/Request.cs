@@ -1,4 +1,4 @@
-// Stand-in for the game's server: one decoded API request (PROTOCOL 1.1). Parameters are read by
+// Stand-in for the game's server: one decoded API request (the form HttpHelper sends). Parameters are read by
 // position: P(0) is the method, P(1) the first parameter after it, as the service added them.
 using System.Collections.Generic;
 using Newtonsoft.Json;

@@ -160,7 +160,7 @@ namespace GameServer
             }
         }
 
-        /// <summary>Decodes the form (PROTOCOL 1.1), finds the caller, runs the action's handler.</summary>
+        /// <summary>Decodes the form HttpHelper sends, finds the caller, runs the action's handler.</summary>
         private Reply Api(string action, NameValueCollection form)
         {
             var request = new Request { Action = action };

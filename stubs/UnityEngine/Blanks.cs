@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: the inspector's part for blank objects (DESIGN "Blank objects"). A game script added to a
+// Stand-in for the Unity engine: the inspector's part for blank objects (unwritten scene and prefab content). A game script added to a
 // blank object gets its null public GameObject, Transform and component fields wired to blank children named after the field,
 // or a game-script field to the instance of that script in its prefab or scene.
 // A game script the game's own code attaches (AddComponent<T>) is no designer content: a blank does not make one up.

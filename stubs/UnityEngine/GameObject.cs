@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: GameObject, with its component list, active flag and the blank placeholders of DESIGN "Blank objects".
+// Stand-in for the Unity engine: GameObject, with its component list, active flag and the blank placeholders of unwritten scene and prefab content.
 using System;
 using System.Collections.Generic;
 using System.Linq;
