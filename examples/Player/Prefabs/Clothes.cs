@@ -1,4 +1,4 @@
-// The prefabs of the area Clothes (the jobs of shared/JOBS.md that open them), and the placeholder of their missing art.
+// The prefabs of the area Clothes (those its jobs open), and the placeholder of their missing art.
 using System.Linq;
 using UnityEngine;
 
@@ -11,8 +11,8 @@ public static partial class PrefabList
         Engine.AddSheet("JalsaTro_Material/Dress_Icon",
             () => RuleData.GetInstance().DeserializeJson<RuleDressBase>(RuleData.GetInstance().rule["RuleDressBase"]).Select(d => d.DressCode));
 
-        // C6, A16: a wardrobe row (DressShopView.ChooseClothesType): four cells, each with its icon (the cell's UI2DSprite
-        // below it, whose parent the tutorial picks, TeachManager.cs:291-297) and its worn mark, off (DressShopView.cs:1008-1034).
+        // A wardrobe row (DressShopView.ChooseClothesType): four cells, each with its icon (the cell's UI2DSprite
+        // below it, whose parent the tutorial picks in TeachManager.ClothesShopView) and its worn mark, off.
         Engine.AddPrefab("Prefab/UI/Shop/ClothesLine", line =>
         {
             for (int i = 0; i < 4; i++)

@@ -1,12 +1,12 @@
-// The prefabs of the area Farm (the jobs of shared/JOBS.md that open them).
+// The prefabs of the area Farm (those its jobs open).
 using UnityEngine;
 
 public static partial class PrefabList
 {
     private static void FarmPrefabs()
     {
-        // G8, the barn (FarmRoom.OpenStoreHouse): a slot per produce of RuleFarmOutput (three, FarmRoom.cs:702), each a
-        // sprite in the list its UICenterOnChild centres (:699), with the produce's picture and its count below it (:703, :707).
+        // The barn (FarmRoom.OpenStoreHouse): a slot per produce of RuleFarmOutput (three), each a
+        // sprite in the list its UICenterOnChild centres, with the produce's picture and its count below it.
         Engine.AddPrefab("Prefab/UI/Farm/StoreHouse", store =>
         {
             Transform list = store.transform.Find("Scroll View");
@@ -19,7 +19,7 @@ public static partial class PrefabList
                 slot.Find("Count").gameObject.AddComponent<UILabel>();
             }
         });
-        // The sale of a slot's produce: its quantity starts at 1 (FarmRoom.cs:720 reads it; :715 prices one).
+        // The sale of a slot's produce: its quantity starts at 1 (FarmRoom.OpenStoreHouse reads it and prices one).
         Engine.AddPrefab("Prefab/UI/Farm/PlantDeal", deal => deal.transform.Find("Content/Middle/Input/Label").gameObject.AddComponent<UILabel>().text = "1");
     }
 }

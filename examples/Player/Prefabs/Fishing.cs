@@ -1,14 +1,14 @@
-// The prefabs of the area Fishing (the jobs of shared/JOBS.md that open them).
+// The prefabs of the area Fishing (those its jobs open).
 using UnityEngine;
 
 public static partial class PrefabList
 {
     private static void FishingPrefabs()
     {
-        // H1: the fishing window (MainView.cs:387, :520) joins from its JoinFishing (JoinFishing.cs:3).
+        // The fishing window (MainView.OpenFishingWin, EntryFishing) joins from its JoinFishing.
         Engine.AddPrefab("Prefab/UI/Fishing/FishingStart", p => p.AddComponent<JoinFishing>());
-        // H1: the number pad JoinFishing.JoinSearch opens (JoinFishing.cs:46): its SelectNumView, and its keys 1..10 under
-        // Down/Line1 and Down/Line2, each labelled with its digit (SelectNumView.cs:64 reads the key's label).
+        // The number pad JoinFishing.JoinSearch opens: its SelectNumView, and its keys 1..10 under
+        // Down/Line1 and Down/Line2, each labelled with its digit (SelectNumView.SelectNum reads the key's label).
         Engine.AddPrefab("Prefab/UI/Fishing/Select_Num", p =>
         {
             for (int n = 1; n <= 10; n++)

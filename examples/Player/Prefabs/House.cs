@@ -1,11 +1,11 @@
-// The prefabs of the area House (the jobs of shared/JOBS.md that open them).
+// The prefabs of the area House (those its jobs open).
 using UnityEngine;
 
 public static partial class PrefabList
 {
     private static void HousePrefabs()
     {
-        // D2: the build prefab GenerateRoom.buildClone holds (the Main scene loads it): the front sprite "sprites" and the
+        // The build prefab GenerateRoom.buildClone holds (the Main scene loads it): the front sprite "sprites" and the
         // back one "sprites_BM", each with the figure's spot "mc" and an overlay, and the event bubble's place "qipao"
         // (SceneSingleInstance.SetBuildInfo). The radius of its tap collider picks the edit ring (PlayerOP.CreateCircle).
         Engine.AddPrefab("Prefab/RoomObject/Build", build =>
@@ -21,8 +21,8 @@ public static partial class PrefabList
             build.AddComponent<PlayerOP>();
         });
 
-        // D4: the edit ring on the selected build, with its controls; child 3 is the turn, which wall items lose
-        // (PlayerOP.cs:1055-1071, Circle_Adapter.cs:12-64).
+        // The edit ring on the selected build, with its controls; child 3 is the turn, which wall items lose
+        // (PlayerOP.CreateCircle, Circle_Adapter.Start).
         foreach (string ring in new[] { "circle_1", "circle_2", "circle_3" })
             Engine.AddPrefab("Prefab/UI/" + ring, circle =>
             {
@@ -30,9 +30,9 @@ public static partial class PrefabList
                 circle.AddComponent<Circle_Adapter>();
             });
 
-        // D7: the building shop (MainView.cs:338, BuildClickFunc.cs:168, BuildGrid.cs:72, FarmBuildGrid.cs:225): the bar
-        // the editor has, its list Furniture_2 (SliderController.cs:78), the preview and its second layer
-        // (ShopView.cs:97-111), the gold and diamond counts (ShopView.cs:44-55).
+        // The building shop (the OpenBuildShop of MainView, BuildClickFunc, BuildGrid and FarmBuildGrid): the bar
+        // the editor has, its list Furniture_2 (SliderController.LabelPress), the preview and its second layer
+        // (ShopView.Preview), the gold and diamond counts (ShopView.LoadInfo).
         Engine.AddPrefab("Prefab/UI/BuildingShop", shop =>
         {
             EditBar(shop.transform, "Furniture_2");
@@ -43,7 +43,7 @@ public static partial class PrefabList
             // ShopView.Show fills the bar's tabs and sub-tabs (its fields are wired to the bar's scripts).
             shop.AddComponent<ShopView>();
         });
-        // A goods cell: its name and price labels, its chosen mark off (BuildGrid.cs:94-102, :137-140).
+        // A goods cell: its name and price labels, its chosen mark off (BuildGrid.LoadGoods, ChooseGoods).
         Engine.AddPrefab("Prefab/UI/Shop/BuildGoods", cell =>
         {
             cell.transform.Find("nameLab").gameObject.AddComponent<UILabel>();
@@ -51,9 +51,9 @@ public static partial class PrefabList
             cell.transform.Find("selected").gameObject.SetActive(false);
         });
 
-        // D8: the furniture sale panel ((I) CreatUI.CreateUIObj opens it; no code loads it, so its path is its own): its
-        // tabs Label_1..6 (BuildRecover.cs:24, :42-63), the count of chosen pieces off, the coin total at 0 (:137, :143),
-        // and the row it adds per five pieces (:94).
+        // The furniture sale panel (the inspector-bound CreatUI.CreateUIObj opens it; no code loads it, so its path is
+        // its own): its tabs Label_1..6 (BuildRecover.Start, TitleClick), the count of chosen pieces off, the coin total at 0
+        // (BuildClick), and the row it adds per five pieces (RecoverLineInit).
         Engine.AddPrefab("Prefab/UI/BuildRecover", panel =>
         {
             BuildRecover recover = panel.AddComponent<BuildRecover>();
@@ -64,8 +64,8 @@ public static partial class PrefabList
             Object.DestroyImmediate(recover.recoverLine);
             recover.recoverLine = Resources.Load<GameObject>("Prefab/UI/BuildRecoverLine");
         });
-        // A row: five slots, each a widget (the icon's parent, BuildRecover.cs:118) over its in-use mark, its icon as
-        // child 1 (:137) and its chosen mark, both marks off (:110-114, :130-132).
+        // A row: five slots, each a widget (the icon's parent, BuildRecover.RecoverLineInit) over its in-use mark, its icon as
+        // child 1 (BuildClick) and its chosen mark, both marks off (RecoverLineInit, BuildClick).
         Engine.AddPrefab("Prefab/UI/BuildRecoverLine", line =>
         {
             for (int i = 0; i < 5; i++)
@@ -78,14 +78,14 @@ public static partial class PrefabList
             }
         });
 
-        // D9: an extension tip, tapped on its collider two levels down, which names the area three levels up
-        // (GenerateRoom.cs:690, :704); the extension dialog, closed by its panel (:703).
+        // An extension tip, tapped on its collider two levels down, which names the area three levels up
+        // (GenerateRoom.ExtendTipsInit); the extension dialog, closed by its panel (ExtendTipsInit).
         Engine.AddPrefab("Prefab/RoomObject/ExtendTips", tips => tips.transform.Find("Tip/Button").gameObject.AddComponent<CircleCollider2D>());
         Engine.AddPrefab("Prefab/UI/Room/RoomExtendUI", dialog => dialog.AddComponent<UIPanel>());
 
-        // D14: the room photo view (Command.cs:65, SceneAdapter.cs:16): children 0, 2 and 3 are hidden round the capture
-        // (RoomScreenShot.cs:57-62), the white flash has a layer of its own, shown only while the photo is taken (:78,
-        // :101); then the photo dialog.
+        // The room photo view (Command.ChangeSceneToRoomShot, SceneAdapter.OnLevelWasLoaded): children 0, 2 and 3 are hidden
+        // round the capture (RoomScreenShot.StartShot), the white flash has a layer of its own, shown only while the photo is
+        // taken (CaptureScreenshot); then the photo dialog.
         Engine.AddPrefab("Prefab/UI/PhotoShot/PhotoShot", view =>
         {
             view.transform.GetChild(3);
@@ -98,9 +98,9 @@ public static partial class PrefabList
             Object.DestroyImmediate(shot.dialog);
             shot.dialog = Resources.Load<GameObject>("Prefab/UI/PhotoShot/dialog");
         });
-        // D14, K1: the photo dialog (RoomScreenShot.dialog, RoleScreenShot.dialog; an inspector reference, here under a
+        // The photo dialog (RoomScreenShot.dialog, RoleScreenShot.dialog; an inspector reference, here under a
         // path of its own), whose buttons call ShotDialog: its
-        // frame (child 0) sized to the photo, the photo, and the save button, the frame's child 1 (RoomScreenShot.cs:102-115).
+        // frame (child 0) sized to the photo, the photo, and the save button, the frame's child 1 (RoomScreenShot.TweenAlphaCallBack).
         Engine.AddPrefab("Prefab/UI/PhotoShot/dialog", dialog =>
         {
             Transform frame = dialog.transform.GetChild(0);

@@ -34,7 +34,7 @@ public static partial class SceneList
         room.transform.Find("GuidesFile").gameObject.SetActive(false);
         room.UIRoot = ui.transform;
         room.plantManage = ui.transform.Find("PlantManage");
-        // A seed item's Lock marker shows only on the locked seed offered as a preview (FarmRoom.cs:371).
+        // A seed item's Lock marker shows only on the locked seed offered as a preview (FarmRoom.LandClick).
         room.transform.Find("PlantItem/Lock").gameObject.SetActive(false);
         // One sprite an obstacle type, indexed by OType - 1 (ObstacleInit); the art is missing, the entries blank.
         room.obstacleSprites = new Sprite[6];
@@ -51,7 +51,7 @@ public static partial class SceneList
         // The event bubble's place (SceneSingleInstance.SetBuildInfo sets its position).
         prefabs.Find("qipao").parent = room.buildClone.transform;
         room.buildClone.transform.GetChild(0).gameObject.AddComponent<SpriteRenderer>();
-        // The radius of its tap collider picks the edit ring (PlayerOP.cs:1031-1036), as the house's build prefab does.
+        // The radius of its tap collider picks the edit ring (PlayerOP.CreateCircle), as the house's build prefab does.
         room.buildClone.transform.GetChild(0).gameObject.AddComponent<CircleCollider2D>().radius = 1f;
         // The front sprite's first child is the figure's spot (SetBuildInfo places it).
         room.buildClone.transform.GetChild(0).Find("mc");

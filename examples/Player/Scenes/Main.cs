@@ -18,12 +18,12 @@ public static partial class SceneList
         ui.AddComponent<CreatUI>();
         ui.AddComponent<BuildClickFunc>();
         // The room's first panel, its buttons, and the photo button, hidden while a room photo is taken
-        // (Command.ChangeSceneToRoomShot, RoomScreenShot.ClosedShotModel; SceneAdapter.cs:20 hides child 0).
+        // (Command.ChangeSceneToRoomShot, RoomScreenShot.ClosedShotModel; SceneAdapter.OnLevelWasLoaded hides child 0).
         ui.transform.Find("main_buttons");
         ui.transform.Find("button1");
         PrefabList.EditBar(ui.transform.Find("BuildingEditor"), "Furniture");
         // The bar's back button: its editor-bound handlers close the bar and give the room back to the editor (the room
-        // takes taps, builds move); choosing a build runs them (BuildGrid.cs:61-65).
+        // takes taps, builds move); choosing a build runs them (BuildGrid.BuildPress).
         Transform bar = ui.transform.Find("BuildingEditor/Bottom_UI/Button_Tec");
         UIButton back = bar.Find("Sprite").gameObject.AddComponent<UIButton>();
         back.onClick.Add(new EventDelegate(() => ui.GetComponent<BuildClickFunc>().Back(bar.gameObject)));

@@ -8,20 +8,20 @@ public static partial class SceneList
     private static void RoleScreenShotScene()
     {
         GameObject ui = Engine.Root("UI Root");
-        // StartShot hides the panels at children 1 and 2 and blocks the shot button at 2/1/0 (RoleScreenShot.cs:227).
+        // StartShot hides the panels at children 1 and 2 and blocks the shot button at 2/1/0.
         ui.transform.GetChild(2);
-        // The white flash has a panel of its own, shown only while the photo is taken (RoleScreenShot.cs:259).
+        // The white flash has a panel of its own, shown only while the photo is taken (RoleScreenShot.CaptureScreenshot2).
         Transform flash = ui.transform.Find("Flash");
         flash.gameObject.SetActive(false);
         RoleScreenShot shot = ui.AddComponent<RoleScreenShot>();
         shot.white = flash.Find("white").gameObject.AddComponent<UISprite>();
         // The photo dialog is a prefab (the prefab list's).
         shot.dialog = Resources.Load<GameObject>("Prefab/UI/PhotoShot/dialog");
-        // The tab buttons are told apart by their names (RoleScreenShot.cs:75).
+        // The tab buttons are told apart by their names (RoleScreenShot.RoleScreenShotButtonClick).
         shot.button_1 = ui.transform.Find("Button_1").gameObject.AddComponent<UISprite>();
         shot.button_2 = ui.transform.Find("Button_2").gameObject.AddComponent<UISprite>();
         // The saved scene held six backgrounds and sixteen poses: buttons named 1.. in con_1's and con_2's grids,
-        // each with its highlight marker, the first one lit (RoleScreenShot.cs:24-35).
+        // each with its highlight marker, the first one lit (RoleScreenShot.backgrounds, animations).
         shot.backs = new Sprite[6];
         shot.backgrounds = Markers(ui.transform.Find("con_1/Scroll View/Grid"), 6);
         shot.animations = Markers(ui.transform.Find("con_2/Scroll View/Grid"), 16);

@@ -17,10 +17,10 @@ public static partial class SceneList
             maps.Add(world.transform.Find(code));
             tips.Add(ui.transform.Find(code + "Tip"));
         }
-        // The map panel prefab's order grid is its first UIGrid (TravelManager.cs:193 names its path).
+        // The map panel prefab's order grid is its first UIGrid (TravelManager.OrderNextClick names its path).
         ui.transform.Find("mapGameObject/left/Scroll View/Grid").gameObject.AddComponent<UIGrid>();
         TravelManager travel = ui.AddComponent<TravelManager>();
-        // The saved scene held the maps and their tips, in step (TravelManager.cs:49).
+        // The saved scene held the maps and their tips, in step (TravelManager.Start).
         travel.maps = maps;
         travel.uiTips = tips;
     }

@@ -13,12 +13,12 @@ public static partial class SceneList
         MainView main = ui.AddComponent<MainView>();
         // The houses on the island (TeachManager finds them by name).
         main.house = Engine.Root("Houses").transform;
-        // The figure prefab: FishingView.cs:217 loads the player prefab from Prefab/Player/Player_35.
+        // The figure prefab: FishingView.ShowFishInfo loads the player prefab from Prefab/Player/Player_35.
         main.playerPrefab = Resources.Load<GameObject>("Prefab/Player/Player_35");
         // The finger hint has a holder of its own on the interface (ShowFinger shows and moves the finger's parent).
         main.finger = ui.transform.Find("Finger/finger").gameObject.AddComponent<Animation>();
         // The menu's way back, bound in the editor on the property bar that ShowRight(false) shows: a tap shows the menu
-        // (Right) and hides the bar, as ShowRight(true) does (MainView.cs:598-601).
+        // (Right) and hides the bar, as ShowRight(true) does.
         GameObject property = ui.transform.Find("Main/Property").gameObject;
         UIButton back = property.AddComponent<UIButton>();
         back.onClick.Add(new EventDelegate(() => ui.transform.Find("Right").gameObject.SetActive(true)));
@@ -27,7 +27,7 @@ public static partial class SceneList
         GameObject camera = Engine.Root("Main Camera");
         camera.AddComponent<Camera>();
         // It stands where a Unity scene camera stands, in front of the island: WorldDrag eases it between positions with
-        // Vector3.Slerp (WorldDrag.cs:82).
+        // Vector3.Slerp (WorldDrag.LateUpdate).
         camera.transform.position = new Vector3(0, 0, -10);
         // The drag moves this camera; the ground layers follow it.
         camera.AddComponent<WorldDrag>()._Camera = camera.transform;
